@@ -1,0 +1,48 @@
+/*
+ * Reads and writes appSettings entries in the site's root Web.config through
+ * WebConfigurationManager. A save writes the file to disk and then refreshes the cached
+ * appSettings section, so a later ConfigurationManager.AppSettings read sees the new value.
+ */
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Configuration;
+using System.Web.Configuration;
+
+namespace IXVILIA.Signer.Lib
+{
+    public static class AppConfig
+    {
+        //Script for WebConfigurationManager, don't use with ConfigurationManager.AppSettings["XXX"]
+        public static void SaveAppSetting(string name, string value)
+        {
+            System.Configuration.Configuration rootWebConfig1 = System.Web.Configuration.WebConfigurationManager.OpenWebConfiguration("~");
+            // The key must already exist, because Settings[name] gives null for an unknown key and
+            // setting Value on it throws.
+            rootWebConfig1.AppSettings.Settings[name].Value = value;
+            rootWebConfig1.Save();
+            ConfigurationManager.RefreshSection("appSettings");
+        }
+
+        public static string GetKeyAppSetting(string key)
+        {
+            System.Configuration.Configuration rootWebConfig1 = System.Web.Configuration.WebConfigurationManager.OpenWebConfiguration("~");
+            System.Configuration.AppSettingsSection rootWebConfig = (System.Configuration.AppSettingsSection)rootWebConfig1.GetSection("appSettings");
+            string _value = "";
+            if (rootWebConfig != null)
+            {
+                KeyValueConfigurationElement element = rootWebConfig.Settings[key];
+                // A missing key or a missing section both yield an empty string, so callers cannot
+                // tell them apart from a key whose value is empty.
+                _value = element != null ? element.Value : "";
+            }
+            else
+            {
+                _value = "";
+            }
+
+
+            return _value;
+        }
+    }
+}

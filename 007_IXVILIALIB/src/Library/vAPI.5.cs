@@ -1,0 +1,6 @@
+namespace IXVILIA.LIB.Library
+{
+    public partial class vAPI
+    {
+    }
+}
