@@ -1,0 +1,95 @@
+// Stand-in for EvoPdf (HTML to PDF): pages, footer templates and the placing of elements on them (plain, texts only).
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace EvoPdf
+{
+    internal class PageText
+    {
+        public float X, Y, Size, Angle;
+        public string Text;
+        public Color Color;
+        public int Opacity;
+    }
+
+    public class PdfPage
+    {
+        internal PdfPage(PdfDocument document, int index, float width, float height, Margins margins, PdfPageOrientation orientation)
+        {
+            Document = document; Index = index; Width = width; Height = height; Margins = margins; Orientation = orientation;
+            Footer = new Template(this);
+        }
+
+        public PdfDocument Document { get; }
+        public int Index { get; }
+        internal float Width { get; }
+        internal float Height { get; }
+        internal Margins Margins { get; }
+        internal PdfPageOrientation Orientation { get; }
+        internal List<PageText> Texts { get; } = new List<PageText>();
+
+        public RectangleF ClientRectangle => new RectangleF(0, 0, Width - Margins.Left - Margins.Right, Height - Margins.Top - Margins.Bottom);
+
+        public Template Footer { get; private set; }
+
+        public void AddFooterTemplate(float height) { Footer = new Template(this) { Height = height }; }
+
+        public AddElementResult AddElement(PageElement element) => element._place(this, Margins.Left, Margins.Top, false);
+    }
+
+    /// <summary>The footer area at the bottom of a page: its elements' Y counts from the top of that area.</summary>
+    public class Template
+    {
+        private readonly PdfPage _page;
+        internal Template(PdfPage page) { _page = page; }
+        public float Height { get; set; }
+
+        public AddElementResult AddElement(PageElement element) => element._place(_page, _page.Margins.Left, _page.Height - _page.Margins.Bottom - Height, true);
+    }
+
+    public class AddElementResult
+    {
+        public int EndPageIndex { get; internal set; }
+        public RectangleF EndPageBounds { get; internal set; }
+    }
+
+    public abstract class PageElement
+    {
+        public int Opacity { get; set; } = 100;
+        internal abstract AddElementResult _place(PdfPage page, float left, float top, bool inTemplate);
+    }
+
+    public class TextElement : PageElement
+    {
+        private readonly float _x, _y, _size;
+        private readonly string _text;
+        private float _angle, _dx, _dy;
+
+        public TextElement(float x, float y, string text, Font font) : this(x, y, text, font.SizeInPoints) { }
+        public TextElement(float x, float y, string text, PdfFont font) : this(x, y, text, font.Size) { }
+        private TextElement(float x, float y, string text, float size) { _x = x; _y = y; _text = text ?? ""; _size = size; }
+
+        public Color ForeColor { get; set; } = Color.Black;
+        public bool EmbedSysFont { get; set; }
+        public void Rotate(float angle) { _angle += angle; }
+        public void Translate(float dx, float dy) { _dx += dx; _dy += dy; }
+
+        internal override AddElementResult _place(PdfPage page, float left, float top, bool inTemplate)
+        {
+            page.Texts.Add(new PageText { X = left + _x + _dx, Y = top + _y + _dy, Size = _size, Angle = _angle, Text = _text, Color = ForeColor, Opacity = Opacity });
+            return new AddElementResult { EndPageIndex = page.Index, EndPageBounds = new RectangleF(_x, _y, _text.Length * _size * 0.5f, _size * 1.2f) };
+        }
+    }
+
+    /// <summary>A picture on the page; the plain stand-in writes texts only, so it takes its place and draws nothing.</summary>
+    public class ImageElement : PageElement
+    {
+        private readonly RectangleF _bounds;
+        public ImageElement(float x, float y, float width, float height, Image image) { _bounds = new RectangleF(x, y, width, height); }
+        public bool KeepAspectRatio { get; set; }
+        public bool EnlargeEnabled { get; set; }
+
+        internal override AddElementResult _place(PdfPage page, float left, float top, bool inTemplate)
+            => new AddElementResult { EndPageIndex = page.Index, EndPageBounds = _bounds };
+    }
+}
