@@ -14,14 +14,10 @@ using Aspose.Words;
 using Aspose.Cells;
 using Aspose.Cells.Drawing;
 using Aspose.Words.Drawing;
-using Aspose.Words.Saving;
-using Aspose.Words.Notes;
-using Aspose.Words.Rendering;
 using iTextSharp.text.pdf;
 using iTextSharp.text;
 using System.Drawing.Imaging;
 using System.Drawing;
-using Aspose.Words.Tables;
 
 
 namespace IXVILIA.Signer.Lib

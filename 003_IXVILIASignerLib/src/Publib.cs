@@ -870,8 +870,8 @@ namespace IXVILIA.Signer.Lib
                 OcspReqGenerator ocspRequestGenerator = new OcspReqGenerator();
                 ocspRequestGenerator.AddRequest(id);
                 Org.BouncyCastle.Math.BigInteger nonce = Org.BouncyCastle.Math.BigInteger.ValueOf(default(DateTime).Ticks);
-                System.Collections.IList Oids = new System.Collections.ArrayList();
-                System.Collections.Hashtable values = new System.Collections.Hashtable();
+                var Oids = new List<DerObjectIdentifier>();
+                var values = new Dictionary<DerObjectIdentifier, Org.BouncyCastle.Asn1.X509.X509Extension>();
                 Oids.Add(OcspObjectIdentifiers.PkixOcsp);
                 DerOctetString testDoctet = new DerOctetString(new DerOctetString(new byte[] { 1, 3, 6, 1, 5, 5, 7, 48, 1, 1 }));
                 values.Add(OcspObjectIdentifiers.PkixOcsp, new Org.BouncyCastle.Asn1.X509.X509Extension(false, testDoctet));

@@ -40,8 +40,8 @@ namespace IXVILIA.Signer.Lib
 
                 gen.AddRequest(id);
 
-                ArrayList oids = new ArrayList();
-                Hashtable values = new Hashtable();
+                var oids = new System.Collections.Generic.List<DerObjectIdentifier>();
+                var values = new System.Collections.Generic.Dictionary<DerObjectIdentifier, X509Extension>();
 
                 oids.Add(OcspObjectIdentifiers.PkixOcsp);
                 // The fixed bytes are wrapped in two octet strings, one inside the other, before

@@ -1,0 +1,104 @@
+// Stand-in for Aspose.Words (office engine, not to be used): the members that 003 (Files, Publib) call.
+// A Document keeps the file's bytes; Save writes them back unchanged (layout edits of DocumentBuilder are
+// not applied), and SaveFormat.Pdf writes the paragraphs' text of a .docx as a PDF through the iTextSharp port.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Packaging;
+using System.Xml;
+
+namespace Aspose.Words
+{
+    public enum SaveFormat { Doc, Docx, Pdf }
+    public enum HeaderFooterType { HeaderEven, HeaderPrimary, FooterEven, FooterPrimary, HeaderFirst, FooterFirst }
+    public enum ParagraphAlignment { Left, Center, Right, Justify }
+
+    public partial class Document
+    {
+        private readonly byte[] _bytes;
+        public Document(string fileName) : this(File.ReadAllBytes(fileName)) { }
+        public Document(Stream stream) { var ms = new MemoryStream(); stream.CopyTo(ms); _bytes = ms.ToArray(); }
+        private Document(byte[] bytes) { _bytes = bytes; }
+
+        /// <summary>Paragraph texts of a .docx (word/document.xml); empty for other formats.</summary>
+        public List<string> Paragraphs
+        {
+            get
+            {
+                var list = new List<string>();
+                try
+                {
+                    using (var pkg = Package.Open(new MemoryStream(_bytes), FileMode.Open, FileAccess.Read))
+                    {
+                        var part = pkg.GetPart(new Uri("/word/document.xml", UriKind.Relative));
+                        var xml = new XmlDocument();
+                        xml.Load(part.GetStream());
+                        var ns = new XmlNamespaceManager(xml.NameTable);
+                        ns.AddNamespace("w", "http://schemas.openxmlformats.org/wordprocessingml/2006/main");
+                        foreach (XmlNode p in xml.SelectNodes("//w:body/w:p", ns)) list.Add(p.InnerText);
+                    }
+                }
+                catch (Exception) { }
+                return list;
+            }
+        }
+
+        public int PageCount { get { return 1; } }
+
+        public void Save(string fileName) { File.WriteAllBytes(fileName, _bytes); }
+
+        public void Save(string fileName, SaveFormat format)
+        {
+            if (format != SaveFormat.Pdf) { Save(fileName); return; }
+            using (var fs = new FileStream(fileName, FileMode.Create))
+            {
+                var doc = new iTextSharp.text.Document();
+                iTextSharp.text.pdf.PdfWriter.GetInstance(doc, fs);
+                doc.Open();
+                foreach (string p in Paragraphs) doc.Add(new iTextSharp.text.Paragraph(p));
+                if (Paragraphs.Count == 0) doc.Add(new iTextSharp.text.Paragraph(" "));
+                doc.Close();
+            }
+        }
+    }
+
+    public class PageSetup { public bool DifferentFirstPageHeaderFooter { get; set; } }
+    public class Section { public PageSetup PageSetup { get; } = new PageSetup(); }
+    public class ParagraphFormat { public ParagraphAlignment Alignment { get; set; } }
+    public class Font { public string Name { get; set; } public bool Bold { get; set; } public double Size { get; set; } }
+
+    public partial class DocumentBuilder
+    {
+        public DocumentBuilder(Document doc) { Document = doc; }
+        public Document Document { get; }
+        public Section CurrentSection { get; } = new Section();
+        public ParagraphFormat ParagraphFormat { get; } = new ParagraphFormat();
+        public Font Font { get; } = new Font();
+        public void MoveToHeaderFooter(HeaderFooterType type) { }
+        public void MoveToSection(int index) { }
+        public void Write(string text) { }
+        public Drawing.Shape InsertImage(System.Drawing.Image image) { return new Drawing.Shape(); }
+        public Drawing.Shape InsertImage(byte[] imageBytes, Drawing.RelativeHorizontalPosition horzPos, double left,
+            Drawing.RelativeVerticalPosition vertPos, double top, double width, double height, Drawing.WrapType wrapType)
+        {
+            return new Drawing.Shape { RelativeHorizontalPosition = horzPos, Left = left, RelativeVerticalPosition = vertPos, Top = top, WrapType = wrapType };
+        }
+    }
+}
+
+namespace Aspose.Words.Drawing
+{
+    public enum WrapType { None, Inline, TopBottom, Square, Tight, Through }
+    public enum RelativeHorizontalPosition { Margin, Page, Column, Character, LeftMargin, RightMargin }
+    public enum RelativeVerticalPosition { Margin, Page, Paragraph, Line, TopMargin, BottomMargin }
+
+    public class Shape
+    {
+        public WrapType WrapType { get; set; }
+        public bool BehindText { get; set; }
+        public RelativeHorizontalPosition RelativeHorizontalPosition { get; set; }
+        public RelativeVerticalPosition RelativeVerticalPosition { get; set; }
+        public double Left { get; set; }
+        public double Top { get; set; }
+    }
+}
