@@ -70,7 +70,8 @@ namespace IXVILIA.GETVERSION.Library
         }
         public static string PathApplicationUpdate
         {
-            get { return PathRootApplication + "\\IXVILIA-UPDATE.exe"; }
+            // Path.Combine: under Mono a program started by a path with a backslash misses its .exe.config
+            get { return Path.Combine(PathRootApplication, "IXVILIA-UPDATE.exe"); }
         }
         public static string PathApplicationUpdateHand
         {

@@ -83,7 +83,8 @@ namespace IXVILIA.UPDATE.Library
         /// <returns></returns>
         public static string _getPathApplicationSocketServer()
         {
-            return _getPathRootApplication() + "\\IXVILIA.Signatures.exe";
+            // Path.Combine: under Mono a program started by a path with a backslash misses its .exe.config
+            return Path.Combine(_getPathRootApplication(), "IXVILIA.Signatures.exe");
         }
 
         /// <summary>
