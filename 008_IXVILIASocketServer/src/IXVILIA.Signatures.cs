@@ -18,11 +18,10 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using wSigner;
 
 namespace IXVILIA.SocketServer
 {
-    public class MainForm : MetroForm
+    public partial class MainForm : MetroForm
     {
         const long BUFFER_SIZE = 10485760; // 10MB
 
@@ -35,6 +34,14 @@ namespace IXVILIA.SocketServer
         objConfig _oConfig = new objConfig();
         objSettings _oSettings = new objSettings();
         DateTime _dteGetLastVersion = DateTime.MinValue;
+        // phiên và đường dẫn của kết nối đang xử lý (MainForm.cs, MainForm.2.cs)
+        string _IdSessionCurrent = "";
+        string _curentPath = "/";
+        Dictionary<string, bool> _cacheChungThuPhanCung = new Dictionary<string, bool>();
+        bool ManualConfigChrome = false, ManualConfigFireFox = false, ManualConfigCocCoc = false;
+
+        [DllImport("user32.dll", SetLastError = true, CharSet = CharSet.Auto)]
+        static extern IntPtr SendMessageTimeout(IntPtr hWnd, uint Msg, IntPtr wParam, string lParam, uint fuFlags, uint uTimeout, out IntPtr lpdwResult);
         #endregion
         #region Event
 
@@ -51,6 +58,12 @@ namespace IXVILIA.SocketServer
 
             _loadDanhMuc();
             _runAppWidthWindows();
+            // cấu hình trình duyệt và policy chỉ có trên Windows
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                _setupBrowser();
+                _setupPnaPolicy();
+            }
             _saveSignInfo();
         }
 
@@ -83,7 +96,7 @@ namespace IXVILIA.SocketServer
         {
             try
             {
-                if (rkApp.GetValue("IXVILIA_SocketServer") != null) rkApp.DeleteValue("IXVILIA_SocketServer", false);
+                if (rkApp.GetValue("IXVILIA_Signatures") != null) rkApp.DeleteValue("IXVILIA_Signatures", false);
                 _isClose = true;
                 Application.Exit();
             }
@@ -219,6 +232,8 @@ namespace IXVILIA.SocketServer
                     socket.OnMessage = message =>
                     {
                         string _SvcName = "";
+                        _curentPath = socket.ConnectionInfo.Path;
+                        _IdSessionCurrent = socket.ConnectionInfo.Id.ToString();
                         try
                         {
                             string strMessage = message ?? "";
@@ -232,14 +247,23 @@ namespace IXVILIA.SocketServer
                                     _SvcName = vString._getValueToString(oInput.SvcName);
                                     switch (_SvcName)
                                     {
-                                        case "ixvilia_Sign":
-                                            _signFile(socket, oInput.Data, vString._getValueToString(oInput.SvcName));
-                                            break;
                                         case "ixvilia_Getversion":
                                             _getVersion(socket, vString._getValueToString(oInput.SvcName));
                                             break;
+                                        case "ixvilia_GetComputerInfo":
+                                            _getComputerInfo(socket, _SvcName);
+                                            break;
+                                        case "ixvilia_GetAllCertificate":
+                                            _getAllCertificate(socket, _SvcName);
+                                            break;
+                                        case "ixvilia_PrintFileHtml":
+                                            _printFileHtml(socket, _SvcName, oInput.Data);
+                                            break;
                                         default:
-                                            _sendError(socket, "error", "Dữ liệu đầu vào không hợp lệ!", _SvcName);
+                                            // các lệnh ký (MainForm.Sign.cs) trả lời qua _signCommand
+                                            bool _isSign = false;
+                                            _signCommand(socket, oInput, strMessage, _SvcName, ref _isSign);
+                                            if (!_isSign) _sendError(socket, "error", "Dữ liệu đầu vào không hợp lệ!", _SvcName);
                                             break;
                                     }
                                 }
@@ -274,59 +298,10 @@ namespace IXVILIA.SocketServer
         }
         #endregion
         #region Process
-        void _signFile(IWebSocketConnection socket, objFile _obj, string _SvcName)
-        {
-            string _status = "";
-            string _mess = "";
-
-            bool _isSer = true;
-            X509Certificate2 _certClick;
-            DateTime dteSign;
-            while (true)
-            {
-                _isSer = true;
-                _certClick = CertUtil.GetByDialog(StoreName.My, StoreLocation.CurrentUser, false, _isSer);
-                if (_certClick == null)
-                {
-                    _sendError(socket, "error", "Chưa chọn chữ ký số!", _SvcName);
-                    return;
-                }
-
-                if (cert == null || _certClick.SerialNumber != cert.SerialNumber) cert = _certClick;
-
-                dteSign = DateTime.Now;
-                if (vString._getValueToString(_obj.DateSign).Length > 0) dteSign = Convert.ToDateTime(vString._getValueToString(_obj.DateSign));
-                DateTime dteCert = cert.NotAfter;
-                if (dteCert.Date >= dteSign.Date) break;
-                else
-                {
-                    Publib._showError("Thông tin chứng thư đã hết hạn.\r\nĐề nghị kiểm tra lại.", "Thông báo");
-                    cert = null;
-                }
-            }
-            try
-            {
-                _obj.Content = Security._decodeBase64Zlib(vString._getValueToString(_obj.Content));
-            }
-            catch
-            {
-                _obj.Content = vString._getValueToString(_obj.Content);
-            }
-            string _content = Signer.SingServer(cert, dteSign, vString._getValueToString(_obj.Content), vString._getValueToString(_obj.Extension), vString._getValueToString(_obj.NodeSign));
-            if (_content.Length > 0)
-            {
-                _status = "success";
-                _mess = "Quá trình ký thành công!";
-                string _sJson = ""; 
-                objOuput _oOut = new objOuput();
-                _oOut.Name = _obj.Name;
-                _oOut.Content = _content;
-                
-                _sJson = JsonConvert.SerializeObject(new { SvcName = _SvcName, Status = _status, Description = _mess, Data = _oOut });
-                if (_oConfig.c_logs) vLogs._writeFileText(Publib.PathLogOutputs, Guid.NewGuid().ToString() + ".txt", _sJson);
-                socket.Send(_sJson);
-            }
-        }
+        /// <summary>
+        /// Các lệnh ký (MainForm.Sign.cs): đặt _isSign = true khi đã nhận xử lý lệnh _SvcName
+        /// </summary>
+        partial void _signCommand(IWebSocketConnection socket, objInput oInput, string strMessage, string _SvcName, ref bool _isSign);
         void _getVersion(IWebSocketConnection socket, string _SvcName)
         {
             string _status = "success";
@@ -341,94 +316,12 @@ namespace IXVILIA.SocketServer
 
             socket.Send(_sJson);
         }
-        void _sendError(IWebSocketConnection socket, string _Status, string _Description, string _SvcName)
+        /// <summary>
+        /// chuẩn hóa chuỗi (MainForm.2.cs)
+        /// </summary>
+        static string _getValueToString(object input)
         {
-            string _sJson = JsonConvert.SerializeObject(new { SvcName = _SvcName, Status = _Status, Description = _Description });
-            socket.Send(_sJson);
-        }
-        void _deleteLogs()
-        {
-            try
-            {
-                DateTime dteNow = DateTime.Now;
-
-                DirectoryInfo dirLogsInputs = new DirectoryInfo(Publib.PathLogInputs);
-
-                DirectoryInfo[] dirLogs_Input = dirLogsInputs.GetDirectories();
-                foreach (DirectoryInfo _dir in dirLogs_Input)
-                {
-                    try
-                    {
-                        DateTime dteLogs = _dir.CreationTime;
-                        DateTime dteExpired = dteLogs.AddDays(1);
-                        if (dteExpired <= dteNow) Directory.Delete(_dir.FullName, true);
-                    }
-                    catch { }
-                }
-
-                FileInfo[] filesLogs_Input = dirLogsInputs.GetFiles();
-                foreach (FileInfo _file in filesLogs_Input)
-                {
-                    try
-                    {
-                        DateTime dteLogs = _file.CreationTime;
-                        DateTime dteExpired = dteLogs.AddDays(1);
-                        if (dteExpired <= dteNow) File.Delete(_file.FullName);
-                    }
-                    catch { }
-                }
-
-                DirectoryInfo dirLogsOputsts = new DirectoryInfo(Publib.PathLogOutputs);
-                DirectoryInfo[] dirLogs_Output = dirLogsOputsts.GetDirectories();
-                foreach (DirectoryInfo _dir in dirLogs_Output)
-                {
-                    try
-                    {
-                        DateTime dteLogs = _dir.CreationTime;
-                        DateTime dteExpired = dteLogs.AddDays(1);
-                        if (dteExpired <= dteNow) Directory.Delete(_dir.FullName, true);
-                    }
-                    catch { }
-                }
-
-                FileInfo[] filesLogs_Output = dirLogsOputsts.GetFiles();
-                foreach (FileInfo _file in filesLogs_Output)
-                {
-                    try
-                    {
-                        DateTime dteLogs = _file.CreationTime;
-                        DateTime dteExpired = dteLogs.AddDays(1);
-                        if (dteExpired <= dteNow) File.Delete(_file.FullName);
-                    }
-                    catch { }
-                }
-
-                DirectoryInfo dirDataTempt = new DirectoryInfo(Publib.PathDataFilesTempt);
-                DirectoryInfo[] dirs_DataTempt = dirDataTempt.GetDirectories();
-                foreach (DirectoryInfo _dir in dirs_DataTempt)
-                {
-                    try
-                    {
-                        DateTime dteLogs = _dir.CreationTime;
-                        DateTime dteExpired = dteLogs.AddDays(1);
-                        if (dteExpired <= dteNow) Directory.Delete(_dir.FullName, true);
-                    }
-                    catch { }
-                }
-
-                FileInfo[] files_DataTempt = dirDataTempt.GetFiles();
-                foreach (FileInfo _file in files_DataTempt)
-                {
-                    try
-                    {
-                        DateTime dteLogs = _file.CreationTime;
-                        DateTime dteExpired = dteLogs.AddDays(1);
-                        if (dteExpired <= dteNow) File.Delete(_file.FullName);
-                    }
-                    catch { }
-                }
-            }
-            catch { }
+            return vString._getValueToString(input);
         }
 
         void _runAppWidthWindows()
@@ -463,6 +356,7 @@ namespace IXVILIA.SocketServer
             this.menuExit = new System.Windows.Forms.ToolStripMenuItem();
             this.pcMain = new System.Windows.Forms.PictureBox();
             this.lblTitle = new System.Windows.Forms.Label();
+            this.webBrowser1 = new System.Windows.Forms.WebBrowser();
             this.pnTooltip.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pcIcon)).BeginInit();
             this.contextMenu.SuspendLayout();
@@ -536,6 +430,13 @@ namespace IXVILIA.SocketServer
             this.lblTitle.TabIndex = 5;
             this.lblTitle.Text = "Công cụ ký số IXVILIA-Signatures";
             // 
+            // webBrowser1
+            // 
+            this.webBrowser1.Location = new System.Drawing.Point(0, 0);
+            this.webBrowser1.Name = "webBrowser1";
+            this.webBrowser1.Size = new System.Drawing.Size(0, 0);
+            this.webBrowser1.Visible = false;
+            // 
             // MainForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
@@ -543,6 +444,7 @@ namespace IXVILIA.SocketServer
             this.ClientSize = new System.Drawing.Size(460, 213);
             this.Controls.Add(this.pcMain);
             this.Controls.Add(this.pnTooltip);
+            this.Controls.Add(this.webBrowser1);
             this.Cursor = System.Windows.Forms.Cursors.Arrow;
             this.DisplayHeader = false;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
@@ -571,6 +473,7 @@ namespace IXVILIA.SocketServer
         private System.Windows.Forms.ToolStripMenuItem menuOpen;
         private System.Windows.Forms.ToolStripMenuItem menuExit;
         private System.Windows.Forms.Label lblTitle;
+        private System.Windows.Forms.WebBrowser webBrowser1;
 
         #endregion
     }

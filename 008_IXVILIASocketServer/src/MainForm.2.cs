@@ -14,6 +14,7 @@ using MetroFramework.Forms;
 using IXVILIA.SocketServer.Library;
 using IXVILIA.WebSocket;
 using IXVILIA.Signer.Lib;
+using Publib = IXVILIA.SocketServer.Library.Publib;
 using IXVILIA.Signatures;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
@@ -123,14 +124,14 @@ namespace IXVILIA.SocketServer
                 string _Description = "";
                 try
                 {
-                    _obj.Content = Security._base64Decodeutf8(vString._getValueToString(_obj.Content));
+                    _obj.Content = Security._decodeBase64Zlib(vString._getValueToString(_obj.Content));
 
                 }
                 catch
                 {
                     try
                     {
-                        _obj.Content = Security._decodeBase64Zlib(vString._getValueToString(_obj.Content));
+                        _obj.Content = Security._base64Decodeutf8(vString._getValueToString(_obj.Content));
                     }
                     catch
                     {
@@ -200,6 +201,7 @@ namespace IXVILIA.SocketServer
                     }
                 }
                 webBrowser1.Print();
+                socket.Send(Newtonsoft.Json.JsonConvert.SerializeObject(new { SvcName = _SvcName, Status = _Status, Description = _Description }));
             }
             catch
             {

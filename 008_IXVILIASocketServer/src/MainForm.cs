@@ -7,6 +7,7 @@
  * replies instead of propagating.
  */
 using IXVILIA.Signer.Lib;
+using Publib = IXVILIA.SocketServer.Library.Publib;
 using IXVILIA.SocketServer.Library;
 using IXVILIADataAccess;
 using MetroFramework.Forms;

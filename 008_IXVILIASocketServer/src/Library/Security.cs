@@ -117,7 +117,7 @@ namespace IXVILIA.SocketServer.Library
             byte[] _by = System.Text.Encoding.UTF8.GetBytes(str);
             System.IO.MemoryStream _mem = new System.IO.MemoryStream();
             System.IO.Stream _s;
-            _s = new zlib.ZOutputStream(_mem, 6);
+            _s = new ZlibStream(_mem, CompressionMode.Compress, CompressionLevel.Level6); // zlib.net's ZOutputStream is not served: Ionic.Zlib does the same
             _s.Write(_by, 0, _by.Length);
             _s.Close();
             Byte[] compressedBytes = _mem.ToArray();

@@ -24,6 +24,11 @@ namespace IXVILIA.SocketServer.Library
 
         public string c_link_api_ihd_v3 { get; set; }
         public string c_list_serial_number_test { get; set; }
+        /// Địa chỉ API lấy phiên bản (Admin.Config.ApiAddressConfig)
+        public string c_link_api_version { get; set; }
+        /// Tài khoản API lấy phiên bản, dạng mã hóa Security._encrypt (Admin.Config)
+        public string c_user_name_api_version { get; set; }
+        public string c_pass_api_version { get; set; }
 
 
 

@@ -3,7 +3,7 @@ using System.IO;
 
 namespace IXVILIA.SocketServer.Library
 {
-    public class vLogs
+    public partial class vLogs
     {
         public static void _writeFileText(string _pathFolder, string _fileName, string _content, string _SvcName)
         {

@@ -1,0 +1,71 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace SocketServer.Tests
+{
+    /// <summary>One running program; its version check finds no server.</summary>
+    public class RunningProgram : Program008
+    {
+        public RunningProgram() : base("http://127.0.0.1:1/") { }
+    }
+
+    /// <summary>The program's start and its socket commands.</summary>
+    public class SocketServerTests : IClassFixture<RunningProgram>
+    {
+        readonly Program008 _p;
+        public SocketServerTests(RunningProgram p) { _p = p; }
+
+        JObject Ask(string message, string path = "/") => JObject.Parse(_p.Ask(message, path));
+
+        [Fact]
+        public void Start_ListensAndWritesAutorun()
+        {
+            // Mono writes its registry values out a few seconds after a change
+            string values = Path.Combine(_p.Dir, ".mono/registry/CurrentUser/software/microsoft/windows/currentversion/run/values.xml");
+            for (int i = 0; i < 50 && !File.Exists(values); i++) System.Threading.Thread.Sleep(300);
+            string run = File.ReadAllText(values);
+            Assert.Contains("IXVILIA_Signatures", run);
+            Assert.Contains("IXVILIA.Signatures.exe", run);
+        }
+
+        [Fact]
+        public void Getversion_AnswersTheExeFileVersion()
+        {
+            JObject r = Ask("{\"SvcName\":\"ixvilia_Getversion\"}");
+            Assert.Equal("success", (string)r["Status"]);
+            Assert.Equal(FileVersionInfo.GetVersionInfo(_p.Exe).FileVersion, (string)r["Data"]["Name"]);
+        }
+
+        [Fact]
+        public void GetComputerInfo_AnswersMachineName()
+        {
+            JObject r = Ask("{\"SvcName\":\"ixvilia_GetComputerInfo\"}");
+            Assert.Equal(Environment.MachineName, (string)r["Data"]["MachineName"]);
+        }
+
+        [Theory]
+        [InlineData("", "Dữ liệu đầu vào chưa có!")]
+        [InlineData("{\"SvcName\":\"ixvilia_Unknown\"}", "Dữ liệu đầu vào không hợp lệ!")]
+        // the program's own store here holds no hardware-token certificate
+        [InlineData("{\"SvcName\":\"ixvilia_GetAllCertificate\"}", "Lỗi không lấy được thông tin chứng thư!")]
+        // Mono's WebBrowser cannot print
+        [InlineData("{\"SvcName\":\"ixvilia_PrintFileHtml\",\"Data\":{\"Content\":\"PGI+eDwvYj4=\"}}", "Lỗi in hóa đơn")]
+        public void Mistakes_GetTheErrorReply(string message, string description)
+        {
+            JObject r = Ask(message);
+            Assert.Equal("error", (string)r["Status"]);
+            Assert.Equal(description, (string)r["Description"]);
+        }
+
+        [Fact]
+        public void ErrorOnAnotherPath_TakesTheEsignShape()
+        {
+            JObject r = Ask("", "/sign");
+            Assert.Equal("ESIGN", (string)r["code"]);
+            Assert.Equal("Dữ liệu đầu vào chưa có!", (string)r["message"]);
+        }
+    }
+}
