@@ -16,7 +16,7 @@ namespace IXVILIA.Signer.Lib
         //Script for WebConfigurationManager, don't use with ConfigurationManager.AppSettings["XXX"]
         public static void SaveAppSetting(string name, string value)
         {
-            System.Configuration.Configuration rootWebConfig1 = System.Web.Configuration.WebConfigurationManager.OpenWebConfiguration("~");
+            System.Configuration.Configuration rootWebConfig1 = System.Web.Hosting.HostingEnvironment.IsHosted ? System.Web.Configuration.WebConfigurationManager.OpenWebConfiguration("~") : ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             // The key must already exist, because Settings[name] gives null for an unknown key and
             // setting Value on it throws.
             rootWebConfig1.AppSettings.Settings[name].Value = value;
@@ -26,7 +26,7 @@ namespace IXVILIA.Signer.Lib
 
         public static string GetKeyAppSetting(string key)
         {
-            System.Configuration.Configuration rootWebConfig1 = System.Web.Configuration.WebConfigurationManager.OpenWebConfiguration("~");
+            System.Configuration.Configuration rootWebConfig1 = System.Web.Hosting.HostingEnvironment.IsHosted ? System.Web.Configuration.WebConfigurationManager.OpenWebConfiguration("~") : ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             System.Configuration.AppSettingsSection rootWebConfig = (System.Configuration.AppSettingsSection)rootWebConfig1.GetSection("appSettings");
             string _value = "";
             if (rootWebConfig != null)

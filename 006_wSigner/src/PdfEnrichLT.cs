@@ -297,7 +297,7 @@ namespace wSigner
                 {
                     return chain;
                 }
-                foreach (X509Certificate c in tok.GetCertificates("Collection").GetMatches(null))
+                foreach (X509Certificate c in tok.GetCertificates().EnumerateMatches(null))
                 {
                     chain.Add(c);
                 }

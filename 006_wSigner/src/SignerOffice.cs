@@ -1,7 +1,5 @@
 using SBOffice;
 using SBOfficeSecurity;
-using SBPDF;
-using SBTSPClient;
 using SBUtils;
 using SBX509;
 using System;

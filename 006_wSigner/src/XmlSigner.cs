@@ -1,4 +1,3 @@
-using IXVILIA.LIB;
 using IXVILIA.Signer.Lib;
 using Org.BouncyCastle.Asn1;
 using Org.BouncyCastle.Asn1.X509;

@@ -25,7 +25,7 @@ namespace wSigner.BCT
         /// This is the authority endpoint that the TSA TIMESTMAP mode reaches through iTextSharp's
         /// own client.
         /// </summary>
-        const String TSA_TIMESTAMP_URL = "http://tsa.ca.gov.vn";
+        static readonly String TSA_TIMESTAMP_URL = System.Configuration.ConfigurationManager.AppSettings["TSA_URL"] ?? "http://tsa.ca.gov.vn";
 
         /// <summary>
         /// Holds the reason, output file name and location that getValueNeedForSingFile chooses for
@@ -81,7 +81,7 @@ namespace wSigner.BCT
                     return null;
                 }
 
-                var pkcs12Store = new Pkcs12Store(fCertificate, passArr);
+                var pkcs12Store = new Pkcs12StoreBuilder().Build(); pkcs12Store.Load(fCertificate, passArr);
 
                 fCertificate.Close();
 

@@ -341,7 +341,7 @@ namespace wSigner.Library
             {
                 OcspResp resp = new OcspResp(binaryResp);
                 int result = 3;
-                if(resp.Status!= OcspRespGenerator.Successful)
+                if(resp.Status!= OcspRespStatus.Successful)
                 {
                     return 3;
                 }
@@ -401,8 +401,8 @@ namespace wSigner.Library
                 if (ResponderCert.Equals(SubCer))
                     return 0;
                 ResponderCert.Verify(SubCer.GetPublicKey());
-                System.Collections.IList eku = ResponderCert.GetExtendedKeyUsage();
-                if (eku == null || !eku.Contains(KeyPurposeID.IdKPOcspSigning.Id))
+                var eku = ResponderCert.GetExtendedKeyUsage();
+                if (eku == null || !eku.Contains(KeyPurposeID.IdKPOcspSigning))
                     return 4;
                 return 0;
             }

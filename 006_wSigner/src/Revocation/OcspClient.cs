@@ -231,8 +231,8 @@ namespace wSigner.Revocation
                 rng.GetBytes(nonce);
             }
 
-            System.Collections.IList oids = new System.Collections.ArrayList();
-            System.Collections.IDictionary values = new System.Collections.Hashtable();
+            var oids = new System.Collections.Generic.List<DerObjectIdentifier>();
+            var values = new System.Collections.Generic.Dictionary<DerObjectIdentifier, X509Extension>();
             oids.Add(OcspObjectIdentifiers.PkixOcspNonce);
             values.Add(OcspObjectIdentifiers.PkixOcspNonce,
                 new X509Extension(false, new DerOctetString(new DerOctetString(nonce))));

@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using IXVILIA.Signer.Lib;
+using Xunit;
+
+namespace Signer.Tests
+{
+    /// <summary>Test certificates of .ci/testcert.sh (bin/testcert) and the local PkiServer on 127.0.0.1:18080.</summary>
+    public class Pki
+    {
+        public static readonly string Dir = _find();
+        private static readonly object _lock = new object();
+        private static PkiServer.Server _server;
+
+        private static string _find()
+        {
+            for (var d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); d != null; d = d.Parent)
+                foreach (string c in new[] { Path.Combine(d.FullName, "testcert"), Path.Combine(d.FullName, "bin", "testcert") })
+                    if (File.Exists(Path.Combine(c, "signer.pfx"))) return c;
+            throw new FileNotFoundException("bin/testcert/signer.pfx: run .ci/testcert.sh");
+        }
+
+        public static X509Certificate2 Cert(string name) =>
+            new X509Certificate2(Path.Combine(Dir, name + (name == "ca" ? ".cer" : ".pfx")), "test", X509KeyStorageFlags.Exportable);
+
+        public static void Start()
+        {
+            lock (_lock) if (_server == null) { _server = new PkiServer.Server(Dir); _server.Start(18080); }
+        }
+    }
+
+    public class SignerTests
+    {
+        const string Invoice = "<HDon><DLHDon Id=\"data\"><TTChung><SHDon>1</SHDon></TTChung><NDHDon><Ten>Cong ty A</Ten></NDHDon></DLHDon><DSCKS><NBan /></DSCKS></HDon>";
+
+        static objFile Obj(string ext, string content) => new objFile { Extension = ext, Content = content, NodeSign = "/HDon/DSCKS/NBan", IdSigner = "data", Name = "f." + ext };
+
+        // IHDTT78 signs #IdSigner (the data) and #TimeStamp; "" signs #data under the signature Id IdSigner.
+        [Theory]
+        [InlineData("IHDTT78", "data")]
+        [InlineData("IHD", "")]
+        [InlineData("BHXH", "")]
+        [InlineData("", "seller")]
+        public void SingServer_SignsXml_AndVerifyServerAcceptsIt(string appCode, string idSigner)
+        {
+            string name = "", err = "";
+            objFile obj = Obj("xml", Convert.ToBase64String(Encoding.UTF8.GetBytes(Invoice)));
+            obj.IdSigner = idSigner;
+            string signed = wSigner.Signer.SingServer(Pki.Cert("signer"), DateTime.Now, appCode, obj, ref name, ref err);
+
+            Assert.Equal("Nguyen Van Test", name);
+            Assert.Contains("<SHDon>1</SHDon>", Encoding.UTF8.GetString(Convert.FromBase64String(signed)));
+            string verify = wSigner.Signer.VerifyServer(signed, "xml");
+            Assert.Contains("\"signatureStatus\":true", verify);
+            Assert.Contains("\"serialNumber\":\"1000\"", verify);
+        }
+
+        [Fact]
+        public void SingServer_SignsPdf_WithTimestamp_AndThePortVerifiesIt()
+        {
+            Pki.Start();
+            // As installed: the blank stamp image beside the program (the build copies it beside the tests).
+            foreach (string png in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataFiles", "Images")))
+                File.Copy(png, Path.Combine(Publib.PathImage, Path.GetFileName(png)), true);
+            var ms = new MemoryStream();
+            var doc = new iTextSharp.text.Document();
+            iTextSharp.text.pdf.PdfWriter.GetInstance(doc, ms);
+            doc.Open(); doc.Add(new iTextSharp.text.Paragraph("Hoa don 1")); doc.Close();
+            objFile obj = Obj("pdf", Convert.ToBase64String(ms.ToArray()));
+            obj.isTimeStamp = "1"; obj.tsaCode = true; obj.isEnrichLT = "1";
+            string name = "", err = "";
+
+            string signed = wSigner.Signer.SingServer(Pki.Cert("signer"), DateTime.Now, "SOHOA", obj, ref name, ref err);
+
+            var reader = new iTextSharp.text.pdf.PdfReader(Convert.FromBase64String(signed));
+            string sig = reader.AcroFields.GetSignatureNames()[0];
+            var pkcs7 = reader.AcroFields.VerifySignature(sig);
+            Assert.True(pkcs7.Verify());
+            Assert.True(pkcs7.VerifyTimestampImprint());
+            Assert.Equal("1000", pkcs7.SigningCertificate.SerialNumber.ToString(16));
+            Assert.NotNull(reader.Catalog.Get(new iTextSharp.text.pdf.PdfName("DSS")));
+        }
+
+        [Theory]
+        [InlineData("signer", 0)]
+        [InlineData("revoked", 1)]
+        public void OcspQuery_AnswersGoodOrRevoked(string cert, int expected)
+        {
+            Pki.Start();
+            Assert.Equal(expected, IXVILIA.Signer.Lib.Publib._query(Pki.Cert("ca"), Pki.Cert(cert)));
+        }
+
+        [Theory]
+        [InlineData("xml")]
+        [InlineData("pdf")]
+        public void SingServer_EmptyContent_Throws(string ext)
+        {
+            string name = "", err = "";
+            Assert.ThrowsAny<Exception>(() => wSigner.Signer.SingServer(Pki.Cert("signer"), DateTime.Now, "IHDTT78", Obj(ext, ""), ref name, ref err));
+        }
+    }
+}
