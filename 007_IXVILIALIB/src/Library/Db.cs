@@ -697,7 +697,7 @@ namespace IXVILIA.LIB.Library
       // For example, db1 with C:\Data\ gives C:\Data\db1_Data.mdf and C:\Data\db1_Log.ldf. File
       // sizes and growth are left to SMO defaults. Exceptions from Create propagate, and the using
       // block disposes the connection either way.
-      using (var connection = new SqlConnection(connectionString))
+      using (var connection = new Microsoft.Data.SqlClient.SqlConnection(connectionString))
       {
         conn = new Microsoft.SqlServer.Management.Common.ServerConnection(connection);
         srv = new Microsoft.SqlServer.Management.Smo.Server(conn);

@@ -19,7 +19,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Aspose.Words.Drawing;
-using IXVILIA.SIGNER.LIB;
 using IXVILIA.LIB.Model;
 using System.Management;
 

@@ -8,7 +8,6 @@ using System;
 using System.Globalization;
 using System.Windows.Forms;
 using System.Threading;
-using DevExpress.XtraEditors;
 
 namespace IXVILIA.LIB.Library
 {

@@ -15,7 +15,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using IXVILIA.LIB.Model;
-using IXVILIA.LIB.Convert;
 using System.Drawing;
 using System.IO;
 using IXVILIA.LIB.Library;

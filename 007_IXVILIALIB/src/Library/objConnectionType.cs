@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using DevExpress.XtraEditors;
 using System.Xml;
 using System.IO;
 using MySql.Data.MySqlClient;

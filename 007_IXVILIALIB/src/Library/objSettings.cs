@@ -11,8 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using vAPI;
-using vAPI.OutputData;
+using static IXVILIA.LIB.Library.vAPI.OutputData;
 using System.Security.Cryptography.X509Certificates;
 
 namespace IXVILIA.LIB.Library

@@ -2,10 +2,6 @@ using System;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using IXVILIA.LIB.API;
-using IXVILIA.LIB.API.Input;
-using IXVILIA.LIB.API.Invoices;
-using DevExpress.Data.Filtering;
-using DevExpress.XtraEditors;
 using IXVILIA.LIB.Model;
 using IXVILIA.LIB.API.Output;
 

@@ -13,9 +13,7 @@ using IXVILIA.LIB.Model;
 using IXVILIA.LIB.Admin;
 using IXVILIA.LIB.Message;
 using System.Windows.Forms;
-using Aspose.Cells;
 using IXVILIA.LIB.API.Output;
-using IXVILIA.LIB.API.Input;
 using Newtonsoft.Json;
 
 namespace IXVILIA.LIB.Library

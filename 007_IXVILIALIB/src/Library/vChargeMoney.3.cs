@@ -7,10 +7,8 @@
  * rate rather than read from the lines.
  */
 using IXVILIA.LIB.Model;
-using IXVILIA.LIB.Model.InvoiceCrmModel;
-using IXVILIA.LIB.Model.IssueInvoiceModel;
+using static IXVILIA.LIB.Model.InvoiceCrmModel;
 using System.Collections.Generic;
-using System.Data.Entity.Core.Objects;
 using System.Linq;
 
 namespace IXVILIA.LIB.Library

@@ -15,7 +15,7 @@ using IXVILIA.LIB.Model;
 
 namespace IXVILIA.LIB.Library
 {
-    public class vChargeMoney
+    public partial class vChargeMoney
     {
        /// <summary>
        /// _lst, _invoice and _objSettings are dereferenced without null checks, so a null argument

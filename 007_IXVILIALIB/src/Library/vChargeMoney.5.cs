@@ -6,7 +6,6 @@
  * rounded to its kind's decimal count before it is written back onto the line.
  */
 using IXVILIA.LIB.Model;
-using IXVILIA.LIB.Model.PCLMobile;
 using System;
 using System.Collections.Generic;
 using System.Linq;

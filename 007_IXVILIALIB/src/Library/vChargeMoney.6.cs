@@ -18,7 +18,7 @@ namespace IXVILIA.LIB.Library
     /// Holds no state: its one static method reads only its arguments and the invoice it is given,
     /// so calls do not affect each other.
     /// </summary>
-    public class vChargeMoney
+    public partial class vChargeMoney
     {
         /// <summary>
         /// Mutates and returns the passed invoice, or returns a new empty InvoiceBuyModel when

@@ -19,7 +19,7 @@ namespace IXVILIA.LIB.Library
     /// Holds no state: the only member is static, and all intermediate values live in locals and in
     /// the invoice that is passed in.
     /// </summary>
-    public class vChargeMoney
+    public partial class vChargeMoney
     {
         /// <summary>
         /// Mutates and returns _invoice. If the list is null or empty, or the invoice is null, a

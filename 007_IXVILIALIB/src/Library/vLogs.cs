@@ -5,7 +5,6 @@
  * line to _writeFileText, which creates the folder when it is missing and appends. Callers build
  * the folder path themselves, because nothing here joins a drive, FolderSaveLogs and a file name.
  */
-using DevExpress.XtraEditors;
 using IXVILIA.LIB.Excell;
 using IXVILIA.LIB.Message;
 using IXVILIA.LIB.Model;

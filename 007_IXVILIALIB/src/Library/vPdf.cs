@@ -8,7 +8,6 @@
  * methods report failure by returning an empty string.
  */
 using CAG360.ClientWS;
-using DevExpress.XtraEditors;
 using DevExpress.XtraReports.UI;
 using IXVILIA.LIB.Message;
 using IXVILIA.LIB.Model;

@@ -18,7 +18,7 @@ using DevExpress.XtraGrid.Views.BandedGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Layout;
 using IXVILIA.LIB.API.Output;
-using IXVILIA.LIB.API.Output.ApiPackage;
+using static IXVILIA.LIB.API.Output.ApiPackage;
 using IXVILIA.LIB.Category;
 using IXVILIA.LIB.Model;
 using System;

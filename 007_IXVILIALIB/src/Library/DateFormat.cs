@@ -1,0 +1,60 @@
+/*
+ * Date separator helpers of IXVILIA.LIB (007's own copy of 008 IXVILIA.SocketServer.Library.DateFormat).
+ */
+using System.Globalization;
+
+namespace IXVILIA.LIB.Library
+{
+    public static class DateFormat
+    {
+        /// <summary>
+        /// Trả về danh sách phân cách của Date trong csdl
+        /// </summary>
+        public static string DateSeparator
+        {
+            get
+            {
+                return CultureInfo.CurrentUICulture.DateTimeFormat.DateSeparator;
+            }
+        }
+
+        /// <summary>
+        /// Trả về danh sách format của Date trong csdl
+        /// </summary>
+        public static string DateSeparator_ddMMyyyy
+        {
+            get
+            {
+                return "dd" + DateSeparator + "MM" + DateSeparator + "yyyy";
+            }
+        }
+
+        /// <summary>
+        /// Thực hiện ép kiểu dữ liệu phân cách của ngày tháng
+        /// </summary>
+        public static string _convertDateSeparator(string sInput)
+        {
+            string tempt = DateSeparator;
+            sInput = sInput.Replace("-", tempt);
+            sInput = sInput.Replace("/", tempt);
+            sInput = sInput.Replace(".", tempt);
+            sInput = sInput.Replace(" ", "");
+
+            return sInput;
+        }
+
+        /// <summary>
+        /// Thực hiện cắt chuỗi, ở trên có định dạng dd-MM-yyyy -> dd/MM/yyyy
+        /// </summary>
+        public static string _replaceDateSeparator(string sInput)
+        {
+            if (sInput == null) return "";
+
+            sInput = sInput.Replace("-", "/");
+            sInput = sInput.Replace(".", "/");
+            sInput = sInput.Replace(" ", "");
+
+            return sInput;
+        }
+    }
+}
