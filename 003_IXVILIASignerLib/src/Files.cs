@@ -205,10 +205,9 @@ namespace IXVILIA.Signer.Lib
         //sign pdf        
         public static void _addImageToFooterPdf(string input, string output, string image, string signname)
         {
-            // The font file is looked up in the Fonts folder inside the parent of the system
-            // folder; if times.ttf is not there, CreateFont throws before any file is opened.
-            DirectoryInfo dnWindow = Directory.GetParent(Environment.GetFolderPath(Environment.SpecialFolder.System));
-            string fonts = Path.Combine(dnWindow.FullName, @"Fonts");
+            // The font file is looked up in the system's Fonts folder; if times.ttf is not there,
+            // CreateFont throws before any file is opened.
+            string fonts = Environment.GetFolderPath(Environment.SpecialFolder.Fonts);
             // IDENTITY_H with embedding turned on lets a name with any Unicode characters render,
             // and carries the font inside the output PDF.
             var bf2 = BaseFont.CreateFont(fonts + "\\times.ttf", BaseFont.IDENTITY_H, true);
@@ -277,8 +276,7 @@ namespace IXVILIA.Signer.Lib
         {
             // Uses the same font lookup and file handling as the footer method; only the picture
             // size and the vertical placement differ.
-            DirectoryInfo dnWindow = Directory.GetParent(Environment.GetFolderPath(Environment.SpecialFolder.System));
-            String fonts = Path.Combine(dnWindow.FullName, @"Fonts");
+            String fonts = Environment.GetFolderPath(Environment.SpecialFolder.Fonts);
             var bf2 = BaseFont.CreateFont(fonts + "\\times.ttf", BaseFont.IDENTITY_H, true);
             using (Stream inputPdfStream = new FileStream(input,
                 FileMode.Open, FileAccess.Read, FileShare.Read))

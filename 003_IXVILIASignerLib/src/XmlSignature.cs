@@ -65,12 +65,13 @@ namespace IXVILIA.Signer.Lib
             doc.PreserveWhitespace = false;
             SignedXml signedXml = new SignedXml(doc);
 
-            signedXml.SignedInfo.CanonicalizationMethod = SignedXml.XmlDsigExcC14NTransformUrl;
-            signedXml.SignedInfo.CanonicalizationMethodObject.Algorithm = SignedXml.XmlDsigExcC14NTransformUrl;
+            signedXml.SignedInfo.CanonicalizationMethod = SignedXml.XmlDsigC14NTransformUrl;
+            signedXml.SignedInfo.CanonicalizationMethodObject.Algorithm = SignedXml.XmlDsigC14NTransformUrl;
             // Add a signature element to the message.
             Signature xmlSignature = signedXml.Signature;
 
             Reference reference = new Reference("");
+            reference.DigestMethod = SignedXml.XmlDsigSHA1Url;
             XmlDsigEnvelopedSignatureTransform env = new XmlDsigEnvelopedSignatureTransform();
             reference.AddTransform(env);
             xmlSignature.SignedInfo.AddReference(reference);
@@ -78,6 +79,7 @@ namespace IXVILIA.Signer.Lib
             // Compute the signature.
             RSACryptoServiceProvider Key = new RSACryptoServiceProvider();
             signedXml.SigningKey = Key;
+            signedXml.SignedInfo.SignatureMethod = "http://www.w3.org/2000/09/xmldsig#rsa-sha1";
             try
             {
                 signedXml.ComputeSignature();
@@ -88,7 +90,6 @@ namespace IXVILIA.Signer.Lib
 
             this.DigestValue = Convert.ToBase64String(reference.DigestValue);
 
-            signedXml.SignedInfo.SignatureMethod = "http://www.w3.org/2000/09/xmldsig#rsa-sha1";
             SignatureDescription signatureDescription = CryptoConfig.CreateFromName("http://www.w3.org/2000/09/xmldsig#rsa-sha1") as SignatureDescription;
             HashAlgorithm hashAlgorithm = signatureDescription.CreateDigest();
 

@@ -31,7 +31,7 @@ namespace wSigner
                 byte[] signature = _signHash(rsa, hash);
                 Console.WriteLine("byte signature:::" + Convert.ToBase64String(signature));
                 XmlNode nodeParent = doc.SelectSingleNode(XmlSignature.SingleNodeTagPhieuGNHS);
-                XmlDocument f5 = XmlSignature.Instance.JoinSignatureXML(doc, Convert.ToBase64String(hash), signature, certificate, nodeParent);
+                XmlDocument f5 = XmlSignature.Instance.JoinSignatureXML(doc, XmlSignature.Instance.DigestValue, signature, certificate, nodeParent);
                 f5.Save(output);
             }
         }
@@ -51,7 +51,7 @@ namespace wSigner
                 byte[] signature = _signHash(rsa, hash);
                 Console.WriteLine("byte signature:::" + Convert.ToBase64String(signature));
                 XmlNode nodeParent = doc.SelectSingleNode(XmlSignature.SingleNodeTagPhieuGNHS);
-                XmlDocument f5 = XmlSignature.Instance.JoinSignatureXML(doc, Convert.ToBase64String(hash), signature, certificate, nodeParent);
+                XmlDocument f5 = XmlSignature.Instance.JoinSignatureXML(doc, XmlSignature.Instance.DigestValue, signature, certificate, nodeParent);
                 f5.Save(output);
             }
         }
@@ -71,7 +71,7 @@ namespace wSigner
                 byte[] signature = _signHash(rsa, hash);
                 Console.WriteLine("byte signature:::" + Convert.ToBase64String(signature));
                 XmlNode nodeParent = doc.SelectSingleNode(XmlSignature.SingleNodeTagPhieuGNHS);
-                XmlDocument f5 = XmlSignature.Instance.JoinSignatureXML(doc, Convert.ToBase64String(hash), signature, certificate, nodeParent);
+                XmlDocument f5 = XmlSignature.Instance.JoinSignatureXML(doc, XmlSignature.Instance.DigestValue, signature, certificate, nodeParent);
                 f5.Save(output);
             }
         }
@@ -91,7 +91,7 @@ namespace wSigner
                 byte[] signature = _signHash(rsa, hash);
                 Console.WriteLine("byte signature:::" + Convert.ToBase64String(signature));
                 XmlNode nodeParent = doc.SelectSingleNode(SingleNodeTag);
-                XmlDocument f5 = XmlSignature.Instance.JoinSignatureXML(doc, Convert.ToBase64String(hash), signature, certificate, nodeParent);
+                XmlDocument f5 = XmlSignature.Instance.JoinSignatureXML(doc, XmlSignature.Instance.DigestValue, signature, certificate, nodeParent);
                 f5.Save(output);
             }
         }

@@ -58,6 +58,17 @@ namespace Signer.Tests
         }
 
         [Fact]
+        public void XmlSigner_TwoStepHashAndJoin_Verifies()
+        {
+            var input = new MemoryStream(Encoding.UTF8.GetBytes("<PhieuGNHS><Data>1</Data><CKyDTu /></PhieuGNHS>"));
+            var output = new MemoryStream();
+
+            wSigner.DocumentSigner.For("f.xml").Sign(input, output, Pki.Cert("signer"), DateTime.Now);
+
+            Assert.Contains("\"signatureStatus\":true", wSigner.Signer.VerifyServer(Convert.ToBase64String(output.ToArray()), "xml"));
+        }
+
+        [Fact]
         public void SingServer_SignsPdf_WithTimestamp_AndThePortVerifiesIt()
         {
             Pki.Start();
