@@ -63,7 +63,9 @@ openssl x509 -in signer.pem -noout -serial | cut -d= -f2 > signer.serial
 
 # Mono's store: signer with its key (My), the CA as trusted root.
 if command -v certmgr >/dev/null; then
-  for c in signer revoked expired; do q certmgr -del -c My "$(cat signer.serial)" || true; done
+  for f in ~/.config/.mono/certs/{My,Trust}/*.cer; do # earlier runs' test certificates
+    [ -f "$f" ] && openssl x509 -inform DER -in "$f" -noout -issuer 2>/dev/null | grep -q "IXVILIA Test CA" && rm -f "$f"
+  done
   q certmgr -importKey -c -p "$pass" My signer.pfx
   q certmgr -add -c My signer.cer
   q certmgr -add -c Trust ca.cer || true

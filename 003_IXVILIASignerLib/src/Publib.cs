@@ -442,7 +442,7 @@ namespace IXVILIA.Signer.Lib
                     ospathcas = "LCS" + ossl + ".cer";
                     break;
                 case "CMC Certification Authority":
-                    ospathcas = "LCS" + ossl + ".cer";
+                    ospathcas = "CMC" + ossl + ".cer";
                     break;
                 case "EASYCA":
                     ospathcas = "EASYCA" + ossl + ".cer";

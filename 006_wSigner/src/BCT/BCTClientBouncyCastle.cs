@@ -101,7 +101,7 @@ namespace wSigner.BCT
 
                 oSetting._oServerConfig = new IXVILIA.LIB.Library.objServerConfig()
                 {
-                    Url = "https://tsahub.example/",
+                    Url = System.Configuration.ConfigurationManager.AppSettings["BCT_HUB_URL"] ?? "https://tsahub.example/",
                     UserName = uName,
                     Pass = pass
                 };
