@@ -1,6 +1,7 @@
 // Stand-in for Aspose.Cells (office engine, not to be used): the members that 003 (Files, Publib) call.
-// A Workbook keeps the file's bytes and one Worksheet per sheet of an .xlsx (xl/workbook.xml); Save writes the
-// bytes back unchanged (header pictures, pictures and protection are not applied).
+// A Workbook keeps the file's bytes and one Worksheet per sheet of an .xlsx (xl/workbook.xml); for an .xlsx, Save
+// writes sheet protection, header text and pictures (as a drawing) through System.IO.Packaging (Xlsx.cs); the
+// header picture (&G, a VML part) is not placed. Other formats are written back unchanged.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -32,7 +33,21 @@ namespace Aspose.Cells
             for (int i = 0; i < count; i++) Worksheets.Add(new Worksheet());
         }
         public WorksheetCollection Worksheets { get; } = new WorksheetCollection();
-        public void Save(string file) { File.WriteAllBytes(file, _bytes); }
+        public void Save(string file)
+        {
+            var ms = new MemoryStream();
+            ms.Write(_bytes, 0, _bytes.Length);
+            try
+            {
+                using (var pkg = Package.Open(ms, FileMode.Open, FileAccess.ReadWrite)) Xlsx.Write(pkg, this);
+            }
+            catch (Exception ex) when (ex is FileFormatException || ex is InvalidOperationException || ex is IOException)
+            {
+                File.WriteAllBytes(file, _bytes); // not an .xlsx: unchanged
+                return;
+            }
+            File.WriteAllBytes(file, ms.ToArray());
+        }
     }
 
     public class WorkbookDesigner { public Workbook Workbook { get; set; } }
@@ -50,13 +65,14 @@ namespace Aspose.Cells
     {
         public PageSetup PageSetup { get; } = new PageSetup();
         public Drawing.PictureCollection Pictures { get; } = new Drawing.PictureCollection();
-        public void Protect(ProtectionType type, string password, string oldPassword) { }
+        internal string ProtectPassword;
+        public void Protect(ProtectionType type, string password, string oldPassword) { ProtectPassword = password ?? ""; }
     }
 
     public class PageSetup
     {
         private readonly Dictionary<int, Drawing.Picture> _headerPictures = new Dictionary<int, Drawing.Picture>();
-        private readonly Dictionary<int, string> _headers = new Dictionary<int, string>();
+        internal readonly Dictionary<int, string> _headers = new Dictionary<int, string>();
         public void SetHeader(int section, string headerScript) { _headers[section] = headerScript; }
         public void SetHeaderPicture(int section, byte[] headerPicture) { _headerPictures[section] = new Drawing.Picture(headerPicture); }
         public Drawing.Picture GetPicture(bool isHeader, int section)
@@ -73,17 +89,18 @@ namespace Aspose.Cells.Drawing
     {
         public Picture(byte[] data) { Data = data; }
         public byte[] Data { get; }
+        internal int Row, Column;
         public int Width { get; set; }
         public int Height { get; set; }
     }
 
     public class PictureCollection
     {
-        private readonly List<Picture> _list = new List<Picture>();
+        internal readonly List<Picture> _list = new List<Picture>();
         public int Add(int upperLeftRow, int upperLeftColumn, Stream stream)
         {
             var ms = new MemoryStream(); stream.Position = 0; stream.CopyTo(ms);
-            _list.Add(new Picture(ms.ToArray()));
+            _list.Add(new Picture(ms.ToArray()) { Row = upperLeftRow, Column = upperLeftColumn });
             return _list.Count - 1;
         }
     }

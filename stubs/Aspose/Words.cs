@@ -1,6 +1,7 @@
 // Stand-in for Aspose.Words (office engine, not to be used): the members that 003 (Files, Publib) call.
-// A Document keeps the file's bytes; Save writes them back unchanged (layout edits of DocumentBuilder are
-// not applied), and SaveFormat.Pdf writes the paragraphs' text of a .docx as a PDF through the iTextSharp port.
+// A Document keeps the file's bytes; for a .docx, Save writes what DocumentBuilder put into the headers (pictures
+// and text) and the body (pictures) through System.IO.Packaging (other formats are written back unchanged), and
+// SaveFormat.Pdf writes the paragraphs' text of a .docx as a PDF through the iTextSharp port.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,6 +17,9 @@ namespace Aspose.Words
     public partial class Document
     {
         private readonly byte[] _bytes;
+        internal bool DifferentFirstPage;
+        internal readonly Dictionary<HeaderFooterType, List<object>> Headers = new Dictionary<HeaderFooterType, List<object>>();
+        internal readonly List<object> Body = new List<object>();
         public Document(string fileName) : this(File.ReadAllBytes(fileName)) { }
         public Document(Stream stream) { var ms = new MemoryStream(); stream.CopyTo(ms); _bytes = ms.ToArray(); }
         private Document(byte[] bytes) { _bytes = bytes; }
@@ -45,7 +49,22 @@ namespace Aspose.Words
 
         public int PageCount { get { return 1; } }
 
-        public void Save(string fileName) { File.WriteAllBytes(fileName, _bytes); }
+        public void Save(string fileName)
+        {
+            if (Headers.Count == 0 && Body.Count == 0) { File.WriteAllBytes(fileName, _bytes); return; }
+            var ms = new MemoryStream();
+            ms.Write(_bytes, 0, _bytes.Length);
+            try
+            {
+                using (var pkg = Package.Open(ms, FileMode.Open, FileAccess.ReadWrite)) Docx.Write(pkg, this);
+            }
+            catch (Exception ex) when (ex is FileFormatException || ex is InvalidOperationException || ex is IOException)
+            {
+                File.WriteAllBytes(fileName, _bytes); // not a .docx: unchanged
+                return;
+            }
+            File.WriteAllBytes(fileName, ms.ToArray());
+        }
 
         public void Save(string fileName, SaveFormat format)
         {
@@ -69,20 +88,32 @@ namespace Aspose.Words
 
     public partial class DocumentBuilder
     {
-        public DocumentBuilder(Document doc) { Document = doc; }
+        private List<object> _target;
+        public DocumentBuilder(Document doc) { Document = doc; _target = doc.Body; }
         public Document Document { get; }
         public Section CurrentSection { get; } = new Section();
         public ParagraphFormat ParagraphFormat { get; } = new ParagraphFormat();
         public Font Font { get; } = new Font();
-        public void MoveToHeaderFooter(HeaderFooterType type) { }
-        public void MoveToSection(int index) { }
-        public void Write(string text) { }
-        public Drawing.Shape InsertImage(System.Drawing.Image image) { return new Drawing.Shape(); }
+        public void MoveToHeaderFooter(HeaderFooterType type)
+        {
+            Document.DifferentFirstPage |= CurrentSection.PageSetup.DifferentFirstPageHeaderFooter;
+            if (!Document.Headers.ContainsKey(type)) Document.Headers[type] = new List<object>();
+            _target = Document.Headers[type];
+        }
+        public void MoveToSection(int index) { _target = Document.Body; }
+        public void Write(string text) { _target.Add(new Docx.Text { Value = text, Font = Font.Name, Bold = Font.Bold, Size = Font.Size, Alignment = ParagraphFormat.Alignment }); }
+        public Drawing.Shape InsertImage(System.Drawing.Image image)
+        {
+            var ms = new MemoryStream();
+            image.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+            return _add(new Drawing.Shape { Data = ms.ToArray(), Width = image.Width * 0.75, Height = image.Height * 0.75 });
+        }
         public Drawing.Shape InsertImage(byte[] imageBytes, Drawing.RelativeHorizontalPosition horzPos, double left,
             Drawing.RelativeVerticalPosition vertPos, double top, double width, double height, Drawing.WrapType wrapType)
         {
-            return new Drawing.Shape { RelativeHorizontalPosition = horzPos, Left = left, RelativeVerticalPosition = vertPos, Top = top, WrapType = wrapType };
+            return _add(new Drawing.Shape { Data = imageBytes, RelativeHorizontalPosition = horzPos, Left = left, RelativeVerticalPosition = vertPos, Top = top, Width = width, Height = height, WrapType = wrapType });
         }
+        private Drawing.Shape _add(Drawing.Shape shape) { _target.Add(shape); return shape; }
     }
 }
 
@@ -100,5 +131,8 @@ namespace Aspose.Words.Drawing
         public RelativeVerticalPosition RelativeVerticalPosition { get; set; }
         public double Left { get; set; }
         public double Top { get; set; }
+        public double Width { get; set; }
+        public double Height { get; set; }
+        internal byte[] Data;
     }
 }
