@@ -50,9 +50,9 @@ namespace Aspose.Cells
         }
     }
 
-    public class WorkbookDesigner { public Workbook Workbook { get; set; } }
+    public partial class WorkbookDesigner { public Workbook Workbook { get; set; } }
 
-    public class WorksheetCollection : IEnumerable
+    public partial class WorksheetCollection : IEnumerable
     {
         private readonly List<Worksheet> _list = new List<Worksheet>();
         internal void Add(Worksheet ws) { _list.Add(ws); }
@@ -69,7 +69,7 @@ namespace Aspose.Cells
         public void Protect(ProtectionType type, string password, string oldPassword) { ProtectPassword = password ?? ""; }
     }
 
-    public class PageSetup
+    public partial class PageSetup
     {
         private readonly Dictionary<int, Drawing.Picture> _headerPictures = new Dictionary<int, Drawing.Picture>();
         internal readonly Dictionary<int, string> _headers = new Dictionary<int, string>();
@@ -85,7 +85,7 @@ namespace Aspose.Cells
 
 namespace Aspose.Cells.Drawing
 {
-    public class Picture
+    public partial class Picture
     {
         public Picture(byte[] data) { Data = data; }
         public byte[] Data { get; }
@@ -94,7 +94,7 @@ namespace Aspose.Cells.Drawing
         public int Height { get; set; }
     }
 
-    public class PictureCollection
+    public partial class PictureCollection
     {
         internal readonly List<Picture> _list = new List<Picture>();
         public int Add(int upperLeftRow, int upperLeftColumn, Stream stream)

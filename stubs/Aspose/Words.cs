@@ -81,10 +81,10 @@ namespace Aspose.Words
         }
     }
 
-    public class PageSetup { public bool DifferentFirstPageHeaderFooter { get; set; } }
-    public class Section { public PageSetup PageSetup { get; } = new PageSetup(); }
-    public class ParagraphFormat { public ParagraphAlignment Alignment { get; set; } }
-    public class Font { public string Name { get; set; } public bool Bold { get; set; } public double Size { get; set; } }
+    public partial class PageSetup { public bool DifferentFirstPageHeaderFooter { get; set; } }
+    public partial class Section { public PageSetup PageSetup { get; } = new PageSetup(); }
+    public partial class ParagraphFormat { public ParagraphAlignment Alignment { get; set; } }
+    public partial class Font { public string Name { get; set; } public bool Bold { get; set; } public double Size { get; set; } }
 
     public partial class DocumentBuilder
     {
@@ -123,7 +123,7 @@ namespace Aspose.Words.Drawing
     public enum RelativeHorizontalPosition { Margin, Page, Column, Character, LeftMargin, RightMargin }
     public enum RelativeVerticalPosition { Margin, Page, Paragraph, Line, TopMargin, BottomMargin }
 
-    public class Shape
+    public partial class Shape
     {
         public WrapType WrapType { get; set; }
         public bool BehindText { get; set; }
