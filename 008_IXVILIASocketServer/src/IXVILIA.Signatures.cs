@@ -1,5 +1,8 @@
 using IXVILIA.SocketServer.API.Output;
 using IXVILIA.SocketServer.Library;
+using IXVILIA.Signer.Lib;
+using Publib = IXVILIA.SocketServer.Library.Publib;
+using Security = IXVILIA.SocketServer.Library.Security;
 using IXVILIA.WebSocket;
 using MetroFramework;
 using MetroFramework.Forms;
@@ -18,6 +21,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
+using wSigner;
 
 namespace IXVILIA.SocketServer
 {
@@ -247,6 +251,9 @@ namespace IXVILIA.SocketServer
                                     _SvcName = vString._getValueToString(oInput.SvcName);
                                     switch (_SvcName)
                                     {
+                                        case "ixvilia_Sign":
+                                            _signFile(socket, oInput.Data, vString._getValueToString(oInput.SvcName));
+                                            break;
                                         case "ixvilia_Getversion":
                                             _getVersion(socket, vString._getValueToString(oInput.SvcName));
                                             break;
@@ -259,11 +266,14 @@ namespace IXVILIA.SocketServer
                                         case "ixvilia_PrintFileHtml":
                                             _printFileHtml(socket, _SvcName, oInput.Data);
                                             break;
+                                        case "efyvn_exportInvoice":
+                                        case "efyvn_cancelInvoice":
+                                            // tài khoản API hóa đơn đi kèm SvcName trong yêu cầu
+                                            dynamic _jInput = JsonConvert.DeserializeObject(strMessage);
+                                            _sendInvoice(socket, strMessage, vString._getValueToString(_jInput["UserName"]), vString._getValueToString(_jInput["Pass"]), _SvcName);
+                                            break;
                                         default:
-                                            // các lệnh ký (MainForm.Sign.cs) trả lời qua _signCommand
-                                            bool _isSign = false;
-                                            _signCommand(socket, oInput, strMessage, _SvcName, ref _isSign);
-                                            if (!_isSign) _sendError(socket, "error", "Dữ liệu đầu vào không hợp lệ!", _SvcName);
+                                            _sendError(socket, "error", "Dữ liệu đầu vào không hợp lệ!", _SvcName);
                                             break;
                                     }
                                 }
@@ -298,10 +308,61 @@ namespace IXVILIA.SocketServer
         }
         #endregion
         #region Process
-        /// <summary>
-        /// Các lệnh ký (MainForm.Sign.cs): đặt _isSign = true khi đã nhận xử lý lệnh _SvcName
-        /// </summary>
-        partial void _signCommand(IWebSocketConnection socket, objInput oInput, string strMessage, string _SvcName, ref bool _isSign);
+        void _signFile(IWebSocketConnection socket, objFile _obj, string _SvcName)
+        {
+            string _status = "";
+            string _mess = "";
+
+            bool _isSer = true;
+            X509Certificate2 _certClick;
+            DateTime dteSign;
+            while (true)
+            {
+                _isSer = true;
+                _certClick = CertUtil.GetByDialog(StoreName.My, StoreLocation.CurrentUser, false, _isSer);
+                if (_certClick == null)
+                {
+                    _sendError(socket, "error", "Chưa chọn chữ ký số!", _SvcName);
+                    return;
+                }
+
+                if (cert == null || _certClick.SerialNumber != cert.SerialNumber) cert = _certClick;
+
+                dteSign = DateTime.Now;
+                if (vString._getValueToString(_obj.DateSign).Length > 0) dteSign = Convert.ToDateTime(vString._getValueToString(_obj.DateSign));
+                DateTime dteCert = cert.NotAfter;
+                if (dteCert.Date >= dteSign.Date) break;
+                else
+                {
+                    Publib._showError("Thông tin chứng thư đã hết hạn.\r\nĐề nghị kiểm tra lại.", "Thông báo");
+                    cert = null;
+                }
+            }
+            try
+            {
+                _obj.Content = Security._base64Encode(Security._decodeBase64Zlib(vString._getValueToString(_obj.Content)));
+            }
+            catch
+            {
+                _obj.Content = vString._getValueToString(_obj.Content);
+            }
+            string _friendlyName = "", _error = "";
+            string _content = wSigner.Signer.SingServer(cert, dteSign, vString._getValueToString(_obj.AppCode), _obj, ref _friendlyName, ref _error);
+            if (_content.Length > 0)
+            {
+                _status = "success";
+                _mess = "Quá trình ký thành công!";
+                string _sJson = ""; 
+                objOuput _oOut = new objOuput();
+                _oOut.Name = _obj.Name;
+                _oOut.Content = _content;
+                
+                _sJson = JsonConvert.SerializeObject(new { SvcName = _SvcName, Status = _status, Description = _mess, Data = _oOut });
+                if (_oConfig.c_logs) vLogs._writeFileText(Publib.PathLogOutputs, Guid.NewGuid().ToString() + ".txt", _sJson);
+                socket.Send(_sJson);
+            }
+            else _sendError(socket, "error", _error, _SvcName);
+        }
         void _getVersion(IWebSocketConnection socket, string _SvcName)
         {
             string _status = "success";

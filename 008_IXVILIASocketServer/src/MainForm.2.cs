@@ -434,7 +434,7 @@ namespace IXVILIA.SocketServer
                 {
                     try
                     {
-                        DateTime _folderCreateDate = item.CreationTime;
+                        DateTime _folderCreateDate = item.LastWriteTime;
                         DateTime _folderCreateDateNext = _folderCreateDate.AddDays(1);
                         if (_folderCreateDateNext <= _now)
                             System.IO.Directory.Delete(item.FullName, true);
@@ -465,7 +465,7 @@ namespace IXVILIA.SocketServer
                 {
                     try
                     {
-                        DateTime _folderCreateDate = item.CreationTime;
+                        DateTime _folderCreateDate = item.LastWriteTime;
                         DateTime _folderCreateDateNext = _folderCreateDate.AddDays(1);
                         if (_folderCreateDateNext <= _now)
                             System.IO.Directory.Delete(item.FullName, true);

@@ -1,87 +1,84 @@
 /*
- * The program's signing commands, in the switch of _saveSignInfo through _signCommand: ixvilia_Sign
- * (the old _signFile, moved here from IXVILIA.Signatures.cs) and the invoice round trip of
- * MainForm.cs (efyvn_exportInvoice, efyvn_cancelInvoice) with the _signFile it calls.
+ * _signFile for the invoice round trip of MainForm.cs (missing from the first commit): it picks the
+ * certificate from the store by the serial numbers the invoicing API lists, checks it against the
+ * sign date and, when the objFile asks, its OCSP status, signs the XML with wSigner.Signer.SingServer
+ * and hands back the signed XML or the error text.
  */
 using IXVILIA.SocketServer.Library;
 using IXVILIA.Signer.Lib;
-using Publib = IXVILIA.SocketServer.Library.Publib;
+using Security = IXVILIA.SocketServer.Library.Security;
 using IXVILIA.WebSocket;
 using Newtonsoft.Json;
 using System;
 using System.Security.Cryptography.X509Certificates;
 using wSigner;
+using wSigner.Revocation;
 
 namespace IXVILIA.SocketServer
 {
     public partial class MainForm
     {
-        partial void _signCommand(IWebSocketConnection socket, objInput oInput, string strMessage, string _SvcName, ref bool _isSign)
+        void _signFile(IWebSocketConnection socket, objFile _obj, string _appCode, string _SvcName, ref string _body, ref bool _isSuccess, bool _isSendSocket)
         {
-            _isSign = true;
-            switch (_SvcName)
+            _isSuccess = false;
+            try
             {
-                case "ixvilia_Sign":
-                    _signFile(socket, oInput.Data, vString._getValueToString(oInput.SvcName));
-                    break;
-                default:
-                    _isSign = false;
-                    break;
+                // chứng thư theo danh sách serial API gửi, không có thì người dùng chọn
+                X509Certificate2 _cert = null;
+                string _listSerial = vString._getValueToString(_obj.ListSerialNumber);
+                if (_listSerial.Length == 0) _cert = CertUtil.GetByDialog(StoreName.My, StoreLocation.CurrentUser, false, true);
+                foreach (string _serial in _listSerial.Split(new[] { ',', ';', ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    _cert = CertUtil.GetBySerial(_serial, StoreName.My, StoreLocation.CurrentUser, false, true);
+                    if (_cert != null) break;
+                }
+
+                DateTime dteSign = DateTime.Now;
+                if (vString._getValueToString(_obj.DateSign).Length > 0) dteSign = Convert.ToDateTime(vString._getValueToString(_obj.DateSign));
+
+                if (_cert == null)
+                    _body = "Không tìm thấy chứng thư số " + _listSerial + "!";
+                else if (_cert.NotBefore.Date > dteSign.Date || _cert.NotAfter.Date < dteSign.Date)
+                    _body = "Thông tin chứng thư đã hết hạn.\r\nĐề nghị kiểm tra lại.";
+                else
+                {
+                    _body = vString._getValueToString(_obj.isCheckOCSP) == "true" ? _checkOCSP(_cert) : "";
+                    if (_body.Length == 0)
+                    {
+                        _obj.Content = Security._base64Encode(vString._getValueToString(_obj.Content));
+                        string _friendlyName = "", _error = "";
+                        string _content = wSigner.Signer.SingServer(_cert, dteSign, _appCode, _obj, ref _friendlyName, ref _error);
+                        _isSuccess = _content.Length > 0;
+                        _body = _isSuccess ? Security._base64Decodeutf8(_content) : _error;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                _body = ex.Message;
+            }
+
+            if (_isSendSocket)
+            {
+                if (_isSuccess) socket.Send(JsonConvert.SerializeObject(new { SvcName = _SvcName, Status = "success", Description = "Quá trình ký thành công!", Data = new objOuput { Name = _obj.Name, Content = _body } }));
+                else _sendError(socket, "error", _body, _SvcName);
             }
         }
 
-        void _signFile(IWebSocketConnection socket, objFile _obj, string _SvcName)
+        /// <summary>
+        /// Trạng thái OCSP của chứng thư: "" khi còn hiệu lực, ngược lại là thông báo lỗi
+        /// </summary>
+        static string _checkOCSP(X509Certificate2 _cert)
         {
-            string _status = "";
-            string _mess = "";
-
-            bool _isSer = true;
-            X509Certificate2 _certClick;
-            DateTime dteSign;
-            while (true)
-            {
-                _isSer = true;
-                _certClick = CertUtil.GetByDialog(StoreName.My, StoreLocation.CurrentUser, false, _isSer);
-                if (_certClick == null)
-                {
-                    _sendError(socket, "error", "Chưa chọn chữ ký số!", _SvcName);
-                    return;
-                }
-
-                if (cert == null || _certClick.SerialNumber != cert.SerialNumber) cert = _certClick;
-
-                dteSign = DateTime.Now;
-                if (vString._getValueToString(_obj.DateSign).Length > 0) dteSign = Convert.ToDateTime(vString._getValueToString(_obj.DateSign));
-                DateTime dteCert = cert.NotAfter;
-                if (dteCert.Date >= dteSign.Date) break;
-                else
-                {
-                    Publib._showError("Thông tin chứng thư đã hết hạn.\r\nĐề nghị kiểm tra lại.", "Thông báo");
-                    cert = null;
-                }
-            }
+            bool? _isGood = null;
             try
             {
-                _obj.Content = Security._decodeBase64Zlib(vString._getValueToString(_obj.Content));
+                Org.BouncyCastle.X509.X509Certificate _bcCert = Org.BouncyCastle.Security.DotNetUtilities.FromX509Certificate(_cert);
+                _isGood = OcspClient.IsGood(OcspClient.Query(_bcCert, OcspClient.FetchIssuerCert(_bcCert)));
             }
-            catch
-            {
-                _obj.Content = vString._getValueToString(_obj.Content);
-            }
-            string _content = Signer.SingServer(cert, dteSign, vString._getValueToString(_obj.Content), vString._getValueToString(_obj.Extension), vString._getValueToString(_obj.NodeSign));
-            if (_content.Length > 0)
-            {
-                _status = "success";
-                _mess = "Quá trình ký thành công!";
-                string _sJson = ""; 
-                objOuput _oOut = new objOuput();
-                _oOut.Name = _obj.Name;
-                _oOut.Content = _content;
-                
-                _sJson = JsonConvert.SerializeObject(new { SvcName = _SvcName, Status = _status, Description = _mess, Data = _oOut });
-                if (_oConfig.c_logs) vLogs._writeFileText(Publib.PathLogOutputs, Guid.NewGuid().ToString() + ".txt", _sJson);
-                socket.Send(_sJson);
-            }
+            catch { }
+            if (_isGood == true) return "";
+            return _isGood == false ? "Chứng thư số đã bị thu hồi!" : "Không kiểm tra được trạng thái chứng thư số (OCSP)!";
         }
     }
 }

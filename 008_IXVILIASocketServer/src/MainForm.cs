@@ -9,7 +9,6 @@
 using IXVILIA.Signer.Lib;
 using Publib = IXVILIA.SocketServer.Library.Publib;
 using IXVILIA.SocketServer.Library;
-using IXVILIADataAccess;
 using MetroFramework.Forms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -17,7 +16,6 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using IXVILIA.WebSocket;
-using Signer;
 
 namespace IXVILIA.SocketServer
 {

@@ -20,7 +20,10 @@ namespace SocketServer.Tests
         public string Exe => Path.Combine(Dir, "IXVILIA.Signatures.exe");
         readonly Process _process;
 
-        public Program008(string linkApiVersion)
+        /// <summary>bin/testcert of .ci/testcert.sh: the signer certificate is in Mono's store.</summary>
+        public static readonly string CertDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../testcert"));
+
+        public Program008(string linkApiVersion, string linkApiIhd = "http://127.0.0.1:8091/")
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
             Directory.CreateDirectory(Path.Combine(Dir, ".mono/registry/CurrentUser/software/microsoft/windows/currentversion/run"));
@@ -28,11 +31,15 @@ namespace SocketServer.Tests
             Process.Start("sh", $"-c \"cp -s {bin}/*.dll {bin}/IXVILIA.Signatures.exe* {Dir}/\"").WaitForExit();
             File.WriteAllText(Path.Combine(Dir, "Config/config.xml"), File.ReadAllText(Path.Combine(bin, "Config/config.xml"))
                 .Replace("<c_port>6868</c_port>", $"<c_port>{Port}</c_port>")
-                .Replace("http://127.0.0.1:8765/", linkApiVersion));
+                .Replace("http://127.0.0.1:8765/", linkApiVersion).Replace("http://127.0.0.1:8091/", linkApiIhd));
 
             ProcessStartInfo psi = new ProcessStartInfo("mono", "IXVILIA.Signatures.exe") { WorkingDirectory = Dir, UseShellExecute = false };
             psi.EnvironmentVariables["HOME"] = Dir;
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            // the certificate store stays the user's; the certificate picker takes the test signer
+            psi.EnvironmentVariables["XDG_CONFIG_HOME"] = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+            if (File.Exists(Path.Combine(CertDir, "signer.serial")))
+                psi.EnvironmentVariables["IXVILIA_CERT_SERIAL"] = File.ReadAllText(Path.Combine(CertDir, "signer.serial")).Trim();
             _process = Process.Start(psi);
             for (int i = 0; i < 100 && !Listening(); i++) Thread.Sleep(300);
         }
