@@ -38,6 +38,7 @@ namespace wSigner
         {
             LastTimings = "";
             LastCryptoTimings = "";
+            Library.PerfLog.Reset();
             string fileName = "", strReturn = "";
             var sw = Stopwatch.StartNew();
             var signer = DocumentSigner.For(_obj.Extension.ToLower());

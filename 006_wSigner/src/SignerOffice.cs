@@ -44,7 +44,7 @@ namespace wSigner
                     doc.AddSignature(signHandler, true);
                     signHandler.AddDocument();
                     signHandler.SignatureTime.Value = _dteSign;
-                    signHandler.SignatureTime.ValueUTC = dteSign.AddHours(-7);
+                    signHandler.SignatureTime.ValueUTC = dteSign.ToUniversalTime();
                     signHandler.Sign(certD);
                 }
                 else
@@ -55,7 +55,7 @@ namespace wSigner
                         doc.AddSignature(signHandler, true);
                         signHandler.AddDocument();
                         signHandler.SignatureTime.Value = _dteSign;
-                        signHandler.SignatureTime.ValueUTC = dteSign.AddHours(-7);
+                        signHandler.SignatureTime.ValueUTC = dteSign.ToUniversalTime();
                         signHandler.Sign(certD);
                     }
                     else
@@ -75,7 +75,7 @@ namespace wSigner
                                 doc.AddSignature(signHandler, true);
                                 signHandler.AddDocument();
                                 signHandler.SignatureTime.Value = _dteSign;
-                                signHandler.SignatureTime.ValueUTC = dteSign.AddHours(-7);
+                                signHandler.SignatureTime.ValueUTC = dteSign.ToUniversalTime();
                                 signHandler.Sign(certD);
                             }
                             else

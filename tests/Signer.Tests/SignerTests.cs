@@ -27,7 +27,12 @@ namespace Signer.Tests
 
         public static void Start()
         {
-            lock (_lock) if (_server == null) { _server = new PkiServer.Server(Dir); _server.Start(18080); }
+            lock (_lock)
+                if (_server == null)
+                {
+                    _server = new PkiServer.Server(Dir);
+                    try { _server.Start(18080); } catch (Exception ex) when (ex is System.Net.HttpListenerException || ex is System.Net.Sockets.SocketException) { } // already served by another test run
+                }
         }
     }
 
