@@ -65,16 +65,6 @@ namespace SocketServer.Tests
             Assert.Equal("Sai thông tin", inv.DestroyReason);
             Assert.Contains("Signature", inv.CancelXml);
         }
-
-        [Fact]
-        public void SignFile_SignsTheXmlWithThePickedCertificate()
-        {
-            string xml = "<HDon><DLHDon Id=\"data\"><SHDon>1</SHDon></DLHDon><DSCKS><NBan /></DSCKS></HDon>";
-            JObject r = JObject.Parse(_s.Program.Ask("{\"SvcName\":\"ixvilia_Sign\",\"Data\":{\"Content\":\"" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(xml)) +
-                "\",\"Extension\":\"xml\",\"NodeSign\":\"/HDon/DSCKS/NBan\",\"IdSigner\":\"data\",\"AppCode\":\"IHDTT78\",\"Name\":\"hd.xml\"}}"));
-            Assert.Equal("success", (string)r["Status"]);
-            Assert.Contains("<SignatureValue>", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)r["Data"]["Content"])));
-        }
     }
 
     public class InvoiceMistakeTests : IClassFixture<NoCertificateSetup>

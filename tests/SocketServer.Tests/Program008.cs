@@ -21,7 +21,8 @@ namespace SocketServer.Tests
         readonly Process _process;
 
         /// <summary>bin/testcert of .ci/testcert.sh: the signer certificate is in Mono's store.</summary>
-        public static readonly string CertDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../testcert"));
+        public static readonly string CertDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+            Directory.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testcert")) ? "testcert" : "../testcert"));
 
         public Program008(string linkApiVersion, string linkApiIhd = "http://127.0.0.1:8091/")
         {

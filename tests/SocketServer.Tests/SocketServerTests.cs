@@ -46,6 +46,16 @@ namespace SocketServer.Tests
             Assert.Equal(Environment.MachineName, (string)r["Data"]["MachineName"]);
         }
 
+        [Fact]
+        public void SignFile_SignsTheXmlWithThePickedCertificate()
+        {
+            string xml = "<HDon><DLHDon Id=\"data\"><SHDon>1</SHDon></DLHDon><DSCKS><NBan /></DSCKS></HDon>";
+            JObject r = Ask("{\"SvcName\":\"ixvilia_Sign\",\"Data\":{\"Content\":\"" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(xml)) +
+                "\",\"Extension\":\"xml\",\"NodeSign\":\"/HDon/DSCKS/NBan\",\"IdSigner\":\"data\",\"AppCode\":\"IHDTT78\",\"Name\":\"hd.xml\"}}");
+            Assert.Equal("success", (string)r["Status"]);
+            Assert.Contains("<SignatureValue>", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)r["Data"]["Content"])));
+        }
+
         [Theory]
         [InlineData("", "Dữ liệu đầu vào chưa có!")]
         [InlineData("{\"SvcName\":\"ixvilia_Unknown\"}", "Dữ liệu đầu vào không hợp lệ!")]
