@@ -71,6 +71,7 @@ namespace IXVILIA.SocketServer
                     _DateFrom += "-" + (_from.Day < 10 ? "0" : "") + _from.Day.ToString();
                     _DateFrom += " " + (_from.Hour < 10 ? "0" : "") + _from.Hour.ToString();
                     _DateFrom += ":" + (_from.Minute < 10 ? "0" : "") + _from.Minute.ToString();
+                    _DateFrom += ":" + (_from.Second < 10 ? "0" : "") + _from.Second.ToString();
                     _DateFrom += "." + (_from.Millisecond >= 100 ? "" : _from.Millisecond >= 10 ? "0" : "00") + _from.Millisecond.ToString();
 
                     _DateTo = _to.Year.ToString();
@@ -78,6 +79,7 @@ namespace IXVILIA.SocketServer
                     _DateTo += "-" + (_to.Day < 10 ? "0" : "") + _to.Day.ToString();
                     _DateTo += " " + (_to.Hour < 10 ? "0" : "") + _to.Hour.ToString();
                     _DateTo += ":" + (_to.Minute < 10 ? "0" : "") + _to.Minute.ToString();
+                    _DateTo += ":" + (_to.Second < 10 ? "0" : "") + _to.Second.ToString();
                     _DateTo += "." + (_to.Millisecond >= 100 ? "" : _to.Millisecond >= 10 ? "0" : "00") + _to.Millisecond.ToString();
 
                     objChungThu itemChungThu = new objChungThu();
