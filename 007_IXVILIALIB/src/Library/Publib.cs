@@ -2465,7 +2465,7 @@ namespace IXVILIA.LIB.Library
                     }
 
                     //Request
-                    OcspReq request = checkOCSP.GenerateOcspRequest(bcSubCer, bcUserCert.SerialNumber);
+                    OcspReq request = IXVILIA.Signer.Lib.checkOCSP.GenerateOcspRequest(bcSubCer, bcUserCert.SerialNumber);
 
                     // send the request and receive the response
                     byte[] binaryResp = null;
@@ -2583,8 +2583,8 @@ namespace IXVILIA.LIB.Library
                 {
                     // Chứng thư của máy chủ OCSP phải do CA phát hành và có mục đích OCSPSigning
                     cert.Verify(SubCer.GetPublicKey());
-                    IList eku = cert.GetExtendedKeyUsage();
-                    if (eku != null && eku.Contains("1.3.6.1.5.5.7.3.9"))
+                    var eku = cert.GetExtendedKeyUsage();
+                    if (eku != null && eku.Contains(new Org.BouncyCastle.Asn1.DerObjectIdentifier("1.3.6.1.5.5.7.3.9")))
                         return cert.GetPublicKey();
                 }
                 catch (Exception)

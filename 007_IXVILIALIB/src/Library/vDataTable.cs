@@ -32,6 +32,25 @@ namespace IXVILIA.LIB.Library
         }
 
         /// <summary>
+        /// Bảng rỗng có các cột là tiêu đề của tệp Excel mẫu: tìm ô có chữ _columnNameStart ở trang đầu,
+        /// _row nhận dòng của ô đó, các cột là các ô khác rỗng từ ô đó sang phải
+        /// </summary>
+        public static DataTable _getHeaderToFileExCell(string _pathFile, ref int _row, string _columnNameStart)
+        {
+            DataTable _dt = new DataTable();
+            Aspose.Cells.Cells _cells = new Aspose.Cells.Workbook(_pathFile).Worksheets[0].Cells;
+            Aspose.Cells.Cell _cell = _cells.Find(_columnNameStart, null, new Aspose.Cells.FindOptions { LookInType = Aspose.Cells.LookInType.Values });
+            if (_cell == null) return _dt;
+            _row = _cell.Row;
+            for (int _col = _cell.Column; vString._getValueToString(_cells[_row, _col].StringValue) != ""; _col++)
+            {
+                string _name = vString._getValueToString(_cells[_row, _col].StringValue);
+                if (!_dt.Columns.Contains(_name)) _dt.Columns.Add(_name);
+            }
+            return _dt;
+        }
+
+        /// <summary>
         /// Như _convertDataTableToList (số được đổi sang kiểu decimal của thuộc tính)
         /// </summary>
         public static List<T> _convertDataTableToListDecimal<T>(DataTable _dt, T _obj) where T : new()
