@@ -32,6 +32,15 @@ namespace DevExpress.Utils
         public Color BorderColor { get; set; }
         public TextOptions TextOptions { get; } = new TextOptions();
         public AppearanceOptions Options { get; } = new AppearanceOptions();
+
+        /// <summary>Draws the text in the rectangle with this appearance's font, colour and alignment.</summary>
+        public void DrawString(DevExpress.Utils.Drawing.GraphicsCache cache, string text, Rectangle bounds)
+        {
+            if (cache == null || cache.Graphics == null) return;
+            var format = new StringFormat { Alignment = TextOptions.HAlignment == HorzAlignment.Far ? StringAlignment.Far : TextOptions.HAlignment == HorzAlignment.Center ? StringAlignment.Center : StringAlignment.Near, LineAlignment = StringAlignment.Center };
+            using (var brush = new SolidBrush(ForeColor.IsEmpty ? Color.Black : ForeColor))
+                cache.Graphics.DrawString(text, Font ?? SystemFonts.DefaultFont, brush, bounds, format);
+        }
     }
 
     public class FormatInfo
@@ -44,4 +53,15 @@ namespace DevExpress.Utils
 namespace DevExpress.Data
 {
     public enum SummaryItemType { Sum, Min, Max, Count, Average, Custom, None }
+    public enum ColumnSortOrder { None, Ascending, Descending }
+}
+
+namespace DevExpress.Utils.Drawing
+{
+    /// <summary>Holds the Graphics custom drawing paints on.</summary>
+    public class GraphicsCache
+    {
+        public GraphicsCache(System.Drawing.Graphics graphics) { Graphics = graphics; }
+        public System.Drawing.Graphics Graphics { get; private set; }
+    }
 }

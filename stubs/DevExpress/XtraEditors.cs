@@ -17,7 +17,20 @@ namespace DevExpress.XtraEditors.Controls
 namespace DevExpress.XtraEditors.Mask
 {
     public enum MaskType { None, Numeric, Simple, RegEx, DateTime }
+
+    public class MaskProperties
+    {
+        public string EditMask { get; set; }
+        public MaskType MaskType { get; set; }
+        public bool IgnoreMaskBlank { get; set; } = true;
+        public char PlaceHolder { get; set; } = '_';
+        public bool SaveLiteral { get; set; } = true;
+        public bool UseMaskAsDisplayFormat { get; set; }
+    }
 }
+
+namespace DevExpress.XtraEditors.ViewInfo { public class BaseEditViewInfo { } }
+namespace DevExpress.XtraGrid.Repository { public class RepositoryItemGridLookUpEditBase : DevExpress.XtraEditors.Repository.RepositoryItem { } }
 
 namespace DevExpress.XtraEditors
 {
@@ -69,6 +82,7 @@ namespace DevExpress.XtraEditors.Repository
         public int MaxLength { get { return _owner != null ? _owner.MaxLength : 0; } set { if (_owner != null) _owner.MaxLength = value; } }
         public bool AllowMouseWheel { get; set; }
         public DefaultBoolean AllowNullInput { get; set; }
+        public DevExpress.XtraEditors.Mask.MaskProperties Mask { get; } = new DevExpress.XtraEditors.Mask.MaskProperties();
     }
 
     public class RepositoryItemCheckEdit : RepositoryItem { }
