@@ -886,6 +886,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                                 page1 = doc1.Pages.AddNewPage();
                                                 break;
                                             case "A4_NGANG":
+                                                page1 = doc1.Pages.AddNewPage(PdfPageSize.A4, new Margins(0, 0, 0, 0), PdfPageOrientation.Landscape);
                                                 break;
                                             case "A5_NGANG":
                                                 page1 = doc1.Pages.AddNewPage(PdfPageSize.A5, new Margins(0, 0, 0, 0),
@@ -912,6 +913,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                                 page = doc.Pages.AddNewPage();
                                                 break;
                                             case "A4_NGANG":
+                                                page = doc.Pages.AddNewPage(PdfPageSize.A4, new Margins(0, 0, 0, 0), PdfPageOrientation.Landscape);
                                                 break;
                                             case "A5_NGANG":
                                                 page = doc.Pages.AddNewPage(PdfPageSize.A5, new Margins(0, 0, 0, 0),

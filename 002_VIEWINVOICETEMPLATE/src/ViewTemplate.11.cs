@@ -425,6 +425,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         oPage = document.Pages.AddNewPage();
                                         break;
                                     case "A4_NGANG":
+                                        oPage = document.Pages.AddNewPage(EvoPdf.PdfPageSize.A4, new EvoPdf.Margins(0, 0, 0, 0), EvoPdf.PdfPageOrientation.Landscape);
                                         break;
                                     case "A5_NGANG":
                                         oPage = document.Pages.AddNewPage(EvoPdf.PdfPageSize.A5, new EvoPdf.Margins(0, 0, 0, 0), EvoPdf.PdfPageOrientation.Landscape);

@@ -82,7 +82,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                 case "A4_NGANG":
                                     break;
                                 case "A5_NGANG":
-                                    if (watermark_image_height > 888)
+                                    if (watermark_image_height > 842)
                                         watermark_image_height = 842;
                                     if (watermark_image_width > 595)
                                         watermark_image_width = 595;
@@ -716,6 +716,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                                 page_Temp = document_Temp.Pages.AddNewPage();
                                                 break;
                                             case "A4_NGANG":
+                                                page_Temp = document_Temp.Pages.AddNewPage(PdfPageSize.A4, new Margins(0, 0, 0, 0), PdfPageOrientation.Landscape);
                                                 break;
                                             case "A5_NGANG":
                                                 page_Temp = document_Temp.Pages.AddNewPage(PdfPageSize.A5, new Margins(0, 0, 0, 0), PdfPageOrientation.Landscape);
@@ -766,6 +767,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                             _page = document.Pages.AddNewPage();
                                             break;
                                         case "A4_NGANG":
+                                            _page = document.Pages.AddNewPage(PdfPageSize.A4, new Margins(0, 0, 0, 0), PdfPageOrientation.Landscape);
                                             break;
                                         case "A5_NGANG":
                                             _page = document.Pages.AddNewPage(PdfPageSize.A5, new Margins(0, 0, 0, 0), PdfPageOrientation.Landscape);
@@ -927,6 +929,8 @@ namespace VIEW.INVOICE.TEMPLATE
                             _strResult = JsonConvert.SerializeObject(new { status = "error", message = resultCheck, request_id = _session });
                         }
                     }
+                    else
+                        _strResult = JsonConvert.SerializeObject(new { status = "error", message = resultCheck, request_id = _session });
                 }
             }
             catch (Exception ex)

@@ -24,7 +24,6 @@ using DevExpress.XtraReports.UI;
 using IXVILIA.LIB.API;
 using System.Web.UI.HtmlControls;
 
-using IXVILIA.LIB.ConvertFont.UTF8;
 using DevExpress.XtraReports.Serialization;
 
 namespace VIEW.INVOICE.TEMPLATE
@@ -1330,6 +1329,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         page = pdfDocument.Pages.AddNewPage();
                                         break;
                                     case "A4_NGANG":
+                                        page = pdfDocument.Pages.AddNewPage(PdfPageSize.A4, new Margins(0, 0, 0, 0), PdfPageOrientation.Landscape);
                                         break;
                                     case "A5_NGANG":
                                         page = pdfDocument.Pages.AddNewPage(PdfPageSize.A5, new Margins(0, 0, 0, 0), PdfPageOrientation.Landscape);

@@ -31,19 +31,12 @@ using Zen;
 using Zen.Barcode;
 using VIEW.INVOICE.TEMPLATE.Library;
 
-using MODEL.REPORT;
 
-using IXVILIA.Library;
-using IXVILIA.Report.Library;
-using IXVILIA.Controls;
 
 using System.Drawing.Design;
 using Newtonsoft.Json.Linq;
 
 using EvoPdf;
-using EvoPdf.Forms;
-using EvoPdf.HtmlToPdf;
-using EvoPdfToImage;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Cryptography;
 using Newtonsoft.Json;

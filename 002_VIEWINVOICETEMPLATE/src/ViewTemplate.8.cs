@@ -89,7 +89,7 @@ namespace VIEW.INVOICE.TEMPLATE
             if (processData)
             {
                 //check valid request
-                string retValid = this._validData(objTemplaceIn, true);
+                string retValid = _validData(objTemplaceIn, true);
                 // _validData returns an empty string when the request passes. Any other text is
                 // sent back unchanged as the error message.
                 if (retValid == "")

@@ -100,8 +100,8 @@ namespace VIEW.INVOICE.TEMPLATE
                 //class settings
                 objSettings oSettings = new objSettings();
                 oSettings._oProxyClient = objProxyClient._getProxyClient();
-                oSettings._oServerConfigHoaDon = new objServerConfig() { Url = "https://api.example/api/v1/" };
-                oSettings._oServerConfigVan = new objServerConfig() { Url = "https://erp.example/api/service/ihoadon/v1/", UserName = "superadmin", Pass = "<VAN_PASSWORD>" };
+                oSettings._oServerConfigHoaDon = new objServerConfig() { Url = vPublib.UrlApiHoaDon };
+                oSettings._oServerConfigVan = new objServerConfig() { Url = vPublib.UrlApiVan, UserName = "superadmin", Pass = "<VAN_PASSWORD>" };
                 oSettings._oSystemPara = new objSystemPara();
                 UserModel _oUserModel = new UserModel()
                 {

@@ -9,11 +9,6 @@
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using IXVILIA.LIB;
-using IXVILIA.LIB.Constain;
-using IXVILIA.LIB.MODELS.INVOICE;
-using IXVILIA.LIB.MODELS.TEMPLATE;
-using IXVILIA.LIB.SERVICE;
-using EVOPDFTOIMAGECOMLib;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -69,9 +64,9 @@ namespace VIEW.INVOICE.TEMPLATE
         private int _countInvoices = 0;
         bool isNoHead = false;
         /// <summary>
-        /// Stays null until a template is assigned.
+        /// An empty template until the request's own is assigned (the delivery-note preview sets its spacing first).
         /// </summary>
-        Models.Input.template _objTypeForms = null;
+        Models.Input.template _objTypeForms = new Models.Input.template();
         /// <summary>
         /// GenRenderer is called from a field initializer, which cannot use instance members, so it
         /// has to be static. It takes a first string argument, a value key, a data field name and

@@ -15,6 +15,8 @@ namespace VIEW.INVOICE.TEMPLATE.Library
         public static string PathRoot { get => AppDomain.CurrentDomain.BaseDirectory; }
         public static bool isLog { get => NumberUtils._attemptConvertBool(WebConfigurationManager.AppSettings["isLog"]); }//########## <add key="isLog" value="0"/> Is đánh dấu On\Off ghi log hệ thống ##########
         public static bool isStartHtml { get => NumberUtils._attemptConvertBool(WebConfigurationManager.AppSettings["isStartHtml"]); }//########## <add key="isStartHtml" value="1"/> ##########
+        public static string UrlApiHoaDon { get => WebConfigurationManager.AppSettings["UrlApiHoaDon"]; }//########## <add key="UrlApiHoaDon" value="http://127.0.0.1:8091/api/v1/"/> Địa chỉ API hóa đơn (xem bản thảo) ##########
+        public static string UrlApiVan { get => WebConfigurationManager.AppSettings["UrlApiVan"]; }//########## <add key="UrlApiVan" value="http://127.0.0.1:8091/api/service/ihoadon/v1/"/> Địa chỉ API iVAN (xem bản thảo) ##########
         public static string PathCerIssuer
         {
             get
@@ -49,7 +51,7 @@ namespace VIEW.INVOICE.TEMPLATE.Library
         {
             get
             {
-                string path = PathRoot + @"DataFiles\Images\";
+                string path = Path.Combine(PathRoot, "DataFiles", "Images") + Path.DirectorySeparatorChar; // Image.FromFile hands the path to GDI+ as it is
                 if (!System.IO.Directory.Exists(path))
                     System.IO.Directory.CreateDirectory(path);
                 return path;
