@@ -24,7 +24,6 @@ using DevExpress.XtraReports.UI;
 using IXVILIA.LIB.API;
 using System.Web.UI.HtmlControls;
 
-using DevExpress.XtraReports.Serialization;
 
 namespace VIEW.INVOICE.TEMPLATE
 {
