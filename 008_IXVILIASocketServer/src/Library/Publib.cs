@@ -128,7 +128,8 @@ namespace IXVILIA.SocketServer.Library
         {
             get
             {
-                return PathRootApplication + "\\IXVILIA-GETVERSION.exe";
+                // Path.Combine: under Mono a program started by a path with a backslash misses its .exe.config
+                return Path.Combine(PathRootApplication, "IXVILIA-GETVERSION.exe");
             }
         }
 
