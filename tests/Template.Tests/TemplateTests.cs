@@ -20,17 +20,17 @@ namespace Template.Tests
             if (setup != null && !setup.ApplicationBase.EndsWith("/")) setup.ApplicationBase += "/";
         }
 
-        static JObject _request(Action<JObject> change = null)
+        internal static JObject _request(Action<JObject> change = null)
         {
             JObject req = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TemplateData", "request.json")));
             change?.Invoke(req);
             return req;
         }
 
-        static JObject _call(object service, string method, JObject req, string session = "s1")
+        internal static JObject _call(object service, string method, JObject req, string session = "s1")
             => JObject.Parse((string)service.GetType().GetMethod(method).Invoke(service, new object[] { req.ToString(), session }));
 
-        static UglyToad.PdfPig.PdfDocument _pdf(JObject reply)
+        internal static UglyToad.PdfPig.PdfDocument _pdf(JObject reply)
         {
             Assert.True((string)reply["status"] == "success", (string)reply["message"]);
             return UglyToad.PdfPig.PdfDocument.Open(Convert.FromBase64String((string)reply["message"]));

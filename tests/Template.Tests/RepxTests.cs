@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using DevExpress.XtraReports.UI;
+using Newtonsoft.Json.Linq;
+using VIEW.INVOICE.TEMPLATE;
+using Xunit;
+
+namespace Template.Tests
+{
+    /// <summary>The .repx previews, with a layout in the report stand-in's format: a title and the bound invoice number.</summary>
+    public class RepxTests
+    {
+        static JObject _request(int rows = 1)
+        {
+            var report = new XtraReport();
+            var detail = new DetailBand { Name = "Detail" };
+            detail.Controls.Add(new XRLabel { Name = "lblTitle", Text = "HÓA ĐƠN MẪU" });
+            for (int i = 0; i < rows; i++) detail.Controls.Add(new XRLabel { Name = "lblSoHD" + i, Text = "Số", LocationF = new System.Drawing.PointF(0, 30 + i * 30) });
+            report.Bands.Add(detail);
+            using (var ms = new MemoryStream())
+            {
+                report.SaveLayout(ms);
+                return TemplateTests._request(r => r["data"]["template"]["content"] = Convert.ToBase64String(ms.ToArray()));
+            }
+        }
+
+        [Theory]
+        [InlineData("efyvn_previewInvoice")]
+        [InlineData("efyvn_viewInvoiceParallel")]
+        public void RepxPreviewGivesPdf(string method)
+        {
+            using (var pdf = TemplateTests._pdf(TemplateTests._call(new ViewTemplateRepx(), method, _request())))
+                Assert.Contains("MẪU", string.Join(" ", System.Linq.Enumerable.Select(pdf.GetPage(1).GetWords(), w => w.Text)));
+        }
+
+        [Fact]
+        public void OnePageInvoiceDoesNotOverflow()
+        {
+            Assert.Equal("success", (string)TemplateTests._call(new ViewTemplateRepx(), "efyvn_overflowPageInvoice", _request())["status"]);
+        }
+
+        [Fact]
+        public void EditTemplateReturnsChangedLayout()
+        {
+            JObject req = _request();
+            req["data"]["template"]["watermark_text"] = "BẢN NHÁP";
+            JObject reply = TemplateTests._call(new ViewTemplateRepx(), "efyvn_editTemplateInvoice", req);
+            Assert.Equal("success", (string)reply["status"]);
+            Assert.NotEqual("", (string)reply["template"]);
+        }
+
+        [Theory]
+        [InlineData("..\\..\\..\\x")]
+        [InlineData("../../../x")]
+        public void SessionOutsideTheTempFolderIsRefused(string session)
+        {
+            Assert.Contains("Phiên làm việc không hợp lệ", (string)TemplateTests._call(new ViewTemplateRepx(), "efyvn_previewInvoice", _request(), session)["message"]);
+            Assert.Equal("Dữ liệu đầu vào không hợp lệ", (string)TemplateTests._call(new ViewTemplate(), "efyvn_previewInvoiceDraft", _request(), session)["message"]);
+        }
+    }
+}
