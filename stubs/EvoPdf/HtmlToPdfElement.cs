@@ -32,6 +32,9 @@ namespace EvoPdf
         protected float _x, _y, _width, _height;
 
         public HtmlToPdfElement(string htmlString, string baseUrl) { _html = htmlString; }
+        /// <summary>An element at (x, y) of the given size (0: to the right edge / as high as its text).</summary>
+        public HtmlToPdfElement(float x, float y, float width, float height, string htmlString, string baseUrl, string referer)
+            : this(htmlString, baseUrl) { _x = x; _y = y; _width = width; _height = height; }
 
         public int HtmlViewerWidth { get; set; } = 1024;
         public int HtmlViewerZoom { get; set; } = 100;
@@ -119,13 +122,38 @@ namespace EvoPdf
     public class HtmlToPdfVariableElement : HtmlToPdfElement
     {
         public HtmlToPdfVariableElement(float x, float y, float width, float height, string htmlString, string baseUrl, string referer)
-            : base(htmlString, baseUrl) { _x = x; _y = y; _width = width; _height = height; }
+            : base(x, y, width, height, htmlString, baseUrl, referer) { }
     }
 
+    public class PdfDocumentOptions
+    {
+        public PdfPageSize PdfPageSize { get; set; } = PdfPageSize.A4;
+        public PdfPageOrientation PdfPageOrientation { get; set; }
+        public float BottomSpacing { get; set; }
+        public bool ShowFooter { get; set; }
+    }
+
+    /// <summary>Converts a whole HTML page: one document from its options, the HTML laid out from the first page on.</summary>
     public class HtmlToPdfConverter
     {
         public string LicenseKey { get; set; }
+        public int HtmlViewerWidth { get; set; } = 1024;
+        public int ConversionDelay { get; set; }
+        public bool ClipHtmlView { get; set; }
+        public PdfDocumentOptions PdfDocumentOptions { get; } = new PdfDocumentOptions();
         public event BeforeRenderPdfPageDelegate BeforeRenderPdfPageEvent;
+        public event AfterRenderPdfPageDelegate AfterRenderPdfPageEvent;
+
+        public byte[] ConvertHtml(string html, string baseUrl)
+        {
+            var document = new Document { LicenseKey = LicenseKey };
+            PdfPage page = document.Pages.AddNewPage(PdfDocumentOptions.PdfPageSize, new Margins(0, 0, 0, 0), PdfDocumentOptions.PdfPageOrientation);
+            var element = new HtmlToPdfElement(html, baseUrl) { HtmlViewerWidth = HtmlViewerWidth, BottomSpacing = PdfDocumentOptions.BottomSpacing, ConversionDelay = ConversionDelay, ClipHtmlView = ClipHtmlView };
+            if (BeforeRenderPdfPageEvent != null) element.BeforeRenderPdfPageEvent += BeforeRenderPdfPageEvent;
+            if (AfterRenderPdfPageEvent != null) element.AfterRenderPdfPageEvent += AfterRenderPdfPageEvent;
+            page.AddElement(element);
+            return document.Save();
+        }
     }
 
     public class HtmlToImageConverter
