@@ -737,8 +737,8 @@ namespace IXVILIA.LIB.Library
     public static bool _deleteDb(objSettings _objSettings)
     {
       // Issues DROP DATABASE twice, once for DataBaseName and then for DataBaseFileName, each on
-      // its own connection through _execSqlString, which turns errors into false. The second
-      // result overwrites the first, so the return value reflects only the DataBaseFileName drop.
+      // its own connection through _execSqlString, which turns errors into false. The return
+      // value is true only when both drops succeed.
       // The catch sees only failures outside those calls, such as null settings.
       try
       {
@@ -767,7 +767,7 @@ namespace IXVILIA.LIB.Library
         string _query = "DROP DATABASE " + _dbName + ";";
         string _queryDeleteFile = "DROP DATABASE " + _dbNameFile + ";";
         _result = _execSqlString(_objSettings, _query);
-        _result = _execSqlString(_objSettings, _queryDeleteFile);
+        _result = _execSqlString(_objSettings, _queryDeleteFile) && _result;
         return _result;
       }
       catch (Exception ex)
@@ -839,8 +839,8 @@ namespace IXVILIA.LIB.Library
             using (MySqlConnection _sqlCon = new MySqlConnection(_query))
             {
               _sqlCon.Open();
-              // Both providers return a schema table whose database_name column is read in the
-              // loop below.
+              // The schema table names the database in database_name (SQL Server) or SCHEMA_NAME
+              // (MySQL); the loop below reads whichever is present.
               _dt = _sqlCon.GetSchema("Databases");
             }  //lay database tu server theo thiet lap ket noi
             break;
@@ -860,7 +860,7 @@ namespace IXVILIA.LIB.Library
 
         foreach (DataRow dr in _dt.Rows)
         {
-          objGennerateSelectBox _oGennerateSelectBox = new objGennerateSelectBox() { C_CODE = vString._getValueToString(dr.Field<string>("database_name")) };
+          objGennerateSelectBox _oGennerateSelectBox = new objGennerateSelectBox() { C_CODE = vString._getValueToString(dr.Field<string>(_dt.Columns.Contains("database_name") ? "database_name" : "SCHEMA_NAME")) };
           _oGennerateSelectBox.C_NAME = _oGennerateSelectBox.C_CODE;
           if (NumberUtils._attemptConvertDecimal(_oGennerateSelectBox.C_CODE.Replace("ixvilia-ihoadon-", "")) > 0)
           {

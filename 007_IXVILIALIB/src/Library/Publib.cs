@@ -494,13 +494,13 @@ namespace IXVILIA.LIB.Library
                 // the marker. Example: "x (System.Exception: Bad value\r\n at ..." is cut to start
                 // at the marker, the colon sits at index 17, the line break at 28, and
                 // Substring(18, 11) trims to "Bad value".
-                s = s.Substring(s.IndexOf(":") + 1, s.IndexOf(strMessageLineBreak) - s.IndexOf(":"));
+                s = s.Substring(s.IndexOf(":") + 1, (s.IndexOf(strMessageLineBreak) < 0 ? s.Length - 1 : s.IndexOf(strMessageLineBreak)) - s.IndexOf(":"));
                 System.Windows.Forms.MessageBox.Show(s.Trim(), strCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
             else if (s.IndexOf(strMessageSystemException) >= 0)
             {
                 s = s.Substring(s.IndexOf(strMessageSystemException));
-                s = s.Substring(s.IndexOf(":") + 1, s.IndexOf(strMessageLineBreak) - s.IndexOf(":"));
+                s = s.Substring(s.IndexOf(":") + 1, (s.IndexOf(strMessageLineBreak) < 0 ? s.Length - 1 : s.IndexOf(strMessageLineBreak)) - s.IndexOf(":"));
                 System.Windows.Forms.MessageBox.Show(s.Trim(), strCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
             else

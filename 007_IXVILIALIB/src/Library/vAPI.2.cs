@@ -149,7 +149,7 @@ namespace IXVILIA.LIB.Library
                                     _objMessageConfirmPass.ShowDialog();
                                     if (_objMessageConfirmPass._isOK)
                                     {
-                                        objSettingsVan._oServerConfigVan.Pass = _objMessageConfirmPass.txtPass.Text;
+                                        objSettingsVan._oServerConfigVan.Pass = _objSettings._oServerConfigHoaDon.Pass = _objMessageConfirmPass.txtPass.Text;
                                     }
                                     else
                                     {

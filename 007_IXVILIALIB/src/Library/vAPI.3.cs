@@ -248,7 +248,7 @@ namespace IXVILIA.LIB.Library
                         _oMessage.ShowDialog();
                         if (_oMessage._isOK)
                         {
-                            _jsonOutput = _putData(_oSettings, sMethod, sNameAPI, sData, false);
+                            _jsonOutput = _putDataPrime(_oSettings, sMethod, sNameAPI, sData, false);
                             _oData = JsonConvert.DeserializeObject<OutputData.dataOut>(_jsonOutput);
                             if (_oData != null && _oData.status == "success")
                             {
@@ -370,7 +370,7 @@ namespace IXVILIA.LIB.Library
                         _oMessage.ShowDialog();
                         if (_oMessage._isOK)
                         {
-                            _jsonOutput = _putData(_oSettings, sMethod, sNameAPI, sData, false);
+                            _jsonOutput = _putDataCrm(_oSettings, sMethod, sNameAPI, sData);
                             _oData = JsonConvert.DeserializeObject<OutputData.dataOut>(_jsonOutput);
                             if (_oData != null && _oData.status == "success")
                             {
@@ -433,17 +433,17 @@ namespace IXVILIA.LIB.Library
                 {
                     if (proxyDomain.Length > 0)
                     {
-                        _request.Credentials = new NetworkCredential(proxyDomain + @"\" + vString._getValueToString(_oServerConfig.UserName),
-                            vString._getValueToString(_oServerConfig.Pass));
-                        _request.Proxy.Credentials = new NetworkCredential(proxyDomain + @"\" + vString._getValueToString(_oServerConfig.UserName),
-                            vString._getValueToString(_oServerConfig.Pass));
+                        _request.Credentials = new NetworkCredential(proxyDomain + @"\" + vString._getValueToString(_oSettings._oProxyClient.UserName),
+                            vString._getValueToString(_oSettings._oProxyClient.Pass));
+                        _request.Proxy.Credentials = new NetworkCredential(proxyDomain + @"\" + vString._getValueToString(_oSettings._oProxyClient.UserName),
+                            vString._getValueToString(_oSettings._oProxyClient.Pass));
                     }
                     else
                     {
                         _request.Credentials = new NetworkCredential(vString._getValueToString(_oSettings._oProxyClient.UserName),
-                            vString._getValueToString(_oServerConfig.Pass));
+                            vString._getValueToString(_oSettings._oProxyClient.Pass));
                         _request.Proxy.Credentials = new NetworkCredential(vString._getValueToString(_oSettings._oProxyClient.UserName),
-                            vString._getValueToString(_oServerConfig.Pass));
+                            vString._getValueToString(_oSettings._oProxyClient.Pass));
                     }
                 }
                 try

@@ -503,7 +503,7 @@ namespace IXVILIA.LIB.Library
             string sUri = "", encoded = "";
             // The URL and user name come from `_oServerConfigDbOnline`, which must be non-null.
             sUri = vString._getValueToString(_oSettings._oServerConfigDbOnline.Url + sNameAPI);
-            encoded = vString._getValueToString(_oSettings._oServerConfigDbOnline.UserName) + ":" + vString._getValueToString(_oSettings._oServerConfig.Pass);
+            encoded = vString._getValueToString(_oSettings._oServerConfigDbOnline.UserName) + ":" + vString._getValueToString(_oSettings._oServerConfigDbOnline.Pass);
             encoded = Security._base64Encode(encoded);
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(sUri);
             #region

@@ -251,7 +251,7 @@ namespace IXVILIA.LIB.Library
                 if ((sNameAPI != "dangNhapTaiKhoan") && (sNameAPI != "trangThaiNhieuHoaDon") && (sNameAPI != "layThongBao"))
                 {
                     //Neu chua co config LOCK_ACCOUNT
-                    if (rowBlockAcc == null)
+                    if (!isHasRowBlockAcc)
                     {
                         rowBlockAcc.C_VALUE = "true";
                         if (_objSettings._oConnectionType != null && _objSettings._oConnectionType.IsConnectionSuccess)

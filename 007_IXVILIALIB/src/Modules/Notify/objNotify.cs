@@ -98,7 +98,7 @@ namespace IXVILIA.LIB.Modules.Notify
                 List<objNotify> lstNotify = new List<objNotify>();
                 // Sorting by C_NOTIFY_DATE descending puts the newest notification first in the
                 // returned list.
-                string strSql = "select * from T_NoTIFY WHERE C_USER_NAME = @userName Order By C_NOTIFY_DATE DESC";
+                string strSql = "select * from T_NOTIFY WHERE C_USER_NAME = @userName Order By C_NOTIFY_DATE DESC";
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
