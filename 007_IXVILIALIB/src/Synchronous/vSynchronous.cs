@@ -666,12 +666,12 @@ namespace IXVILIA.LIB.Synchronous
                                         #endregion
 
                                     }
-                                    // The busy flag is released only after the loop, so other runs
-                                    // see the sync as active for its whole duration.
-                                    oConfig.C_VALUE = false.ToString();
-                                    ConfigModel._update(_objSettings, oConfig, true);
                                 }
                             }
+                            // The busy flag is released after the loop, also when there was nothing to send, so
+                            // other runs see the sync as active only for its duration.
+                            oConfig.C_VALUE = false.ToString();
+                            ConfigModel._update(_objSettings, oConfig, true);
 
                         }
                     }
