@@ -170,7 +170,7 @@ namespace InvoiceApi
                 {
                     HttpListenerContext ctx;
                     try { ctx = listener.GetContext(); } catch { return; }
-                    try { if (!Handle(ctx)) _send(ctx, 404, new { status = "error", message = "Not found" }); }
+                    try { if (!Handle(ctx)) Server.Handle(ctx); }
                     catch (Exception ex) { Console.WriteLine(ex); }
                 }
             }) { IsBackground = true }.Start();
