@@ -27,7 +27,11 @@ namespace EvoPdf.PdfToImage
                         g.Clear(Color.White);
                         foreach (Word word in page.GetWords())
                             using (var font = new Font(FontFamily.GenericSansSerif, (float)word.Letters[0].PointSize, GraphicsUnit.Point))
-                                g.DrawString(word.Text, font, Brushes.Black, (float)word.BoundingBox.Left * scale, (float)(page.Height - word.BoundingBox.Top) * scale);
+                            {
+                                // Words sit on their baseline: the cell's top is one ascent above it.
+                                float ascent = font.SizeInPoints * font.FontFamily.GetCellAscent(font.Style) / font.FontFamily.GetEmHeight(font.Style) * scale;
+                                g.DrawString(word.Text, font, Brushes.Black, (float)word.BoundingBox.Left * scale, (float)(page.Height - word.Letters[0].StartBaseLine.Y) * scale - ascent);
+                            }
                     }
                     bmp.Save(ms, ImageFormat.Tiff);
                 }
