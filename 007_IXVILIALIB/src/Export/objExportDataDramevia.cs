@@ -8,7 +8,6 @@
  * _replaceSoChungTu support the stamping.
  */
 using IXVILIA.LIB.Database.MySql;
-using IXVILIA.LIB.Library.BLL;
 using IXVILIA.LIB.Model;
 using System;
 using System.Collections.Generic;

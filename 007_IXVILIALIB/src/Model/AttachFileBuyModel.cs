@@ -386,7 +386,7 @@ namespace IXVILIA.LIB.Model
                 else
                     hdNgayKy = vDateTime._getDateTime(_objSettings);
 
-                pathAdditional = Files._getPathTemptLogs(hdNgayKy, "nhanHoaDon");
+                pathAdditional = Files._getPathTemptLogs(hdNgayKy, "nhanHoaDon", "");
                 fileTemp = pathAdditional + "\\hoadon_" + _obj.C_INVOICE_NUMBER + "_" + DateTime.Now.ToString("ddMMyyyy HHmmss") + "-" + nameFile;
 
                 string pathImage = Publib.PathImage + "kyboi.png";

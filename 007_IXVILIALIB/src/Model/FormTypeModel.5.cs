@@ -159,7 +159,7 @@ namespace IXVILIA.LIB.Model
                         // Files._getPathTemptLogs returns for that time.
                         var _thisTime = DateTime.Now;
                         string _minSec = _thisTime.ToString("ddMMyyyy HHmmss");
-                        string _pathFileLogs = Files._getPathTemptLogs(_thisTime, "DongBoMauHoaDonTuTool");
+                        string _pathFileLogs = Files._getPathTemptLogs(_thisTime, "DongBoMauHoaDonTuTool", "");
                         string _pathFile = _pathFileLogs + "\\" + _minSec + "_input";
                         var optionsImg = new DevExpress.XtraPrinting.ImageExportOptions();
                         optionsImg.ExportMode = DevExpress.XtraPrinting.ImageExportMode.SingleFilePageByPage;

@@ -6,13 +6,11 @@
 using IXVILIA.LIB.Database;
 using IXVILIA.LIB.Database.MySql;
 using IXVILIA.LIB.Database.SqlServer;
-using IXVILIA.LIB.Helper;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Web;
-using System.Web.Script.Serialization;
 
 namespace IXVILIA.LIB.Model
 {

@@ -17,7 +17,6 @@ using System.Linq;
 using System.Data.SqlClient;
 using MetroFramework;
 using System.Windows.Forms;
-using System.Web.Services;
 using System.Data;
 using Newtonsoft.Json;
 

@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using IXVILIA.LIB.Library;
-using IXVILIA.LIB.Server;
 
 namespace IXVILIA.LIB.Model {
     /// <summary>

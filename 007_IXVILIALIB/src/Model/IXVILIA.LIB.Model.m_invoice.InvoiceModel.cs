@@ -9,9 +9,11 @@
  */
 using IXVILIA.LIB.Category;
 using IXVILIA.LIB.Library;
-using IXVILIA.LIB.Library.vAPI;
-using IXVILIA.LIB.Library.vAPI.InputData;
-using IXVILIA.LIB.Library.vAPI.OutputData;
+using static IXVILIA.LIB.Library.vAPI;
+using static IXVILIA.LIB.Library.vAPI.InputData;
+using static IXVILIA.LIB.Library.vAPI.OutputData;
+using buyer = IXVILIA.LIB.Library.vAPI.InputData.buyer;
+using invoice = IXVILIA.LIB.Library.vAPI.InputData.invoice;
 using IXVILIA.LIB.Signer;
 using Newtonsoft.Json;
 using System;

@@ -239,7 +239,7 @@ namespace IXVILIA.LIB.Model
         /// "C_NAME as C_CODE", so the aliases must match T's property names for vDataTable to fill
         /// them. _obj is only passed through to the conversion.
         /// </summary>
-        public static List<T> _getListModel<T>(objSettings oSettings, T _obj, string _tableName, string _arrMasterId)
+        public static List<T> _getListModel<T>(objSettings oSettings, T _obj, string _tableName, string _arrMasterId) where T : new()
         {
             List<T> _lstReturn = new List<T>();
             XmlDocument _xml = new XmlDocument();

@@ -14,8 +14,6 @@ namespace IXVILIA.LIB.Model
     using System.ComponentModel.DataAnnotations;
     using System.ComponentModel.DataAnnotations.Schema;
     using System.Data;
-    using System.Data.Entity;
-    using System.Data.Entity.Infrastructure;
     using System.Data.SqlClient;
     using System.IO;
     using System.Linq;

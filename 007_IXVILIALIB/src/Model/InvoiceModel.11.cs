@@ -8,7 +8,7 @@
  * original.
  */
 using IXVILIA.LIB.Library;
-using IXVILIA.LIB.Library.vAPI.OutputData;
+using static IXVILIA.LIB.Library.vAPI.OutputData;
 using System;
 using System.Collections.Generic;
 using System.Linq;

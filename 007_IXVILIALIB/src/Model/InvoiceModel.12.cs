@@ -14,9 +14,6 @@ using IXVILIA.LIB.Library;
 using IXVILIA.LIB.Database.MySql;
 
 using System.Data;
-using IXVILIA.LIB.Interface;
-using IXVILIA.LIB.Service;
-using System.Data.Entity;
 using IXVILIA.LIB.Signer;
 using System.IO;
 
@@ -550,20 +547,6 @@ namespace IXVILIA.LIB.Model
                 // is reported as false.
                 return false;
             }
-        }
-        /// <summary>
-        /// Prepares a value for a single-quoted SQL literal. Quotes are doubled for both stores,
-        /// and on MySQL backslashes are also doubled, since MySQL treats a backslash as an escape
-        /// in string literals. Example: O'Brien becomes O''Brien, and on MySQL a\b becomes a\\b.
-        /// </summary>
-        private static string _escapeSqlValue(objSettings _objSettings, string value)
-        {
-            if (value == null) return null;
-            // A null input returns null, and string concatenation then inserts nothing, giving the
-            // literal ''.
-            string _escaped = value.Replace("'", "''");
-            if (_objSettings._oConnectionType.ConnectionType == "MySqlServer") _escaped = _escaped.Replace("\\", "\\\\");
-            return _escaped;
         }
         /// <summary>
         /// Returns true when some invoice already holds the given C_VERIFY_INVOICE_CODE. Any

@@ -10,13 +10,13 @@
  */
 using IXVILIA.LIB.Admin;
 using IXVILIA.LIB.Category;
-using IXVILIA.LIB.Database.EntityFramework;
 using IXVILIA.LIB.Database.MySql;
 using IXVILIA.LIB.Database.SqlServer;
 using IXVILIA.LIB.Library;
-using IXVILIA.LIB.Library.vAPI.InputData;
-using IXVILIA.LIB.Library.vAPI.OutputData;
-using IXVILIA.LIB.Main;
+using static IXVILIA.LIB.Library.vAPI.InputData;
+using static IXVILIA.LIB.Library.vAPI.OutputData;
+using buyer = IXVILIA.LIB.Library.vAPI.InputData.buyer;
+using invoice = IXVILIA.LIB.Library.vAPI.InputData.invoice;
 using IXVILIA.LIB.Signer;
 using Newtonsoft.Json;
 using System;
@@ -46,23 +46,6 @@ namespace IXVILIA.LIB.Model
     public partial class InvoiceModel : mysql_t_ihd_invoice, ICloneable
     {
 
-        /// <summary>
-        /// Template code of the form. For form "A" the method writes a fixed value here on the
-        /// first invoice in the list.
-        /// </summary>
-        public string C_NUMBER_FORM { get; set; }
-        public string C_INVOICE_TYPE { get; set; }
-        public string C_SYMBOL { get; set; }
-        public string C_INVOICE_FORM { get; set; }
-
-        public string adjustment_type { get; }
-
-        /// <summary>
-        /// Product lines of the invoice. The send method takes its lines as a parameter instead of
-        /// reading this property.
-        /// </summary>
-        public List<GoodsRelateInvoiceModel> _lstSanPham { get; set; }
-        public FormTypeModel _oFormTypeModel { get; set; }
         /// <summary>
         /// Returns true when the JSON was sent, or when it was only built because sending is
         /// deferred. On failure it returns false and fills _dataOutError with a code and message.

@@ -8,7 +8,7 @@
  */
 using IXVILIA.LIB.Database.MySql;
 using IXVILIA.LIB.Library;
-using IXVILIA.LIB.Library.vAPI.InputData;
+using static IXVILIA.LIB.Library.vAPI.InputData;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -14,7 +14,6 @@ using IXVILIA.LIB.Database.SqlServer;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
-using IXVILIA.SIGNER.LIB.Communication.INVOICE;
 
 namespace IXVILIA.LIB.Model
 {
@@ -82,6 +81,7 @@ namespace IXVILIA.LIB.Model
                 }
                 return _return;
             }
+#if EF6 // Entity Framework validation errors: the working set (Database/vDbContext.cs) does not validate
             catch (System.Data.Entity.Validation.DbEntityValidationException ex)
             {
                 // raise starts as the original exception, so that exception ends up at the bottom
@@ -103,6 +103,9 @@ namespace IXVILIA.LIB.Model
                 }
                 throw raise;
             }
+#else
+            catch (Exception) { throw; }
+#endif
             #endregion
         }
         #endregion

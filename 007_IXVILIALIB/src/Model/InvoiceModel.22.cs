@@ -5,7 +5,6 @@ using MySql.Data.MySqlClient;
 using IXVILIA.LIB.Database;
 using IXVILIA.LIB.Database.MySql;
 using IXVILIA.LIB.Library;
-using IXVILIA.LIB.Module;
 using IXVILIA.LIB;
 using Newtonsoft.Json;
 using System.Globalization;

@@ -17,9 +17,6 @@ using IXVILIA.LIB.Category;
 using IXVILIA.LIB.Database.MySql;
 using IXVILIA.LIB.Library;
 using IXVILIA.LIB.Message;
-using IXVILIA.LIB.Model.vReport;
-using IXVILIA.LIB.Report;
-using IXVILIA.LIB.Sign;
 using Newtonsoft.Json;
 
 namespace IXVILIA.LIB.Model
@@ -48,18 +45,6 @@ namespace IXVILIA.LIB.Model
             }
         }
 
-        /// <summary>
-        /// Doubles each single quote so the value fits inside a quoted SQL literal, so O'Neil
-        /// becomes O''Neil. On MySQL, where a backslash acts as an escape inside string literals,
-        /// backslashes are doubled too. A null value yields an empty string.
-        /// </summary>
-        private static string _escapeSqlValue(objSettings _objSettings, string _value)
-        {
-            if (_value == null) return "";
-            var _escaped = _value.Replace("'", "''");
-            if (_objSettings._oConnectionType.ConnectionType == "MySqlServer") _escaped = _escaped.Replace("\\", "\\\\");
-            return _escaped;
-        }
 
         #region Hàm xóa dữ liệu
         /// <summary>

@@ -6,15 +6,12 @@
 using IXVILIA.LIB.Category;
 using IXVILIA.LIB.Database.MySql;
 using IXVILIA.LIB.Database.SqlServer;
-using IXVILIA.LIB.Functions;
-using IXVILIA.LIB.Helpers;
 using IXVILIA.LIB.Library;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using IXVILIA.SIGNER.LIB;
 
 namespace IXVILIA.LIB.Model
 {

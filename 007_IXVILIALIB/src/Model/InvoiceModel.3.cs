@@ -10,9 +10,6 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using IXVILIA.LIB.Database.MySql;
-using IXVILIA.LIB.Exceptions;
-using IXVILIA.LIB.Attributes.Va;
-using IXVILIA.LIB.DataForm;
 using IXVILIA.LIB.Library;
 using IXVILIA.LIB.Database.SqlServer;
 

@@ -16,7 +16,6 @@ namespace IXVILIA.LIB.Model
     using IXVILIA.LIB.Find;
     using IXVILIA.LIB.Library;
     using IXVILIA.LIB.Database.MySql;
-    using System.Data.Entity.Core.Objects;
     using IXVILIA.LIB.Database.SqlServer;
     using System.Globalization;
     using System.Text.RegularExpressions;

@@ -86,19 +86,6 @@ namespace IXVILIA.LIB.Model
             }
         }
 
-        /// <summary>
-        /// Builds a value for use inside a single-quoted SQL literal, and turns null into an empty
-        /// string. Backslashes are doubled only for MySQL, where a backslash escapes the next
-        /// character in a literal by default. For example, ab\ on MySQL becomes ab\\, so the
-        /// closing quote is not swallowed. Single quotes are doubled on both backends.
-        /// </summary>
-        private static string _escapeSqlValue(objSettings _objSettings, string value)
-        {
-            string strValue = value ?? "";
-            if (_objSettings._oConnectionType.ConnectionType == "MySqlServer")
-                strValue = strValue.Replace("\\", "\\\\");
-            return strValue.Replace("'", "''");
-        }
 
         /// <summary>
         /// Joins the invoice with its sync rows and returns the sync C_STATUS of the first row

@@ -4,6 +4,7 @@ using IXVILIA.LIB.Library;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Data;
 
 namespace IXVILIA.LIB.Model
 {

@@ -20,6 +20,7 @@ using IXVILIA.LIB.Database.MySql;
 using IXVILIA.LIB.Database.SqlServer;
 using System.Windows.Forms;
 using IXVILIA.LIB.API.Output;
+using IXVILIA.LIB.API.Input;
 using Newtonsoft.Json;
 namespace IXVILIA.LIB.Model
 {

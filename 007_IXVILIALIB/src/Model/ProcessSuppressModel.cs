@@ -14,7 +14,6 @@ using System.Windows.Forms;
 using IXVILIA.LIB.Database.MySql;
 using IXVILIA.LIB.Database.SqlServer;
 using IXVILIA.LIB.Library;
-using IXVILIA.LIB.Library.MsgBox;
 
 namespace IXVILIA.LIB.Model
 {

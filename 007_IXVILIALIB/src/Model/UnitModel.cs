@@ -426,6 +426,15 @@ namespace IXVILIA.LIB.Model
         /// Exact string match against a fixed list of tax codes; the comparison is case-sensitive
         /// with no trimming, so surrounding spaces give false.
         /// </summary>
+        /// <summary>
+        /// Đơn vị thuộc nhóm Prime (danh sách mã số thuế cố định như _checkIsBradeTor). The list did not
+        /// come with the code, so it is empty here: no unit is in the group.
+        /// </summary>
+        public static bool _checkIsPrimeGroup(string _taxcode)
+        {
+            return new string[] { }.Contains(vString._getValueToString(_taxcode));
+        }
+
         public static bool _checkIsBradeTor(string _taxcode)
         {
             if (_taxcode == "0104397416" ||

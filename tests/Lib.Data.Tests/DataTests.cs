@@ -1,0 +1,76 @@
+// Tests of the 007 data layer against the local MariaDB (schema 007_IXVILIALIB/Database/ixvilia.sql):
+// one per job group, through the models' own public calls, and the rules they rest on.
+using System;
+using System.Linq;
+using IXVILIA.LIB.Library;
+using IXVILIA.LIB.Model;
+using Xunit;
+
+namespace Lib.Data.Tests
+{
+    public class DataTests
+    {
+        internal static objSettings _settings(string type = "MySqlServer") => new objSettings
+        {
+            _oConnectionType = new objConnectionType
+            {
+                ConnectionType = type, ServerName = "127.0.0.1", Port = "3306", User = "ixvilia", Password = Security._encrypt("ixvilia", true),
+                DataBaseName = "ixvilia-ihoadon-0101234567", DataBaseFileName = "ixvilia-ihoadon-file-0101234567"
+            },
+            _oServerConfigHoaDon = new objServerConfig { UserName = "0101234567" },
+            PathFileXml = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "xml", "XmlData") + "/",
+        };
+
+        static string _id() => Guid.NewGuid().ToString();
+
+        // Customers, goods, groups, warehouses, tax offices: add, read back, change, delete.
+        [Fact]
+        public void Categories()
+        {
+            var s = _settings();
+            string code = _id().Substring(0, 8);
+            var c = new CustomerModel { C_CODE = code, C_NAME = "Công ty O'Neil", C_TAX_CODE = code, C_ORDER = CustomerModel._getOrder(s) };
+            Assert.True(CustomerModel._update(s, c));
+            Assert.Equal("Công ty O'Neil", CustomerModel._getDataByTaxcode(s, code).C_NAME);
+            c.C_NAME = "Khác";
+            Assert.True(CustomerModel._update(s, c, true));
+            Assert.Equal("Khác", CustomerModel._getDataById(s, c.PK_CUSTOMER).C_NAME);
+            Assert.True(CustomerModel._delete(s, c));
+            Assert.Null(CustomerModel._getDataById(s, c.PK_CUSTOMER));
+
+            var g = new GroupGoodsModel { PK_GROUP_GOODS = _id(), C_CODE = code, C_NAME = "Nhóm" };
+            Assert.True(GroupGoodsModel._update(s, g, false));
+            Assert.True(GroupGoodsModel._checkExistCode(s, code));
+            Assert.True(GoodsModel._update(s, new GoodsModel { C_GOODS_CODE = code, C_GOODS_NAME = "Hàng", C_GROUP_GOODS = code, C_PRICE = 1.5m }, false));
+            Assert.Equal(1.5m, GoodsModel._getDataByCode(s, code).C_PRICE);
+            Assert.True(GroupGoodsModel._checkExistInGoods(s, g));
+
+            var w = new WarehouseModel { PK_WAREHOUSE = _id(), C_WAREHOUSE_CODE = code, C_ORDER = WarehouseModel._getOrder(s) };
+            Assert.True(WarehouseModel._update(s, w, false));
+            Assert.True(WarehouseModel._checkExistCode(s, new WarehouseModel { C_WAREHOUSE_CODE = code }));
+
+            var t = new TaxAuthoritiesModel { PK_TAX_AUTHORITIES = _id(), C_CODE = code, C_NAME = "Chi cục" };
+            Assert.True(TaxAuthoritiesModel._update(s, t, false));
+            Assert.Equal("Chi cục", TaxAuthoritiesModel._loadDataByCode(s, code).C_NAME);
+            Assert.True(TaxAuthoritiesModel._delete(s, t));
+
+            var lt = new CategorysTypeModel { PK_LISTTYPE = _id(), C_CODE = code, C_NAME = "Loại", C_ORDER = 1 };
+            Assert.True(CategorysTypeModel._update(s, lt, false));
+            Assert.True(CategorysListModel._update(s, new CategorysListModel { PK_LISTTYPE = _id(), FK_LISTTYPE = lt.PK_LISTTYPE, C_CODE = "A", C_NAME = "Mục" }, false));
+            Assert.Equal("Mục", CategorysListModel._loadData(s, CategorysTypeModel._loadDataByCode(s, code)).Single().C_NAME);
+        }
+
+        // Config rows and the system parameters kept as XML in the SYSTEM_PARA_NEW row.
+        [Fact]
+        public void ConfigAndSystemPara()
+        {
+            var s = _settings();
+            string name = "TEST_" + _id();
+            Assert.True(ConfigModel._update(s, new ConfigModel { PK_CONFIG = _id(), C_NAME = name, C_VALUE = "a\\b'c" }, false));
+            Assert.Equal("a\\b'c", ConfigModel._loadDataByName(s, name).Single().C_VALUE);
+            var para = objSystemPara._getSystemPara(s);
+            Assert.Equal(30, para.PageSizeInvoice);
+            Assert.StartsWith("SO_LUONG-0;", para.C_STRUCTURE_DECIMAL);
+        }
+    }
+}
