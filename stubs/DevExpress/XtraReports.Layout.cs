@@ -122,12 +122,14 @@ namespace DevExpress.XtraReports.UI
                     && (p.PropertyType == typeof(Image) || p.PropertyType == typeof(PointFloat) || p.PropertyType == typeof(PaddingInfo) || TypeDescriptor.GetConverter(p.PropertyType).CanConvertFrom(typeof(string))));
         }
 
+        /// <summary>Writes the properties whose values differ from those of a new object of the same type.</summary>
         static XElement _saveProperties(object o, XElement x)
         {
+            object fresh = Activator.CreateInstance(o is XtraReport ? typeof(XtraReport) : o.GetType());
             foreach (PropertyInfo p in _layoutProperties(o))
             {
                 object v = p.GetValue(o);
-                if (v == null) continue;
+                if (v == null || (!(v is Image) && Equals(v, p.GetValue(fresh)))) continue;
                 string s;
                 if (v is Image img) using (MemoryStream ms = new MemoryStream()) { img.Save(ms, ImageFormat.Png); s = Convert.ToBase64String(ms.ToArray()); }
                 else if (v is PointFloat || v is PaddingInfo) s = v.ToString();

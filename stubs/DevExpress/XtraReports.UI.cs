@@ -115,6 +115,10 @@ namespace DevExpress.XtraReports.UI
         [Browsable(false)] public int Top { get { return (int)_location.Y; } set { _location = new PointFloat(_location.X, value); } }
         [Browsable(false)] public int Width { get { return (int)_size.Width; } set { WidthF = value; } }
         [Browsable(false)] public int Height { get { return (int)_size.Height; } set { HeightF = value; } }
+        [Browsable(false)] public float LeftF { get { return _location.X; } set { _location = new PointFloat(value, _location.Y); } }
+        [Browsable(false)] public float TopF { get { return _location.Y; } set { _location = new PointFloat(_location.X, value); } }
+        [Browsable(false)] public float RightF { get { return _location.X + _size.Width; } }
+        [Browsable(false)] public float BottomF { get { return _location.Y + _size.Height; } }
         [Browsable(false)] public RectangleF BoundsF { get { return new RectangleF(_location, _size); } }
 
         [Browsable(false)] public StylePriority StylePriority { get; } = new StylePriority();

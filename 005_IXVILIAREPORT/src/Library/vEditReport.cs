@@ -4,7 +4,6 @@
  * HandleCommand, which wraps Save in a wait form. Save writes the layout, marks the panel saved
  * and shows any error instead of throwing.
  */
-using DevExpress.Skins;
 using DevExpress.XtraReports.UserDesigner;
 using vLib = IXVILIA.LIB.Library;
 using vReportCls = IXVILIA.REPORT.Library;

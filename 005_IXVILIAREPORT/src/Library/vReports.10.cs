@@ -287,7 +287,7 @@ namespace IXVILIA.REPORT.Library
 
                                                                     {
                                                                         _xmlZip = null; _objInvoice.C_INVOICE_NUMBER = IXVILIA.LIB.Model.GetNoInvoice._getNoInvoiceAndCreateInv(_objSettings, _objFormRelease, _objInvoice, _objUnit, _objPackage,
-                                                                            ref messageNumber, _isInvoiceDieuChinh, false, ref strid_SYN, ref _xmlZip);
+                                                                            ref messageNumber, _isInvoiceDieuChinh, false, ref strid_SYN, ref _xmlZip, false, null);
                                                                         _objInvoice.C_UNIT_INFO = _objFormType.C_UNIT_INFO;
                                                                     }
                                                                     if (!_isInvoiceDieuChinh && messageNumber != "")
@@ -339,7 +339,7 @@ namespace IXVILIA.REPORT.Library
                                                                                     {
                                                                                         _IsError = IXVILIA.LIB.Model.InvoiceModel._createDataSendInvoice1(_objSettings, _lstInvoiceForSend, _invoiceOrther, _objInvoice._lstSanPham,
                                                                                    _objUnit, _objFormType, _lstDataInput, _xmlInvoiceAfterSignForSupper, ref _outPutError, ref _outPutSuccess, null,
-                                                                                    ref _xmlErrorSendToGateWay, null, _msgDeDem);
+                                                                                    ref _xmlErrorSendToGateWay, null, _msgDeDem, null, false, null);
                                                                                     }
                                                                                     while (true)
                                                                                     {
@@ -447,11 +447,11 @@ namespace IXVILIA.REPORT.Library
                                                                                                                         _objInvoiceNew.C_STATUS_RECEIVE_INV = "1";
                                                                                                                         IXVILIA.LIB.Model.InvoiceModel._updateTrangThaiGuiMail(_objSettings, _objInvoiceNew);
                                                                                                                         IXVILIA.LIB.Model.ProcessModel._update(_objSettings, _objInvoiceNew, _objUser,
-                                                                                                                            "Gửi hóa đơn tự động cho khách hàng (" + _toEmail + ")");
+                                                                                                                            "Gửi hóa đơn tự động cho khách hàng (" + _toEmail + ")", null);
                                                                                                                     }
                                                                                                                     else
                                                                                                                     {
-                                                                                                                        IXVILIA.LIB.Model.ProcessModel._update(_objSettings, _objInvoiceNew, _objUser, "Gửi mail lỗi: " + _messageSend);
+                                                                                                                        IXVILIA.LIB.Model.ProcessModel._update(_objSettings, _objInvoiceNew, _objUser, "Gửi mail lỗi: " + _messageSend, null);
                                                                                                                     }
                                                                                                                 }
                                                                                                             }

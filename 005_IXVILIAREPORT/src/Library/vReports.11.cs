@@ -14,7 +14,7 @@ using IXVILIA.LIB.Library;
 using System.Security.Cryptography.X509Certificates;
 using IXVILIA.LIB.Model;
 using IXVILIA.LIB.Find;
-using IXVILIA.LIB.Library.vAPI.OutputData;
+using static IXVILIA.LIB.Library.vAPI.OutputData;
 
 namespace IXVILIA.REPORT.Library
 {
@@ -342,7 +342,7 @@ namespace IXVILIA.REPORT.Library
                                                         string _err_GetInvoiceNumber = "";
                                                         string _xmlNotTagError = "";
                                                         System.Xml.XmlDocument _xmlInvCopy = null;
-                                                        int _invoiceNumber = GetNoInvoice._getNoInvoiceAndCreateInv(_objSettings, _objFormRelease, _objInvoice, _objUnitInfo, _objPackage, ref _err_GetInvoiceNumber, false, false, ref _xmlNotTagError, ref _xmlInvCopy,true);
+                                                        int _invoiceNumber = GetNoInvoice._getNoInvoiceAndCreateInv(_objSettings, _objFormRelease, _objInvoice, _objUnitInfo, _objPackage, ref _err_GetInvoiceNumber, false, false, ref _xmlNotTagError, ref _xmlInvCopy,true, null);
                                                         _objInvoice.C_INVOICE_NUMBER = _invoiceNumber;
                                                         _objInvoice.C_UNIT_INFO = _objFormType.C_UNIT_INFO;
                                                         _objInvoice.C_INVOICE_NUMBER_TEMPT = _invoiceNumber; //* de xu ly xuag bao cao

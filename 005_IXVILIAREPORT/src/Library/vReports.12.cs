@@ -17,7 +17,6 @@ using System.Linq;
 using System.Drawing.Printing;
 using IXVILIA.LIB.Database.MySql;
 using System.Xml.Serialization;
-using DevExpress.XtraReports.Parameters;
 
 namespace IXVILIA.REPORT.Library
 {
@@ -26,12 +25,6 @@ namespace IXVILIA.REPORT.Library
     /// </summary>
     public partial class vReports
     {
-        /// <summary>
-        /// Shared across all calls because it is static, so each multi-page load overwrites the
-        /// report stored by the previous one.
-        /// </summary>
-        private static XtraReport _mainXtrareport;
-
         /// <summary>
         /// Returns a report whose document is already created, so callers can show or export it
         /// without calling CreateDocument themselves.

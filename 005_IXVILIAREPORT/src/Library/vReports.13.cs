@@ -11,7 +11,6 @@ using DevExpress.XtraReports.UI;
 using DevExpress.XtraPrinting;
 using IXVILIA.LIB.Library;
 using IXVILIA.LIB.Category;
-using IXVILIA.LIB.Language;
 using System.Windows.Forms;
 using System.Data;
 using System;

@@ -248,9 +248,9 @@ namespace IXVILIA.REPORT.Library
                 // signer name is the current unit's friendly name in upper case.
                 if (_isPrinterConvert || (_oSettings != null && _oSettings.IsXuat))
                 {
-                    XRPanel pnCKS = oXtraReport.FindControl("pnCKS", true) as XRPanel;
+                    XRPanel pnCKSSign = oXtraReport.FindControl("pnCKS", true) as XRPanel;
 
-                    if (pnCKS == null) _createSign(_oSettings, oXtraReport, vString._getValueToString(_oUnitModel.C_FRIENDLY_NAME).ToUpper(), _oInvoiceModel != null ? _oInvoiceModel.C_INVOICE_DATE : null, false);
+                    if (pnCKSSign == null) _createSign(_oSettings, oXtraReport, vString._getValueToString(_oUnitModel.C_FRIENDLY_NAME).ToUpper(), _oInvoiceModel != null ? _oInvoiceModel.C_INVOICE_DATE : null, false);
                 }
 
                 oXtraReport.DataSource = CreateData(_oSettings, _oUnitModel, oUnitRelateModel, _oUserModel, _oInvoiceModel, _lstSanPham, "", strNameInLuuHanh, strTextNNKhac, ref oHoadon, _oFormTypeModel, _isPrinterConvert, ref _jsonDataInvoice, ref bPrinterRelease);

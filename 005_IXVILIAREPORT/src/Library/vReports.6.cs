@@ -24,7 +24,7 @@ namespace IXVILIA.REPORT.Library
     /// Holds the static builder for the invoice goods report; the class declares no fields, so
     /// nothing is kept between calls.
     /// </summary>
-    public class vReports
+    public partial class vReports
     {
         /// <summary>
         /// Builds and returns the goods-table report. _lstSp is replaced with a new list that

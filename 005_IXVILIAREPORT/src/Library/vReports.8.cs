@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using DevExpress.XtraReports.UI;
-using IXVILIA.REPORT.Reporting.Help;
 using System.IO;
 using IXVILIA.LIB.Library;
 using IXVILIA.LIB.Model;
@@ -17,7 +16,7 @@ using DevExpress.XtraPrinting;
 using Newtonsoft.Json;
 namespace IXVILIA.REPORT.Library
 {
-    public class vReports
+    public partial class vReports
     {
         public static void _previewReport(objSettings _objSettings, XtraReport _oXtraReport, UserModel _oUserModel, UnitModel _oUnitModel, List<InvoiceModel> _lstInvoice, bool _isPrinterConvert, FormTypeModel _oFormTypeModel)
         {

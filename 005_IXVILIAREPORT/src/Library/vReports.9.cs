@@ -4,9 +4,7 @@ using IXVILIA.LIB.Category;
 using IXVILIA.LIB.Database;
 using IXVILIA.LIB.Find;
 using IXVILIA.LIB.Library;
-using IXVILIA.LIB.Library.vAPI.InputData;
-using IXVILIA.LIB.Library.vAPI.InputData.database;
-using IXVILIA.LIB.Library.vAPI.OutputData;
+using static IXVILIA.LIB.Library.vAPI.OutputData;
 using IXVILIA.LIB.Model;
 using Newtonsoft.Json;
 using System;
@@ -20,9 +18,7 @@ using DevExpress.XtraPrinting;
 using System.Windows.Forms;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using DevExpress.XtraPrinting.Control;
 using DevExpress.DataAccess;
-using DevExpress.XtraReports.Parameters;
 using System.Security.Cryptography.X509Certificates;
 using System.ComponentModel;
 using Newtonsoft.Json.Linq;
@@ -331,7 +327,7 @@ namespace IXVILIA.REPORT.Library
                                                             {
                                                                 if (NumberUtils._attemptConvertInt(item.invoice.invoice_number) == 0)
                                                                 {
-                                                                    List<XmlDocument> _listLayMa = null;
+                                                                    XmlDocument _listLayMa = null;
 
                                                                     _invoiceModel.C_STATUS = _objSettings._oSystemPara.IsSignAfter ? "CHO_KY" : "DA_XUAT";
 

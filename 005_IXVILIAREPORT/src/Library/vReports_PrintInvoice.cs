@@ -11,16 +11,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DevExpress.XtraBars;
 using System.Windows.Forms;
 using IXVILIA.LIB.Library;
 using IXVILIA.LIB.Database.MySql;
 using IXVILIA.LIB.Model;
-using IXVILIA.LIB.Controller;
 using IXVILIA.LIB.Category;
 using System.Data;
 using DevExpress.XtraReports.UI;
-using IXVILIA.LIB.Database.MsSql;
 using Newtonsoft.Json;
 
 namespace IXVILIA.REPORT.Library

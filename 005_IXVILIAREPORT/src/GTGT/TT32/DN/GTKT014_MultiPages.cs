@@ -7,9 +7,7 @@
  * explicit disposal and then always passes control to XtraReport's own cleanup.
  */
 using DevExpress.XtraPrinting;
-using DevExpress.XtraBars.Alerter;
 using DevExpress.XtraReports.UI;
-using IXVILIA.LIB.FUNC;
 using System.Drawing.Imaging;
 
 namespace IXVILIA.REPORT.GTGT.TT32.DN

@@ -9,7 +9,6 @@
  */
 using System.Windows.Forms;
 using System.ComponentModel;
-using IXVILIA.LIB.LibraryFEInvoice.LibraryInvoice.Templates;
 using DevExpress.XtraReports.UI;
 namespace IXVILIA.REPORT.GTTT.TT32.DN
 {

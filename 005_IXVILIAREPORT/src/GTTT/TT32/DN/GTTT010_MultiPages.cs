@@ -11,11 +11,9 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
-using IXVILIA.DAO.GTTT;
 using IXVILIA.LIB;
 using Newtonsoft.Json;
 using DevExpress.XtraEditors;
-using IXVILIA.REPORT.GTTT.TT32.XuatHangBan;
 using System.Xml.Serialization;
 
 namespace IXVILIA.REPORT.GTTT.TT32.DN

@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using DevExpress.XtraPrinting;
+using DevExpress.XtraReports.UI;
+using DevExpress.XtraReports.UserDesigner;
+using IXVILIA.LIB.Library;
+using IXVILIA.LIB.Model;
+using IXVILIA.REPORT.GTTT.TT32.DN;
+using IXVILIA.REPORT.Library;
+using Xunit;
+
+namespace Report.Tests
+{
+    /// <summary>The 005 report jobs, run from their public calls on a layout saved by the report stand-in (GTTT002).</summary>
+    public class ReportJobsTests
+    {
+        static objSettings _settings()
+        {
+            objSettings s = new objSettings();
+            s._oSystemPara = s._oSystemPara ?? new objSystemPara();
+            s.PathFileTempt = Path.Combine(Path.GetTempPath(), "report-tests");
+            return s;
+        }
+
+        static FormTypeModel _formType(int copies)
+        {
+            return new FormTypeModel
+            {
+                C_FORM_FILE = Convert.ToBase64String(Publib.GetBuffer(new GTTT002_MultiPages())),
+                C_NUMBER_FORM = "02GTTT0/001", C_SYMBOL = "AA/24E", C_PAGE_NUMBER = copies,
+                C_PAGE_1 = "Lưu", C_PAGE_2 = "Giao cho người mua", C_PAGE_3 = "Nội bộ", C_IS_MULTI_VAT = "false",
+            };
+        }
+
+        static UnitModel _unit() { return new UnitModel { C_FRIENDLY_NAME = "Công ty Thử", C_NAME = "CÔNG TY THỬ", C_TAX_CODE = "0101234567" }; }
+
+        static InvoiceModel _invoice() { return new InvoiceModel { C_INVOICE_NUMBER = 123, C_STATUS = "DA_XUAT", C_INVOICE_DATE = new DateTime(2026, 12, 1), C_NUMBER_PRINT = 0 }; }
+
+        static List<GoodsRelateInvoiceModel> _goods()
+        {
+            return new List<GoodsRelateInvoiceModel> { new GoodsRelateInvoiceModel { C_STT = 1, C_GOODS_NAME = "Bút bi", C_NUMBER = 2, C_PRICE = 5000, C_MONEY = 10000 } };
+        }
+
+        static List<string> _texts(XtraReport report)
+        {
+            return report.Pages.SelectMany(p => p.Bricks).OfType<TextBrick>().Select(b => b.Text).ToList();
+        }
+
+        static XtraReport _load(int copies, out List<XtraReport> perCopy)
+        {
+            FormTypeModel form = _formType(copies);
+            perCopy = null;
+            string json = "";
+            return vReports._loadReport(_settings(), ref perCopy, form, _unit(), new UserModel(), _invoice(), _goods(), vReports._getNumberLien(form), "", false, ref json);
+        }
+
+        [Fact]
+        public void LoadReport_binds_the_invoice_into_a_stored_layout()
+        {
+            XtraReport report = _load(1, out _);
+            Assert.Single(report.Pages);
+            Assert.Contains("Bút bi", _texts(report));
+            Assert.Contains(_texts(report), t => t != null && t.Contains("123"));
+        }
+
+        [Theory]
+        [InlineData(1)]
+        [InlineData(3)]
+        public void Copies_give_one_named_copy_and_one_page_each(int copies)
+        {
+            List<objLien> lien = vReports._getNumberLien(_formType(copies));
+            Assert.Equal(copies, lien.Count);
+            Assert.Equal("Liên " + copies + ": ", lien.Last().TEN_LIEN.Substring(0, 8));
+            XtraReport report = _load(copies, out List<XtraReport> perCopy);
+            Assert.Equal(copies, report.Pages.Count);
+            Assert.Equal(copies, perCopy.Count);
+        }
+
+        [Fact]
+        public void CreateFilePdf_without_certificate_gives_the_unsigned_pdf()
+        {
+            string path = "", error = "", json = "";
+            string pdf = IXVILIA.REPORT.Library.vPdf._createFilePDF(_settings(), _formType(1), null, _invoice(), _goods(), _unit(), new UserModel(), ref path, ref error, ref json);
+            Assert.Equal("", error);
+            Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(Convert.FromBase64String(pdf), 0, 4));
+            Assert.True(File.Exists(path));
+        }
+
+        [Fact]
+        public void LoadInvoiceReport_renders_a_received_invoice_from_the_view_layout()
+        {
+            InvoiceBuyModel invoice = new InvoiceBuyModel { C_TEMPLATE_CODE = "02GTTT0/001", C_INVOICE_SERIES = "AA/24E", C_INVOICE_NUMBER = 45, C_SELLER_LEGAL_NAME = "NHÀ CUNG CẤP A" };
+            List<GoodsRelateInvoiceBuyModel> goods = new List<GoodsRelateInvoiceBuyModel> { new GoodsRelateInvoiceBuyModel { C_GOODS_NAME = "Giấy in" } };
+            // The view layouts ship beside the program; here the program's start-up folder is the test runner's.
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataFiles", "Templace", "FormType", "TemptView", "02GTTT0.repx"), Publib.PathDataFilesTemptView + "02GTTT0.repx", true);
+            XtraReport report = vReports._loadInvoiceReport(_settings(), invoice, goods, _unit());
+            Assert.Contains("Giấy in", _texts(report));
+        }
+
+        [Fact]
+        public void JsonInvoiceConvertToWeb_carries_the_form_and_the_goods()
+        {
+            string json = vReports._jsonInvoiceConvertToWeb(_settings(), _unit(), new UserModel(), _invoice(), _goods(), "", "", "", _formType(1), false);
+            Assert.Contains("02GTTT0/001", json);
+            Assert.Contains("Bút bi", json);
+        }
+
+        [Fact]
+        public void Copy_round_trips_the_layout_and_renders_it()
+        {
+            XtraReport copy = vReports._copy(new GTTT002_MultiPages());
+            Assert.NotNull(copy.FindControl("pnCKS", true));
+            Assert.Single(copy.Pages);
+        }
+
+        [Fact]
+        public void PreviewReport_opens_the_preview_with_the_print_handler()
+        {
+            XtraReport report = _load(1, out _);
+            vReports._previewReport(_settings(), report, new UserModel(), _unit(), new List<InvoiceModel> { _invoice() }, false, _formType(1));
+            System.Windows.Forms.Form preview = System.Windows.Forms.Application.OpenForms["ReportPreviewForm"];
+            Assert.NotNull(preview);
+            preview.Close();
+        }
+
+        [Fact]
+        public void Designer_save_hook_takes_save_and_writes_the_layout()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "report-tests-design.repx");
+            XRDesignPanel panel = new XRDesignPanel();
+            panel.OpenReport(new GTTT002_MultiPages());
+            vEditReport.SaveCommandHandler handler = new vEditReport.SaveCommandHandler(panel.Report, path, panel);
+            bool useNext = true;
+            Assert.True(handler.CanHandleCommand(ReportCommand.SaveFile, ref useNext));
+            Assert.False(handler.CanHandleCommand(ReportCommand.OpenFile, ref useNext));
+            handler.HandleCommand(ReportCommand.SaveFile, null);
+            Assert.Equal(ReportState.Saved, panel.ReportState);
+            Assert.NotNull(XtraReport.FromFile(path, true).FindControl("xrPageInfo1", true));
+        }
+
+        [Theory]
+        [InlineData("vi-VN", 1234567.5, 2, "1.234.567,5")]
+        [InlineData("en-US", 1234567.5, 2, "1,234,567.5")]
+        [InlineData("vi-VN", 1234567.5, 0, "1.234.568")]
+        public void Money_is_shown_in_the_invoice_culture(string culture, double value, int digits, string expected)
+        {
+            Assert.Equal(expected, ConvertObject._convertDecimalDisplayInvoice(culture, (decimal)value, digits));
+        }
+    }
+}
