@@ -386,7 +386,7 @@ namespace IXVILIA.LIB.Model
                     int _count = 0;
                     // The table name follows the connection type: any value other than MySqlServer
                     // targets the SQL Server table.
-                    string strCommand = "INSERT INTO " + (_objSettings._oConnectionType.ConnectionType == "MySqlServer" ? "mysql_t_ihd_buyer_account" : "mssql_t_ihd_buyer_account") + " (PK_BUYER,FK_ACCOUNT,C_CODE,C_TAX_CODE,C_NAME,C_ADRESS,C_TRANSITION_ADRESS,C_GROUP_CODE,C_REPLICENTATIVE,C_POSITION,C_ACCOUNT_BANK,C_BANK_NAME,C_CONTACT_NAME,C_MOBILE,C_EMAIL,C_ORDER,C_NOTE,C_STATUS,C_CUSTOMER_OBJECT,C_FREE_REDUCED) VALUES ";
+                    string strCommand = "INSERT INTO " + (_objSettings._oConnectionType.ConnectionType == "MySqlServer" ? "mysql_t_ihd_buyer_account" : "mssql_t_ihd_buyer_account") + " (PK_BUYER,FK_ACCOUNT,C_CODE,C_TAX_CODE,C_NAME,C_ADRESS,C_MOBILE,C_EMAIL,C_ORDER,C_NOTE,C_STATUS,C_CUSTOMER_OBJECT,C_FREE_REDUCED) VALUES ";
                     string query_command = strCommand;
 
                     // Rows per statement: 1000 on SQL Server and 10000 on MySQL.

@@ -26,5 +26,6 @@ namespace IXVILIA.LIB.Database.MySql
         public string C_STATUS { get; set; }
         public DateTime? C_CREATE_DATE { get; set; }
         public DateTime? C_UPDATE_DATE { get; set; }
+        public string C_FREE_REDUCED { get; set; }
     }
 }

@@ -1,0 +1,96 @@
+// The remaining DB job groups of 007's models against MariaDB, one test each.
+using System;
+using System.Linq;
+using IXVILIA.LIB.Find;
+using IXVILIA.LIB.Library;
+using IXVILIA.LIB.Model;
+using Xunit;
+
+namespace Lib.Data.Tests
+{
+    public class JobsTests
+    {
+        static string _id() => Guid.NewGuid().ToString();
+
+        // Taxpayer unit and service package: the licence counters are stored base64 "user~value".
+        [Fact]
+        public void UnitAndServicePackage()
+        {
+            var s = DataTests._settings();
+            string id = _id();
+            var unit = new UnitModel { PK_UNIT = id, C_USER_NAME = id, C_TAX_CODE = "0101234567", C_NAME = "Đơn vị" };
+            Assert.True(UnitModel._update(s, unit, false));
+            Assert.Equal("Đơn vị", UnitModel._loadDataByUsername(s, id).C_NAME);
+            var p = new ServicePackageModel { PK_IVAN_SERVICE = id, C_REGISTER_DATE = DateTime.Now, C_NUMBER_INVOICE = "100", C_NUMBER_INVOICE_USE = "7" };
+            Assert.True(ServicePackageModel._update(s, p, unit, false));
+            var row = ServicePackageModel._loadData(s).Single(x => x.PK_IVAN_SERVICE == id);
+            Assert.Equal(id + "~7", Security._base64Decode(row.C_NUMBER_INVOICE_USE));
+        }
+
+        // Buyer accounts: add one, a bulk insert of two (one INSERT with many rows), read back, delete.
+        [Fact]
+        public void BuyerAccounts()
+        {
+            var s = DataTests._settings();
+            var one = new BuyerAccountModel { PK_BUYER = _id(), C_CODE = "B1", C_USERNAME = _id(), C_NAME = "Người mua", C_ORDER = 1 };
+            Assert.True(BuyerAccountModel._update(s, one, false));
+            Assert.Contains(BuyerAccountModel._loadData(s), b => b.PK_BUYER == one.PK_BUYER);
+            Exception ex = null;
+            var bulk = new[] { new BuyerAccountModel { PK_BUYER = _id(), C_NAME = "A'\\", C_ORDER = 2 }, new BuyerAccountModel { PK_BUYER = _id(), C_ORDER = 3 } }.ToList();
+            Assert.Equal(bulk[0].PK_BUYER + ";" + bulk[1].PK_BUYER + ";", BuyerAccountModel._updates(s, bulk, false, ref ex));
+            Assert.Null(ex);
+            Assert.Equal("A'\\", BuyerAccountModel._loadData(s).Single(b => b.PK_BUYER == bulk[0].PK_BUYER).C_NAME);
+            Assert.True(BuyerAccountModel._delete(s, one));
+            Assert.DoesNotContain(BuyerAccountModel._loadData(s), b => b.PK_BUYER == one.PK_BUYER);
+        }
+
+        // Logs and process rows of an invoice.
+        [Fact]
+        public void LogsAndProcess()
+        {
+            var s = DataTests._settings();
+            string id = _id();
+            Assert.True(LogsModel._addLogs(s, new LogsModel { PK_LOG = id, C_DATE = DateTime.Now, C_ACTION = "THEM", C_DESCRIPTION = id }));
+            Assert.Contains(LogsModel._loadData(s, new FindInvoice { TuNgay = DateTime.Today.ToString("dd/MM/yyyy") }), l => l.C_DESCRIPTION == id);
+            var inv = new InvoiceModel { PK_INVOICE = id };
+            Assert.True(ProcessModel._update(s, inv, new UserModel { PK_USER = "u", C_NAME = "Người lập" }, "Lập hóa đơn", DateTime.Now));
+            Assert.True(ProcessModel._checkExit(s, inv, "Lập hóa đơn"));
+            Assert.True(ProcessModel._deleteByInvoice(s, inv));
+            Assert.Empty(ProcessModel._loadDataByInvoice(s, id));
+        }
+
+        // Notifications are stored compressed and read back as plain text.
+        [Fact]
+        public void Notifications()
+        {
+            var s = DataTests._settings();
+            var n = new NotifyModel { PK_NOTIFY = _id(), C_TITLE = "Thông báo", C_CONTENT = "Nội dung", C_NOTIFY_DATE = DateTime.Now };
+            Assert.False(NotifyModel._checkExist(s, n));
+            Assert.True(NotifyModel._update(s, n, false));
+            Assert.True(NotifyModel._checkExist(s, n));
+        }
+
+        // Grid layouts: stored per code and group list.
+        [Fact]
+        public void GridLayouts()
+        {
+            var s = DataTests._settings();
+            string code = _id();
+            Assert.True(GridViewModel._update(s, new GridViewModel { PK_ID = _id(), C_CODE = code, C_NOTE = "A,B", C_PROPERTIES = "<layout/>", C_ORDER = GridViewModel._getOrder(s) }, false));
+            Assert.Equal("<layout/>", GridViewModel._getDataByCodeAndGroup(s, code, "B").C_PROPERTIES);
+        }
+
+        // Attachments in the main database, the invoice file in the file database.
+        [Fact]
+        public void AttachmentsAndFileDb()
+        {
+            var s = DataTests._settings();
+            var inv = new InvoiceModel { PK_INVOICE = _id() };
+            Assert.True(AttachFileModel._update(s, new AttachFileModel { PK_ATTACH_FILE = _id(), FK_INVOICE = inv.PK_INVOICE, C_PATH = "a.pdf", C_ORDER = 1 }, false));
+            Assert.Equal("a.pdf", AttachFileModel._loadData(s, inv, false).Single().C_PATH);
+            Assert.True(InvoiceFileModel._update(s, new InvoiceFileModel { PK_INVOICE_FILE = _id(), FK_INVOICE = inv.PK_INVOICE, C_TYPE = "XML", C_FILE_CONTENT = "<x/>" }, inv));
+            Assert.True(InvoiceFileModel._update(s, new InvoiceFileModel { PK_INVOICE_FILE = _id(), FK_INVOICE = inv.PK_INVOICE, C_TYPE = "XML", C_FILE_CONTENT = "<y/>" }, inv));
+            Assert.Equal("<y/>", InvoiceFileModel._loadData(s, inv).Single().C_FILE_CONTENT);
+        }
+    }
+}
