@@ -26,6 +26,7 @@ namespace Report.Tests
                 _oServerConfigHoaDon = new objServerConfig { UserName = "0101234567" },
                 _oSystemPara = new objSystemPara(),
                 PathFileTempt = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "report-tests"),
+                PathFileXml = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "xml", "XmlData") + "/",
             };
         }
 
@@ -35,7 +36,7 @@ namespace Report.Tests
             string id = Guid.NewGuid().ToString();
             FormTypeModel form = new FormTypeModel { PK_FORM_TYPE = id, C_INVOICE_TYPE = "02GTTT", C_NUMBER_FORM = "02GTTT0/001", C_SYMBOL = "AA/24E", C_CREATE_DATE = DateTime.Now, C_IS_MULTI_VAT = "false", C_FORM_FILE = Convert.ToBase64String(Publib.GetBuffer(layout)) };
             Assert.True(FormTypeModel._update(s, form, false));
-            Assert.True(FormReleaseModel._update(s, new FormReleaseModel { PK_FORM_RELEASE = id, FK_FORM_TYPE = id, C_FROM_NUMBER = 1, C_TO_NUMBER = 10, C_NUMBER_INVOICE_USED = 0, C_START_DATE = DateTime.Today }, false));
+            Assert.True(FormReleaseModel._update(s, new FormReleaseModel { PK_FORM_RELEASE = id, FK_FORM_TYPE = id, C_FROM_NUMBER = 1, C_TO_NUMBER = 10, C_NUMBER_INVOICE_USED = 0, C_START_DATE = DateTime.Today, C_TAX_AUTHORITIES_STATUS = "DA_TB_THUE" }, false));
             if (UnitModel._loadData(s).Count == 0) Assert.True(UnitModel._update(s, new UnitModel { PK_UNIT = Guid.NewGuid().ToString(), C_TAX_CODE = "0101234567", C_NAME = "Đơn vị", C_FRIENDLY_NAME = "Công ty Thử" }, false));
             invoices = Enumerable.Range(1, n).Select(i => new InvoiceModel { PK_INVOICE = Guid.NewGuid().ToString(), FK_FORM_RELEASE = id, C_INVOICE_NUMBER = i, C_STATUS = "DA_XUAT", C_INVOICE_DATE = DateTime.Today }).ToList();
             return form;
@@ -51,7 +52,7 @@ namespace Report.Tests
                     {
                         new
                         {
-                            invoice = new { id = crmId, id_form_release = releaseId, adjustment_type = "1", id_user_name = "u1", user_name = "Người lập", total_payment = 11000m },
+                            invoice = new { id = crmId, id_form_release = releaseId, invoice_date = DateTime.Today, adjustment_type = "1", id_user_name = "u1", user_name = "Người lập", total_payment = 11000m },
                             customer = new { unit_name = "Công ty Mua", address = "Hà Nội" },
                             order = new[] { new { item_name = "Bút bi", unit_name = "Cái", amount = 2m, price = 5000m, money = 10000m, vat_percentage = 10m, money_vat = 1000m } },
                         }
@@ -71,13 +72,20 @@ namespace Report.Tests
             Assert.Equal("GHI_TAM", InvoiceModel._getInvoiceByIdCrm(s, crmId).C_STATUS);
         }
 
-        // The licence check stays in force: with no activated service package the invoice is neither numbered nor issued.
-        [Fact]
-        public void CreateInvWaitSign_refuses_without_an_active_service_package()
+        // The issue jobs run up to the licence check, which stays in force: with no activated service package
+        // the invoice is neither numbered nor issued.
+        [Theory]
+        [InlineData("_createInvWaitSign")]
+        [InlineData("_exportInvoice")]
+        [InlineData("_exportAutoInv")]
+        public void Issue_jobs_refuse_without_an_active_service_package(string job)
         {
             objSettings s = _settings();
             FormTypeModel form = _store(s, new GTTT002_MultiPages(), 0, out _);
-            string result = vReports._createInvWaitSign(s, _json(form.PK_FORM_TYPE, Guid.NewGuid().ToString()), "");
+            string json = _json(form.PK_FORM_TYPE, Guid.NewGuid().ToString()), result;
+            if (job == "_createInvWaitSign") result = vReports._createInvWaitSign(s, json, "");
+            else if (job == "_exportInvoice") result = vReports._exportInvoice(s, json, "0101234567", "");
+            else using (vTransaction t = new vTransaction(s)) result = vReports._exportAutoInv(s, t, json, "");
             Assert.Contains("Gói dịch vụ đăng ký đã hết hạn hoặc hết Số hóa đơn được xuất", result);
         }
 

@@ -108,6 +108,18 @@ namespace Report.Tests
         }
 
         [Fact]
+        public void CreateFilePdf_with_the_test_certificate_gives_a_signed_pdf()
+        {
+            // The signer of .ci/testcert.sh (bin/testcert), as the signing tests find it.
+            string dir = new[] { "testcert", "../testcert" }.Select(d => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, d)).First(d => File.Exists(Path.Combine(d, "signer.pfx")));
+            var cert = new System.Security.Cryptography.X509Certificates.X509Certificate2(Path.Combine(dir, "signer.pfx"), "test", System.Security.Cryptography.X509Certificates.X509KeyStorageFlags.Exportable);
+            string path = "", error = "", json = "";
+            string pdf = IXVILIA.REPORT.Library.vPdf._createFilePDF(_settings(), _formType(1), cert, _invoice(), _goods(), _unit(), new UserModel(), ref path, ref error, ref json);
+            Assert.Equal("", error);
+            Assert.Contains("/ByteRange", System.Text.Encoding.ASCII.GetString(Convert.FromBase64String(pdf)));
+        }
+
+        [Fact]
         public void Copy_round_trips_the_layout_and_renders_it()
         {
             XtraReport copy = vReports._copy(new GTTT002_MultiPages());
