@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
+using wSigner.BCT;
 using wSigner.Library;
 
 namespace wSigner
@@ -14,7 +15,7 @@ namespace wSigner
     /// Ký PDF: chữ ký CMS tách rời (MakeSignature của iTextSharp), hình/chữ hiển thị theo objFile,
     /// dấu thời gian khi objFile.isTimeStamp, bổ sung DSS (PAdES-LT) khi objFile.isEnrichLT.
     /// </summary>
-    partial class PdfSigner : DocumentSigner
+    class PdfSigner : DocumentSigner
     {
         public override void Sign(Stream input, Stream output, X509Certificate2 certificate, DateTime dteServer)
         {
@@ -50,8 +51,8 @@ namespace wSigner
             ITsaClient tsa = null;
             if (_obj != null && NumberUtils._attemptConvertBool(_obj.isTimeStamp))
             {
-                ITSAClient client = null;
-                _tsaClient(_obj, ref client);
+                // tsaCode: true = TSA (RFC 3161) của cơ quan chứng thực, false = hub BCT.
+                ITSAClient client = new BCTSignFile().getTSAClientBouncycastle(_obj.tsaCode ? "TSA TIMESTMAP" : "BCT TIMESTMAP");
                 if (client != null) tsa = new TsaClientAdapter(client);
             }
             using (var signature = new X509Certificate2Signature(certificate, _hashAlgorithm(certificate, _obj)))
@@ -74,9 +75,6 @@ namespace wSigner
             }
             output.Write(signedPdf, 0, signedPdf.Length);
         }
-
-        /// <summary>Dịch vụ dấu thời gian (PdfSigner.Tsa.cs, BCTSignFile).</summary>
-        static partial void _tsaClient(objFile _obj, ref ITSAClient client);
 
         /// <summary>Lần đầu: SHA-256 (SHA-1 nếu chứng thư sha1RSA); lần ký lại: thuật toán còn lại.</summary>
         private static string _hashAlgorithm(X509Certificate2 cert, objFile _obj)
