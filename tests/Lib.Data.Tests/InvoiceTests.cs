@@ -1,8 +1,10 @@
-// Invoice jobs against MariaDB: numbering through GetNoInvoice (range and licence counter), read back, search.
+// Invoice jobs against MariaDB: numbering through GetNoInvoice (range and licence counter), read back, search,
+// and the report rows built from issued invoices.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
+using IXVILIA.LIB.Export;
 using IXVILIA.LIB.Find;
 using IXVILIA.LIB.Library;
 using IXVILIA.LIB.Model;
@@ -12,36 +14,43 @@ namespace Lib.Data.Tests
 {
     public class InvoiceTests
     {
+        const string _admin = "u0000000-0000-0000-0000-000000000001"; // efyadmin, seeded by the schema
+
+        // A form type and a release from..to, then `calls` invoices numbered through GetNoInvoice; returns the numbers.
+        internal static List<int> _issue(objSettings s, string id, int from, int to, int calls, ref string message)
+        {
+            s._oSystemPara = new objSystemPara();
+            var type = new FormTypeModel { PK_FORM_TYPE = id, C_INVOICE_TYPE = "01GTKT", C_NUMBER_FORM = "01GTKT0/001", C_SYMBOL = "C" + id.Substring(0, 5).ToUpper(), C_CREATE_DATE = DateTime.Now };
+            Assert.True(FormTypeModel._update(s, type, false));
+            var release = new FormReleaseModel { PK_FORM_RELEASE = id, FK_FORM_TYPE = id, C_FROM_NUMBER = from, C_TO_NUMBER = to, C_NUMBER_INVOICE_USED = 0, C_START_DATE = DateTime.Today };
+            Assert.True(FormReleaseModel._update(s, release, false));
+            Assert.True(GetNoInvoice._createRow(s, release, false));
+            var unit = new UnitModel { PK_UNIT = id, C_TAX_CODE = "0101234567", C_NAME = "Đơn vị" };
+            var package = new ServicePackageModel { PK_IVAN_SERVICE = id, C_REGISTER_DATE = DateTime.Now };
+            Assert.True(ServicePackageModel._update(s, package, unit, false));
+            var numbers = new List<int>();
+            for (int i = 0; i < calls; i++)
+            {
+                var inv = new InvoiceModel
+                {
+                    PK_INVOICE = Guid.NewGuid().ToString(), FK_FORM_RELEASE = id, FK_USER = _admin, C_INVOICE_DATE = DateTime.Today, C_CUSTOMER_NAME = "Khách O'Neil",
+                    C_CUSTOMER_TYPE = id, C_PROCESS_INVOICE_STATUS = "HD_GOC", C_STATUS = "DA_XUAT", C_MONEY_TYPE = "VND", C_TOTAL = 100, C_TOTAL_VAT = 10, C_TOTAL_PAYMENT = 110,
+                    _lstSanPham = new List<GoodsRelateInvoiceModel> { new GoodsRelateInvoiceModel { C_GOODS_NAME = "Hàng", C_NUMBER = 1, C_PRICE = 100, C_MONEY = 100, C_VAT = 10, C_TOTAL_PAYMENT = 110 } }
+                };
+                string idSyn = ""; XmlDocument xml = null;
+                numbers.Add(GetNoInvoice._getNoInvoiceAndCreateInv(s, release, inv, unit, package, ref message, false, false, ref idSyn, ref xml, true, null));
+            }
+            return numbers;
+        }
+
         // Numbers 1 and 2 of a release 1..2 go to two new invoices (lines, process row, used count, licence counter);
         // the third call finds the range used up and writes nothing.
         [Fact]
         public void NumberingCreateReadSearch()
         {
             var s = DataTests._settings();
-            s._oSystemPara = new objSystemPara();
-            string id = Guid.NewGuid().ToString(), symbol = "C" + id.Substring(0, 5).ToUpper();
-            var type = new FormTypeModel { PK_FORM_TYPE = id, C_INVOICE_TYPE = "01GTKT", C_NUMBER_FORM = "01GTKT0/001", C_SYMBOL = symbol, C_CREATE_DATE = DateTime.Now };
-            Assert.True(FormTypeModel._update(s, type, false));
-            var release = new FormReleaseModel { PK_FORM_RELEASE = id, FK_FORM_TYPE = id, C_FROM_NUMBER = 1, C_TO_NUMBER = 2, C_NUMBER_INVOICE_USED = 0, C_START_DATE = DateTime.Today };
-            Assert.True(FormReleaseModel._update(s, release, false));
-            Assert.True(GetNoInvoice._createRow(s, release, false));
-            var unit = new UnitModel { PK_UNIT = id, C_TAX_CODE = "0101234567", C_NAME = "Đơn vị" };
-            var package = new ServicePackageModel { PK_IVAN_SERVICE = id, C_REGISTER_DATE = DateTime.Now };
-            Assert.True(ServicePackageModel._update(s, package, unit, false));
-
-            var numbers = new List<int>();
-            string message = "";
-            for (int i = 0; i < 3; i++)
-            {
-                var inv = new InvoiceModel
-                {
-                    PK_INVOICE = Guid.NewGuid().ToString(), FK_FORM_RELEASE = id, C_INVOICE_DATE = DateTime.Today, C_CUSTOMER_NAME = "Khách O'Neil",
-                    C_PROCESS_INVOICE_STATUS = "HD_GOC", C_STATUS = "DA_XUAT", C_TOTAL_PAYMENT = 110,
-                    _lstSanPham = new List<GoodsRelateInvoiceModel> { new GoodsRelateInvoiceModel { C_GOODS_NAME = "Hàng", C_NUMBER = 1, C_PRICE = 100, C_MONEY = 100, C_VAT = 10 } }
-                };
-                string idSyn = ""; XmlDocument xml = null;
-                numbers.Add(GetNoInvoice._getNoInvoiceAndCreateInv(s, release, inv, unit, package, ref message, false, false, ref idSyn, ref xml, true, null));
-            }
+            string id = Guid.NewGuid().ToString(), message = "";
+            var numbers = _issue(s, id, 1, 2, 3, ref message);
             Assert.True(numbers[0] == 1, message);
             Assert.Equal(new[] { 1, 2, 0 }, numbers);
             Assert.Equal("Mẫu hóa đơn này đã hết số !", message);
@@ -53,7 +62,57 @@ namespace Lib.Data.Tests
             Assert.Single(GoodsRelateInvoiceModel._loadDataByInvoice(s, first));
             Assert.Single(ProcessModel._loadDataByInvoice(s, first.PK_INVOICE));
             Assert.Equal(2, FormReleaseModel._loadDataById(s, id).C_NUMBER_INVOICE_USED);
+            var found = InvoiceModel._loadData(s, new FindInvoice { TenKhachHang = "O'Neil", KyHieu = "C" + id.Substring(0, 5).ToUpper(), PageSize = 10, PageNumber = 1 },
+                FormReleaseModel._loadData(s), FormTypeModel._loadData(s), new List<CustomerModel>(), new string[0]);
+            Assert.Equal(2, found.Count(p => p.FK_FORM_RELEASE == id));
             Assert.Equal("0101234567~2", Security._base64Decode(ServicePackageModel._loadData(s).Single(p => p.PK_IVAN_SERVICE == id).C_NUMBER_INVOICE_USE));
+        }
+
+        // Report rows of the sales reports from one issued invoice (seller efyadmin, 100 + 10% VAT).
+        [Fact]
+        public void SalesReports()
+        {
+            var s = DataTests._settings();
+            string id = Guid.NewGuid().ToString(), message = "";
+            Assert.Equal(new[] { 1 }, _issue(s, id, 1, 5, 1, ref message));
+            Assert.True(CategorysListModel._update(s, new CategorysListModel { PK_LISTTYPE = Guid.NewGuid().ToString(), C_CODE = id, C_NAME = "Nhóm khách" }, false));
+            var invoices = InvoiceModel._loadDataByTBPH(s, id);
+
+            var list = objBaoCaoBangKeHoaDonBanHang._loadData(s, invoices).Single();
+            Assert.Equal(("Quản trị", 110m, "VND"), (list.NguoiBan, list.TongTien, list.LoaiTien));
+            var detail = objBaoCaoChiTiet._loadDataInvoice(s, invoices, "0101234567");
+            Assert.Equal(110m, detail[0].TongTien);
+            var vat = objBCTheoMucThueSuat._loadData(s, invoices).Single();
+            Assert.Equal((10m, 110m), (vat.Vat, vat.TongTien));
+            var total = objBaoCaoTongHop._loadData(s, invoices).Single();
+            Assert.Equal(("Nhóm khách", 1, 110m), (total.TenNhomKhachHang, total.SoHoaDonXuatRa, total.TongTien));
+            var row = objExportDataDramevia._loadDataFromInvoice(s, invoices).Single();
+            Assert.Equal((DateTime.Today.ToString("dd/MM/yyyy"), "0000001"), (row.NgayHoaDon, row.SoHoaDon));
+        }
+    
+        // Purchase invoices: the INSERT builders, read back with its lines, and both purchase reports.
+        [Fact]
+        public void PurchaseInvoicesAndReports()
+        {
+            var s = DataTests._settings();
+            s._oSystemPara = new objSystemPara();
+            string id = Guid.NewGuid().ToString();
+            var buy = new InvoiceBuyModel
+            {
+                PK_INVOICE = id, C_SELLER_LEGAL_NAME = "Bên bán O'Neil", C_SELLER_TAXCODE = "0109999999", C_TEMPLATE_CODE = "1", C_INVOICE_SERIES = "C23TAA",
+                C_INVOICE_NUMBER = 7, C_INVOICE_ISSUED_DATE = DateTime.Today, C_CURRENCY_CODE = "VND", C_TOTAL = 100, C_TOTAL_VAT = 10, C_TOTAL_PAYMENT = 110
+            };
+            Assert.True(Db._execSqlString(s, InvoiceBuyModel._queryCreateInvoiceBuy(s, buy, false)));
+            var line = new GoodsRelateInvoiceBuyModel { PK_GOODS_RELATE_INVOICE = Guid.NewGuid().ToString(), FK_INVOICE = id, C_GOODS_NAME = "Hàng", C_NUMBER = 1, C_PRICE = 100, C_VAT = 10, C_TOTAL_PAYMENT = 110 };
+            Assert.True(Db._execSqlString(s, GoodsRelateInvoiceBuyModel._queryCreate(s, line, false)));
+            var read = InvoiceBuyModel._getInvoiceById(s, id);
+            Assert.Equal(("Bên bán O'Neil", 110m), (read.C_SELLER_LEGAL_NAME, read.C_TOTAL_PAYMENT));
+            Assert.Single(GoodsRelateInvoiceBuyModel._loadDataByInvoice(s, id));
+
+            var list = new List<InvoiceBuyModel> { read };
+            var row = objBangKeHoaDonMuaVao._loadData(s, list).Single();
+            Assert.Equal(("0000007", "1 - C23TAA", 110m), (row.SoHoaDon, row.MauSoKyHieu, row.TongTien));
+            Assert.Equal("Hàng", objBaoCaoChiTietHoaDonMuaVao._loadData(s, list).First().TenHang);
         }
     }
 }

@@ -1,0 +1,50 @@
+// Rules the data jobs rest on: the release's number range, the SQL text built per engine (table names,
+// literals), and the escaping of quotes and backslashes in that text.
+using System;
+using IXVILIA.LIB.Model;
+using Xunit;
+
+namespace Lib.Data.Tests
+{
+    public class RulesTests
+    {
+        // Release range: the last number from the first one and the count, both shown with 7 digits.
+        [Theory]
+        [InlineData("1", "50", "0000001", "0000050")]
+        [InlineData("1", "1,000", "0000001", "0001000")]
+        [InlineData("0", "10", "0", "0000009")]
+        public void ReleaseRange(string from, string count, string fromShown, string toShown)
+        {
+            string to = "";
+            FormReleaseModel._tinhDenSo(true, count, ref from, ref to);
+            Assert.Equal((fromShown, toShown), (from, to));
+        }
+
+        // A release 5..6 hands out 5 first (its numbering row starts one below the release start).
+        [Fact]
+        public void NumberingStartsAtTheReleaseStart()
+        {
+            string message = "";
+            Assert.Equal(new[] { 5 }, InvoiceTests._issue(DataTests._settings(), Guid.NewGuid().ToString(), 5, 6, 1, ref message));
+        }
+
+        // The INSERT text per engine: its table, quotes doubled on both, backslashes doubled only on MySQL,
+        // and the bit literal of a goods line quoted only on SQL Server.
+        [Theory]
+        [InlineData("MySqlServer", "mysql_t_", "O''Neil\\\\x", ",False,")]
+        [InlineData("SqlServer", "mssql_t_", "O''Neil\\x", ",'False',")]
+        public void InsertTextPerEngine(string type, string table, string name, string bit)
+        {
+            var s = DataTests._settings(type);
+            s._oSystemPara = new objSystemPara();
+            string invoice = InvoiceModel._queryCreateInvoice(s, new InvoiceModel { PK_INVOICE = "1", C_CUSTOMER_NAME = "O'Neil\\x" }, false);
+            Assert.Contains("INSERT INTO " + table + "ihd_invoice", invoice);
+            Assert.Contains("'" + name + "'", invoice);
+            string line = GoodsRelateInvoiceModel._queryCreate(s, new GoodsRelateInvoiceModel { C_GOODS_NAME = "O'Neil\\x" }, false);
+            Assert.Contains(table + "ihd_goods_relate_invoice", line);
+            Assert.Contains("'" + name + "'", line);
+            Assert.Contains(bit, line);
+            Assert.Contains("N'" + name + "'", BuyerAccountModel._queryUpdate(s, new BuyerAccountModel { C_NAME = "O'Neil\\x", C_ORDER = 1 }, false));
+        }
+    }
+}
