@@ -6,7 +6,7 @@ using IXVILIA.LIB.Library;
 using IXVILIA.LIB.Model;
 using IXVILIA.REPORT.GTTT.TT32.DN;
 using IXVILIA.REPORT.Library;
-using IXVILIA.REPORT.PT;
+using System.Drawing.Printing;
 using Xunit;
 
 namespace Report.Tests
@@ -89,24 +89,26 @@ namespace Report.Tests
             Assert.Contains("Gói dịch vụ đăng ký đã hết hạn hoặc hết Số hóa đơn được xuất", result);
         }
 
-        // An A4 source is returned merged as it is; an A5 source is redrawn two pages to an A4 sheet (TestPT);
-        // for the A6-to-A5 reflow an A5 source is returned as it is.
+        // A4 stays as merged; A5 is redrawn two pages to an A4 sheet (TestPT); for A6-to-A5 an A5 source stays and an
+        // A5Transverse source comes back page by page in TestPT1; the view-PDF merge keeps the first invoice's report.
         [Theory]
-        [InlineData("A4", false, 3, 3)]
-        [InlineData("A5", false, 3, 2)]
-        [InlineData("A5", true, 3, 3)]
-        public void Multi_invoice_merge_and_paper_reflow(string paper, bool a6ToA5, int invoices, int pages)
+        [InlineData("A5toA4", PaperKind.A4, 3, 3, PaperKind.A4)]
+        [InlineData("A5toA4", PaperKind.A5, 3, 2, PaperKind.A4)]
+        [InlineData("A6toA5", PaperKind.A5, 3, 3, PaperKind.A5)]
+        [InlineData("A6toA5", PaperKind.A5Transverse, 2, 2, PaperKind.A5Transverse)]
+        [InlineData("ViewPDF", PaperKind.A4, 2, 2, PaperKind.A4)]
+        public void Multi_invoice_merge_and_paper_reflow(string job, PaperKind paper, int invoices, int pages, PaperKind result)
         {
             objSettings s = _settings();
-            XtraReport layout = paper == "A4" ? (XtraReport)new GTTT002_MultiPages() : new GTTT001_MultiPages();
-            FormTypeModel form = _store(s, layout, invoices, out List<InvoiceModel> list);
+            XtraReport layout = paper == PaperKind.A4 ? (XtraReport)new GTTT002_MultiPages() : new GTTT001_MultiPages { PaperKind = paper };
+            List<FormTypeModel> forms = new List<FormTypeModel> { _store(s, layout, invoices, out List<InvoiceModel> list) };
             UnitModel unit = new UnitModel { C_FRIENDLY_NAME = "Công ty Thử", C_TAX_CODE = "0101234567" };
             List<GoodsRelateInvoiceModel> goods = new List<GoodsRelateInvoiceModel> { new GoodsRelateInvoiceModel { C_GOODS_NAME = "Bút bi" } };
-            XtraReport report = a6ToA5
-                ? vReports._loadMultiReportA6toA5(s, new List<FormTypeModel> { form }, unit, new UserModel(), list, goods, true, false)
-                : vReports._loadMultiReportA5toA4(s, new List<FormTypeModel> { form }, unit, new UserModel(), list, goods, true, false);
+            XtraReport report = job == "A5toA4" ? vReports._loadMultiReportA5toA4(s, forms, unit, new UserModel(), list, goods, true, false)
+                : job == "A6toA5" ? vReports._loadMultiReportA6toA5(s, forms, unit, new UserModel(), list, goods, true, false)
+                : vReports._loadMultiReportViewPDF(s, forms, unit, new UserModel(), list, goods, true, false);
             Assert.Equal(pages, report.Pages.Count);
-            Assert.Equal(paper == "A5" && !a6ToA5, report is TestPT);
+            Assert.Equal(result, report.PaperKind);
         }
     }
 }

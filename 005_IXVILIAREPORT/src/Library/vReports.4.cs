@@ -104,7 +104,7 @@ namespace IXVILIA.REPORT.Library
 
                         // Appends this invoice's pages to the accumulated report, passing the form
                         // type's C_IS_MULTI_PAGES flag converted to a bool.
-                        Publib._createReport(NumberUtils._attemptConvertBool(_oFormTypeModel.C_IS_MULTI_PAGES), i,
+                        Publib._createReport(NumberUtils._attemptConvertBool(_oFormTypeModel.C_IS_MULTI_PAGES), ++i,
                             ref _oReportTMPStamp, _oReport);
                         // Page numbers run across the whole combined document instead of
                         // restarting for each invoice.
@@ -295,8 +295,11 @@ namespace IXVILIA.REPORT.Library
 
                         _ReportA6TMP.Bands.Add(objReportHeaderA6);
                         _ReportA6TMP.CreateDocument();
-                        // The rendered sheet's pages are appended to _ReportA5 one image at a
-                        // time.
+                        // The rendered sheet's pages go to the report that is returned: _ReportA6
+                        // for an A5Transverse source, _ReportA5 otherwise.
+                        if (_ReportView.PaperKind == System.Drawing.Printing.PaperKind.A5Transverse)
+                            _ReportA6.Pages.AddRange(_ReportA6TMP.Pages);
+                        else
                         _ReportA5.Pages.AddRange(_ReportA6TMP.Pages);
 
                     }
@@ -307,8 +310,8 @@ namespace IXVILIA.REPORT.Library
             {
                 Publib._showError(ex);
             }
-            // The sheets gathered in _ReportA5 are returned unless the source report is
-            // A5Transverse.
+            // The sheets are returned in _ReportA6 for an A5Transverse source, in _ReportA5
+            // otherwise.
             if (_ReportView.PaperKind == System.Drawing.Printing.PaperKind.A5Transverse) return _ReportA6; else return _ReportA5;
         }
         /// <summary>
