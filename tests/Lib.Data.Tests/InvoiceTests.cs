@@ -114,5 +114,31 @@ namespace Lib.Data.Tests
             Assert.Equal(("0000007", "1 - C23TAA", 110m), (row.SoHoaDon, row.MauSoKyHieu, row.TongTien));
             Assert.Equal("Hàng", objBaoCaoChiTietHoaDonMuaVao._loadData(s, list).First().TenHang);
         }
+    
+        // Update (entity set) and delete of invoices: an unnumbered draft goes, an issued invoice stays;
+        // a sync-queue row of the issued invoice, written and read back.
+        [Fact]
+        public void UpdateDeleteAndSyncQueue()
+        {
+            var s = DataTests._settings();
+            string id = Guid.NewGuid().ToString(), message = "";
+            Assert.Equal(new[] { 1 }, _issue(s, id, 1, 5, 1, ref message));
+            var issued = InvoiceModel._loadDataByTBPH(s, id).Single();
+            issued.C_NOTE_ON_INVOICE = "Ghi chú";
+            Assert.True(InvoiceModel._update(s, issued, true));
+            Assert.Equal("Ghi chú", InvoiceModel._getInvoiceById(s, issued.PK_INVOICE).C_NOTE_ON_INVOICE);
+
+            var draft = new InvoiceModel { PK_INVOICE = Guid.NewGuid().ToString(), FK_FORM_RELEASE = id, C_INVOICE_DATE = DateTime.Today, C_STATUS = "GIU_SO" };
+            Assert.True(InvoiceModel._update(s, draft, false));
+            Assert.True(InvoiceModel._deletes(s, draft.PK_INVOICE + ";", ref message), message);
+            Assert.Null(InvoiceModel._getInvoiceById(s, draft.PK_INVOICE).PK_INVOICE);
+            Assert.False(InvoiceModel._deletes(s, issued.PK_INVOICE, ref message));
+            Assert.Equal("Hóa đơn đã xuất không thể xóa.", message);
+
+            var syn = new InvoiceSynModel { PK_SYNCHRONOUS = Guid.NewGuid().ToString(), FK_INVOICE = issued.PK_INVOICE, C_STATUS = "CHUA_DONG_BO", C_PROCESS_INVOICE_STATUS = "HD_GOC" };
+            Assert.True(Db._execSqlString(s, InvoiceSynModel._queryCreateSynInvoice(s, syn, false)));
+            Assert.Equal("CHUA_DONG_BO", InvoiceSynModel._loadDataById(s, syn.PK_SYNCHRONOUS).C_STATUS);
+            Assert.Single(InvoiceSynModel._loadDataByInvoice(s, issued));
+        }
     }
 }

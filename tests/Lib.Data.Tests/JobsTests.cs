@@ -70,14 +70,16 @@ namespace Lib.Data.Tests
             Assert.True(NotifyModel._checkExist(s, n));
         }
 
-        // Grid layouts: stored per code and group list.
+        // Grid layouts (stored per code and group list) and the computers list.
         [Fact]
-        public void GridLayouts()
+        public void GridLayoutsAndComputers()
         {
             var s = DataTests._settings();
             string code = _id();
             Assert.True(GridViewModel._update(s, new GridViewModel { PK_ID = _id(), C_CODE = code, C_NOTE = "A,B", C_PROPERTIES = "<layout/>", C_ORDER = GridViewModel._getOrder(s) }, false));
             Assert.Equal("<layout/>", GridViewModel._getDataByCodeAndGroup(s, code, "B").C_PROPERTIES);
+            Assert.True(ComputerModel._update(s, new ComputerModel { PK_ID = code, C_COMPUTER_NAME = "may-1", C_CREATE_DATE = DateTime.Now }, false));
+            Assert.Equal("may-1", ComputerModel._getComputerById(s, code).C_COMPUTER_NAME);
         }
 
         // Attachments in the main database, the invoice file in the file database.
