@@ -1,7 +1,7 @@
 /*
  * Request/reply shapes of the invoicing web API that the models (and only they) use, written from
  * their callers: the multi-invoice status request, the template log list, the VAN account reply,
- * and the release-notice export row.
+ * the release-notice export row, and the V2-to-V3 push's file limit / schema reply.
  */
 using System;
 using System.Collections.Generic;
@@ -24,6 +24,22 @@ namespace IXVILIA.LIB.API.Input
     {
         public T data { get; set; }
         public Input(T _data) { data = _data; }
+    }
+
+    /// <summary>
+    /// Trả về của layGioiHanDungLuongFile / tải lược đồ (VAN): giới hạn dung lượng file, nội dung xsd.
+    /// </summary>
+    public class RegisterConvertWeb
+    {
+        public string status { get; set; }
+        public string message { get; set; }
+        public DataOut data { get; set; }
+
+        public class DataOut
+        {
+            public string limit { get; set; }
+            public string xsd { get; set; }
+        }
     }
 
     public class Input2<T>

@@ -58,6 +58,7 @@ namespace IXVILIA.LIB.Model
             _in.C_CONTACT_EMAIL = vString._getValueToString(_item.C_CONTACT_EMAIL);
             _in.C_CONTACT_ADRESS = vString._getValueToString(_item.C_CONTACT_ADRESS);
             _in.C_PLACES_EXPORT_INV_CODE = vString._getValueToString(_item.C_PLACES_EXPORT_INV_CODE);
+            _in.C_PLACES_EXPORT_INV_NAME = vString._getValueToString(_item.C_PLACES_EXPORT_INV_NAME);
             _in.C_ACCOUNT_NUMBER = vString._getValueToString(_item.C_ACCOUNT_NUMBER);
             _in.C_BANK_NUMBER = vString._getValueToString(_item.C_BANK_NUMBER);
             _in.C_CLOCK_CODE = vString._getValueToString(_item.C_CLOCK_CODE);
