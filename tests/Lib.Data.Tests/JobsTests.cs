@@ -94,5 +94,19 @@ namespace Lib.Data.Tests
             Assert.True(InvoiceFileModel._update(s, new InvoiceFileModel { PK_INVOICE_FILE = _id(), FK_INVOICE = inv.PK_INVOICE, C_TYPE = "XML", C_FILE_CONTENT = "<y/>" }, inv));
             Assert.Equal("<y/>", InvoiceFileModel._loadData(s, inv).Single().C_FILE_CONTENT);
         }
+    
+        // School-fee debt report: the class heading row, then its students with the term's fee, then the totals.
+        [Fact]
+        public void SchoolFeeDebtReport()
+        {
+            var s = DataTests._settings();
+            s._oSystemPara = new objSystemPara { MoneyOfMonth = 100 };
+            string cls = _id().Substring(0, 8);
+            Assert.True(CustomerModel._update(s, new CustomerModel { C_CODE = cls + "-1", C_NAME = "Nguyễn Văn An", C_GROUP_CODE = cls }));
+            var rows = IXVILIA.LIB.Export.objBCChiTietCongNoThuHocPhi._loadData(s, new System.Collections.Generic.List<InvoiceModel>(), cls, new FindInvoice { KyHoaDon = "KY_I" }, "CHUA_THU");
+            Assert.Equal(new[] { cls, cls + "-1" }, rows.Take(2).Select(r => r.MaHssv).ToArray());
+            Assert.Equal(400m, rows[1].MucHocPhi);
+            Assert.Equal(("Tổng cộng: ", 400m), (rows[2].STT, rows[2].CongNo));
+        }
     }
 }
