@@ -24,15 +24,14 @@ namespace Lib.Tests
             _oServerConfigHoaDon = new objServerConfig { Url = url, UserName = user, Pass = pass, IsNotShowLogin = true },
         };
 
-        static X509Certificate2 _testCert()
+        static string _testCertPath()
         {
             for (var d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); d != null; d = d.Parent)
-            {
-                string p = Path.Combine(d.FullName, "testcert", "signer.pfx");
-                if (File.Exists(p)) return new X509Certificate2(p, Environment.GetEnvironmentVariable("TESTCERT_PASS") ?? "test", X509KeyStorageFlags.Exportable);
-            }
+                if (File.Exists(Path.Combine(d.FullName, "testcert", "signer.pfx"))) return Path.Combine(d.FullName, "testcert", "signer.pfx");
             throw new FileNotFoundException("bin/testcert/signer.pfx (run .ci/testcert.sh)");
         }
+
+        static X509Certificate2 _testCert() => new X509Certificate2(_testCertPath(), "test", X509KeyStorageFlags.Exportable);
 
         static int _freePort() { var l = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0); l.Start(); int p = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop(); return p; }
 
@@ -145,10 +144,10 @@ namespace Lib.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), "libtest-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            string f = Path.Combine(dir, "a.txt"), zip = Path.Combine(dir, "a.zip"), outDir = Path.Combine(dir, "out");
+            string f = Path.Combine(dir, "a.txt"), outDir = Path.Combine(dir, "out");
             File.WriteAllText(f, "hóa đơn");
-            Files._addFileToZip(f, zip);
-            Assert.True(Files._unFileZip(zip, outDir));
+            Files._addFileToZip(f, Path.Combine(dir, "a"));   // saved as a_<time>.zip
+            Assert.True(Files._unFileZip(Directory.GetFiles(dir, "a_*.zip").Single(), outDir));
             Assert.Equal("hóa đơn", File.ReadAllText(Path.Combine(outDir, "a.txt")));
         }
 
@@ -163,6 +162,32 @@ namespace Lib.Tests
             var sx = new System.Security.Cryptography.Xml.SignedXml(signed);
             sx.LoadXml(sig);
             Assert.True(sx.CheckSignature());
+        }
+
+        // Remote signing: through the signing service (vRemoteSigning, stand-in in InvoiceApi) and the HSM client (CAG360 stand-in).
+        [Fact]
+        public void RemoteAndHsmSigning()
+        {
+            int port = _freePort();
+            var listener = InvoiceApi.Server.Start(port);
+            try
+            {
+                var s = _settings();
+                s.MST = "0100000000";
+                s._oServerConfigRS = new objServerConfig { Url = "http://127.0.0.1:" + port + "/rs/", UserName = "u", Pass = "p" };
+                var doc = vRemoteSigning._signXml(s, Security._base64Encode("<inv id=\"data\">1</inv>"));
+                Assert.Equal("seller", ((XmlElement)doc.GetElementsByTagName("Signature", "http://www.w3.org/2000/09/xmldsig#")[0]).GetAttribute("Id"));
+            }
+            finally { listener.Stop(); }
+
+            var hs = _settings();
+            hs.PathFileTempt = Path.Combine(Path.GetTempPath(), "libtest-" + Guid.NewGuid().ToString("N")) + "/";
+            hs._oSystemPara._objHsmMini = new objHsmMini { PathServer = "http://127.0.0.1:1/", PathFileP12 = _testCertPath(), PasswordP12 = "test", UserNameNCC = "u", PasswordNCC = "p" };
+            var x = new XmlDocument();
+            x.LoadXml("<inv:transaction xmlns:inv=\"http://laphoadon.gdt.gov.vn/2014/09/invoicexml/v1\"><inv:invoices><inv:invoice id=\"data\"/></inv:invoices></inv:transaction>");
+            var err = new vAPI.OutputData.dataOutError();
+            string signedB64 = Xml.Sign_By_HsmMini(hs, x, new FormTypeModel { C_INVOICE_FORM = "E" }, new InvoiceModel { C_INVOICE_DATE = DateTime.Now }, ref err);
+            Assert.Contains("<SignatureValue>", Security._base64Decode(signedB64));
         }
 
         // PDF signing (DocumentSigner) and the verification Publib._isCheckVerifyFile uses.
