@@ -140,5 +140,23 @@ namespace Lib.Data.Tests
             Assert.Equal("CHUA_DONG_BO", InvoiceSynModel._loadDataById(s, syn.PK_SYNCHRONOUS).C_STATUS);
             Assert.Single(InvoiceSynModel._loadDataByInvoice(s, issued));
         }
+    
+        // An invoice from the CRM/web JSON: header, buyer and a line whose VAT and payment are worked out here.
+        [Fact]
+        public void InvoiceFromJson()
+        {
+            var s = DataTests._settings();
+            s._oSystemPara = new objSystemPara();
+            var item = Newtonsoft.Json.JsonConvert.DeserializeObject<InvoiceCrmModel.item>(@"{
+                ""invoice"": { ""id"": ""crm-1"", ""adjustment_type"": ""1"", ""currency_code"": ""VND"" },
+                ""customer"": { ""code"": ""KH1"", ""unit_name"": ""Công ty A"", ""tax_number"": ""0109999999"", ""email"": ""a@b.vn"" },
+                ""order"": [ { ""order"": ""1"", ""item_name"": ""Hàng"", ""unit_name"": ""Cái"", ""amount"": 2, ""price"": 50, ""money"": 100, ""vat_percentage"": 10 } ] }");
+            var goc = new InvoiceModel();
+            var inv = InvoiceModel._getInvoiceByJson(new InvoiceModel(), s, new FormReleaseModel(), new FormTypeModel { C_INVOICE_TYPE = "01GTKT" }, item, ref goc,
+                new UnitModel { C_TAX_CODE = "0101234567" }, new UserModel { PK_USER = _admin, C_NAME = "Quản trị" }, DateTime.Today);
+            Assert.Equal(("crm-1", "HD_GOC", "CRM", "CHO_DUYET"), (inv.C_INVOICE_ID_CRM, inv.C_PROCESS_INVOICE_STATUS, inv.C_INVOICE_SOURCE, inv.C_STATUS));
+            var line = inv._lstSanPham.Single();
+            Assert.Equal(("Hàng", 10m, 110m), (line.C_GOODS_NAME, line.C_TOTAL_VAT.Value, line.C_TOTAL_PAYMENT.Value));
+        }
     }
 }
