@@ -10,12 +10,14 @@ namespace Template.Tests
     /// <summary>The .repx previews, with a layout in the report stand-in's format: a title and the bound invoice number.</summary>
     public class RepxTests
     {
-        static JObject _request(int rows = 1)
+        static JObject _request()
         {
             var report = new XtraReport();
             var detail = new DetailBand { Name = "Detail" };
-            detail.Controls.Add(new XRLabel { Name = "lblTitle", Text = "HÓA ĐƠN MẪU" });
-            for (int i = 0; i < rows; i++) detail.Controls.Add(new XRLabel { Name = "lblSoHD" + i, Text = "Số", LocationF = new System.Drawing.PointF(0, 30 + i * 30) });
+            detail.Controls.Add(new XRLabel { Name = "lblTitle", Text = "HÓA ĐƠN MẪU", SizeF = new System.Drawing.SizeF(300, 25) });
+            var number = new XRLabel { Name = "lblSoHD", LocationF = new System.Drawing.PointF(0, 30) };
+            number.DataBindings.Add(new XRBinding("Text", null, "SO_HD"));
+            detail.Controls.Add(number);
             report.Bands.Add(detail);
             using (var ms = new MemoryStream())
             {
@@ -30,7 +32,7 @@ namespace Template.Tests
         public void RepxPreviewGivesPdf(string method)
         {
             using (var pdf = TemplateTests._pdf(TemplateTests._call(new ViewTemplateRepx(), method, _request())))
-                Assert.Contains("MẪU", string.Join(" ", System.Linq.Enumerable.Select(pdf.GetPage(1).GetWords(), w => w.Text)));
+                Assert.Contains("HÓA ĐƠN MẪU 0000012", string.Join(" ", System.Linq.Enumerable.Select(pdf.GetPage(1).GetWords(), w => w.Text)));
         }
 
         [Fact]
