@@ -138,6 +138,26 @@ namespace Lib.Tests
             finally { listener.Stop(); }
         }
 
+        // Sign-in (vAPI._dangNhapTaiKhoan) against the stand-in: a token, or the service's error code.
+        [Theory]
+        [InlineData("pw", "success", null)]
+        [InlineData("", "error", "VE005")]
+        public void SignIn(string pass, string status, string code)
+        {
+            int port = _freePort();
+            var listener = InvoiceApi.Server.Start(port);
+            try
+            {
+                var s = _settings("", "0100000000", pass);
+                s._oServerConfigVan = new objServerConfig { Url = "http://127.0.0.1:" + port + "/van/" };
+                var r = vAPI._dangNhapTaiKhoan(s, false);
+                Assert.Equal(status, r.status);
+                Assert.Equal(code, r.code == "200" ? null : r.code);
+                Assert.Equal(status == "success", !string.IsNullOrEmpty(r.data?.jwt_token));
+            }
+            finally { listener.Stop(); }
+        }
+
         // Files: zip and unzip (Files._addFileToZip / _unFileZip).
         [Fact]
         public void ZipRoundTrip()
