@@ -17,7 +17,7 @@ namespace Lib.Data.Tests
         const string _admin = "u0000000-0000-0000-0000-000000000001"; // efyadmin, seeded by the schema
 
         // A form type and a release from..to, then `calls` invoices numbered through GetNoInvoice; returns the numbers.
-        internal static List<int> _issue(objSettings s, string id, int from, int to, int calls, ref string message)
+        internal static List<int> _issue(objSettings s, string id, int from, int to, int calls, ref string message, Action before = null)
         {
             s._oSystemPara = new objSystemPara();
             var type = new FormTypeModel { PK_FORM_TYPE = id, C_INVOICE_TYPE = "01GTKT", C_NUMBER_FORM = "01GTKT0/001", C_SYMBOL = "C" + id.Substring(0, 5).ToUpper(), C_CREATE_DATE = DateTime.Now };
@@ -28,6 +28,7 @@ namespace Lib.Data.Tests
             var unit = new UnitModel { PK_UNIT = id, C_TAX_CODE = "0101234567", C_NAME = "Đơn vị" };
             var package = new ServicePackageModel { PK_IVAN_SERVICE = id, C_REGISTER_DATE = DateTime.Now };
             Assert.True(ServicePackageModel._update(s, package, unit, false));
+            before?.Invoke();
             var numbers = new List<int>();
             for (int i = 0; i < calls; i++)
             {

@@ -20,12 +20,17 @@ namespace Lib.Data.Tests
             Assert.Equal((fromShown, toShown), (from, to));
         }
 
-        // A release 5..6 hands out 5 first (its numbering row starts one below the release start).
+        // A release 5..6 hands out 5 first (its numbering row starts one below the release start);
+        // a release cancelled as a whole (HUY_TOAN_BO) hands out none.
         [Fact]
-        public void NumberingStartsAtTheReleaseStart()
+        public void NumberingStartAndCancelledRelease()
         {
-            string message = "";
-            Assert.Equal(new[] { 5 }, InvoiceTests._issue(DataTests._settings(), Guid.NewGuid().ToString(), 5, 6, 1, ref message));
+            var s = DataTests._settings();
+            string id = Guid.NewGuid().ToString(), message = "";
+            Assert.Equal(new[] { 5 }, InvoiceTests._issue(s, Guid.NewGuid().ToString(), 5, 6, 1, ref message));
+            Assert.Equal(new[] { 0 }, InvoiceTests._issue(s, id, 1, 9, 1, ref message, () => Assert.True(ProcessSuppressModel._update(s,
+                new ProcessSuppressModel { PK_SUPPRESS = id, FK_FORM_RELEASE = id, C_TYPE = "HUY_TOAN_BO", C_CREATE_DATE = DateTime.Now }, false))));
+            Assert.Equal("Mẫu hóa đơn này đã hết số !", message);
         }
 
         // The INSERT text per engine: its table, quotes doubled on both, backslashes doubled only on MySQL,
