@@ -31,7 +31,9 @@ namespace Lib.Tests
             throw new FileNotFoundException("bin/testcert/signer.pfx (run .ci/testcert.sh)");
         }
 
-        static X509Certificate2 _testCert() => new X509Certificate2(_testCertPath(), "test", X509KeyStorageFlags.Exportable);
+        static string _testCertPass => Environment.GetEnvironmentVariable("TESTCERT_PASS") ?? "test";
+
+        static X509Certificate2 _testCert() => new X509Certificate2(_testCertPath(), _testCertPass, X509KeyStorageFlags.Exportable);
 
         static int _freePort() { var l = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0); l.Start(); int p = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop(); return p; }
 
@@ -202,7 +204,7 @@ namespace Lib.Tests
 
             var hs = _settings();
             hs.PathFileTempt = Path.Combine(Path.GetTempPath(), "libtest-" + Guid.NewGuid().ToString("N")) + "/";
-            hs._oSystemPara._objHsmMini = new objHsmMini { PathServer = "http://127.0.0.1:1/", PathFileP12 = _testCertPath(), PasswordP12 = "test", UserNameNCC = "u", PasswordNCC = "p" };
+            hs._oSystemPara._objHsmMini = new objHsmMini { PathServer = "http://127.0.0.1:1/", PathFileP12 = _testCertPath(), PasswordP12 = _testCertPass, UserNameNCC = "u", PasswordNCC = "p" };
             var x = new XmlDocument();
             x.LoadXml("<inv:transaction xmlns:inv=\"http://laphoadon.gdt.gov.vn/2014/09/invoicexml/v1\"><inv:invoices><inv:invoice id=\"data\"/></inv:invoices></inv:transaction>");
             var err = new vAPI.OutputData.dataOutError();
