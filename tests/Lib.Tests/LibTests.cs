@@ -232,6 +232,28 @@ namespace Lib.Tests
             Assert.False(Publib._isCheckVerifyFile(signedPdf, "01"));
         }
 
+        // Report page helpers (Publib._createReport): pages appended, each part numbered over its own pages.
+        [Fact]
+        public void ReportPagesMerge()
+        {
+            DevExpress.XtraReports.UI.XtraReport _part()
+            {
+                var r = new DevExpress.XtraReports.UI.XtraReport();
+                var footer = new DevExpress.XtraReports.UI.PageFooterBand();
+                footer.Controls.Add(new DevExpress.XtraReports.UI.XRPageInfo());
+                r.Bands.Add(new DevExpress.XtraReports.UI.DetailBand());
+                r.Bands.Add(footer);
+                r.CreateDocument();
+                return r;
+            }
+            DevExpress.XtraReports.UI.XtraReport parent = null;
+            Publib._createReport(true, 1, ref parent, _part());
+            Publib._createReport(true, 2, ref parent, _part());
+            Assert.Equal(2, parent.Pages.Count);
+            var formats = parent.Pages.Select(p => p.OfType<DevExpress.XtraPrinting.PageInfoTextBrick>().Single().Format).ToList();
+            Assert.Equal(new[] { " trang {0}/1", " trang 1/1" }, formats);
+        }
+
         // Dropdown data from the shipped lists, and machine info.
         [Fact]
         public void ListsAndMachineInfo()
