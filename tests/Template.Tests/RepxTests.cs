@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using DevExpress.XtraReports.UI;
 using Newtonsoft.Json.Linq;
 using VIEW.INVOICE.TEMPLATE;
@@ -10,7 +11,7 @@ namespace Template.Tests
     /// <summary>The .repx previews, with a layout in the report stand-in's format: a title and the bound invoice number.</summary>
     public class RepxTests
     {
-        static JObject _request()
+        static JObject _request(int rows = 1)
         {
             var report = new XtraReport();
             var detail = new DetailBand { Name = "Detail" };
@@ -18,11 +19,20 @@ namespace Template.Tests
             var number = new XRLabel { Name = "lblSoHD", LocationF = new System.Drawing.PointF(0, 30) };
             number.DataBindings.Add(new XRBinding("Text", null, "SO_HD"));
             detail.Controls.Add(number);
+            var products = new DetailReportBand { Name = "DetailReport", DataMember = "Products" };
+            var goods = new DetailReportBand { Name = "DetailReport1", DataMember = "Products.OrderDetails" };
+            goods.Bands.Add(new DetailBand { Name = "DetailGoods", HeightF = 100 });
+            products.Bands.Add(goods);
             report.Bands.Add(detail);
+            report.Bands.Add(products);
             using (var ms = new MemoryStream())
             {
                 report.SaveLayout(ms);
-                return TemplateTests._request(r => r["data"]["template"]["content"] = Convert.ToBase64String(ms.ToArray()));
+                return TemplateTests._request(r =>
+                {
+                    r["data"]["template"]["content"] = Convert.ToBase64String(ms.ToArray());
+                    r["data"]["item"][0]["order"] = new JArray(Enumerable.Range(1, rows).Select(i => new JObject { ["item_name"] = "Hàng " + i }));
+                });
             }
         }
 
@@ -32,13 +42,17 @@ namespace Template.Tests
         public void RepxPreviewGivesPdf(string method)
         {
             using (var pdf = TemplateTests._pdf(TemplateTests._call(new ViewTemplateRepx(), method, _request())))
-                Assert.Contains("HÓA ĐƠN MẪU 0000012", string.Join(" ", System.Linq.Enumerable.Select(pdf.GetPage(1).GetWords(), w => w.Text)));
+                Assert.Contains("HÓA ĐƠN MẪU 0000012", string.Join(" ", pdf.GetPage(1).GetWords().Select(w => w.Text)));
         }
 
-        [Fact]
-        public void OnePageInvoiceDoesNotOverflow()
+        [Theory]
+        [InlineData(1, "success", "")]
+        [InlineData(30, "error", "Hóa đơn bị tràn trang.")]
+        public void OverflowCheckCountsPages(int rows, string status, string message)
         {
-            Assert.Equal("success", (string)TemplateTests._call(new ViewTemplateRepx(), "efyvn_overflowPageInvoice", _request())["status"]);
+            JObject reply = TemplateTests._call(new ViewTemplateRepx(), "efyvn_overflowPageInvoice", _request(rows));
+            Assert.Equal(status, (string)reply["status"]);
+            Assert.Equal(message, (string)reply["message"]);
         }
 
         [Fact]
