@@ -65,6 +65,15 @@ namespace SocketServer.Tests
             Assert.Equal("Sai thông tin", inv.DestroyReason);
             Assert.Contains("Signature", inv.CancelXml);
         }
+
+        // an invoice dated after the certificate's end is refused before signing
+        [Fact]
+        public void InvoiceDatedAfterCertificate_IsRefused()
+        {
+            JObject r = JObject.Parse(_s.Program.Ask("{\"SvcName\":\"efyvn_exportInvoice\",\"UserName\":\"tool\",\"Pass\":\"secret\",\"data\":{\"Ten\":\"A\",\"invoice_date\":\"2099-01-01\"}}"));
+            Assert.Equal("error", (string)(r["status"] ?? r["Status"]));
+            Assert.Contains("hết hạn", (string)(r["Description"] ?? r["message"]));
+        }
     }
 
     public class InvoiceMistakeTests : IClassFixture<NoCertificateSetup>
