@@ -1,6 +1,7 @@
 // Stand-in for Aspose.Cells (office engine, not to be used): the members that 003 (Files, Publib) call.
-// A Workbook keeps the file's bytes and one Worksheet per sheet of an .xlsx (xl/workbook.xml); for an .xlsx, Save
-// writes sheet protection, header text and pictures (as a drawing) through System.IO.Packaging (Xlsx.cs); the
+// A Workbook keeps the file's bytes and one Worksheet per sheet of an .xlsx (xl/workbook.xml), whose cells are read from
+// the sheet part on first use; for an .xlsx, Save
+// writes cell values, sheet protection, header text and pictures (as a drawing) through System.IO.Packaging (Xlsx.cs); the
 // header picture (&G, a VML part) is not placed. Other formats are written back unchanged.
 using System;
 using System.Collections;
@@ -30,7 +31,7 @@ namespace Aspose.Cells
                 }
             }
             catch (Exception) { }
-            for (int i = 0; i < count; i++) Worksheets.Add(new Worksheet());
+            for (int i = 0; i < count; i++) Worksheets.Add(new Worksheet { _book = _bytes, _index = i });
         }
         public WorksheetCollection Worksheets { get; } = new WorksheetCollection();
         public void Save(string file)

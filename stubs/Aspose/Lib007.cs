@@ -23,16 +23,18 @@ namespace Aspose.Cells
         internal Cell(int row, int column) { Row = row; Column = column; }
         public int Row { get; }
         public int Column { get; }
-        public object Value { get; private set; }
+        public object Value { get; internal set; }
+        internal bool _isPut;
         public string StringValue { get { return Value == null ? "" : System.Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture); } }
         public string Name { get { return Cells.ColumnName(Column) + (Row + 1); } }
-        public void PutValue(object value) { Value = value; }
+        public void PutValue(object value) { Value = value; _isPut = true; }
     }
 
     /// <summary>The cells a sheet holds in memory (created on first use).</summary>
     public class Cells
     {
         private readonly Dictionary<long, Cell> _cells = new Dictionary<long, Cell>();
+        internal IEnumerable<Cell> _put { get { return _cells.Values.Where(c => c._isPut); } }
 
         internal static string ColumnName(int column)
         {
@@ -74,7 +76,11 @@ namespace Aspose.Cells
 
     public partial class Worksheet
     {
-        public Cells Cells { get; } = new Cells();
+        internal byte[] _book;
+        internal int _index;
+        internal Cells _cells;
+        /// <summary>The sheet's cells, read from the workbook file on first use.</summary>
+        public Cells Cells { get { return _cells ?? (_cells = Xlsx.Read(_book, _index)); } }
     }
 
     public partial class WorkbookDesigner

@@ -1,6 +1,9 @@
-// Part of the Aspose.Cells stand-in: writes sheet protection, header text and pictures into an .xlsx package
-// (SpreadsheetML worksheet elements in schema order, a DrawingML drawing part per sheet with pictures).
+// Part of the Aspose.Cells stand-in: reads a sheet's cell values (shared, inline and plain values) and writes the
+// values put into cells, sheet protection, header text and pictures into an .xlsx package (SpreadsheetML worksheet
+// elements in schema order, a DrawingML drawing part per sheet with pictures).
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Drawing;
 using System.IO;
 using System.IO.Packaging;
@@ -18,6 +21,82 @@ namespace Aspose.Cells
         static readonly string[] _order = { "sheetData", "sheetCalcPr", "sheetProtection", "protectedRanges", "scenarios", "autoFilter", "sortState", "dataConsolidate", "customSheetViews", "mergeCells", "phoneticPr", "conditionalFormatting", "dataValidations", "hyperlinks", "printOptions", "pageMargins", "pageSetup", "headerFooter", "rowBreaks", "colBreaks", "customProperties", "cellWatches", "ignoredErrors", "smartTags", "drawing", "legacyDrawing", "legacyDrawingHF", "picture", "oleObjects", "controls", "webPublishItems", "tableParts", "extLst" };
         static int _id = 100;
 
+        /// <summary>The values of sheet <paramref name="index"/> of an .xlsx (empty cells for any other file).</summary>
+        internal static Cells Read(byte[] book, int index)
+        {
+            var cells = new Cells();
+            try
+            {
+                using (var pkg = Package.Open(new MemoryStream(book), FileMode.Open, FileAccess.Read))
+                {
+                    PackagePart bp = pkg.GetPart(new Uri("/xl/workbook.xml", UriKind.Relative));
+                    var shared = new List<string>();
+                    foreach (PackageRelationship r in bp.GetRelationshipsByType(Rel + "sharedStrings"))
+                        foreach (XmlElement si in _load(pkg.GetPart(PackUriHelper.ResolvePartUri(bp.Uri, r.TargetUri))).GetElementsByTagName("si", S))
+                            shared.Add(_text(si));
+                    var sheets = _load(bp).GetElementsByTagName("sheet", S).Cast<XmlElement>().ToList();
+                    PackagePart sp = pkg.GetPart(PackUriHelper.ResolvePartUri(bp.Uri, bp.GetRelationship(sheets[index].GetAttribute("id", R)).TargetUri));
+                    foreach (XmlElement c in _load(sp).GetElementsByTagName("c", S))
+                    {
+                        string t = c.GetAttribute("t"), v = c["v", S] == null ? null : c["v", S].InnerText;
+                        if (c.GetAttribute("r") == "" || (v == null && t != "inlineStr")) continue;
+                        cells[c.GetAttribute("r")].Value = t == "inlineStr" ? _text(c["is", S]) : t == "s" ? shared[int.Parse(v)] : t == "b" ? (object)(v == "1")
+                            : t == "str" || t == "e" ? v : double.Parse(v, CultureInfo.InvariantCulture);
+                    }
+                }
+            }
+            catch (Exception ex) when (ex is FileFormatException || ex is InvalidOperationException || ex is IOException || ex is XmlException) { }
+            return cells;
+        }
+
+        private static XmlDocument _load(PackagePart part)
+        {
+            var x = new XmlDocument { PreserveWhitespace = true };
+            using (Stream s = part.GetStream()) x.Load(s);
+            return x;
+        }
+
+        /// <summary>Text of a string item (its t, or its runs' t; phonetic runs left out).</summary>
+        private static string _text(XmlElement si)
+        {
+            return si == null ? "" : string.Concat(si.ChildNodes.OfType<XmlElement>().Select(e => e.LocalName == "t" ? e.InnerText : e.LocalName == "r" && e["t", S] != null ? e["t", S].InnerText : ""));
+        }
+
+        /// <summary>Writes a value put into a cell into sheetData (rows and cells kept in order; the cell's style kept).</summary>
+        private static void _putCell(XmlDocument x, Cell cell)
+        {
+            XmlElement data = (XmlElement)x.GetElementsByTagName("sheetData", S)[0];
+            XmlElement row = _child(x, data, "row", cell.Row + 1, e => int.Parse(e.GetAttribute("r")), e => e.SetAttribute("r", (cell.Row + 1).ToString()));
+            row.RemoveAttribute("spans");
+            XmlElement c = _child(x, row, "c", cell.Column, e => new Cells()[e.GetAttribute("r")].Column, e => { });
+            string style = c.GetAttribute("s");
+            c.RemoveAll();
+            c.SetAttribute("r", cell.Name);
+            if (style != "") c.SetAttribute("s", style);
+            object v = cell.Value is DateTime ? ((DateTime)cell.Value).ToOADate() : cell.Value;
+            if (v == null || v as string == "") return;
+            if (v is bool) c.SetAttribute("t", "b");
+            else if (!(v is double || v is decimal || v is float || v is int || v is long || v is short))
+            {
+                c.SetAttribute("t", "inlineStr");
+                XmlElement t = (XmlElement)c.AppendChild(x.CreateElement("is", S)).AppendChild(x.CreateElement("t", S));
+                t.SetAttribute("xml:space", "preserve");
+                t.InnerText = System.Convert.ToString(v, CultureInfo.InvariantCulture);
+                return;
+            }
+            c.AppendChild(x.CreateElement("v", S)).InnerText = v is bool ? ((bool)v ? "1" : "0") : System.Convert.ToString(v, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The child element with the given position, inserted in order when absent.</summary>
+        private static XmlElement _child(XmlDocument x, XmlElement parent, string name, int pos, Func<XmlElement, int> posOf, Action<XmlElement> init)
+        {
+            XmlElement next = parent.ChildNodes.OfType<XmlElement>().Where(e => e.LocalName == name).FirstOrDefault(e => posOf(e) >= pos);
+            if (next != null && posOf(next) == pos) return next;
+            XmlElement e2 = x.CreateElement(name, S);
+            init(e2);
+            return (XmlElement)(next == null ? parent.AppendChild(e2) : parent.InsertBefore(e2, next));
+        }
+
         internal static void Write(Package pkg, Workbook wb)
         {
             PackagePart book = pkg.GetPart(new Uri("/xl/workbook.xml", UriKind.Relative));
@@ -31,6 +110,8 @@ namespace Aspose.Cells
                 var x = new XmlDocument { PreserveWhitespace = true };
                 using (Stream s = part.GetStream()) x.Load(s);
                 Worksheet ws = wb.Worksheets[i];
+                if (ws._cells != null)
+                    foreach (Cell c in ws._cells._put.ToList()) _putCell(x, c);
                 if (ws.ProtectPassword != null)
                     _put(x, "sheetProtection", e => { if (ws.ProtectPassword != "") e.SetAttribute("password", _hash(ws.ProtectPassword)); e.SetAttribute("sheet", "1"); e.SetAttribute("objects", "1"); e.SetAttribute("scenarios", "1"); });
                 if (ws.PageSetup._headers.Count > 0)

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Lib.Tests
 {
-    public class LibTests
+    public partial class LibTests
     {
         static objSettings _settings(string url = "", string user = "0100000000", string pass = "pw") => new objSettings
         {
