@@ -1,15 +1,18 @@
 // Stand-in for the invoicing web API (invoice server, VAN, remote signing service) that 007
 // IXVILIA.LIB calls (vAPI._putData/_putDataIVAN/_putDataRs, vDateTime._getDateTime,
-// vSynchronous). An HttpListener on 127.0.0.1; every reply is computed from the request.
+// vSynchronous, InvoiceModel._sendInvoice). An HttpListener on 127.0.0.1; every reply is computed from the request.
 // Routes are keyed by the operation name (the last part of the path, or "clients/login" style
 // two-part names); other parts may add routes from their own file (Server is partial, Routes public).
 // Server.Start(port) serves them alone; Program's host can hand unknown requests to Server.Handle.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Security.Cryptography.Xml;
 using System.Text;
+using System.Xml;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -35,6 +38,9 @@ namespace InvoiceApi
         public static readonly Dictionary<string, Func<ApiRequest, object>> Routes = new Dictionary<string, Func<ApiRequest, object>>(StringComparer.OrdinalIgnoreCase);
 
         private static readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
+
+        /// <summary>Invoices received by nhanHoaDon (the posted buyer/invoice/files), by id.</summary>
+        public static readonly ConcurrentDictionary<string, JObject> Invoices = new ConcurrentDictionary<string, JObject>();
 
         public static object Success(object data) { return new { status = "success", code = "200", message = "", data }; }
         public static object Error(string code, string message) { return new { status = "error", code, message }; }
@@ -81,12 +87,56 @@ namespace InvoiceApi
                 if (string.IsNullOrEmpty((string)j["username"]) || string.IsNullOrEmpty((string)j["password"])) return Error("401", "Sai thông tin đăng nhập");
                 return new { token = IssueToken((string)j["username"]) };
             };
+            Routes["nhanHoaDon"] = Routes["nhanHoaDonXacThuc"] = _nhanHoaDon;
             Routes["sign/xml"] = r =>
             {
                 if (TokenUser(r.Bearer) == null) return Error("401", "Chưa đăng nhập");
                 string xml = Encoding.UTF8.GetString(Convert.FromBase64String((string)r.Json["data"] ?? ""));
                 return Success(Convert.ToBase64String(Encoding.UTF8.GetBytes(XmlSigning.SignEnveloped(xml, "seller"))));
             };
+        }
+
+        /// <summary>
+        /// Receives an invoice: signed-in caller, the invoice and its XML (file HD01) whose signature, if any, holds;
+        /// a number already held under the same template and series by another invoice is refused (HE017).
+        /// Keeps it and answers with its id and the values the QR code is built from.
+        /// </summary>
+        private static object _nhanHoaDon(ApiRequest r)
+        {
+            if (TokenUser(r.Bearer) == null) return Error("401", "Chưa đăng nhập");
+            JObject j = r.Json, inv = j["invoice"] as JObject;
+            JToken file = (j["files"] as JArray ?? new JArray()).FirstOrDefault(f => (string)f["code"] == "HD01");
+            if (inv == null || file == null) return Error("HE001", "Thiếu thông tin hóa đơn hoặc tệp XML hóa đơn");
+            var doc = new XmlDocument { PreserveWhitespace = true };
+            try { doc.LoadXml(Encoding.UTF8.GetString(Convert.FromBase64String((string)file["base64_content"] ?? ""))); }
+            catch (Exception ex) when (ex is FormatException || ex is XmlException) { return Error("HE001", "Tệp XML hóa đơn không hợp lệ"); }
+            var sig = doc.GetElementsByTagName("Signature", SignedXml.XmlDsigNamespaceUrl).OfType<XmlElement>().FirstOrDefault();
+            if (sig != null)
+            {
+                var sx = new SignedXml(doc);
+                sx.LoadXml(sig);
+                if (!sx.CheckSignature()) return Error("HE002", "Chữ ký số trên hóa đơn không hợp lệ");
+            }
+            Func<JToken, string> key = i => i["template_code"] + "|" + i["invoice_series"] + "|" + i["invoice_number"];
+            string id = (string)inv["id"];
+            lock (Invoices)
+            {
+                if (!string.IsNullOrEmpty((string)inv["invoice_number"]) && Invoices.Values.Any(x => key(x["invoice"]) == key(inv) && (string)x["invoice"]["id"] != id))
+                    return Error("HE017", "Hóa đơn đã tồn tại trên hệ thống");
+                if (string.IsNullOrEmpty(id)) inv["id"] = id = Guid.NewGuid().ToString("N");
+                Invoices[id] = j;
+            }
+            return Success(new
+            {
+                buyer = new { id = (string)j["buyer"]?["customer_code"], tax_code = (string)j["buyer"]?["tax_code"] },
+                invoice = new
+                {
+                    id, invoice_number = (string)inv["invoice_number"], invoice_date = DateTime.Now, issued_date = (string)inv["issued_date"],
+                    seller_tax_code = TokenUser(r.Bearer), buyer_tax_code = (string)j["buyer"]?["tax_code"],
+                    total_amount = (string)inv["total_amount_without_VAT"], total_vat_amount = (string)inv["total_VAT_amount"],
+                    seller_signature_hash = sig == null ? "" : Convert.ToBase64String(System.Security.Cryptography.SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(sig.OuterXml)))
+                }
+            });
         }
 
         /// <summary>Answers one request: Basic or Bearer credentials are read, the route runs, errors become JSON replies.</summary>

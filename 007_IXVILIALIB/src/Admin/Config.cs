@@ -18,6 +18,7 @@ namespace IXVILIA.LIB.Admin
         public string api_van_hoa_don { get; set; }
         public string api_van { get; set; }
         public string api_ke_khai_v3 { get; set; }
+        public string host_kiem_tra_ket_noi { get; set; }
     }
 
     public static class Config

@@ -683,8 +683,9 @@ namespace IXVILIA.LIB.Synchronous
             }
         }
         /// <summary>
-        /// Checks internet access with a single ICMP ping to google.com using a 32-byte payload and
-        /// a one-second timeout, and returns true only when the reply is Success. A unit whose tax
+        /// Checks internet access with a single ICMP ping to the host named in Admin\ConfigApi.json
+        /// (host_kiem_tra_ket_noi; google.com without it), using a 32-byte payload and a one-second
+        /// timeout, and returns true only when the reply is Success. A unit whose tax
         /// code equals the fixed value below skips the ping and always counts as online. Any
         /// exception, such as DNS failure or blocked ICMP, returns false.
         /// </summary>
@@ -698,7 +699,7 @@ namespace IXVILIA.LIB.Synchronous
                 {
                     System.Net.NetworkInformation.Ping ping =
                     new System.Net.NetworkInformation.Ping();
-                    string host = "google.com";
+                    string host = IXVILIA.LIB.Admin.Config._getConfigApi()?.host_kiem_tra_ket_noi ?? "google.com";
                     byte[] buffer = new byte[32];
                     int timeout = 1000; // Timeout period.
                     System.Net.NetworkInformation.PingOptions pingOptions =

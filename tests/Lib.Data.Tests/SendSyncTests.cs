@@ -1,0 +1,115 @@
+// Sending an invoice to the invoicing API and the synchronisation job, against MariaDB and the local API stand-in.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Security.Cryptography.X509Certificates;
+using System.Windows.Forms;
+using IXVILIA.LIB.Category;
+using IXVILIA.LIB.Library;
+using IXVILIA.LIB.Model;
+using IXVILIA.LIB.Synchronous;
+using Xunit;
+using static IXVILIA.LIB.Library.vAPI.OutputData;
+
+namespace Lib.Data.Tests
+{
+    public class SendSyncTests
+    {
+        /// <summary>Runs a call; a modal dialog it opens is closed after a second and its texts returned (a failing path cannot hang).</summary>
+        internal static List<string> _dialogs(Action call)
+        {
+            var seen = new List<string>();
+            using (var t = new Timer { Interval = 1000 })
+            {
+                t.Tick += (o, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        seen.Add(f.Text + ": " + string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
+                        f.Close();
+                    }
+                };
+                t.Start();
+                call();
+            }
+            return seen;
+        }
+
+        static X509Certificate2 _testCert()
+        {
+            for (var d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); d != null; d = d.Parent)
+                if (File.Exists(Path.Combine(d.FullName, "testcert", "signer.pfx")))
+                    return new X509Certificate2(Path.Combine(d.FullName, "testcert", "signer.pfx"), Environment.GetEnvironmentVariable("TESTCERT_PASS") ?? "test");
+            throw new FileNotFoundException("bin/testcert/signer.pfx (run .ci/testcert.sh)");
+        }
+
+        /// <summary>A numbered invoice (release of its own), settings pointed at a stand-in started here, signed in.</summary>
+        static void _withApi(Action<objSettings, InvoiceModel, FormTypeModel> test)
+        {
+            var l = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0); l.Start(); int port = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop();
+            HttpListener listener = InvoiceApi.Server.Start(port);
+            try
+            {
+                var s = DataTests._settings();
+                string id = Guid.NewGuid().ToString(), message = "";
+                Assert.Equal(new[] { 1 }, InvoiceTests._issue(s, id, 1, 5, 1, ref message));
+                s._oServerConfigHoaDon.Url = "http://127.0.0.1:" + port + "/api/v1/";
+                s.jwt_token = InvoiceApi.Server.IssueToken(s._oServerConfigHoaDon.UserName);
+                s.PathFileTempt = Path.Combine(Path.GetTempPath(), "libtest-" + id) + "/";
+                test(s, InvoiceModel._loadDataByTBPH(s, id).Single(), FormTypeModel._loadDataById(s, id));
+            }
+            finally { listener.Stop(); }
+        }
+
+        static bool _createData(objSettings s, InvoiceModel inv, FormTypeModel type, ref dataOutError err, ref dataOutSuccess ok, ref string data)
+        {
+            return InvoiceModel._createDataSendInvoice1(s, new List<InvoiceModel> { inv }, null, GoodsRelateInvoiceModel._loadDataByInvoice(s, inv), new UnitModel { C_TAX_CODE = "0101234567" },
+                type, _maLoi(), "", ref err, ref ok, _testCert(), ref data, null, "", null, false, null);
+        }
+
+        static List<objGennerateSelectBox> _maLoi() => Xml._createListObject(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "xml", "XmlData", "DM_MA_LOI.xml")), new objGennerateSelectBox(), Xml._pathRootXml);
+
+        // Sending (_createDataSendInvoice1 → nhanHoaDon): signed XML and data reach the service, its id comes back onto
+        // the invoice; the same number sent for another invoice is refused (HE017) with the list's text added.
+        [Fact]
+        public void SendInvoice()
+        {
+            _withApi((s, inv, type) =>
+            {
+                var err = new dataOutError(); var ok = new dataOutSuccess(); string data = "";
+                bool sent = false;
+                Assert.Empty(_dialogs(() => sent = _createData(s, inv, type, ref err, ref ok, ref data)));
+                Assert.True(sent, err.code + " " + err.message);
+                Assert.Equal("0000001", (string)InvoiceApi.Server.Invoices[ok.data.invoice.id]["invoice"]["invoice_number"]);
+                Assert.Equal(ok.data.invoice.id, InvoiceModel._getInvoiceById(s, inv.PK_INVOICE).FK_INVOICE_ID);
+
+                Assert.False(InvoiceModel._sendInvoice(s, type, data, _maLoi(), ref err, ref ok, null, new InvoiceModel { PK_INVOICE = Guid.NewGuid().ToString() }));
+                Assert.Equal(("HE017", "Hóa đơn đã tồn tại trên hệ thống\r\nHE017 : Hóa đơn đã tồn tại trên hệ thống"), (err.code, err.message));
+            });
+        }
+
+        // Synchronisation (vSynchronous._synchronousInvoice2): an invoice kept for later sending is pushed from the queue
+        // (after the connection probe at the configured host), the row is done and its content cleared.
+        [Fact]
+        public void SyncQueuedInvoice()
+        {
+            _withApi((s, inv, type) =>
+            {
+                var err = new dataOutError(); var ok = new dataOutSuccess(); string data = "";
+                s._oSystemPara.IsSynchronousInvoiceAfter = true;
+                Assert.True(_createData(s, inv, type, ref err, ref ok, ref data), err.code + " " + err.message);
+                var syn = new InvoiceSynModel { PK_SYNCHRONOUS = Guid.NewGuid().ToString(), FK_INVOICE = inv.PK_INVOICE, C_STATUS = "DONG_BO_LOI", C_CONTENT_INVOICE = Security._base64Encode(data), C_PROCESS_INVOICE_STATUS = "HD_GOC", C_CREATE_DATE = DateTime.Now };
+                Assert.True(InvoiceSynModel._update(s, syn, false));
+                var user = new UserModel { PK_USER = "u", C_ROLES = "GROUP.QLHD_DONG_BO_HOA_DON" };
+                // The error list is read beside the program (Application.StartupPath: here the test runner's folder).
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "xml", "XmlData", "DM_MA_LOI.xml"), Publib.PathXMLDataList + "DM_MA_LOI.xml", true);
+                Assert.Empty(_dialogs(() => vSynchronous._synchronousInvoice2(s, ref err, ref ok, new List<InvoiceSynModel> { syn }, user)));
+                var row = InvoiceSynModel._loadDataById(s, syn.PK_SYNCHRONOUS);
+                Assert.Equal(("DA_DONG_BO", ""), (row.C_STATUS, row.C_CONTENT_INVOICE));
+                Assert.Equal(ok.data.invoice.id, InvoiceModel._getInvoiceById(s, inv.PK_INVOICE).FK_INVOICE_ID);
+            });
+        }
+    }
+}
