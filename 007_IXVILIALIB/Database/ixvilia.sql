@@ -654,6 +654,16 @@ CREATE TABLE IF NOT EXISTS `mysql_t_ihd_service_contract` (
   `C_NOTE` VARCHAR(255) NULL,
   PRIMARY KEY (`PK_SERVICE_CONTRACT`)
 );
+-- Notifications of the library's Modules/Notify (objNotify): the date is kept as text (read back as a string).
+CREATE TABLE IF NOT EXISTS `T_NOTIFY` (
+  `PK_NOTIFY` VARCHAR(64) NOT NULL,
+  `C_USER_NAME` VARCHAR(255) NULL,
+  `C_TITLE` TEXT NULL,
+  `C_CONTENT` LONGTEXT NULL,
+  `C_NOTIFY_DATE` VARCHAR(32) NULL,
+  `C_STATUS` VARCHAR(16) NULL,
+  PRIMARY KEY (`PK_NOTIFY`)
+);
 CREATE TABLE IF NOT EXISTS `mysql_t_ihd_syn_invoice` (
   `PK_SYNCHRONOUS` VARCHAR(64) NOT NULL,
   `FK_ACCOUNT` VARCHAR(64) NULL,
