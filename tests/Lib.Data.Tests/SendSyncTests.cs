@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Security.Cryptography.X509Certificates;
-using System.Windows.Forms;
 using IXVILIA.LIB.Category;
 using IXVILIA.LIB.Library;
 using IXVILIA.LIB.Model;
@@ -17,26 +16,6 @@ namespace Lib.Data.Tests
 {
     public class SendSyncTests
     {
-        /// <summary>Runs a call; a modal dialog it opens is closed after a second and its texts returned (a failing path cannot hang).</summary>
-        internal static List<string> _dialogs(Action call)
-        {
-            var seen = new List<string>();
-            using (var t = new Timer { Interval = 1000 })
-            {
-                t.Tick += (o, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                    {
-                        seen.Add(f.Text + ": " + string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
-                        f.Close();
-                    }
-                };
-                t.Start();
-                call();
-            }
-            return seen;
-        }
-
         static X509Certificate2 _testCert()
         {
             for (var d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); d != null; d = d.Parent)
@@ -80,7 +59,7 @@ namespace Lib.Data.Tests
             {
                 var err = new dataOutError(); var ok = new dataOutSuccess(); string data = "";
                 bool sent = false;
-                Assert.Empty(_dialogs(() => sent = _createData(s, inv, type, ref err, ref ok, ref data)));
+                Assert.Empty(Lib.Tests.Dialogs._shown(() => sent = _createData(s, inv, type, ref err, ref ok, ref data)));
                 Assert.True(sent, err.code + " " + err.message);
                 Assert.Equal("0000001", (string)InvoiceApi.Server.Invoices[ok.data.invoice.id]["invoice"]["invoice_number"]);
                 Assert.Equal(ok.data.invoice.id, InvoiceModel._getInvoiceById(s, inv.PK_INVOICE).FK_INVOICE_ID);
@@ -105,7 +84,7 @@ namespace Lib.Data.Tests
                 var user = new UserModel { PK_USER = "u", C_ROLES = "GROUP.QLHD_DONG_BO_HOA_DON" };
                 // The error list is read beside the program (Application.StartupPath: here the test runner's folder).
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "xml", "XmlData", "DM_MA_LOI.xml"), Publib.PathXMLDataList + "DM_MA_LOI.xml", true);
-                Assert.Empty(_dialogs(() => vSynchronous._synchronousInvoice2(s, ref err, ref ok, new List<InvoiceSynModel> { syn }, user)));
+                Assert.Empty(Lib.Tests.Dialogs._shown(() => vSynchronous._synchronousInvoice2(s, ref err, ref ok, new List<InvoiceSynModel> { syn }, user)));
                 var row = InvoiceSynModel._loadDataById(s, syn.PK_SYNCHRONOUS);
                 Assert.Equal(("DA_DONG_BO", ""), (row.C_STATUS, row.C_CONTENT_INVOICE));
                 Assert.Equal(ok.data.invoice.id, InvoiceModel._getInvoiceById(s, inv.PK_INVOICE).FK_INVOICE_ID);
