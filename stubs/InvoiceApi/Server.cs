@@ -39,8 +39,9 @@ namespace InvoiceApi
 
         private static readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
 
-        /// <summary>Invoices received by nhanHoaDon (the posted buyer/invoice/files), by id.</summary>
+        /// <summary>Invoices received by nhanHoaDon (the posted buyer/invoice/files, with seller_tax_code and the receipt order), by id.</summary>
         public static readonly ConcurrentDictionary<string, JObject> Invoices = new ConcurrentDictionary<string, JObject>();
+        private static int _order;
 
         public static object Success(object data) { return new { status = "success", code = "200", message = "", data }; }
         public static object Error(string code, string message) { return new { status = "error", code, message }; }
@@ -88,6 +89,19 @@ namespace InvoiceApi
                 return new { token = IssueToken((string)j["username"]) };
             };
             Routes["nhanHoaDon"] = Routes["nhanHoaDonXacThuc"] = _nhanHoaDon;
+            // Purchase invoices of a buyer: the invoices received for its tax code after the given receipt order.
+            Routes["getInputInvoice"] = r =>
+            {
+                if (TokenUser(r.Bearer) == null) return Error("401", "Chưa đăng nhập");
+                string tax = (string)r.Json["tax_code"];
+                int after = (int?)r.Json["order"] ?? 0;
+                return Success(Invoices.Values.Where(x => (string)x["buyer"]?["tax_code"] == tax && (int)x["order"] > after).OrderBy(x => (int)x["order"]).Select(x => new
+                {
+                    id = (string)x["invoice"]["id"], invoice_id = (string)x["invoice"]["id"], tax_code = tax, seller_tax_code = (string)x["seller_tax_code"],
+                    xml_invoice = (string)x["files"].First(f => (string)f["code"] == "HD01")["base64_content"],
+                    invoice_code = (string)x["invoice"]["invoice_code"], origin_id = (string)x["invoice"]["original_id"], order = (int)x["order"]
+                }).ToList());
+            };
             Routes["sign/xml"] = r =>
             {
                 if (TokenUser(r.Bearer) == null) return Error("401", "Chưa đăng nhập");
@@ -124,6 +138,8 @@ namespace InvoiceApi
                 if (!string.IsNullOrEmpty((string)inv["invoice_number"]) && Invoices.Values.Any(x => key(x["invoice"]) == key(inv) && (string)x["invoice"]["id"] != id))
                     return Error("HE017", "Hóa đơn đã tồn tại trên hệ thống");
                 if (string.IsNullOrEmpty(id)) inv["id"] = id = Guid.NewGuid().ToString("N");
+                j["seller_tax_code"] = TokenUser(r.Bearer);
+                j["order"] = ++_order;
                 Invoices[id] = j;
             }
             return Success(new

@@ -69,8 +69,9 @@ namespace Lib.Data.Tests
             });
         }
 
-        // Synchronisation (vSynchronous._synchronousInvoice2): an invoice kept for later sending is pushed from the queue
-        // (after the connection probe at the configured host), the row is done and its content cleared.
+        // Synchronisation: an invoice kept for later sending is pushed from the queue (_synchronousInvoice2, after the
+        // connection probe at the configured host), the row is done and its content cleared; the buyer then imports it
+        // as a purchase invoice (_synchronousInvoiceBuy), and its order cursor moves on.
         [Fact]
         public void SyncQueuedInvoice()
         {
@@ -78,6 +79,8 @@ namespace Lib.Data.Tests
             {
                 var err = new dataOutError(); var ok = new dataOutSuccess(); string data = "";
                 s._oSystemPara.IsSynchronousInvoiceAfter = true;
+                string buyer = "01" + new Random().Next(10000000, 99999999);
+                inv.C_TAX_CODE = buyer;
                 Assert.True(_createData(s, inv, type, ref err, ref ok, ref data), err.code + " " + err.message);
                 var syn = new InvoiceSynModel { PK_SYNCHRONOUS = Guid.NewGuid().ToString(), FK_INVOICE = inv.PK_INVOICE, C_STATUS = "DONG_BO_LOI", C_CONTENT_INVOICE = Security._base64Encode(data), C_PROCESS_INVOICE_STATUS = "HD_GOC", C_CREATE_DATE = DateTime.Now };
                 Assert.True(InvoiceSynModel._update(s, syn, false));
@@ -88,6 +91,15 @@ namespace Lib.Data.Tests
                 var row = InvoiceSynModel._loadDataById(s, syn.PK_SYNCHRONOUS);
                 Assert.Equal(("DA_DONG_BO", ""), (row.C_STATUS, row.C_CONTENT_INVOICE));
                 Assert.Equal(ok.data.invoice.id, InvoiceModel._getInvoiceById(s, inv.PK_INVOICE).FK_INVOICE_ID);
+
+                int order = 0;
+                var got = new List<IXVILIA.LIB.API.Output.DataInvOut>();
+                var tran = new vTransaction(s);
+                Assert.True(vSynchronous._synchronousInvoiceBuy(s, ref order, new UnitModel { C_TAX_CODE = buyer }, tran, user, ref got));
+                tran._commit();
+                Assert.Equal(got.Single().order, order);
+                var bought = InvoiceBuyModel._loadData(s).Single(b => b.FK_INVOICE_ID == ok.data.invoice.id);
+                Assert.Equal((1, 110m), (bought.C_INVOICE_NUMBER, bought.C_TOTAL_PAYMENT));
             });
         }
     }
