@@ -19,8 +19,17 @@ namespace Lib.Data.Tests
         {
             var s = DataTests._settings();
             string user = Guid.NewGuid().ToString(), id = Guid.NewGuid().ToString();
-            Assert.True(Db._execSqlString(s, "insert into T_NOTIFY values ('" + id + "','" + user + "','" + Security._zipBase64Encode("Thông báo") + "','Nội dung D3k6CcM66aE=x','2024-05-02 08:30:00','false')"));
-            Assert.True(Db._execSqlString(s, "insert into T_NOTIFY values ('" + Guid.NewGuid() + "','" + user + "','Cũ','','2024-05-01 08:30:00','true')"));
+            using (var c = Db._setConnectionMySQL(s, false))
+            {
+                c.Open();
+                foreach (var row in new[] { new[] { id, Security._zipBase64Encode("Thông báo"), "Nội dung D3k6CcM66aE=x", "2024-05-02 08:30:00", "false" }, new[] { Guid.NewGuid().ToString(), "Cũ", "", "2024-05-01 08:30:00", "true" } })
+                {
+                    var cmd = new MySql.Data.MySqlClient.MySqlCommand("insert into T_NOTIFY values (@p0,@user,@p1,@p2,@p3,@p4)", c);
+                    cmd.Parameters.AddWithValue("@user", user);
+                    for (int i = 0; i < row.Length; i++) cmd.Parameters.AddWithValue("@p" + i, row[i]);
+                    Assert.Equal(1, cmd.ExecuteNonQuery());
+                }
+            }
             var list = objNotify._getAllNotify(s, user);
             Assert.Equal(new[] { "Thông báo", "Cũ" }, list.Select(n => n.Title));
             Assert.Equal(("Nội dung 'x", false, "02/05/2024 08:30"), (list[0].Content, list[0].Status, list[0].NotifyDateDisplay));

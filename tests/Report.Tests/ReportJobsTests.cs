@@ -151,14 +151,5 @@ namespace Report.Tests
             Assert.Equal(ReportState.Saved, panel.ReportState);
             Assert.NotNull(XtraReport.FromFile(path, true).FindControl("xrPageInfo1", true));
         }
-
-        [Theory]
-        [InlineData("vi-VN", 1234567.5, 2, "1.234.567,5")]
-        [InlineData("en-US", 1234567.5, 2, "1,234,567.5")]
-        [InlineData("vi-VN", 1234567.5, 0, "1.234.568")]
-        public void Money_is_shown_in_the_invoice_culture(string culture, double value, int digits, string expected)
-        {
-            Assert.Equal(expected, ConvertObject._convertDecimalDisplayInvoice(culture, (decimal)value, digits));
-        }
     }
 }

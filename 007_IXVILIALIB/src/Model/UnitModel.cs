@@ -423,10 +423,6 @@ namespace IXVILIA.LIB.Model
         }
 
         /// <summary>
-        /// Exact string match against a fixed list of tax codes; the comparison is case-sensitive
-        /// with no trimming, so surrounding spaces give false.
-        /// </summary>
-        /// <summary>
         /// Đơn vị thuộc nhóm Prime (danh sách mã số thuế cố định như _checkIsBradeTor). The list did not
         /// come with the code, so it is empty here: no unit is in the group.
         /// </summary>
@@ -435,6 +431,10 @@ namespace IXVILIA.LIB.Model
             return new string[] { }.Contains(vString._getValueToString(_taxcode));
         }
 
+        /// <summary>
+        /// Exact string match against a fixed list of tax codes; the comparison is case-sensitive
+        /// with no trimming, so surrounding spaces give false.
+        /// </summary>
         public static bool _checkIsBradeTor(string _taxcode)
         {
             if (_taxcode == "0104397416" ||
