@@ -136,15 +136,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             return info;
         }
 
-        /// <summary>Display text of a cell after the CustomColumnDisplayText handlers ran.</summary>
-        public string GetRowCellDisplayText(int rowHandle, GridColumn column)
-        {
-            object v = GetRowCellValue(rowHandle, column.FieldName);
-            var e = new DevExpress.XtraGrid.Views.Base.CustomColumnDisplayTextEventArgs(column, rowHandle, v, System.Convert.ToString(v));
-            CustomColumnDisplayText?.Invoke(this, e);
-            return e.DisplayText;
-        }
-
         protected void RaiseMouseDown(System.Windows.Forms.MouseEventArgs e) { MouseDown?.Invoke(this, e); }
 
         private object _row(int rowHandle)
@@ -239,13 +230,6 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
                 x += b.Width;
             }
             return hit;
-        }
-
-        /// <summary>Sets a band's width and raises BandWidthChanged, as a user resize does.</summary>
-        public void SetBandWidth(GridBand band, int width)
-        {
-            band.Width = width;
-            BandWidthChanged?.Invoke(this, new BandEventArgs(band));
         }
     }
 }

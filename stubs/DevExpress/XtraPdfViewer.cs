@@ -49,8 +49,6 @@ namespace DevExpress.XtraPdfViewer
             DocumentFilePath = path;
         }
 
-        public void CloseDocument() { DocumentFilePath = null; PageCount = 0; }
-
         public void Print(PdfPrinterSettings settings)
         {
             if (DocumentFilePath == null) return;
