@@ -68,7 +68,7 @@ namespace InvoiceApi
                 var j = r.Json;
                 string user = (string)j["username"], pass = (string)j["password"];
                 if (string.IsNullOrEmpty(user) || string.IsNullOrEmpty(pass)) return Error("VE005", "Sai tên đăng nhập hoặc mật khẩu");
-                return Success(new { jwt_token = IssueToken(user), expiration_time = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"), service_status = "1" });
+                return Success(new { jwt_token = IssueToken(user), expiration_time = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss") });
             };
             Routes["login"] = r =>
             {
