@@ -222,9 +222,6 @@ namespace DevExpress.XtraPrinting.Native
 
 namespace DevExpress.XtraPrinting.Preview
 {
-    /// <summary>Stand-in for the document viewer control: a panel showing its document source's first page.</summary>
-    public class DocumentViewer : System.Windows.Forms.Panel
-    {
-        public object DocumentSource { get; set; }
-    }
+    /// <summary>Stand-in for the document viewer control: a plain panel.</summary>
+    public class DocumentViewer : System.Windows.Forms.Panel { }
 }

@@ -119,19 +119,11 @@ namespace DevExpress.XtraReports.UI
         [Browsable(false)] public float TopF { get { return _location.Y; } set { _location = new PointFloat(_location.X, value); } }
         [Browsable(false)] public float RightF { get { return _location.X + _size.Width; } }
         [Browsable(false)] public float BottomF { get { return _location.Y + _size.Height; } }
-        [Browsable(false)] public RectangleF BoundsF { get { return new RectangleF(_location, _size); } }
 
         [Browsable(false)] public StylePriority StylePriority { get; } = new StylePriority();
         [Browsable(false)] public XRBindingCollection DataBindings { get; } = new XRBindingCollection();
         [Browsable(false)] public XRControlCollection Controls { get; }
         [Browsable(false)] public XRControl Parent { get; internal set; }
-
-        /// <summary>The report this control is placed in, through its parents.</summary>
-        [Browsable(false)]
-        public XtraReport RootReport
-        {
-            get { XRControl c = this; while (c != null && !(c is XtraReport && c.Parent == null)) c = c.Parent; return c as XtraReport; }
-        }
 
         public event PrintEventHandler BeforePrint;
         public event PrintEventHandler AfterPrint;

@@ -36,13 +36,7 @@ namespace DevExpress.XtraReports.UserDesigner
         }
     }
 
-    public class XRDesignForm : System.Windows.Forms.Form
-    {
-        public XRDesignPanel DesignPanel { get; } = new XRDesignPanel();
-    }
+    public class XRDesignForm : System.Windows.Forms.Form { }
 
-    public class XRDesignMdiController
-    {
-        public XRDesignPanel ActiveDesignPanel { get; set; }
-    }
+    public class XRDesignMdiController { }
 }

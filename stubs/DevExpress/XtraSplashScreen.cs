@@ -36,7 +36,6 @@ namespace DevExpress.XtraSplashScreen
         private static WaitForm _form;
         public static SplashScreenManager Default { get; } = new SplashScreenManager();
         public static bool IsSplashFormVisible { get { return _form != null; } }
-        public WaitForm ActiveForm { get { return _form; } }
 
         public static void ShowForm(Type formType) { ShowForm(null, formType, true, true, false); }
 
