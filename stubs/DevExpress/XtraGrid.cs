@@ -21,7 +21,6 @@ namespace DevExpress.XtraGrid.Columns
     public class OptionsColumn
     {
         public bool ShowCaption { get; set; } = true;
-        public bool AllowEdit { get; set; } = true;
     }
 
     public class GridColumn
@@ -287,7 +286,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
     public class RowCellCustomDrawEventArgs : RowCellObjectCustomDrawEventArgs
     {
-        public object CellValue { get; set; }
         public string DisplayText { get; set; }
     }
     public delegate void RowCellCustomDrawEventHandler(object sender, RowCellCustomDrawEventArgs e);

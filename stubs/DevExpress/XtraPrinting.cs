@@ -204,13 +204,11 @@ namespace DevExpress.XtraPrinting.BarCode
 {
     public enum QRCodeVersion { AutoVersion, Version1, Version2, Version3, Version4, Version5, Version6, Version7, Version8, Version9, Version10 }
     public enum QRCodeCompactionMode { AlphaNumeric, Byte, Numeric }
-    public enum QRCodeErrorCorrectionLevel { L, M, Q, H }
     public class BarCodeGeneratorBase { }
     public class QRCodeGenerator : BarCodeGeneratorBase
     {
         public QRCodeVersion Version { get; set; }
         public QRCodeCompactionMode CompactionMode { get; set; }
-        public QRCodeErrorCorrectionLevel ErrorCorrectionLevel { get; set; }
     }
 }
 

@@ -34,7 +34,6 @@ namespace DevExpress.XtraReports.UI
         public bool UseBorders { get; set; } = true;
         public bool UseBorderDashStyle { get; set; } = true;
         public bool UseBorderColor { get; set; } = true;
-        public bool UseBorderWidth { get; set; } = true;
         public bool UseForeColor { get; set; } = true;
         public bool UseBackColor { get; set; } = true;
     }
@@ -97,14 +96,12 @@ namespace DevExpress.XtraReports.UI
         public string NavigateUrl { get; set; }
         public string Target { get; set; }
         public bool CanGrow { get; set; } = true;
-        public bool CanShrink { get; set; }
         public bool Multiline { get; set; }
         public bool WordWrap { get; set; } = true;
         public bool AutoWidth { get; set; }
         public bool KeepTogether { get; set; }
         public bool LockedInUserDesigner { get; set; }
         public VerticalAnchorStyles AnchorVertical { get; set; }
-        public object Tag { get; set; }
 
         public PointFloat LocationFloat { get { return _location; } set { _location = value; } }
         [Browsable(false)] public PointF LocationF { get { return _location; } set { _location = value; } }
@@ -174,7 +171,6 @@ namespace DevExpress.XtraReports.UI
     public class XRLabel : XRControl
     {
         public string TextFormatString { get; set; }
-        public bool AllowMarkupText { get; set; }
     }
 
     public class XRTableCell : XRLabel
@@ -230,7 +226,6 @@ namespace DevExpress.XtraReports.UI
     public class XRPictureBox : XRControl
     {
         public Image Image { get; set; }
-        public string ImageUrl { get; set; }
         public ImageSizeMode Sizing { get; set; }
     }
 
@@ -238,7 +233,6 @@ namespace DevExpress.XtraReports.UI
     {
         public float Module { get; set; } = 2f;
         public bool ShowText { get; set; } = true;
-        public bool AutoModule { get; set; }
         public XtraPrinting.BarCode.BarCodeGeneratorBase Symbology { get; set; }
     }
 
@@ -247,7 +241,6 @@ namespace DevExpress.XtraReports.UI
         public string Format { get; set; }
         [Browsable(false)] public string TextFormatString { get { return Format; } set { Format = value; } }
         public PageInfo PageInfo { get; set; } = PageInfo.NumberOfTotal;
-        public int StartPageNumber { get; set; } = 1;
     }
 
     public class XRCrossBandControl : XRControl
