@@ -316,7 +316,7 @@ namespace wSigner
                             if (_appCode == "IHD" || _appCode == "SOHOA")
                             {
                                 string imgcksicon = IXVILIA.Signer.Lib.Publib.PathImage + "chukydientu.png";
-                                if (!System.IO.File.Exists(imgcksicon)) { _strError = "Thiếu file ảnh chữ ký số"; return "";}
+                                if (!System.IO.File.Exists(imgcksicon)) { _strError = "Thiếu file ảnh chữ ký số"; break;}
                                 _obj.Alignment = (_obj.Alignment != null) ? ((_obj.Alignment != "") ? _obj.Alignment : "ALIGN_RIGHT") : "ALIGN_RIGHT";
                                 _obj.PageSign = (_obj.PageSign != null) ? ((_obj.PageSign != "") ? _obj.PageSign : "PAGE_LAST") : "PAGE_LAST";
                                 signer.Sign(FileExport, fileName, cert, dteSign, _obj);

@@ -128,7 +128,7 @@ namespace wSigner
             xmlString = xmlString.Replace("\n", "");
             Doc.LoadXml(xmlString);
             string _checkOCSP = IXVILIA.Signer.Lib.Publib.checkOCSP;
-            XmlNodeList _certlist = Doc.GetElementsByTagName("X509Certificate");
+            XmlNodeList _certlist = Doc.SelectNodes("//*[local-name()='Signature']/*[local-name()='KeyInfo']/*[local-name()='X509Data'][*[local-name()='X509Certificate']][1]/*[local-name()='X509Certificate'][1]");
 
             if (_certlist == null || _certlist.Count == 0)
                 _certlist = Doc.GetElementsByTagName("X509Certificate", "http://www.w3.org/2000/09/xmldsig#");
@@ -226,6 +226,7 @@ namespace wSigner
                         case 2:
                         case 3:
                         case 8:
+                        case 4: case 5: case 6: case 7: case 9:
                             {
                                 iTS.certStatus = "UNKNOW";
                                 break;

@@ -38,6 +38,9 @@ namespace Signer.Tests
 
     public class SignerTests
     {
+        // Mono: once System.Web loads (AppConfig), this AppDomain's appSettings read empty, so BCTSignFile reads TSA_URL first.
+        static SignerTests() => System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(wSigner.BCT.BCTSignFile).TypeHandle);
+
         const string Invoice = "<HDon><DLHDon Id=\"data\"><TTChung><SHDon>1</SHDon></TTChung><NDHDon><Ten>Cong ty A</Ten></NDHDon></DLHDon><DSCKS><NBan /></DSCKS></HDon>";
 
         static objFile Obj(string ext, string content) => new objFile { Extension = ext, Content = content, NodeSign = "/HDon/DSCKS/NBan", IdSigner = "data", Name = "f." + ext };
@@ -60,6 +63,9 @@ namespace Signer.Tests
             string verify = wSigner.Signer.VerifyServer(signed, "xml");
             Assert.Contains("\"signatureStatus\":true", verify);
             Assert.Contains("\"serialNumber\":\"1000\"", verify);
+            // With its chain embedded, the signer is still checked against its own signature and the CA is no signer.
+            string xml = Encoding.UTF8.GetString(Convert.FromBase64String(signed)), ca = Convert.ToBase64String(Pki.Cert("ca").RawData);
+            Assert.Equal(verify, wSigner.Signer.VerifyServer(Convert.ToBase64String(Encoding.UTF8.GetBytes(xml.Insert(xml.IndexOf("</X509Certificate>") + 18, "<X509Certificate>" + ca + "</X509Certificate>"))), "xml"));
         }
 
         [Fact]

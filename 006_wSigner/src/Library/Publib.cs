@@ -125,7 +125,7 @@ namespace wSigner.Library
                 //get list URL to push request
                 List<String> urlList = _getAuthorityInformationAccessOcspUrl(_userCer);
 
-                if (urlList.Count == 0)
+                if (urlList == null || urlList.Count == 0)
                 {
                     return 8;
                 }
@@ -249,7 +249,7 @@ namespace wSigner.Library
             {
                 return null;
             }
-            byte[] bytes = cert.GetExtensionValue(new DerObjectIdentifier(oid)).GetOctets();
+            byte[] bytes = cert.GetExtensionValue(new DerObjectIdentifier(oid))?.GetOctets();
             if (bytes == null)
             {
                 return null;
