@@ -43,6 +43,10 @@ namespace InvoiceApi
         public static readonly ConcurrentDictionary<string, JObject> Invoices = new ConcurrentDictionary<string, JObject>();
         private static int _order;
 
+        /// <summary>Units and their invoice templates by tax code, for the draft preview (filled by whoever runs the server).</summary>
+        public static readonly ConcurrentDictionary<string, JObject> Units = new ConcurrentDictionary<string, JObject>();
+        public static readonly ConcurrentDictionary<string, List<JObject>> Templates = new ConcurrentDictionary<string, List<JObject>>();
+
         public static object Success(object data) { return new { status = "success", code = "200", message = "", data }; }
         public static object Error(string code, string message) { return new { status = "error", code, message }; }
 
@@ -69,6 +73,22 @@ namespace InvoiceApi
                 string user = (string)j["username"], pass = (string)j["password"];
                 if (string.IsNullOrEmpty(user) || string.IsNullOrEmpty(pass)) return Error("VE005", "Sai tên đăng nhập hoặc mật khẩu");
                 return Success(new { jwt_token = IssueToken(user), expiration_time = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss") });
+            };
+            Routes["dangNhapTaiKhoanSeller"] = r =>
+            {
+                var j = r.Json; string user = (string)j["username"];
+                if (string.IsNullOrEmpty(user) || string.IsNullOrEmpty((string)j["password"])) return Error("VE005", "Sai tên đăng nhập hoặc mật khẩu");
+                return Success(new { user_info = new { id = user, name = user }, jwt_token = IssueToken(user) });
+            };
+            Routes["layThongTinDonViTheoMST"] = r =>
+            {
+                string mst = (string)r.Json["data"]?["maThongTin"] ?? ""; JObject unit;
+                return Units.TryGetValue(mst, out unit) ? Success(new { customer = unit }) : Error("404", "Không tìm thấy đơn vị " + mst);
+            };
+            Routes["layDanhSachMauHoaDon"] = r =>
+            {
+                string mst = (string)r.Json["data"]?["tax_code"] ?? ""; List<JObject> list;
+                return Success(new { list_invoice_form = Templates.TryGetValue(mst, out list) ? list : new List<JObject>() });
             };
             Routes["login"] = r =>
             {

@@ -11,7 +11,7 @@ namespace Template.Tests
     /// <summary>The .repx previews, with a layout in the report stand-in's format: a title and the bound invoice number.</summary>
     public class RepxTests
     {
-        static JObject _request(int rows = 1)
+        internal static JObject _request(int rows = 1)
         {
             var report = new XtraReport();
             var detail = new DetailBand { Name = "Detail" };
