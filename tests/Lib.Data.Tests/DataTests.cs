@@ -6,6 +6,9 @@ using IXVILIA.LIB.Library;
 using IXVILIA.LIB.Model;
 using Xunit;
 
+// The test classes share one database: numbering two invoices at once deadlocks in GetNoInvoice, as the app never does.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Lib.Data.Tests
 {
     public class DataTests

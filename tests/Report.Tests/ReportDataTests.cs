@@ -9,6 +9,9 @@ using IXVILIA.REPORT.Library;
 using System.Drawing.Printing;
 using Xunit;
 
+// The test classes share one database: numbering two invoices at once deadlocks in GetNoInvoice, as the app never does.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Report.Tests
 {
     /// <summary>The report jobs that read the form release from the local MariaDB (schema 007_IXVILIALIB/Database/ixvilia.sql).</summary>
