@@ -109,6 +109,10 @@ namespace wSigner
             if (Library.Publib._getValueToString(_obj.Description) != "") text += "\n" + _obj.Description;
             if (NumberUtils._attemptConvertBool(_obj.HideText)) text = "";
             sap.Layer2Text = text == "" ? " " : text;
+            // Chữ tiếng Việt: times.ttf trong thư mục Fonts, như các dấu "Ký bởi" khác (Files._addImageToFooterPdf);
+            // Acro6Layers: không vẽ lớp "Signature Not Verified" và dấu "?" của iText.
+            sap.Layer2Font = new Font(BaseFont.CreateFont(Environment.GetFolderPath(Environment.SpecialFolder.Fonts) + "\\times.ttf", BaseFont.IDENTITY_H, true));
+            sap.Acro6Layers = true;
 
             string image = IXVILIA.Signer.Lib.Publib.PathImage + "chukydientu.png";
             if (File.Exists(image))
@@ -147,11 +151,66 @@ namespace wSigner
                     issuer = cert.Issuer,
                     expriteDate = cert.NotAfter.ToString("yyyy-MM-dd HH:mm:ss.fff"),
                     effectDate = cert.NotBefore.ToString("yyyy-MM-dd HH:mm:ss.fff"),
-                    signatureStatus = pkcs7.Verify() && fields.SignatureCoversWholeDocument(name)
+                    signatureStatus = pkcs7.Verify() && (fields.SignatureCoversWholeDocument(name) || _onlyValidationDataAfter(reader, fields, name))
                 });
             }
             reader.Close();
             return list;
+        }
+
+        private static readonly PdfName _dss = new PdfName("DSS"), _rfc3161 = new PdfName("ETSI.RFC3161");
+
+        /// <summary>
+        /// Các bản sửa sau chữ ký chỉ thêm dữ liệu kiểm tra (DSS của PdfEnrichLT, dấu thời gian tài liệu): catalog và mọi
+        /// đối tượng có lúc ký giữ nguyên, trừ khóa /DSS thêm vào, trường dấu thời gian tài liệu thêm cuối /Fields, /Annots
+        /// và ngày sửa (/ModDate) mà mỗi lần ghi thêm cập nhật.
+        /// </summary>
+        private static bool _onlyValidationDataAfter(PdfReader reader, AcroFields fields, string name)
+        {
+            PdfReader signed = new PdfReader(fields.ExtractRevision(name));
+            try
+            {
+                if (!_same(signed.Trailer.Get(PdfName.Root), reader.Trailer.Get(PdfName.Root))) return false;
+                for (int i = 1; i < signed.XrefSize; i++)
+                    if (!_same(signed.GetPdfObject(i), reader.GetPdfObject(i))) return false;
+                return true;
+            }
+            finally
+            {
+                signed.Close();
+            }
+        }
+
+        /// <summary>a: đối tượng lúc ký (null: chưa có), b: cùng số đối tượng trong bản cuối.</summary>
+        private static bool _same(PdfObject a, PdfObject b)
+        {
+            if (a == null || b == null) return a == null;
+            if (a.Type != b.Type) return false;
+            if (a.IsIndirect()) return ((PdfIndirectReference)a).Number == ((PdfIndirectReference)b).Number && ((PdfIndirectReference)a).Generation == ((PdfIndirectReference)b).Generation;
+            if (a.IsArray())
+            {
+                PdfArray x = (PdfArray)a, y = (PdfArray)b;
+                if (y.Size < x.Size) return false;
+                for (int i = 0; i < y.Size; i++)
+                    if (i < x.Size ? !_same(x[i], y[i]) : !_isDocTimeStamp(PdfReader.GetPdfObject(y[i]) as PdfDictionary)) return false;
+                return true;
+            }
+            if (a.IsDictionary() || a.IsStream())
+            {
+                PdfDictionary x = (PdfDictionary)a, y = (PdfDictionary)b;
+                foreach (PdfName k in x.Keys) if (!_same(x.Get(k), y.Get(k)) && !PdfName.Moddate.Equals(k)) return false;
+                foreach (PdfName k in y.Keys) if (!x.Contains(k) && !_dss.Equals(k)) return false;
+                return !a.IsStream() || Org.BouncyCastle.Utilities.Arrays.AreEqual(PdfReader.GetStreamBytesRaw((PrStream)a), PdfReader.GetStreamBytesRaw((PrStream)b));
+            }
+            return a.ToString() == b.ToString();
+        }
+
+        /// <summary>Trường (hay widget của trường) chữ ký dấu thời gian tài liệu (SubFilter ETSI.RFC3161).</summary>
+        private static bool _isDocTimeStamp(PdfDictionary field)
+        {
+            if (field != null && field.Get(PdfName.V) == null) field = PdfReader.GetPdfObject(field.Get(PdfName.Parent)) as PdfDictionary;
+            PdfDictionary v = field == null ? null : PdfReader.GetPdfObject(field.Get(PdfName.V)) as PdfDictionary;
+            return v != null && _rfc3161.Equals(v.Get(PdfName.Subfilter));
         }
     }
 }

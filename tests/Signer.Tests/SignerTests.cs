@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using IXVILIA.Signer.Lib;
@@ -79,30 +80,58 @@ namespace Signer.Tests
             Assert.Contains("\"signatureStatus\":true", wSigner.Signer.VerifyServer(Convert.ToBase64String(output.ToArray()), "xml"));
         }
 
-        [Fact]
-        public void SingServer_SignsPdf_WithTimestamp_AndThePortVerifiesIt()
+        // As installed: the blank stamp image beside the program (the build copies it beside the tests) and <Fonts>/times.ttf (README).
+        static objFile PdfObj()
         {
-            Pki.Start();
-            // As installed: the blank stamp image beside the program (the build copies it beside the tests).
             foreach (string png in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataFiles", "Images")))
                 File.Copy(png, Path.Combine(Publib.PathImage, Path.GetFileName(png)), true);
+            string fonts = Environment.GetFolderPath(Environment.SpecialFolder.Fonts);
+            if (!File.Exists(Path.Combine(fonts, "times.ttf")))
+            {
+                Directory.CreateDirectory(fonts);
+                File.Copy("/usr/share/fonts/truetype/dejavu/DejaVuSerif.ttf", Path.Combine(fonts, "times.ttf"));
+            }
             var ms = new MemoryStream();
             var doc = new iTextSharp.text.Document();
             iTextSharp.text.pdf.PdfWriter.GetInstance(doc, ms);
             doc.Open(); doc.Add(new iTextSharp.text.Paragraph("Hoa don 1")); doc.Close();
-            objFile obj = Obj("pdf", Convert.ToBase64String(ms.ToArray()));
+            return Obj("pdf", Convert.ToBase64String(ms.ToArray()));
+        }
+
+        [Fact]
+        public void SingServer_PdfStamp_ReadsInVietnamese_WithoutItextStatusLayer()
+        {
+            objFile obj = PdfObj();
+            obj.SignedBy = "Phòng Kế toán";
+            string name = "", err = "";
+            DateTime date = DateTime.Now;
+
+            byte[] signed = Convert.FromBase64String(wSigner.Signer.SingServer(Pki.Cert("signer"), date, "IHD", obj, ref name, ref err));
+
+            // The page as a viewer draws it: the stamp's appearance flattened into the page.
+            var flat = new MemoryStream();
+            var stamper = new iTextSharp.text.pdf.PdfStamper(new iTextSharp.text.pdf.PdfReader(signed), flat) { FormFlattening = true };
+            stamper.Close();
+            string text = string.Join(" ", UglyToad.PdfPig.PdfDocument.Open(flat.ToArray()).GetPage(1).GetWords().Select(w => w.Text));
+            Assert.Contains("Ký bởi: Phòng Kế toán Ngày ký: " + date.ToString("dd/MM/yyyy HH:mm:ss"), text);
+            Assert.DoesNotContain("Not Verified", text);
+        }
+
+        [Fact]
+        public void SingServer_SignsPdf_WithTimestampAndLtv_AndVerifyServerAcceptsIt()
+        {
+            Pki.Start();
+            objFile obj = PdfObj();
             obj.isTimeStamp = "1"; obj.tsaCode = true; obj.isEnrichLT = "1";
             string name = "", err = "";
 
             string signed = wSigner.Signer.SingServer(Pki.Cert("signer"), DateTime.Now, "SOHOA", obj, ref name, ref err);
 
             var reader = new iTextSharp.text.pdf.PdfReader(Convert.FromBase64String(signed));
-            string sig = reader.AcroFields.GetSignatureNames()[0];
-            var pkcs7 = reader.AcroFields.VerifySignature(sig);
-            Assert.True(pkcs7.Verify());
-            Assert.True(pkcs7.VerifyTimestampImprint());
-            Assert.Equal("1000", pkcs7.SigningCertificate.SerialNumber.ToString(16));
+            Assert.True(reader.AcroFields.VerifySignature(reader.AcroFields.GetSignatureNames()[0]).VerifyTimestampImprint());
             Assert.NotNull(reader.Catalog.Get(new iTextSharp.text.pdf.PdfName("DSS")));
+            // The DSS is a later revision that only adds validation data: the signature stays valid.
+            Assert.Contains("\"signatureStatus\":true", wSigner.Signer.VerifyServer(signed, "pdf"));
         }
 
         [Theory]
