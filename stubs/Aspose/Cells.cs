@@ -1,8 +1,8 @@
 // Stand-in for Aspose.Cells (office engine, not to be used): the members that 003 (Files, Publib) call.
 // A Workbook keeps the file's bytes and one Worksheet per sheet of an .xlsx (xl/workbook.xml), whose cells are read from
 // the sheet part on first use; for an .xlsx, Save
-// writes cell values, sheet protection, header text and pictures (as a drawing) through System.IO.Packaging (Xlsx.cs); the
-// header picture (&G, a VML part) is not placed. Other formats are written back unchanged.
+// writes cell values, sheet protection, header and footer texts with their pictures, and pictures (as a drawing) through
+// System.IO.Packaging (Xlsx.cs). Other formats are written back unchanged.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -72,7 +72,7 @@ namespace Aspose.Cells
 
     public partial class PageSetup
     {
-        private readonly Dictionary<int, Drawing.Picture> _headerPictures = new Dictionary<int, Drawing.Picture>();
+        internal readonly Dictionary<int, Drawing.Picture> _headerPictures = new Dictionary<int, Drawing.Picture>();
         internal readonly Dictionary<int, string> _headers = new Dictionary<int, string>();
         public void SetHeader(int section, string headerScript) { _headers[section] = headerScript; }
         public void SetHeaderPicture(int section, byte[] headerPicture) { _headerPictures[section] = new Drawing.Picture(headerPicture); }

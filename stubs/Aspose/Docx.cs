@@ -1,9 +1,12 @@
 // Part of the Aspose.Words stand-in: writes the recorded header and body content into a .docx package
-// (WordprocessingML header parts, inline pictures, header references in the section properties).
+// (WordprocessingML header parts, inline pictures, header references in the section properties), and merges a
+// DataSet into the document's MERGEFIELDs (simple fields) with regions.
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.IO.Packaging;
+using System.Linq;
 using System.Security;
 using System.Text;
 using System.Xml;
@@ -19,11 +22,73 @@ namespace Aspose.Words
         const string Rel = "http://schemas.openxmlformats.org/officeDocument/2006/relationships/";
         static int _id = 100;
 
-        internal static void Write(Package pkg, Document doc)
+        private static PackagePart _main(Package pkg)
         {
             PackagePart main = null;
             foreach (PackageRelationship r in pkg.GetRelationshipsByType(Rel + "officeDocument"))
                 main = pkg.GetPart(PackUriHelper.ResolvePartUri(new Uri("/", UriKind.Relative), r.TargetUri));
+            return main;
+        }
+
+        /// <summary>
+        /// Mail merge with regions: the body paragraphs between the fields TableStart:&lt;table&gt; and TableEnd:&lt;table&gt;
+        /// are repeated for each row of a table that has no parent (for a child table: each child row of the row being
+        /// merged, inside its parent's region), and each MERGEFIELD naming one of the table's columns becomes the row's value.
+        /// </summary>
+        internal static void Merge(Package pkg, DataSet ds)
+        {
+            PackagePart main = _main(pkg);
+            var xml = new XmlDocument { PreserveWhitespace = true };
+            using (Stream s = main.GetStream()) xml.Load(s);
+            XmlNode body = xml.GetElementsByTagName("body", W)[0];
+            foreach (DataTable t in ds.Tables)
+                if (t.ParentRelations.Count == 0) _region(body, t, t.Rows.Cast<DataRow>());
+            using (Stream s = main.GetStream(FileMode.Create)) xml.Save(s);
+        }
+
+        private static string _field(XmlElement fld)
+        {
+            string[] instr = fld.GetAttribute("instr", W).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            return instr.Length > 1 && instr[0] == "MERGEFIELD" ? instr[1] : null;
+        }
+
+        private static List<XmlElement> _fields(XmlNode n) { return n.SelectNodes(".//*[local-name()='fldSimple']").Cast<XmlElement>().ToList(); }
+
+        private static void _region(XmlNode parent, DataTable t, IEnumerable<DataRow> rows)
+        {
+            Func<string, XmlNode> marker = m => parent.ChildNodes.Cast<XmlNode>().FirstOrDefault(n => _fields(n).Any(f => _field(f) == m + ":" + t.TableName));
+            XmlNode start = marker("TableStart"), end = marker("TableEnd");
+            if (start == null || end == null) return;
+            var block = new List<XmlNode>();
+            for (XmlNode n = start.NextSibling; n != null && n != end; n = n.NextSibling) block.Add(n);
+            foreach (DataRow row in rows)
+            {
+                XmlElement copy = parent.OwnerDocument.CreateElement("copy");
+                foreach (XmlNode n in block) copy.AppendChild(n.CloneNode(true));
+                foreach (DataRelation rel in t.ChildRelations) _region(copy, rel.ChildTable, row.GetChildRows(rel));
+                foreach (XmlElement f in _fields(copy).Where(f => _field(f) != null && t.Columns.Contains(_field(f))))
+                {
+                    // The field's first run keeps its formatting; its text becomes the value (lines split by breaks).
+                    XmlElement run = (XmlElement)(f.SelectSingleNode("*[local-name()='r']") ?? parent.OwnerDocument.CreateElement("w", "r", W)).CloneNode(true);
+                    foreach (XmlNode old in run.ChildNodes.Cast<XmlNode>().Where(n => n.LocalName != "rPr").ToList()) run.RemoveChild(old);
+                    string[] lines = System.Convert.ToString(row[_field(f)]).Split('\n');
+                    for (int i = 0; i < lines.Length; i++)
+                    {
+                        if (i > 0) run.AppendChild(parent.OwnerDocument.CreateElement("w", "br", W));
+                        XmlElement text = (XmlElement)run.AppendChild(parent.OwnerDocument.CreateElement("w", "t", W));
+                        text.SetAttribute("xml:space", "preserve");
+                        text.InnerText = lines[i];
+                    }
+                    f.ParentNode.ReplaceChild(run, f);
+                }
+                while (copy.FirstChild != null) parent.InsertBefore(copy.FirstChild, start);
+            }
+            foreach (XmlNode n in block.Concat(new[] { start, end })) parent.RemoveChild(n);
+        }
+
+        internal static void Write(Package pkg, Document doc)
+        {
+            PackagePart main = _main(pkg);
             var xml = new XmlDocument { PreserveWhitespace = true };
             using (Stream s = main.GetStream()) xml.Load(s);
             var ns = new XmlNamespaceManager(xml.NameTable);

@@ -1,6 +1,7 @@
 // Stand-in additions for Aspose.Cells / Aspose.Words used by 007 IXVILIA.LIB Files.cs (footer stamps,
-// image to PDF): Excel footers, Word sections with their headers/footers, page setup values, a blank
-// document, and a PDF written through iTextSharp with the document's images and texts.
+// image to PDF) and vExcell (mail merge): Excel footers, Word sections with their headers/footers, page setup
+// values, a blank document, a PDF written through iTextSharp with the document's images and texts, and mail
+// merge with regions into a .docx (Docx.Merge).
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -92,9 +93,9 @@ namespace Aspose.Cells
     public partial class PageSetup
     {
         internal readonly Dictionary<int, string> _footers = new Dictionary<int, string>();
-        internal readonly Dictionary<int, byte[]> _footerPictures = new Dictionary<int, byte[]>();
+        internal readonly Dictionary<int, Drawing.Picture> _footerPictures = new Dictionary<int, Drawing.Picture>();
         public void SetFooter(int section, string footerScript) { _footers[section] = footerScript; }
-        public void SetFooterPicture(int section, byte[] footerPicture) { _footerPictures[section] = footerPicture; }
+        public void SetFooterPicture(int section, byte[] footerPicture) { _footerPictures[section] = new Drawing.Picture(footerPicture); }
     }
 }
 
@@ -157,6 +158,7 @@ namespace Aspose.Words
             var writer = iTextSharp.text.pdf.PdfWriter.GetInstance(doc, stream);
             writer.CloseStream = false;
             doc.Open();
+            iTextSharp.text.Font font = PdfFont();
             foreach (object o in Body)
             {
                 Drawing.Shape s = o as Drawing.Shape;
@@ -166,23 +168,33 @@ namespace Aspose.Words
                     img.ScaleToFit((float)s.Width, (float)s.Height);
                     doc.Add(img);
                 }
-                else if (o is Docx.Text) doc.Add(new iTextSharp.text.Paragraph(((Docx.Text)o).Value));
+                else if (o is Docx.Text) doc.Add(new iTextSharp.text.Paragraph(((Docx.Text)o).Value, font));
             }
             if (Body.Count == 0) doc.Add(new iTextSharp.text.Paragraph(" "));
             doc.Close();
         }
     }
 
-    /// <summary>Mail merge: each region's rows are written out as text lines of the document.</summary>
+    /// <summary>Mail merge with regions into a .docx (Docx.Merge); for any other document each row is written out as a text line.</summary>
     public class MailMerge
     {
         private readonly Document _doc;
         internal MailMerge(Document doc) { _doc = doc; }
         public void ExecuteWithRegions(System.Data.DataSet dataSet)
         {
-            foreach (System.Data.DataTable t in dataSet.Tables)
-                foreach (System.Data.DataRow r in t.Rows)
-                    _doc.Body.Add(new Docx.Text { Value = string.Join("\t", r.ItemArray.Select(v => System.Convert.ToString(v))) });
+            var ms = new MemoryStream();
+            ms.Write(_doc._bytes, 0, _doc._bytes.Length);
+            try
+            {
+                using (var pkg = System.IO.Packaging.Package.Open(ms, FileMode.Open, FileAccess.ReadWrite)) Docx.Merge(pkg, dataSet);
+                _doc._bytes = ms.ToArray();
+            }
+            catch (System.Exception ex) when (ex is System.IO.FileFormatException || ex is System.InvalidOperationException || ex is IOException)
+            {
+                foreach (System.Data.DataTable t in dataSet.Tables)
+                    foreach (System.Data.DataRow r in t.Rows)
+                        _doc.Body.Add(new Docx.Text { Value = string.Join("\t", r.ItemArray.Select(v => System.Convert.ToString(v))) });
+            }
         }
     }
 

@@ -1,11 +1,13 @@
 // Stand-in for Aspose.Words (office engine, not to be used): the members that 003 (Files, Publib) call.
 // A Document keeps the file's bytes; for a .docx, Save writes what DocumentBuilder put into the headers (pictures
 // and text) and the body (pictures) through System.IO.Packaging (other formats are written back unchanged), and
-// SaveFormat.Pdf writes the paragraphs' text of a .docx as a PDF through the iTextSharp port.
+// SaveFormat.Pdf writes the paragraphs' text of a .docx as a PDF through the iTextSharp port, in a font that holds
+// Vietnamese letters (DejaVu Sans from Debian's fonts-dejavu-core, else Windows' Arial).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Packaging;
+using System.Linq;
 using System.Xml;
 
 namespace Aspose.Words
@@ -16,7 +18,7 @@ namespace Aspose.Words
 
     public partial class Document
     {
-        private readonly byte[] _bytes;
+        internal byte[] _bytes;
         internal bool DifferentFirstPage;
         internal readonly Dictionary<HeaderFooterType, List<object>> Headers = new Dictionary<HeaderFooterType, List<object>>();
         internal readonly List<object> Body = new List<object>();
@@ -39,7 +41,8 @@ namespace Aspose.Words
                         xml.Load(part.GetStream());
                         var ns = new XmlNamespaceManager(xml.NameTable);
                         ns.AddNamespace("w", "http://schemas.openxmlformats.org/wordprocessingml/2006/main");
-                        foreach (XmlNode p in xml.SelectNodes("//w:body/w:p", ns)) list.Add(p.InnerText);
+                        foreach (XmlNode p in xml.SelectNodes("//w:body/w:p", ns))
+                            list.Add(string.Concat(p.SelectNodes(".//w:t|.//w:br|.//w:tab", ns).Cast<XmlNode>().Select(n => n.LocalName == "t" ? n.InnerText : n.LocalName == "br" ? "\n" : "\t")));
                     }
                 }
                 catch (Exception) { }
@@ -74,10 +77,22 @@ namespace Aspose.Words
                 var doc = new iTextSharp.text.Document();
                 iTextSharp.text.pdf.PdfWriter.GetInstance(doc, fs);
                 doc.Open();
-                foreach (string p in Paragraphs) doc.Add(new iTextSharp.text.Paragraph(p));
+                iTextSharp.text.Font font = PdfFont();
+                foreach (string p in Paragraphs) doc.Add(new iTextSharp.text.Paragraph(p, font));
                 if (Paragraphs.Count == 0) doc.Add(new iTextSharp.text.Paragraph(" "));
                 doc.Close();
             }
+        }
+    }
+
+    public partial class Document
+    {
+        /// <summary>The PDF text font: one that holds Vietnamese letters.</summary>
+        internal static iTextSharp.text.Font PdfFont()
+        {
+            foreach (string path in new[] { "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Fonts), "arial.ttf") })
+                if (File.Exists(path)) return new iTextSharp.text.Font(iTextSharp.text.pdf.BaseFont.CreateFont(path, iTextSharp.text.pdf.BaseFont.IDENTITY_H, iTextSharp.text.pdf.BaseFont.EMBEDDED), 11);
+            return new iTextSharp.text.Font();
         }
     }
 

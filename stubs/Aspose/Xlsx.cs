@@ -1,6 +1,7 @@
 // Part of the Aspose.Cells stand-in: reads a sheet's cell values (shared, inline and plain values) and writes the
-// values put into cells, sheet protection, header text and pictures into an .xlsx package (SpreadsheetML worksheet
-// elements in schema order, a DrawingML drawing part per sheet with pictures).
+// values put into cells, sheet protection, header and footer texts with their pictures (&G, a VML part named by
+// legacyDrawingHF) and pictures (as a drawing) into an .xlsx package (SpreadsheetML worksheet elements in schema
+// order, a DrawingML drawing part per sheet with pictures).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -114,14 +115,38 @@ namespace Aspose.Cells
                     foreach (Cell c in ws._cells._put.ToList()) _putCell(x, c);
                 if (ws.ProtectPassword != null)
                     _put(x, "sheetProtection", e => { if (ws.ProtectPassword != "") e.SetAttribute("password", _hash(ws.ProtectPassword)); e.SetAttribute("sheet", "1"); e.SetAttribute("objects", "1"); e.SetAttribute("scenarios", "1"); });
-                if (ws.PageSetup._headers.Count > 0)
+                PageSetup ps = ws.PageSetup;
+                if (ps._headers.Count + ps._footers.Count > 0)
                     _put(x, "headerFooter", e =>
                     {
-                        string[] code = { "&L", "&C", "&R" };
-                        XmlElement h = x.CreateElement("oddHeader", S);
-                        h.InnerText = string.Concat(ws.PageSetup._headers.OrderBy(k => k.Key).Select(k => code[Math.Min(k.Key, 2)] + k.Value.Replace("&G", "")));
-                        e.AppendChild(h);
+                        if (ps._headers.Count > 0) e.AppendChild(x.CreateElement("oddHeader", S)).InnerText = _headerFooter(ps._headers, ps._headerPictures);
+                        if (ps._footers.Count > 0) e.AppendChild(x.CreateElement("oddFooter", S)).InnerText = _headerFooter(ps._footers, ps._footerPictures);
                     });
+                // Header/footer pictures: one VML shape each, named by place (LH, CH, RH, LF, CF, RF).
+                var hf = ps._headerPictures.Where(k => ps._headers.ContainsKey(k.Key)).Select(k => new { id = "LCR"[Math.Min(k.Key, 2)] + "H", pic = k.Value })
+                    .Concat(ps._footerPictures.Where(k => ps._footers.ContainsKey(k.Key)).Select(k => new { id = "LCR"[Math.Min(k.Key, 2)] + "F", pic = k.Value })).ToList();
+                if (hf.Count > 0)
+                {
+                    Uri vu = new Uri("/xl/drawings/vmlDrawing" + (++_id) + ".vml", UriKind.Relative);
+                    PackagePart vp = pkg.CreatePart(vu, "application/vnd.openxmlformats-officedocument.vmlDrawing");
+                    string shapes = "";
+                    foreach (var p in hf)
+                    {
+                        Uri iu = new Uri("/xl/media/image" + (++_id) + ".png", UriKind.Relative);
+                        using (Stream s = pkg.CreatePart(iu, "image/png").GetStream(FileMode.Create)) s.Write(p.pic.Data, 0, p.pic.Data.Length);
+                        Size size;
+                        using (var img = Image.FromStream(new MemoryStream(p.pic.Data))) size = img.Size;
+                        shapes += "<v:shape id=\"" + p.id + "\" o:spid=\"_x0000_s" + (1024 + _id) + "\" type=\"#_x0000_t75\" style=\"position:absolute;margin-left:0;margin-top:0;width:"
+                            + (p.pic.Width > 0 ? p.pic.Width : size.Width) * 0.75 + "pt;height:" + (p.pic.Height > 0 ? p.pic.Height : size.Height) * 0.75 + "pt;z-index:1\"><v:imagedata o:relid=\""
+                            + vp.CreateRelationship(iu, TargetMode.Internal, Rel + "image").Id + "\" o:title=\"" + p.id + "\"/><o:lock v:ext=\"edit\" rotation=\"t\"/></v:shape>";
+                    }
+                    using (var w = new StreamWriter(vp.GetStream(FileMode.Create)))
+                        w.Write("<xml xmlns:v=\"urn:schemas-microsoft-com:vml\" xmlns:o=\"urn:schemas-microsoft-com:office:office\" xmlns:x=\"urn:schemas-microsoft-com:office:excel\">"
+                            + "<o:shapelayout v:ext=\"edit\"><o:idmap v:ext=\"edit\" data=\"1\"/></o:shapelayout><v:shapetype id=\"_x0000_t75\" coordsize=\"21600,21600\" o:spt=\"75\" o:preferrelative=\"t\" path=\"m@4@5l@4@11@9@11@9@5xe\" filled=\"f\" stroked=\"f\">"
+                            + "<v:stroke joinstyle=\"miter\"/><v:path o:extrusionok=\"f\" gradientshapeok=\"t\" o:connecttype=\"rect\"/><o:lock v:ext=\"edit\" aspectratio=\"t\"/></v:shapetype>" + shapes + "</xml>");
+                    string vid = part.CreateRelationship(vu, TargetMode.Internal, Rel + "vmlDrawing").Id;
+                    _put(x, "legacyDrawingHF", e => e.SetAttribute("id", R, vid));
+                }
                 if (ws.Pictures._list.Count > 0)
                 {
                     Uri du = new Uri("/xl/drawings/drawing" + (++_id) + ".xml", UriKind.Relative);
@@ -145,6 +170,13 @@ namespace Aspose.Cells
                 }
                 using (Stream s = part.GetStream(FileMode.Create)) x.Save(s);
             }
+        }
+
+        /// <summary>Header or footer text by section (&amp;L, &amp;C, &amp;R); &amp;G stays only where the section has a picture.</summary>
+        private static string _headerFooter(Dictionary<int, string> texts, Dictionary<int, Drawing.Picture> pictures)
+        {
+            string[] code = { "&L", "&C", "&R" };
+            return string.Concat(texts.OrderBy(k => k.Key).Select(k => code[Math.Min(k.Key, 2)] + (pictures.ContainsKey(k.Key) ? k.Value : k.Value.Replace("&G", ""))));
         }
 
         /// <summary>Replaces or inserts the worksheet element at its place in the schema order.</summary>

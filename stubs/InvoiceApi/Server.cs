@@ -109,6 +109,7 @@ namespace InvoiceApi
                 return new { token = IssueToken((string)j["username"]) };
             };
             Routes["nhanHoaDon"] = Routes["nhanHoaDonXacThuc"] = _nhanHoaDon;
+            _conversionRoutes();
             // Purchase invoices of a buyer: the invoices received for its tax code after the given receipt order.
             Routes["getInputInvoice"] = r =>
             {
@@ -199,6 +200,7 @@ namespace InvoiceApi
             Func<ApiRequest, object> route = null;
             if (parts.Length >= 2 && Routes.TryGetValue(parts[parts.Length - 2] + "/" + parts[parts.Length - 1], out route)) r.Operation = parts[parts.Length - 2] + "/" + parts[parts.Length - 1];
             else if (Routes.TryGetValue(parts[parts.Length - 1], out route)) r.Operation = parts[parts.Length - 1];
+            else if (parts.Length >= 2 && Routes.TryGetValue(parts[parts.Length - 2], out route)) r.Operation = parts[parts.Length - 2] + "/" + parts[parts.Length - 1]; // operation/<parameter>
 
             int status = 200;
             object reply;

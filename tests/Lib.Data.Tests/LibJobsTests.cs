@@ -1,7 +1,9 @@
-// The library's DB job groups (007 Modules/Notify, Reports/BC26) against MariaDB.
+// The library's DB job groups (007 Modules/Notify, Reports/BC26, the V2 to V3 push, the revocation record) against MariaDB.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
 using IXVILIA.LIB.Find;
 using IXVILIA.LIB.Library;
 using IXVILIA.LIB.Model;
@@ -54,6 +56,51 @@ namespace Lib.Data.Tests
             Assert.Equal((1, 5, 5), (row.SoMuaPHTrongKy_TuSo, row.SoMuaPHTrongKy_DenSo, row.TongSoDauKyPHTrongKy));
             Assert.Equal((1, 2, 2, 2), (row.TongSoSuDungXoaBoMatHuy_TuSo, row.TongSoSuDungXoaBoMatHuy_DenSo, row.TongSoSuDungXoaBoMatHuy_Cong, row.TongSoSuDung));
             Assert.Equal((3, 5, 3), (row.SoTonCK_TuSo, row.SoTonCK_DenSo, row.SoTonCK_SoLuong));
+        }
+
+        // V2 to V3 push (_pushDataFromV2ToV3) to the stand-in: the goods file passes its schema (HHOA.xsd), is kept, and the goods are marked converted.
+        [Fact]
+        public void PushGoodsV2ToV3()
+        {
+            var l = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0); l.Start(); int port = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop();
+            HttpListener listener = InvoiceApi.Server.Start(port);
+            try
+            {
+                var s = DataTests._settings();
+                s._oServerConfigVan = new objServerConfig { Url = "http://127.0.0.1:" + port + "/van/", UserName = "0101234567", Pass = "x" };
+                s.jwt_token = InvoiceApi.Server.IssueToken("0101234567");
+                string code = Guid.NewGuid().ToString().Substring(0, 8);
+                var goods = new List<GoodsModel> { new GoodsModel { C_GOODS_CODE = code + "a", C_GOODS_NAME = "Hàng một", C_PRICE = 1000 }, new GoodsModel { C_GOODS_CODE = code + "b", C_GOODS_NAME = "Hàng hai" } };
+                foreach (var g in goods) Assert.True(GoodsModel._update(s, g, false));
+                int n = 0;
+                var doc = objThongTinDangKyCDWebs._createHHOAXml(s, goods, 1, ref n);
+                Assert.True(objThongTinDangKyCDWebs._pushDataFromV2ToV3(s, doc, "HHOA", n, 1, "", n));
+                Assert.Contains("Hàng hai", InvoiceApi.Server.Conversions["0101234567/HHOA/HHOA1.xml"]);
+                Assert.All(goods, g => Assert.Equal("HHOA;1;DA_CHUYEN_DOI", GoodsModel._getDataByCode(s, g.C_GOODS_CODE).C_NOTE));
+            }
+            finally { listener.Stop(); }
+        }
+
+        // Revocation record (vPdf.createPdf): the shipped Word template filled for an issued invoice, saved as a PDF that
+        // holds the seller, the buyer, the number and the reason, Vietnamese letters included.
+        [Fact]
+        public void RevocationRecordPdf()
+        {
+            var s = DataTests._settings();
+            string id = Guid.NewGuid().ToString(), message = "", dir = Path.Combine(Path.GetTempPath(), "libtest-" + id), name = "MAU_BIEN_BAN_THU_HOI_HOA_DON_DIEN_TU_NEW.dot";
+            Directory.CreateDirectory(dir);
+            // The template is read beside the program (Application.StartupPath: here the test runner's folder).
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataFiles", "Templace", "ImportExport", name), Publib.PathDataFilesTemplace + name, true);
+            Assert.Equal(new[] { 1 }, InvoiceTests._issue(s, id, 1, 5, 1, ref message));
+            var inv = InvoiceModel._loadDataByTBPH(s, id).Single();
+            inv.C_REASON = "Sai địa chỉ người mua";
+            string pdf = "";
+            Assert.Empty(Lib.Tests.Dialogs._shown(() => pdf = vPdf.createPdf(s, new UnitModel { C_NAME = "Công ty Văn Số" }, null, inv, dir, FormReleaseModel._loadDataById(s, id),
+                FormTypeModel._loadDataById(s, id), new List<CustomerModel>(), FormTypeModel._loadData(s), FormReleaseModel._loadData(s), "", false)));
+            string text;
+            using (var d = UglyToad.PdfPig.PdfDocument.Open(pdf)) text = string.Join("\n", d.GetPages().Select(p => p.Text));
+            foreach (string v in new[] { "Bên bán (bên A): Công ty Văn Số", "Bên mua (bên B): Khách O'Neil", "thu hồi hóa đơn số 0000001", "Lý do thu hồi: Sai địa chỉ người mua" })
+                Assert.Contains(v, text);
         }
     }
 }

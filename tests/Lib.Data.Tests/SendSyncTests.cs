@@ -102,5 +102,26 @@ namespace Lib.Data.Tests
                 Assert.Equal((1, 110m), (bought.C_INVOICE_NUMBER, bought.C_TOTAL_PAYMENT));
             });
         }
+
+        // A queued row not sent yet (CHUA_DONG_BO): a resync of a passed list retries failed rows (DONG_BO_LOI) only, so
+        // it stays; the scheduled run (no list) sends it.
+        [Fact]
+        public void SyncNewQueueRow()
+        {
+            _withApi((s, inv, type) =>
+            {
+                var err = new dataOutError(); var ok = new dataOutSuccess(); string data = "";
+                s._oSystemPara.IsSynchronousInvoiceAfter = true;
+                Assert.True(_createData(s, inv, type, ref err, ref ok, ref data), err.code + " " + err.message);
+                var syn = new InvoiceSynModel { PK_SYNCHRONOUS = Guid.NewGuid().ToString(), FK_INVOICE = inv.PK_INVOICE, C_STATUS = "CHUA_DONG_BO", C_CONTENT_INVOICE = Security._base64Encode(data), C_PROCESS_INVOICE_STATUS = "HD_GOC", C_CREATE_DATE = DateTime.Now };
+                Assert.True(InvoiceSynModel._update(s, syn, false));
+                var user = new UserModel { PK_USER = "u", C_ROLES = "GROUP.QLHD_DONG_BO_HOA_DON" };
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "xml", "XmlData", "DM_MA_LOI.xml"), Publib.PathXMLDataList + "DM_MA_LOI.xml", true);
+                vSynchronous._synchronousInvoice2(s, ref err, ref ok, new List<InvoiceSynModel> { syn }, user);
+                Assert.Equal("CHUA_DONG_BO", InvoiceSynModel._loadDataById(s, syn.PK_SYNCHRONOUS).C_STATUS);
+                Assert.Empty(Lib.Tests.Dialogs._shown(() => vSynchronous._synchronousInvoice2(s, ref err, ref ok, null, user)));
+                Assert.Equal("DA_DONG_BO", InvoiceSynModel._loadDataById(s, syn.PK_SYNCHRONOUS).C_STATUS);
+            });
+        }
     }
 }

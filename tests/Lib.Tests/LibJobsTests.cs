@@ -1,10 +1,12 @@
-// Tests of the 007 library's job groups, continued: Excel export, synchronisation, sending, notifications, BC26, OCSP.
+// Tests of the 007 library's job groups, continued: Excel export and footer stamp, synchronisation, sending, notifications, BC26, OCSP.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Packaging;
 using System.Linq;
 using System.Net;
 using System.Security.Cryptography.X509Certificates;
+using System.Xml.Linq;
 using IXVILIA.LIB.Export;
 using IXVILIA.LIB.Library;
 using Xunit;
@@ -30,6 +32,28 @@ namespace Lib.Tests
             Assert.Equal("D4", vExcell._getColumnNameByText(f, 0, "1500000"));
             Assert.Equal(4, vExcell._getIndexRowByText(f, 0, "0000002"));
             Assert.Equal(6, vExcell._getIndexRowByText(f, 0, "Tổng"));
+        }
+
+        // Excel footer stamp (Files._addImageToFooterExcel): the sheet's right footer holds the signer's name and the picture (&G, VML shape RF).
+        [Fact]
+        public void ExcelFooterStamp()
+        {
+            string dir = _tempDir(), png = Path.Combine(dir, "ky.png"), f = Path.Combine(dir, "out.xlsx");
+            using (var b = new System.Drawing.Bitmap(40, 20)) b.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            Files._addImageToFooterExcel(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LibTestData", "BaoCao.xlsx"), f, png, "Công ty Văn Số");
+            XNamespace S = "http://schemas.openxmlformats.org/spreadsheetml/2006/main", R = "http://schemas.openxmlformats.org/officeDocument/2006/relationships", V = "urn:schemas-microsoft-com:vml", O = "urn:schemas-microsoft-com:office:office";
+            using (var pkg = Package.Open(f, FileMode.Open, FileAccess.Read))
+            {
+                PackagePart sheet = pkg.GetPart(new Uri("/xl/worksheets/sheet1.xml", UriKind.Relative));
+                var x = XDocument.Load(sheet.GetStream());
+                Assert.Equal("&R&G&\"Times New Roman\"&6 Công ty Văn Số", (string)x.Descendants(S + "oddFooter").Single());
+                PackagePart vml = pkg.GetPart(PackUriHelper.ResolvePartUri(sheet.Uri, sheet.GetRelationship((string)x.Descendants(S + "legacyDrawingHF").Single().Attribute(R + "id")).TargetUri));
+                XElement shape = XDocument.Load(vml.GetStream()).Descendants(V + "shape").Single();
+                Assert.Equal("RF", (string)shape.Attribute("id"));
+                var img = new MemoryStream();
+                pkg.GetPart(PackUriHelper.ResolvePartUri(vml.Uri, vml.GetRelationship((string)shape.Element(V + "imagedata").Attribute(O + "relid")).TargetUri)).GetStream().CopyTo(img);
+                Assert.Equal(File.ReadAllBytes(png), img.ToArray());
+            }
         }
 
         static PkiServer.Server _pki;

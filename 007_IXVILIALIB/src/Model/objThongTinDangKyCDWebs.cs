@@ -3453,11 +3453,13 @@ namespace IXVILIA.LIB.Model
                                 _boolResult = true;
                                 // On acceptance the payload is decoded with
                                 // Security._decodeBase64Zlib and loaded back into xmlDoc,
-                                // replacing the caller's document with the same XML. It is then
-                                // parsed into GoodsModel objects starting at Xml._pathRootXml.
+                                // replacing the caller's document with the same XML. Its rows are
+                                // in the builders' form (transaction/data/row in _urn), so the goods
+                                // are those whose PK_GOODS is a row id.
                                 string _dataOut = Security._decodeBase64Zlib(_pdfBase64Zip);
                                 xmlDoc.LoadXml(_dataOut);
-                                List<GoodsModel> _listGood = Xml._createListObject<GoodsModel>(xmlDoc.InnerXml, new GoodsModel(), Xml._pathRootXml);
+                                List<string> _ids = xmlDoc.GetElementsByTagName("id", _urn).Cast<XmlNode>().Select(p => p.InnerText).ToList();
+                                List<GoodsModel> _listGood = GoodsModel._loadData(_objSettings).Where(p => _ids.Contains(p.PK_GOODS)).ToList();
                                 (from item in _listGood
                                  select item).ToList().ForEach(p =>
                                  {
