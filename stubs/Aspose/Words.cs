@@ -42,7 +42,7 @@ namespace Aspose.Words
                         var ns = new XmlNamespaceManager(xml.NameTable);
                         ns.AddNamespace("w", "http://schemas.openxmlformats.org/wordprocessingml/2006/main");
                         foreach (XmlNode p in xml.SelectNodes("//w:body/w:p", ns))
-                            list.Add(string.Concat(p.SelectNodes(".//w:t|.//w:br|.//w:tab", ns).Cast<XmlNode>().Select(n => n.LocalName == "t" ? n.InnerText : n.LocalName == "br" ? "\n" : "\t")));
+                            list.Add(string.Concat(p.SelectNodes(".//w:r/w:t|.//w:r/w:br|.//w:r/w:tab", ns).Cast<XmlNode>().Select(n => n.LocalName == "t" ? n.InnerText : n.LocalName == "br" ? "\n" : "\t")));
                     }
                 }
                 catch (Exception) { }
