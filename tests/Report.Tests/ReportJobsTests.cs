@@ -7,6 +7,7 @@ using DevExpress.XtraReports.UI;
 using DevExpress.XtraReports.UserDesigner;
 using IXVILIA.LIB.Library;
 using IXVILIA.LIB.Model;
+using IXVILIA.REPORT.GTGT.TT32.DN;
 using IXVILIA.REPORT.GTTT.TT32.DN;
 using IXVILIA.REPORT.Library;
 using Xunit;
@@ -36,11 +37,11 @@ namespace Report.Tests
 
         static UnitModel _unit() { return new UnitModel { C_FRIENDLY_NAME = "Công ty Thử", C_NAME = "CÔNG TY THỬ", C_TAX_CODE = "0101234567" }; }
 
-        static InvoiceModel _invoice() { return new InvoiceModel { C_INVOICE_NUMBER = 123, C_STATUS = "DA_XUAT", C_INVOICE_DATE = new DateTime(2026, 12, 1), C_NUMBER_PRINT = 0 }; }
+        static InvoiceModel _invoice() { return new InvoiceModel { C_INVOICE_NUMBER = 123, C_STATUS = "DA_XUAT", C_INVOICE_DATE = new DateTime(2026, 12, 1), C_NUMBER_PRINT = 0, C_TOTAL = 25000, C_TOTAL_VAT = 2500, C_TOTAL_PAYMENT = 27500 }; }
 
         static List<GoodsRelateInvoiceModel> _goods()
         {
-            return new List<GoodsRelateInvoiceModel> { new GoodsRelateInvoiceModel { C_STT = 1, C_GOODS_NAME = "Bút bi", C_NUMBER = 2, C_PRICE = 5000, C_MONEY = 10000 } };
+            return new List<GoodsRelateInvoiceModel> { new GoodsRelateInvoiceModel { C_STT = 1, C_GOODS_NAME = "Bút bi", C_NUMBER = 5, C_PRICE = 5000, C_MONEY = 25000, C_VAT = 10, C_TOTAL_VAT = 2500, C_TOTAL_PAYMENT = 27500 } };
         }
 
         static List<string> _texts(XtraReport report)
@@ -48,9 +49,10 @@ namespace Report.Tests
             return report.Pages.SelectMany(p => p.Bricks).OfType<TextBrick>().Select(b => b.Text).ToList();
         }
 
-        static XtraReport _load(int copies, out List<XtraReport> perCopy)
+        static XtraReport _load(int copies, out List<XtraReport> perCopy, XtraReport layout = null)
         {
             FormTypeModel form = _formType(copies);
+            if (layout != null) form.C_FORM_FILE = Convert.ToBase64String(Publib.GetBuffer(layout));
             perCopy = null;
             string json = "";
             return vReports._loadReport(_settings(), ref perCopy, form, _unit(), new UserModel(), _invoice(), _goods(), vReports._getNumberLien(form), "", false, ref json);
@@ -76,6 +78,30 @@ namespace Report.Tests
             XtraReport report = _load(copies, out List<XtraReport> perCopy);
             Assert.Equal(copies, report.Pages.Count);
             Assert.Equal(copies, perCopy.Count);
+            Assert.All(report.Pages, p => Assert.Single(p.Bricks.OfType<TextBrick>(), b => b.Text == "Bút bi"));
+        }
+
+        [Fact]
+        public void Vat_layout_prints_the_goods_and_the_vat_total_in_its_pdf()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "report-tests-gtkt.pdf");
+            _load(1, out _, new GTKT001_MultiPages()).ExportToPdf(path);
+            using (var pdf = Docnet.Core.DocLib.Instance.GetDocReader(path, new Docnet.Core.Models.PageDimensions(1d)))
+            using (var page = pdf.GetPageReader(0))
+            {
+                Assert.Contains("Bút bi", page.GetText());
+                Assert.Contains("2.500", page.GetText());
+            }
+        }
+
+        [Fact]
+        public void Reflow_of_pdf_files_puts_two_on_each_a4_page()
+        {
+            List<FileInfo> files = Enumerable.Range(1, 3).Select(i => new FileInfo(Path.Combine(Path.GetTempPath(), "report-tests-a5-" + i + ".pdf"))).ToList();
+            files.ForEach(f => _load(1, out _).ExportToPdf(f.FullName));
+            XtraReport report = vReports._loadMultiReportA5toA4(files);
+            Assert.Equal(2, report.Pages.Count);
+            Assert.All(report.Pages, p => Assert.Contains(p.Bricks.OfType<ImageBrick>(), b => b.Image != null));
         }
 
         [Fact]
@@ -91,10 +117,10 @@ namespace Report.Tests
         [Fact]
         public void LoadInvoiceReport_renders_a_received_invoice_from_the_view_layout()
         {
-            InvoiceBuyModel invoice = new InvoiceBuyModel { C_TEMPLATE_CODE = "02GTTT0/001", C_INVOICE_SERIES = "AA/24E", C_INVOICE_NUMBER = 45, C_SELLER_LEGAL_NAME = "NHÀ CUNG CẤP A" };
+            InvoiceBuyModel invoice = new InvoiceBuyModel { C_TEMPLATE_CODE = "03XKNB0/001", C_INVOICE_SERIES = "AA/24E", C_INVOICE_NUMBER = 45, C_SELLER_LEGAL_NAME = "NHÀ CUNG CẤP A" };
             List<GoodsRelateInvoiceBuyModel> goods = new List<GoodsRelateInvoiceBuyModel> { new GoodsRelateInvoiceBuyModel { C_GOODS_NAME = "Giấy in" } };
             // The view layouts ship beside the program; here the program's start-up folder is the test runner's.
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataFiles", "Templace", "FormType", "TemptView", "02GTTT0.repx"), Publib.PathDataFilesTemptView + "02GTTT0.repx", true);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataFiles", "Templace", "FormType", "TemptView", "03XKNB0.repx"), Publib.PathDataFilesTemptView + "03XKNB0.repx", true);
             XtraReport report = vReports._loadInvoiceReport(_settings(), invoice, goods, _unit());
             Assert.Contains("Giấy in", _texts(report));
         }

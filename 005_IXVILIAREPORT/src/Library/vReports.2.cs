@@ -500,6 +500,8 @@ namespace IXVILIA.REPORT.Library
                     }
 
                     InvoiceCollection myinvoiceCollection = new InvoiceCollection();
+                    // Each copy binds its own Hoadon: CreateData appends the goods to the one it is given.
+                    oHoadon = new Hoadon();
 
                     //Bản sao
                     if (_oInvoiceModel.C_INVOICE_FORM == "T" && _oInvoiceModel.C_NUMBER_PRINT >= 1)

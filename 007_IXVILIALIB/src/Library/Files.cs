@@ -577,9 +577,35 @@ namespace IXVILIA.LIB.Library
             return driveName;
         }
 
+        /// <summary>
+        /// Renders the PDF's first page through pdfium (Docnet.Core, at twice its size in points)
+        /// on white into a PNG in the system temp folder and returns that file's path. The path is
+        /// built with Path.Combine: GDI+ saves and loads it natively, where backslashes are no
+        /// separators on Mono.
+        /// </summary>
         public static string _Pdf2Image(string _pathFileName)
         {
-            return "";
+            string _imagePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString() + ".png");
+            using (var docReader = Docnet.Core.DocLib.Instance.GetDocReader(_pathFileName, new Docnet.Core.Models.PageDimensions(2d)))
+            using (var pageReader = docReader.GetPageReader(0))
+            {
+                int width = pageReader.GetPageWidth(), height = pageReader.GetPageHeight();
+                byte[] bgra = pageReader.GetImage();
+                using (Bitmap page = new Bitmap(width, height, PixelFormat.Format32bppArgb))
+                using (Bitmap image = new Bitmap(width, height, PixelFormat.Format24bppRgb))
+                {
+                    BitmapData data = page.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+                    System.Runtime.InteropServices.Marshal.Copy(bgra, 0, data.Scan0, bgra.Length);
+                    page.UnlockBits(data);
+                    using (Graphics g = Graphics.FromImage(image))
+                    {
+                        g.Clear(Color.White);
+                        g.DrawImage(page, 0, 0, width, height);
+                    }
+                    image.Save(_imagePath, ImageFormat.Png);
+                }
+            }
+            return _imagePath;
         }
 
         #region merge PDFs
