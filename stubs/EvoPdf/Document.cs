@@ -1,6 +1,5 @@
-// Stand-in for EvoPdf (HTML to PDF, a Windows HTML engine): plain. A page keeps the texts placed on it; an
-// HtmlToPdfElement lays the text of its HTML (scripts, styles and tags dropped; no script is run) line by line
-// over as many pages as it needs, raising the render events page by page; Save() writes the page texts with PDFsharp.
+// Stand-in for EvoPdf (HTML to PDF, a Windows HTML engine): the document and its pages. An HtmlToPdfElement hands
+// its HTML to wkhtmltopdf (HtmlToPdfElement.cs); Save() writes each page, with what was placed on it, with PDFsharp.
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -17,7 +16,7 @@ namespace EvoPdf
 
         public PdfFont AddFont(Font font, bool embed) => new PdfFont(font.SizeInPoints);
 
-        /// <summary>The document as PDF: each page with its texts (&amp;p; and &amp;P; become page number and count).</summary>
+        /// <summary>The document as PDF: each page with what was placed on it.</summary>
         public byte[] Save()
         {
             if (GlobalFontSettings.FontResolver == null) GlobalFontSettings.FontResolver = new _FontResolver();
@@ -29,17 +28,7 @@ namespace EvoPdf
                     p.Width = XUnit.FromPoint(page.Width);
                     p.Height = XUnit.FromPoint(page.Height);
                     using (XGraphics gfx = XGraphics.FromPdfPage(p))
-                        foreach (PageText t in page.Texts)
-                        {
-                            var font = new XFont("Arial", t.Size <= 0 ? 10 : t.Size);
-                            var state = gfx.Save();
-                            gfx.TranslateTransform(t.X, t.Y);
-                            gfx.RotateTransform(t.Angle);
-                            string s = t.Text.Replace("&p;", (page.Index + 1).ToString()).Replace("&P;", Pages.Count.ToString());
-                            var c = t.Color;
-                            gfx.DrawString(s, font, new XSolidBrush(XColor.FromArgb(t.Opacity * 255 / 100, c.R, c.G, c.B)), 0, 0, XStringFormats.TopLeft);
-                            gfx.Restore(state);
-                        }
+                        foreach (var draw in page.Drawings) draw(gfx);
                 }
                 using (var ms = new MemoryStream())
                 {

@@ -1,11 +1,15 @@
-// Stand-in for EvoPdf (HTML to PDF): HTML elements, converters and the page render events. Plain: no HTML engine
-// and no script run; the HTML's text is set line by line in 10 pt type, page after page.
+// Stand-in for EvoPdf (HTML to PDF): HTML elements, converters and the page render events. The HTML, its scripts
+// run, is laid out by Debian's wkhtmltopdf at the page's size and spacing, the viewer width across the page; its
+// pages are drawn on the document's pages, and the render events see where the content ends on each.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
+using System.IO;
 using System.Linq;
-using System.Net;
-using System.Text.RegularExpressions;
+using System.Text;
+using PdfSharp.Drawing;
 
 namespace EvoPdf
 {
@@ -27,12 +31,13 @@ namespace EvoPdf
 
     public class HtmlToPdfElement : PageElement
     {
-        private const float FontSize = 10, LineHeight = 14;
+        // wkhtmltopdf (unpatched Qt) sets one CSS pixel in 0.576 pt; a user style sheet zooms the page to the viewer width.
+        private const float WkPointsPerPixel = 0.576f;
         private readonly string _html;
         protected float _x, _y, _width, _height;
 
         public HtmlToPdfElement(string htmlString, string baseUrl) { _html = htmlString; }
-        /// <summary>An element at (x, y) of the given size (0: to the right edge / as high as its text).</summary>
+        /// <summary>An element at (x, y) of the given size (0: to the right edge / to the bottom of the page).</summary>
         public HtmlToPdfElement(float x, float y, float width, float height, string htmlString, string baseUrl, string referer)
             : this(htmlString, baseUrl) { _x = x; _y = y; _width = width; _height = height; }
 
@@ -47,74 +52,89 @@ namespace EvoPdf
         public event BeforeRenderPdfPageDelegate BeforeRenderPdfPageEvent;
         public event AfterRenderPdfPageDelegate AfterRenderPdfPageEvent;
 
-        /// <summary>The visible text of the HTML, one entry a line, wrapped to the given number of characters.</summary>
-        internal static List<string> _textLines(string html, int maxChars)
+        /// <summary>The HTML, its scripts run, as PDF pages of the given size in points (wkhtmltopdf), HtmlViewerWidth pixels across the width.</summary>
+        internal byte[] _render(float width, float height, float top, float bottom)
         {
-            string s = Regex.Replace(html ?? "", @"<(script|style|head)\b.*?</\1\s*>|<!--.*?-->", " ", RegexOptions.Singleline | RegexOptions.IgnoreCase);
-            s = Regex.Replace(s, @"<\s*(br|/p|/div|/tr|/li|/h\d|/table)\b[^>]*>", "\n", RegexOptions.IgnoreCase);
-            s = Regex.Replace(s, @"<\s*/t[dh]\s*>", "  ", RegexOptions.IgnoreCase);
-            s = WebUtility.HtmlDecode(Regex.Replace(s, "<[^>]*>", ""));
-            var lines = new List<string>();
-            foreach (string raw in s.Split('\n'))
+            string dir = Path.Combine(Path.GetTempPath(), "evopdf-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
             {
-                string line = Regex.Replace(raw, @"\s+", " ").Trim();
-                for (; line.Length > maxChars; line = line.Substring(maxChars)) lines.Add(line.Substring(0, maxChars));
-                if (line != "") lines.Add(line);
+                string mm(float pt) => (pt * 25.4f / 72f).ToString("0.###", CultureInfo.InvariantCulture) + "mm";
+                float zoom = width / HtmlViewerWidth * HtmlViewerZoom / 100f / WkPointsPerPixel;
+                File.WriteAllText(Path.Combine(dir, "page.html"), _html ?? "", new UTF8Encoding(false));
+                File.WriteAllText(Path.Combine(dir, "zoom.css"), "html{zoom:" + zoom.ToString("0.####", CultureInfo.InvariantCulture) + "}");
+                var psi = new ProcessStartInfo("wkhtmltopdf", "-q --encoding utf-8 --page-width " + mm(width) + " --page-height " + mm(height)
+                    + " -T " + mm(top) + " -B " + mm(bottom) + " -L 0 -R 0 --javascript-delay " + ConversionDelay * 1000
+                    + " --load-error-handling ignore --load-media-error-handling ignore --user-style-sheet zoom.css page.html page.pdf")
+                { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardError = true, CreateNoWindow = true };
+                using (Process p = Process.Start(psi))
+                {
+                    string err = p.StandardError.ReadToEnd();
+                    p.WaitForExit();
+                    string pdf = Path.Combine(dir, "page.pdf");
+                    if (!File.Exists(pdf)) throw new InvalidOperationException("wkhtmltopdf: " + err);
+                    return File.ReadAllBytes(pdf);
+                }
             }
-            return lines;
+            finally { try { Directory.Delete(dir, true); } catch (IOException) { } }
+        }
+
+        /// <summary>Each rendered page's bottom of content, in points from the top of that page (the top margin when empty).</summary>
+        internal static List<float> _contentBottoms(byte[] pdf, float top)
+        {
+            using (var doc = UglyToad.PdfPig.PdfDocument.Open(pdf))
+                return doc.GetPages().Select(pg => pg.Letters.Select(l => (float)(pg.Height - l.GlyphRectangle.Bottom)).DefaultIfEmpty(top).Max()).ToList();
         }
 
         internal override AddElementResult _place(PdfPage page, float left, float top, bool inTemplate)
         {
             float width = _width > 0 ? _width : page.ClientRectangle.Width - _x;
-            List<string> lines = _textLines(_html, Math.Max(10, (int)(width / (FontSize * 0.5f))));
             if (inTemplate)
             {
                 // A header/footer element stays on its page, clipped to its height.
-                float y = _y;
-                foreach (string line in lines.TakeWhile((l, i) => _height <= 0 || (i + 1) * LineHeight <= _height))
-                {
-                    page.Texts.Add(new PageText { X = left + _x, Y = top + y, Size = FontSize, Text = line, Color = Color.Black, Opacity = Opacity });
-                    y += LineHeight;
-                }
-                return new AddElementResult { EndPageIndex = page.Index, EndPageBounds = new RectangleF(_x, _y, width, y - _y) };
+                float height = _height > 0 ? _height : page.Height - top - _y;
+                byte[] part = _render(width, height, 0, 0);
+                page.Drawings.Add(g => _drawPage(g, part, 0, left + _x, top + _y, new XRect(left + _x, top + _y, width, height)));
+                return new AddElementResult { EndPageIndex = page.Index, EndPageBounds = new RectangleF(_x, _y, width, Math.Min(height, _contentBottoms(part, 0)[0])) };
             }
 
-            // Lay the lines out first: the page count is known before the events fire.
-            var pages = new List<KeyValuePair<PdfPage, List<string>>>();
-            PdfPage current = page;
-            float start = _y, bottom = page.ClientRectangle.Height - BottomSpacing;
-            var onPage = new List<string>();
-            foreach (string line in lines)
-            {
-                if (start + (onPage.Count + 1) * LineHeight > bottom && onPage.Count > 0)
-                {
-                    pages.Add(new KeyValuePair<PdfPage, List<string>>(current, onPage));
-                    current = page.Document.Pages.AddNewPage(new PdfPageSize(page.Width, page.Height), page.Margins, PdfPageOrientation.Portrait);
-                    onPage = new List<string>();
-                    start = TopSpacing;
-                }
-                onPage.Add(line);
-            }
-            pages.Add(new KeyValuePair<PdfPage, List<string>>(current, onPage));
+            // Every page is laid out with the top spacing of the pages after the first; the first is drawn that much
+            // higher, from the element's own y. The page count is known before the events fire.
+            float clientHeight = page.ClientRectangle.Height;
+            byte[] pdf = _render(width, clientHeight, TopSpacing, BottomSpacing);
+            List<float> bottoms = _contentBottoms(pdf, TopSpacing);
+            var pages = new List<PdfPage> { page };
+            while (pages.Count < bottoms.Count)
+                pages.Add(page.Document.Pages.AddNewPage(new PdfPageSize(page.Width, page.Height), page.Margins, PdfPageOrientation.Portrait));
 
             var result = new AddElementResult();
             for (int i = 0; i < pages.Count; i++)
             {
-                PdfPage p = pages[i].Key;
-                float y = i == 0 ? _y : TopSpacing;
+                PdfPage p = pages[i];
+                int index = i;
+                float shift = i == 0 ? _y - TopSpacing : 0;
                 BeforeRenderPdfPageEvent?.Invoke(new BeforeRenderPdfPageParams { Page = p });
-                foreach (string line in pages[i].Value)
-                {
-                    p.Texts.Add(new PageText { X = p.Margins.Left + _x, Y = p.Margins.Top + y, Size = FontSize, Text = line, Color = Color.Black, Opacity = Opacity });
-                    y += LineHeight;
-                }
-                var rendered = new RectangleF(_x, i == 0 ? _y : TopSpacing, width, pages[i].Value.Count * LineHeight);
+                p.Drawings.Add(g => _drawPage(g, pdf, index, p.Margins.Left + _x, p.Margins.Top + shift, new XRect(p.Margins.Left, p.Margins.Top, p.ClientRectangle.Width, p.ClientRectangle.Height)));
+                float start = i == 0 ? _y : TopSpacing;
+                var rendered = new RectangleF(_x, start, width, Math.Max(0, bottoms[i] + shift - start));
                 AfterRenderPdfPageEvent?.Invoke(new AfterRenderPdfPageParams { Page = p, PageCount = p.Document.Pages.Count, PageNumber = p.Index + 1, RenderedRectangle = rendered });
                 result.EndPageIndex = p.Index;
                 result.EndPageBounds = rendered;
             }
             return result;
+        }
+
+        /// <summary>Draws one page of a rendered PDF at (x, y), clipped to the given area.</summary>
+        private void _drawPage(XGraphics g, byte[] pdf, int index, float x, float y, XRect clip)
+        {
+            using (var form = XPdfForm.FromStream(new MemoryStream(pdf)))
+            {
+                form.PageIndex = index;
+                XGraphicsState state = g.Save();
+                g.IntersectClip(clip);
+                g.DrawImage(form, x, y);
+                g.Restore(state);
+            }
         }
     }
 

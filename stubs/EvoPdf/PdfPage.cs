@@ -1,17 +1,12 @@
-// Stand-in for EvoPdf (HTML to PDF): pages, footer templates and the placing of elements on them (plain, texts only).
+// Stand-in for EvoPdf (HTML to PDF): pages, footer templates and the placing of elements on them; each element
+// placed leaves a drawing that Save() makes on its page, in the order placed (rendered HTML pages and texts).
+using System;
 using System.Collections.Generic;
 using System.Drawing;
+using PdfSharp.Drawing;
 
 namespace EvoPdf
 {
-    internal class PageText
-    {
-        public float X, Y, Size, Angle;
-        public string Text;
-        public Color Color;
-        public int Opacity;
-    }
-
     public class PdfPage
     {
         internal PdfPage(PdfDocument document, int index, float width, float height, Margins margins, PdfPageOrientation orientation)
@@ -26,7 +21,7 @@ namespace EvoPdf
         internal float Height { get; }
         internal Margins Margins { get; }
         internal PdfPageOrientation Orientation { get; }
-        internal List<PageText> Texts { get; } = new List<PageText>();
+        internal List<Action<XGraphics>> Drawings { get; } = new List<Action<XGraphics>>();
 
         public RectangleF ClientRectangle => new RectangleF(0, 0, Width - Margins.Left - Margins.Right, Height - Margins.Top - Margins.Bottom);
 
@@ -76,7 +71,19 @@ namespace EvoPdf
 
         internal override AddElementResult _place(PdfPage page, float left, float top, bool inTemplate)
         {
-            page.Texts.Add(new PageText { X = left + _x + _dx, Y = top + _y + _dy, Size = _size, Angle = _angle, Text = _text, Color = ForeColor, Opacity = Opacity });
+            float x = left + _x + _dx, y = top + _y + _dy, size = _size <= 0 ? 10 : _size, angle = _angle;
+            Color c = ForeColor;
+            int opacity = Opacity;
+            page.Drawings.Add(g =>
+            {
+                // &p; and &P; become the page number and the page count.
+                string s = _text.Replace("&p;", (page.Index + 1).ToString()).Replace("&P;", page.Document.Pages.Count.ToString());
+                XGraphicsState state = g.Save();
+                g.TranslateTransform(x, y);
+                g.RotateTransform(angle);
+                g.DrawString(s, new XFont("Arial", size), new XSolidBrush(XColor.FromArgb(opacity * 255 / 100, c.R, c.G, c.B)), 0, 0, XStringFormats.TopLeft);
+                g.Restore(state);
+            });
             return new AddElementResult { EndPageIndex = page.Index, EndPageBounds = new RectangleF(_x, _y, _text.Length * _size * 0.5f, _size * 1.2f) };
         }
     }

@@ -1,11 +1,11 @@
-// Stand-in for EvoPdf PDF-to-image (EvoPdf.PdfToImage): draws each page's words, read back with PdfPig, on a white
-// 96 dpi picture; ConvertPdfToTiff gives a TIFF of the first page (the callers read the first frame only, and
-// libgdiplus writes no multi-frame TIFF).
+// Stand-in for EvoPdf PDF-to-image (EvoPdf.PdfToImage): the first page drawn at 96 dpi by Debian's pdftoppm
+// (poppler-utils); ConvertPdfToTiff gives it as a one-frame TIFF (the callers read the first frame only).
+using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using UglyToad.PdfPig;
-using UglyToad.PdfPig.Content;
+using System.Threading.Tasks;
 
 namespace EvoPdf.PdfToImage
 {
@@ -15,27 +15,25 @@ namespace EvoPdf.PdfToImage
 
         public byte[] ConvertPdfToTiff(byte[] pdfBytes)
         {
-            const float scale = 96f / 72f;
-            using (var pdf = UglyToad.PdfPig.PdfDocument.Open(pdfBytes))
-            using (var ms = new MemoryStream())
+            var psi = new ProcessStartInfo("pdftoppm", "-png -r 96 -f 1 -l 1 -singlefile -")
+            { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, CreateNoWindow = true };
+            using (Process p = Process.Start(psi))
+            using (var png = new MemoryStream())
             {
-                Page page = pdf.GetPage(1);
-                using (var bmp = new Bitmap((int)(page.Width * scale), (int)(page.Height * scale)))
+                Task<string> err = p.StandardError.ReadToEndAsync();
+                Task copy = p.StandardOutput.BaseStream.CopyToAsync(png);
+                p.StandardInput.BaseStream.Write(pdfBytes, 0, pdfBytes.Length);
+                p.StandardInput.Close();
+                copy.Wait();
+                p.WaitForExit();
+                if (png.Length == 0) throw new InvalidOperationException("pdftoppm: " + err.Result);
+                png.Position = 0;
+                using (Image img = Image.FromStream(png))
+                using (var ms = new MemoryStream())
                 {
-                    using (Graphics g = Graphics.FromImage(bmp))
-                    {
-                        g.Clear(Color.White);
-                        foreach (Word word in page.GetWords())
-                            using (var font = new Font(FontFamily.GenericSansSerif, (float)word.Letters[0].PointSize, GraphicsUnit.Point))
-                            {
-                                // Words sit on their baseline: the cell's top is one ascent above it.
-                                float ascent = font.SizeInPoints * font.FontFamily.GetCellAscent(font.Style) / font.FontFamily.GetEmHeight(font.Style) * scale;
-                                g.DrawString(word.Text, font, Brushes.Black, (float)word.BoundingBox.Left * scale, (float)(page.Height - word.Letters[0].StartBaseLine.Y) * scale - ascent);
-                            }
-                    }
-                    bmp.Save(ms, ImageFormat.Tiff);
+                    img.Save(ms, ImageFormat.Tiff);
+                    return ms.ToArray();
                 }
-                return ms.ToArray();
             }
         }
     }

@@ -43,9 +43,15 @@ namespace InvoiceApi
         public static readonly ConcurrentDictionary<string, JObject> Invoices = new ConcurrentDictionary<string, JObject>();
         private static int _order;
 
-        /// <summary>Units and their invoice templates by tax code, for the draft preview (filled by whoever runs the server).</summary>
-        public static readonly ConcurrentDictionary<string, JObject> Units = new ConcurrentDictionary<string, JObject>();
-        public static readonly ConcurrentDictionary<string, List<JObject>> Templates = new ConcurrentDictionary<string, List<JObject>>();
+        /// <summary>Data folder: units/&lt;tax code&gt;.json holds a unit, templates/&lt;tax code&gt;.json the list of its invoice templates (draft preview).</summary>
+        public static string DataFolder = "invoices";
+
+        /// <summary>The JSON of data file kind/name.json, read at each request; null when there is none.</summary>
+        private static JToken _dataFile(string kind, string name)
+        {
+            string path = Path.Combine(DataFolder, kind, Path.GetFileName(name ?? "") + ".json");
+            return File.Exists(path) ? JToken.Parse(File.ReadAllText(path, Encoding.UTF8)) : null;
+        }
 
         public static object Success(object data) { return new { status = "success", code = "200", message = "", data }; }
         public static object Error(string code, string message) { return new { status = "error", code, message }; }
@@ -82,13 +88,13 @@ namespace InvoiceApi
             };
             Routes["layThongTinDonViTheoMST"] = r =>
             {
-                string mst = (string)r.Json["data"]?["maThongTin"] ?? ""; JObject unit;
-                return Units.TryGetValue(mst, out unit) ? Success(new { customer = unit }) : Error("404", "Không tìm thấy đơn vị " + mst);
+                string mst = (string)r.Json["data"]?["maThongTin"] ?? ""; JToken unit = _dataFile("units", mst);
+                return unit != null ? Success(new { customer = unit }) : Error("404", "Không tìm thấy đơn vị " + mst);
             };
             Routes["layDanhSachMauHoaDon"] = r =>
             {
-                string mst = (string)r.Json["data"]?["tax_code"] ?? ""; List<JObject> list;
-                return Success(new { list_invoice_form = Templates.TryGetValue(mst, out list) ? list : new List<JObject>() });
+                string mst = (string)r.Json["data"]?["tax_code"] ?? "";
+                return Success(new { list_invoice_form = _dataFile("templates", mst) ?? new JArray() });
             };
             Routes["login"] = r =>
             {

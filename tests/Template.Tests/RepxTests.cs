@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Template.Tests
 {
-    /// <summary>The .repx previews, with a layout in the report stand-in's format: a title and the bound invoice number.</summary>
+    /// <summary>The .repx previews, with a layout in the report stand-in's format: a title, the bound invoice number and buyer.</summary>
     public class RepxTests
     {
         internal static JObject _request(int rows = 1)
@@ -19,6 +19,9 @@ namespace Template.Tests
             var number = new XRLabel { Name = "lblSoHD", LocationF = new System.Drawing.PointF(0, 30) };
             number.DataBindings.Add(new XRBinding("Text", null, "SO_HD"));
             detail.Controls.Add(number);
+            var buyer = new XRLabel { Name = "lblBuyer", LocationF = new System.Drawing.PointF(0, 60), SizeF = new System.Drawing.SizeF(300, 25) };
+            buyer.DataBindings.Add(new XRBinding("Text", null, "TEN_DV_MUA"));
+            detail.Controls.Add(buyer);
             var products = new DetailReportBand { Name = "DetailReport", DataMember = "Products" };
             var goods = new DetailReportBand { Name = "DetailReport1", DataMember = "Products.OrderDetails" };
             goods.Bands.Add(new DetailBand { Name = "DetailGoods", HeightF = 100 });

@@ -36,14 +36,15 @@ namespace Template.Tests
             return UglyToad.PdfPig.PdfDocument.Open(Convert.FromBase64String((string)reply["message"]));
         }
 
+        // The template's scripts fill in the request's values (the page is laid out by wkhtmltopdf).
         [Theory]
         [InlineData("selvitia_previewInvoiceHtml")]
         [InlineData("efyvn_previewInvoiceHtmlForSeries")]
         [InlineData("selvitia_Test")]
-        public void InvoiceHtmlPreviewGivesPdfOfTemplate(string method)
+        public void InvoiceHtmlPreviewShowsRequestValues(string method)
         {
             using (var pdf = _pdf(_call(new ViewTemplate(), method, _request())))
-                Assert.Contains("GIÁ TRỊ GIA TĂNG", string.Join(" ", pdf.GetPage(1).GetWords().Select(w => w.Text)));
+                Assert.Contains("Công ty A", string.Join(" ", pdf.GetPage(1).GetWords().Select(w => w.Text)));
         }
 
         [Fact]
@@ -52,7 +53,7 @@ namespace Template.Tests
             JObject reply = _call(new ViewTemplate(), "efyvn_previewVoucherHtml", _request(r => r["data"]["template"]["extension_file"] = "PNG"));
             Assert.Equal("success", (string)reply["status"]);
             using (var img = Image.FromStream(new MemoryStream(Convert.FromBase64String((string)reply["message"]))))
-                Assert.Equal(793, img.Width);
+                Assert.Equal(794, img.Width);
         }
 
         [Fact]
