@@ -61,7 +61,8 @@ namespace EvoPdf
             {
                 string mm(float pt) => (pt * 25.4f / 72f).ToString("0.###", CultureInfo.InvariantCulture) + "mm";
                 float zoom = width / HtmlViewerWidth * HtmlViewerZoom / 100f / WkPointsPerPixel;
-                File.WriteAllText(Path.Combine(dir, "page.html"), _html ?? "", new UTF8Encoding(false));
+                // A white dot closes the page, so the end of the content shows on the last page even below its last text.
+                File.WriteAllText(Path.Combine(dir, "page.html"), (_html ?? "") + "<div style='height:0;font-size:1px;line-height:1px;color:#fff'>.</div>", new UTF8Encoding(false));
                 File.WriteAllText(Path.Combine(dir, "zoom.css"), "html{zoom:" + zoom.ToString("0.####", CultureInfo.InvariantCulture) + "}");
                 var psi = new ProcessStartInfo("wkhtmltopdf", "-q --encoding utf-8 --page-width " + mm(width) + " --page-height " + mm(height)
                     + " -T " + mm(top) + " -B " + mm(bottom) + " -L 0 -R 0 --javascript-delay " + ConversionDelay * 1000
