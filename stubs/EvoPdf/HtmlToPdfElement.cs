@@ -10,6 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using PdfSharp.Drawing;
+using UglyToad.PdfPig.Graphics;
 
 namespace EvoPdf
 {
@@ -61,8 +62,8 @@ namespace EvoPdf
             {
                 string mm(float pt) => (pt * 25.4f / 72f).ToString("0.###", CultureInfo.InvariantCulture) + "mm";
                 float zoom = width / HtmlViewerWidth * HtmlViewerZoom / 100f / WkPointsPerPixel;
-                // A white dot closes the page, so the end of the content shows on the last page even below its last text.
-                File.WriteAllText(Path.Combine(dir, "page.html"), (_html ?? "") + "<div style='height:0;font-size:1px;line-height:1px;color:#fff'>.</div>", new UTF8Encoding(false));
+                // A line of the marker colour closes the page: the end of the content shows on the last page even below its last text.
+                File.WriteAllText(Path.Combine(dir, "page.html"), (_html ?? "") + "<div style='height:1px;background:#fefefe'></div>", new UTF8Encoding(false));
                 File.WriteAllText(Path.Combine(dir, "zoom.css"), "html{zoom:" + zoom.ToString("0.####", CultureInfo.InvariantCulture) + "}");
                 var psi = new ProcessStartInfo("wkhtmltopdf", "-q --encoding utf-8 --page-width " + mm(width) + " --page-height " + mm(height)
                     + " -T " + mm(top) + " -B " + mm(bottom) + " -L 0 -R 0 --javascript-delay " + ConversionDelay * 1000
@@ -80,11 +81,15 @@ namespace EvoPdf
             finally { try { Directory.Delete(dir, true); } catch (IOException) { } }
         }
 
-        /// <summary>Each rendered page's bottom of content, in points from the top of that page (the top margin when empty).</summary>
+        /// <summary>Each rendered page's bottom of content (its text, or the closing marker line), in points from the top of that page (the top margin when empty).</summary>
         internal static List<float> _contentBottoms(byte[] pdf, float top)
         {
+            Func<PdfPath, bool> marker = p => p.IsFilled && p.FillColor != null && Math.Abs(p.FillColor.ToRGBValues().r - 254 / 255.0) < 0.002
+                && Math.Abs(p.FillColor.ToRGBValues().g - 254 / 255.0) < 0.002 && Math.Abs(p.FillColor.ToRGBValues().b - 254 / 255.0) < 0.002;
             using (var doc = UglyToad.PdfPig.PdfDocument.Open(pdf))
-                return doc.GetPages().Select(pg => pg.Letters.Select(l => (float)(pg.Height - l.GlyphRectangle.Bottom)).DefaultIfEmpty(top).Max()).ToList();
+                return doc.GetPages().Select(pg => pg.Letters.Select(l => pg.Height - l.GlyphRectangle.Bottom)
+                    .Concat(pg.ExperimentalAccess.Paths.Where(marker).Select(p => pg.Height - p.GetBoundingRectangle().Value.Top))
+                    .Select(v => (float)v).DefaultIfEmpty(top).Max()).ToList();
         }
 
         internal override AddElementResult _place(PdfPage page, float left, float top, bool inTemplate)

@@ -1,15 +1,25 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using VIEW.INVOICE.TEMPLATE;
 using Xunit;
+using Xunit.Abstractions;
 
-// One call at a time: run in parallel under Mono, the draft call at times found no UrlApiVan in the host's settings.
+// One call at a time, the draft first: in the test domain, once a preview has used HttpUtility.HtmlEncode, Mono's
+// System.Web no longer reads the host's settings (App.config), and the draft needs UrlApiVan from them.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("Template.Tests.DraftFirst", "Template.Tests")]
 
 namespace Template.Tests
 {
+    public class DraftFirst : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
+            => collections.OrderBy(c => c.DisplayName.Contains(nameof(DraftTests)) ? 0 : 1);
+    }
+
     /// <summary>The draft preview against the local API stand-in (App.config: UrlApiVan on 127.0.0.1:18091), its unit and template in data files.</summary>
     public class DraftTests
     {
