@@ -88,7 +88,7 @@ namespace EvoPdf
         }
     }
 
-    /// <summary>A picture on the page; the plain stand-in writes texts only, so it takes its place and draws nothing.</summary>
+    /// <summary>A picture on the page: it takes its place and is not drawn (the stand-in draws the HTML and the texts).</summary>
     public class ImageElement : PageElement
     {
         private readonly RectangleF _bounds;
