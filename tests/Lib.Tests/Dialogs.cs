@@ -1,4 +1,4 @@
-// Shared by Lib.Tests and Lib.Data.Tests (linked): runs a library call so that a modal dialog it opens cannot hang the run.
+// Shared by Lib.Tests, Lib.Data.Tests and Report.Tests (linked): runs a library call so that a modal dialog it opens cannot hang the run.
 using System;
 using System.Collections.Generic;
 using System.Linq;

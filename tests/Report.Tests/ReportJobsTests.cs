@@ -99,7 +99,8 @@ namespace Report.Tests
         {
             List<FileInfo> files = Enumerable.Range(1, 3).Select(i => new FileInfo(Path.Combine(Path.GetTempPath(), "report-tests-a5-" + i + ".pdf"))).ToList();
             files.ForEach(f => _load(1, out _).ExportToPdf(f.FullName));
-            XtraReport report = vReports._loadMultiReportA5toA4(files);
+            XtraReport report = null;
+            Assert.Empty(Lib.Tests.Dialogs._shown(() => report = vReports._loadMultiReportA5toA4(files)));
             Assert.Equal(2, report.Pages.Count);
             Assert.All(report.Pages, p => Assert.Contains(p.Bricks.OfType<ImageBrick>(), b => b.Image != null));
         }
