@@ -1,5 +1,5 @@
 // Part of the Aspose.Words stand-in: writes the recorded header and body content into a .docx package
-// (WordprocessingML header parts, inline pictures, header references in the section properties), and merges a
+// (WordprocessingML header and footer parts, inline pictures, their references in the section properties), and merges a
 // DataSet into the document's MERGEFIELDs (simple fields) with regions.
 using System;
 using System.Collections.Generic;
@@ -98,20 +98,22 @@ namespace Aspose.Words
 
             foreach (var kv in doc.Headers)
             {
-                string type = kv.Key == HeaderFooterType.HeaderFirst ? "first" : kv.Key == HeaderFooterType.HeaderEven ? "even" : "default";
-                Uri uri = new Uri("/word/header" + (++_id) + ".xml", UriKind.Relative);
-                PackagePart hdr = pkg.CreatePart(uri, "application/vnd.openxmlformats-officedocument.wordprocessingml.header+xml");
+                string key = kv.Key.ToString(), type = key.EndsWith("First") ? "first" : key.EndsWith("Even") ? "even" : "default";
+                string kind = key.StartsWith("Footer") ? "footer" : "header", tag = kind == "footer" ? "w:ftr" : "w:hdr";
+                Uri uri = new Uri("/word/" + kind + (++_id) + ".xml", UriKind.Relative);
+                PackagePart hdr = pkg.CreatePart(uri, "application/vnd.openxmlformats-officedocument.wordprocessingml." + kind + "+xml");
                 string runs = _runs(hdr, kv.Value, out string jc);
                 using (var w = new StreamWriter(hdr.GetStream(FileMode.Create), new UTF8Encoding(false)))
-                    w.Write("<w:hdr " + _ns + "><w:p><w:pPr><w:jc w:val=\"" + jc + "\"/></w:pPr>" + runs + "</w:p></w:hdr>");
-                string id = main.CreateRelationship(uri, TargetMode.Internal, Rel + "header").Id;
-                foreach (XmlNode old in sectPr.SelectNodes("w:headerReference[@w:type='" + type + "']", ns)) sectPr.RemoveChild(old);
-                XmlElement href = xml.CreateElement("w", "headerReference", W);
+                    w.Write("<" + tag + " " + _ns + "><w:p><w:pPr><w:jc w:val=\"" + jc + "\"/></w:pPr>" + runs + "</w:p></" + tag + ">");
+                string id = main.CreateRelationship(uri, TargetMode.Internal, Rel + kind).Id;
+                foreach (XmlNode old in sectPr.SelectNodes("w:" + kind + "Reference[@w:type='" + type + "']", ns)) sectPr.RemoveChild(old);
+                XmlElement href = xml.CreateElement("w", kind + "Reference", W);
                 href.SetAttribute("type", W, type);
                 href.SetAttribute("id", R, id);
                 sectPr.PrependChild(href);
             }
-            if (doc.DifferentFirstPage && sectPr.SelectSingleNode("w:titlePg", ns) == null) sectPr.AppendChild(xml.CreateElement("w", "titlePg", W));
+            if (doc.DifferentFirstPage && sectPr.SelectSingleNode("w:titlePg", ns) == null)
+                sectPr.InsertBefore(xml.CreateElement("w", "titlePg", W), sectPr.SelectSingleNode("w:textDirection|w:bidi|w:rtlGutter|w:docGrid|w:printerSettings|w:sectPrChange", ns)); // schema order
 
             if (doc.Body.Count > 0)
             {

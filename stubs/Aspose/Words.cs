@@ -1,5 +1,5 @@
 // Stand-in for Aspose.Words (office engine, not to be used): the members that 003 (Files, Publib) call.
-// A Document keeps the file's bytes; for a .docx, Save writes what DocumentBuilder put into the headers (pictures
+// A Document keeps the file's bytes; for a .docx, Save writes what DocumentBuilder put into the headers and footers (pictures
 // and text) and the body (pictures) through System.IO.Packaging (other formats are written back unchanged), and
 // SaveFormat.Pdf writes the paragraphs' text of a .docx as a PDF through the iTextSharp port, in a font that holds
 // Vietnamese letters (DejaVu Sans from Debian's fonts-dejavu-core, else Windows' Arial).

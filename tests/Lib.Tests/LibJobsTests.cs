@@ -56,6 +56,50 @@ namespace Lib.Tests
             }
         }
 
+        // Word footer stamp (Files._addImageToFooterWord) on a two-page .docx with a footer of its own: page 1 (first) and the
+        // pages after it (default) each get a footer part (w:ftr) with the signer's name and the picture; the old footer is no longer referenced.
+        [Fact]
+        public void WordFooterStamp()
+        {
+            string dir = _tempDir(), png = Path.Combine(dir, "ky.png"), f = Path.Combine(dir, "in.docx"), o = Path.Combine(dir, "out.docx"), rel = "http://schemas.openxmlformats.org/officeDocument/2006/relationships/";
+            using (var b = new System.Drawing.Bitmap(40, 20)) b.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            XNamespace W = "http://schemas.openxmlformats.org/wordprocessingml/2006/main", R = "http://schemas.openxmlformats.org/officeDocument/2006/relationships", A = "http://schemas.openxmlformats.org/drawingml/2006/main";
+            using (var pkg = Package.Open(f, FileMode.Create))
+            {
+                PackagePart main = pkg.CreatePart(new Uri("/word/document.xml", UriKind.Relative), "application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml");
+                pkg.CreateRelationship(main.Uri, TargetMode.Internal, rel + "officeDocument");
+                PackagePart old = pkg.CreatePart(new Uri("/word/footer1.xml", UriKind.Relative), "application/vnd.openxmlformats-officedocument.wordprocessingml.footer+xml");
+                new XDocument(new XElement(W + "ftr", new XElement(W + "p", new XElement(W + "r", new XElement(W + "t", "Chân trang cũ"))))).Save(old.GetStream());
+                string id = main.CreateRelationship(old.Uri, TargetMode.Internal, rel + "footer").Id;
+                new XDocument(new XElement(W + "document", new XElement(W + "body",
+                    new XElement(W + "p", new XElement(W + "r", new XElement(W + "t", "Trang 1"))),
+                    new XElement(W + "p", new XElement(W + "r", new XElement(W + "br", new XAttribute(W + "type", "page")), new XElement(W + "t", "Trang 2"))),
+                    new XElement(W + "sectPr", new XElement(W + "footerReference", new XAttribute(W + "type", "default"), new XAttribute(R + "id", id)),
+                        new XElement(W + "pgSz", new XAttribute(W + "w", 11906), new XAttribute(W + "h", 16838)), new XElement(W + "docGrid", new XAttribute(W + "linePitch", 360)))))).Save(main.GetStream());
+            }
+            Files._addImageToFooterWord(f, o, png, "Ký bởi: Công ty Văn Số");
+            using (var pkg = Package.Open(o, FileMode.Open, FileAccess.Read))
+            {
+                PackagePart main = pkg.GetPart(new Uri("/word/document.xml", UriKind.Relative));
+                XElement sect = XDocument.Load(main.GetStream()).Descendants(W + "sectPr").Single();
+                Assert.Equal(new[] { "footerReference", "footerReference", "pgSz", "titlePg", "docGrid" }, sect.Elements().Select(e => e.Name.LocalName));
+                Assert.Equal(new[] { "default", "first" }, sect.Elements(W + "footerReference").Select(r => (string)r.Attribute(W + "type")).OrderBy(t => t));
+                foreach (XElement r in sect.Elements(W + "footerReference"))
+                {
+                    PackageRelationship pr = main.GetRelationship((string)r.Attribute(R + "id"));
+                    Assert.Equal(rel + "footer", pr.RelationshipType);
+                    PackagePart ftr = pkg.GetPart(PackUriHelper.ResolvePartUri(main.Uri, pr.TargetUri));
+                    Assert.Equal("application/vnd.openxmlformats-officedocument.wordprocessingml.footer+xml", ftr.ContentType);
+                    XDocument x = XDocument.Load(ftr.GetStream());
+                    Assert.Equal(W + "ftr", x.Root.Name);
+                    Assert.Equal("Ký bởi: Công ty Văn Số", string.Concat(x.Descendants(W + "t").Select(t => t.Value)));
+                    var img = new MemoryStream();
+                    pkg.GetPart(PackUriHelper.ResolvePartUri(ftr.Uri, ftr.GetRelationship((string)x.Descendants(A + "blip").Single().Attribute(R + "embed")).TargetUri)).GetStream().CopyTo(img);
+                    Assert.Equal(File.ReadAllBytes(png), img.ToArray());
+                }
+            }
+        }
+
         static PkiServer.Server _pki;
 
         // OCSP check (Publib._query) against the local responder: good, revoked; VerifyOcspCertXml looks the issuer up
