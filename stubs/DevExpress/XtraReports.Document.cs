@@ -7,6 +7,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using DevExpress.XtraPrinting;
+using PdfSharp.Drawing;
+using PdfSharp.Fonts;
 
 namespace DevExpress.XtraReports.UI
 {
@@ -30,6 +32,31 @@ namespace DevExpress.XtraReports.UI
             }
             foreach (Page p in foreign) Pages.Add(p);
         }
+
+        /// <summary>The height the PDF export needs to draw a text whole: its lines broken at spaces as XTextFormatter does.</summary>
+        internal static float _pdfTextHeight(TextBrick brick, float width, float dpi)
+        {
+            if (GlobalFontSettings.FontResolver == null) GlobalFontSettings.FontResolver = new _SystemFontResolver();
+            string text = (brick.Text ?? "").Replace("\r\n", "\n");
+            Font f = brick.Font;
+            XFont font = new XFont(f.Name, f.SizeInPoints * dpi / 72f, (f.Bold ? XFontStyleEx.Bold : 0) | (f.Italic ? XFontStyleEx.Italic : 0));
+            using (XGraphics gfx = XGraphics.CreateMeasureContext(new XSize(width, width), XGraphicsUnit.Point, XPageDirection.Downwards))
+            {
+                if (text == "" || !text.Contains("\n") && gfx.MeasureString(text, font).Width <= width) return 0f;
+                int lines = 0;
+                foreach (string paragraph in text.Split('\n'))
+                {
+                    string line = null;
+                    lines++;
+                    foreach (string word in paragraph.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        if (line != null && brick.WordWrap && gfx.MeasureString(line + " " + word, font).Width > width) { lines++; line = null; }
+                        line = line == null ? word : line + " " + word;
+                    }
+                }
+                return (float)Math.Ceiling(lines * font.GetHeight());
+            }
+        }
     }
 
     /// <summary>Lays one report out: bands top to bottom, a new page when a band does not fit, page header and footer on each page.</summary>
@@ -39,6 +66,8 @@ namespace DevExpress.XtraReports.UI
         readonly List<Page> _pages = new List<Page>();
         readonly List<KeyValuePair<string, object>> _context = new List<KeyValuePair<string, object>>();
         readonly List<Band> _atBottom = new List<Band>();
+        // The table rows grown in the band being printed: their bottom on the page before growing, and the growth.
+        readonly List<KeyValuePair<float, float>> _growths = new List<KeyValuePair<float, float>>();
         Page _page;
         bool _bodyPrinted;
         float _y, _limit;
@@ -103,9 +132,28 @@ namespace DevExpress.XtraReports.UI
             return e.Cast<object>().ToList();
         }
 
-        static float _height(Band band)
+        float _height(Band band)
         {
-            return band.HeightF + band.SubBands.Where(s => s.Visible).Sum(s => s.HeightF);
+            return _grownHeight(band) + band.SubBands.Where(s => s.Visible).Sum(s => _grownHeight(s));
+        }
+
+        /// <summary>The band's height with its tables' rows grown to their texts, measured before BeforePrint fires.</summary>
+        float _grownHeight(Band band)
+        {
+            return band.HeightF + band.Controls.OfType<XRTable>().Where(t => t.Visible).Sum(t => t.Rows.Sum(r => _growth(r, t.WidthF, _share(t.HeightF, r.Weight, t.Rows.Select(x => x.Weight)))));
+        }
+
+        /// <summary>How much the row must grow for its tallest growing cell's text, wrapped as the PDF export draws it.</summary>
+        float _growth(XRTableRow row, float width, float height)
+        {
+            return row.Cells.Where(c => c.Visible && c.CanGrow).Select(c => XtraReport._pdfTextHeight(_text(new TextBrick(), c), _share(width, c.Weight, row.Cells.Select(x => x.Weight)), _report.Dpi) - height).Where(g => g > 0).DefaultIfEmpty(0f).Max();
+        }
+
+        /// <summary>A row's height or a cell's width: the size shared out by weight, evenly when there are no weights.</summary>
+        static float _share(float size, double weight, IEnumerable<double> weights)
+        {
+            double all = weights.Sum();
+            return (float)(size * (all > 0 ? weight / all : 1d / weights.Count()));
         }
 
         void _newPage()
@@ -140,7 +188,7 @@ namespace DevExpress.XtraReports.UI
         {
             if (band == null || !band.Visible) return;
             if (band.PageBreak == PageBreak.BeforeBand && _bodyPrinted) _newPage();
-            if (_y + band.HeightF > _limit && _bodyPrinted) _newPage();
+            if (_y + _grownHeight(band) > _limit && _bodyPrinted) _newPage();
             _printOn(band);
             _bodyPrinted |= band.HeightF > 0;
             if (band.PageBreak == PageBreak.AfterBand) _newPage();
@@ -150,8 +198,13 @@ namespace DevExpress.XtraReports.UI
         void _printOn(Band band)
         {
             if (!band.Visible || !band._onBeforePrint()) return;
+            int first = _page.Bricks.Count;
+            _growths.Clear();
             _place(band.Controls, _report.Margins.Left, _y);
-            _y += band.HeightF;
+            // What lies under a grown table row moves down by its growth; the band grows by them all.
+            foreach (Brick b in _page.Bricks.Skip(first))
+                b.Rect = new RectangleF(b.Rect.X, b.Rect.Y + _growths.Where(g => b.Rect.Y >= g.Key - 0.01f).Sum(g => g.Value), b.Rect.Width, b.Rect.Height);
+            _y += band.HeightF + _growths.Sum(g => g.Value);
             foreach (SubBand sub in band.SubBands) _printOn(sub);
         }
 
@@ -174,16 +227,15 @@ namespace DevExpress.XtraReports.UI
 
         void _placeTable(XRTable table, RectangleF rect)
         {
-            double rowWeights = table.Rows.Sum(r => r.Weight);
             float ry = rect.Y;
             foreach (XRTableRow row in table.Rows)
             {
-                float rh = (float)(rect.Height * (rowWeights > 0 ? row.Weight / rowWeights : 1d / table.Rows.Count));
-                double cellWeights = row.Cells.Sum(c => c.Weight);
+                float rh = _share(rect.Height, row.Weight, table.Rows.Select(r => r.Weight));
                 float cx = rect.X;
+                int first = _page.Bricks.Count;
                 foreach (XRTableCell cell in row.Cells)
                 {
-                    float cw = (float)(rect.Width * (cellWeights > 0 ? cell.Weight / cellWeights : 1d / row.Cells.Count));
+                    float cw = _share(rect.Width, cell.Weight, row.Cells.Select(c => c.Weight));
                     if (cell.Visible && cell._onBeforePrint())
                     {
                         RectangleF cr = new RectangleF(cx, ry, cw, rh);
@@ -192,6 +244,12 @@ namespace DevExpress.XtraReports.UI
                     }
                     cx += cw;
                 }
+                // The row's cells grow with it; _printOn moves what lies under it.
+                float g = _growth(row, rect.Width, rh);
+                if (g == 0) { ry += rh; continue; }
+                foreach (Brick b in _page.Bricks.Skip(first).Where(b => b.Control is XRTableCell c && c.Parent == row))
+                    b.Rect = new RectangleF(b.Rect.X, b.Rect.Y, b.Rect.Width, rh + g);
+                _growths.Add(new KeyValuePair<float, float>(ry + rh, g));
                 ry += rh;
             }
         }

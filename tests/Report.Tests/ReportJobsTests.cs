@@ -49,13 +49,13 @@ namespace Report.Tests
             return report.Pages.SelectMany(p => p.Bricks).OfType<TextBrick>().Select(b => b.Text).ToList();
         }
 
-        static XtraReport _load(int copies, out List<XtraReport> perCopy, XtraReport layout = null)
+        static XtraReport _load(int copies, out List<XtraReport> perCopy, XtraReport layout = null, List<GoodsRelateInvoiceModel> goods = null)
         {
             FormTypeModel form = _formType(copies);
             if (layout != null) form.C_FORM_FILE = Convert.ToBase64String(Publib.GetBuffer(layout));
             perCopy = null;
             string json = "";
-            return vReports._loadReport(_settings(), ref perCopy, form, _unit(), new UserModel(), _invoice(), _goods(), vReports._getNumberLien(form), "", false, ref json);
+            return vReports._loadReport(_settings(), ref perCopy, form, _unit(), new UserModel(), _invoice(), goods ?? _goods(), vReports._getNumberLien(form), "", false, ref json);
         }
 
         [Fact]
@@ -92,6 +92,27 @@ namespace Report.Tests
                 Assert.Contains("Bút bi", page.GetText());
                 Assert.Contains("2.500", page.GetText());
             }
+        }
+
+        [Fact]
+        public void Vat_multipage_layout_prints_long_goods_names_whole_in_its_pdf()
+        {
+            // The two names, and one that wraps whichever font stands for Times New Roman.
+            string[] names = { "Keo dán ống Tiền Phong", "Bảng từ trắng 1,2x2,4m", "Bảng từ trắng 1,2x2,4m khung nhôm, có chân di động" };
+            List<GoodsRelateInvoiceModel> goods = names.Select((n, i) => new GoodsRelateInvoiceModel { C_STT = i + 1, C_GOODS_NAME = n, C_NUMBER = 1, C_PRICE = 5000, C_MONEY = 5000 }).ToList();
+            string path = Path.Combine(Path.GetTempPath(), "report-tests-gtkt011.pdf");
+            XtraReport report = _load(1, out _, new GTKT011_MultiPages(), goods);
+            report.ExportToPdf(path);
+            using (var pdf = Docnet.Core.DocLib.Instance.GetDocReader(path, new Docnet.Core.Models.PageDimensions(1d)))
+            using (var page = pdf.GetPageReader(0))
+            {
+                // A wrapped name comes back in lines.
+                string text = string.Join(" ", page.GetText().Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
+                Assert.All(names, n => Assert.Contains(n, text));
+            }
+            List<TextBrick> cells = report.Pages[0].Bricks.OfType<TextBrick>().Where(b => names.Contains(b.Text)).ToList();
+            Assert.Equal(names.Length, cells.Count);
+            Assert.All(cells.Zip(cells.Skip(1), (a, b) => b.Rect.Top - a.Rect.Bottom), gap => Assert.True(gap >= 0));
         }
 
         [Fact]
