@@ -89,7 +89,7 @@ namespace Signer.Tests
             if (!File.Exists(Path.Combine(fonts, "times.ttf")))
             {
                 Directory.CreateDirectory(fonts);
-                File.Copy("/usr/share/fonts/truetype/dejavu/DejaVuSerif.ttf", Path.Combine(fonts, "times.ttf"));
+                File.Copy("/usr/share/fonts/truetype/liberation2/LiberationSerif-Regular.ttf", Path.Combine(fonts, "times.ttf"));
             }
             var ms = new MemoryStream();
             var doc = new iTextSharp.text.Document();
