@@ -143,14 +143,14 @@ namespace IXVILIA.GETVERSION.Library
             if (strMessageTemp.IndexOf(startStrSQL) >= 0)
             {
                 strMessageTemp = strMessageTemp.Substring(strMessageTemp.IndexOf(startStrSQL)); //Bat dau vi tri 
-                strMessageTemp = strMessageTemp.Substring(strMessageTemp.IndexOf(":") + 1, strMessageTemp.IndexOf(endMessage) - strMessageTemp.IndexOf(":"));
+                strMessageTemp = strMessageTemp.IndexOf(endMessage) < 0 ? strMessageTemp.Substring(strMessageTemp.IndexOf(":") + 1) : strMessageTemp.Substring(strMessageTemp.IndexOf(":") + 1, strMessageTemp.IndexOf(endMessage) - strMessageTemp.IndexOf(":"));
                 MessageBox.Show(strMessageTemp.Trim(), strCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
             else
                 if (strMessageTemp.IndexOf(startStrSystem) >= 0)
                 {
                     strMessageTemp = strMessageTemp.Substring(strMessageTemp.IndexOf(startStrSystem)); //Bat dau vi tri 
-                    strMessageTemp = strMessageTemp.Substring(strMessageTemp.IndexOf(":") + 1, strMessageTemp.IndexOf(endMessage) - strMessageTemp.IndexOf(":"));
+                    strMessageTemp = strMessageTemp.IndexOf(endMessage) < 0 ? strMessageTemp.Substring(strMessageTemp.IndexOf(":") + 1) : strMessageTemp.Substring(strMessageTemp.IndexOf(":") + 1, strMessageTemp.IndexOf(endMessage) - strMessageTemp.IndexOf(":"));
                     MessageBox.Show(strMessageTemp.Trim(), strCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
                 else

@@ -150,6 +150,8 @@ namespace Aspose.Words
 
         public IEnumerator GetEnumerator() { yield return new Section { _doc = this }; }
 
+        public System.Collections.Generic.List<Section> Sections { get { return this.Cast<Section>().ToList(); } }
+
         /// <summary>Writes the document's images and texts as a PDF (any other format: the bytes as they are).</summary>
         public void Save(Stream stream, SaveFormat format)
         {

@@ -121,14 +121,14 @@ namespace IXVILIA.UPDATE.Library
                 strMessageDisplay = strMessageDisplay.Substring(strMessageDisplay.IndexOf(exstart));
                 // After the cut, the first colon is the marker's own. The length runs from just
                 // past that colon through the \r of "\r\n", which Trim then removes; a message
-                // with no line break after the marker gives a negative length and throws.
-                strMessageDisplay = strMessageDisplay.Substring(strMessageDisplay.IndexOf(":") + 1, (strMessageDisplay.IndexOf(exend) - strMessageDisplay.IndexOf(":")));
+                // with no line break after the marker shows the rest of the text.
+                strMessageDisplay = strMessageDisplay.IndexOf(exend) < 0 ? strMessageDisplay.Substring(strMessageDisplay.IndexOf(":") + 1) : strMessageDisplay.Substring(strMessageDisplay.IndexOf(":") + 1, (strMessageDisplay.IndexOf(exend) - strMessageDisplay.IndexOf(":")));
                 MessageBox.Show(strMessageDisplay.Trim(), strCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
             else if (strMessageDisplay.IndexOf(exstart2) >= 0)
             {
                 strMessageDisplay = strMessageDisplay.Substring(strMessageDisplay.IndexOf(exstart2));
-                strMessageDisplay = strMessageDisplay.Substring(strMessageDisplay.IndexOf(":") + 1, (strMessageDisplay.IndexOf(exend) - strMessageDisplay.IndexOf(":")));
+                strMessageDisplay = strMessageDisplay.IndexOf(exend) < 0 ? strMessageDisplay.Substring(strMessageDisplay.IndexOf(":") + 1) : strMessageDisplay.Substring(strMessageDisplay.IndexOf(":") + 1, (strMessageDisplay.IndexOf(exend) - strMessageDisplay.IndexOf(":")));
                 MessageBox.Show(strMessageDisplay.Trim(), strCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
             else

@@ -202,6 +202,8 @@ namespace wSigner.Library
                 var s = Encoding.UTF8.GetString(crlExtensionRaw);
                 // 3. Tìm vị trí trong string phần có dạng 'http' là bắt đầu của crl distribution point
                 int strStart = s.IndexOf("http");
+                if (strStart < 0)
+                    return _result;
                 // 4. Nếu http tồn tại, Trích xuất toàn bộ phần kết quả xuống 1 string
                 if (s.Contains(".vn") && s.Contains(".crl"))
                 {

@@ -1219,8 +1219,7 @@ namespace IXVILIA.LIB.Library
 
         public static void _formatPageConversionTempt(DevExpress.XtraReports.UI.XtraReport reportDummy1)
         {
-            // Each number is the page's Index plus one minus the page count; a page with Index 5
-            // in a 3-page list shows " trang 3/3".
+            // Each number is the page's Index plus one; the second of 3 pages shows " trang 2/3".
             int pgCount = reportDummy1.Pages.Count;
             PageBrickEnumerator enumerator;
 
@@ -1232,7 +1231,7 @@ namespace IXVILIA.LIB.Library
                     if (enumerator.CurrentBrick.BrickType == "PageInfoText")
                     {
                         PageInfoTextBrick pageNumBrick = enumerator.CurrentBrick as PageInfoTextBrick;
-                        pageNumBrick.Format = " trang " + ((page.Index + 1) - pgCount) + "/" + pgCount.ToString();
+                        pageNumBrick.Format = " trang " + (page.Index + 1) + "/" + pgCount.ToString();
                     }
                 }
             }
@@ -1811,7 +1810,7 @@ namespace IXVILIA.LIB.Library
                     List<string> arr = new List<string>();
                     foreach (string _str in _arrayTypeMoney)
                     {
-                        if (vString._getValueToString(_configValue).Contains(_str.Split('-')[0]))
+                        if (vString._getValueToString(_configValue).Split(';').Any(p => p.Split('-')[0] == _str.Split('-')[0]))
                         {
                             string[] _oArray = new string[0];
                             _oArray = vString._getValueToString(_configValue).Split(';');
@@ -2172,6 +2171,7 @@ namespace IXVILIA.LIB.Library
                     imageStream = new MemoryStream();
                     // The frame is re-encoded as JPEG before base64 encoding.
                     imageImg.Save(imageStream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    imageImg.Dispose();
 
                     imageStream.Position = 0;
                     byte[] imageBytes = imageStream.ToArray();
@@ -2773,6 +2773,8 @@ namespace IXVILIA.LIB.Library
                 byte[] rawData = crlDistributionPointsExtension.RawData;
                 string val = System.Text.Encoding.UTF8.GetString(rawData);
                 int dem = val.IndexOf("http");
+                if (dem < 0)
+                    return lst;
                 if (val.Contains(".vn") && val.Contains(".crl"))
                 {
                     int dem1 = val.IndexOf(".crl") + 4;
@@ -2809,7 +2811,7 @@ namespace IXVILIA.LIB.Library
         /// <summary>
         /// Splits every URI out of the CRL distribution points extension by scanning its raw bytes
         /// for 134 (0x86, the DER tag of a URI general name); each URL is the text after a tag and
-        /// one length byte up to the next tag, and the last runs to the end of the data.
+        /// its length byte, as long as that byte says and cut at the next tag, and the last runs to the end of the data.
         /// </summary>
         public static string[] GetCrlDistributionPoints(X509Certificate2 certificate)
         {
@@ -2834,10 +2836,10 @@ namespace IXVILIA.LIB.Library
                     break;
                 }
 
-                // Text between two consecutive tags is one URL: with tags at 10 and 40, bytes 12
-                // to 39 become a URL.
+                // Text between two consecutive tags is one URL, no longer than its length byte: with
+                // tags at 10 and 40 and a length of 20, bytes 12 to 31 become a URL.
                 if (indexPointer >= 0 && newIndexPointer > indexPointer)
-                    urlSegments.Add(System.Text.Encoding.UTF8.GetString(crlDistributionPointsExtension.RawData, indexPointer + 2, newIndexPointer - (indexPointer + 2)));
+                    urlSegments.Add(System.Text.Encoding.UTF8.GetString(crlDistributionPointsExtension.RawData, indexPointer + 2, Math.Min(crlDistributionPointsExtension.RawData[indexPointer + 1], newIndexPointer - (indexPointer + 2))));
 
                 indexPointer = newIndexPointer;
             }

@@ -181,14 +181,14 @@ namespace IXVILIA.SocketServer.Library
             if (strTemp.IndexOf(strSqlExceptionStart) >= 0)
             {
                 strTemp = strTemp.Substring(strTemp.IndexOf(strSqlExceptionStart));
-                strTemp = strTemp.Substring(strTemp.IndexOf(":") + 1, strTemp.IndexOf(strEnd) - strTemp.IndexOf(":"));
+                strTemp = strTemp.IndexOf(strEnd) < 0 ? strTemp.Substring(strTemp.IndexOf(":") + 1) : strTemp.Substring(strTemp.IndexOf(":") + 1, strTemp.IndexOf(strEnd) - strTemp.IndexOf(":"));
                 MessageBox.Show(strTemp.Trim(), strCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             else
                 if (strTemp.IndexOf(strExceptionStart) >= 0)
                 {
                     strTemp = strTemp.Substring(strTemp.IndexOf(strExceptionStart));
-                    strTemp = strTemp.Substring(strTemp.IndexOf(":") + 1, strTemp.IndexOf(strEnd) - strTemp.IndexOf(":"));
+                    strTemp = strTemp.IndexOf(strEnd) < 0 ? strTemp.Substring(strTemp.IndexOf(":") + 1) : strTemp.Substring(strTemp.IndexOf(":") + 1, strTemp.IndexOf(strEnd) - strTemp.IndexOf(":"));
                     MessageBox.Show(strTemp.Trim(), strCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
                 else
