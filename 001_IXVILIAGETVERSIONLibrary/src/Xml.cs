@@ -27,6 +27,11 @@ namespace IXVILIA.GETVERSION.Library
             dstemp.Load(Publib.PathConfig + "config.xml");
 
             lst = _createListObject(dstemp.InnerXml, new objConfig(), "/root/data_list/item");
+            // InnerXml is already escaped, so text values come back with entity text; turn it back into characters.
+            foreach (objConfig cfg in lst)
+                foreach (PropertyInfo p in typeof(objConfig).GetProperties())
+                    if (p.PropertyType == typeof(string) && p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0)
+                        p.SetValue(cfg, System.Net.WebUtility.HtmlDecode((string)p.GetValue(cfg, null)), null);
             return lst;
         }
 
