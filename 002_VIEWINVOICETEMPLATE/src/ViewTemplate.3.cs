@@ -203,8 +203,8 @@ namespace VIEW.INVOICE.TEMPLATE
                 
                 // The script and the closing html tag are added after the stored footer HTML, so
                 // the script runs against the footer markup.
-                _footer = _footer + scriptTraCuu + "</html>";
-                HtmlToPdfVariableElement txtFooter = new HtmlToPdfVariableElement(37, 0, 0, 150, _footer, "","");
+                string footerHtml = _footer + scriptTraCuu + "</html>";
+                HtmlToPdfVariableElement txtFooter = new HtmlToPdfVariableElement(37, 0, 0, 150, footerHtml, "","");
                 page.Footer.AddElement(txtFooter);
             }
 
