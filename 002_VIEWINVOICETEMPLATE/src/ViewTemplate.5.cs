@@ -24,9 +24,10 @@ namespace VIEW.INVOICE.TEMPLATE {
                 var v = item.GetType().GetProperty(property)?.GetValue(item, null);
                 string n = v == null ? "" : v.ToString();
                 // With replaceChar set, the text goes through xString.replaceChar instead of
-                // HtmlEncode.
+                // HtmlEncode. HtmlEncode leaves backslashes and line breaks, which are escaped
+                // for the double-quoted script string that the cell is placed in.
                 if (replaceChar) n = xString.replaceChar(n);
-                else n = WebUtility.HtmlEncode(n);
+                else n = WebUtility.HtmlEncode(n).Replace("\\", "\\\\").Replace("\r", "\\r").Replace("\n", "\\n");
                 return "<td" + (preLine ? " style='white-space: pre-line;'" : "") + " class='" + tdClass + "'><span class='" + spanClass + "'>" + n + "</span></td>";
             };
         }
