@@ -37,11 +37,12 @@ namespace VIEW.INVOICE.TEMPLATE {
             // Any drawing or encoding failure is swallowed, so callers get an empty string.
             try {
                 var drawObject = Zen.Barcode.BarcodeDrawFactory.CodeQr;
-                var img = drawObject.Draw(code, 50);
-                MemoryStream ms = new MemoryStream();
-                img.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
-                byte[] byteImage = ms.ToArray();
-                base64QrCode = Convert.ToBase64String(byteImage);
+                using (var img = drawObject.Draw(code, 50))
+                using (MemoryStream ms = new MemoryStream()) {
+                    img.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                    byte[] byteImage = ms.ToArray();
+                    base64QrCode = Convert.ToBase64String(byteImage);
+                }
             } catch {
             }
             return base64QrCode;
