@@ -777,7 +777,7 @@ namespace VIEW.INVOICE.TEMPLATE
 
                                 strScript += "if(document.getElementsByClassName('total-amount-product-without-vat')[0])\n";
                                 strScript += "document.getElementsByClassName('total-amount-product-without-vat')[0].innerHTML = '" + _objitem.invoice.total_amount_product_without_vat + "';\n";
-                                strScript += "if(document.getElementsByClassName('vat-percentage')[0])\n";
+                                strScript += "if(document.getElementsByClassName('vat-percentage')[0]){\n";
 
                                 if (_objitem.invoice.vat_percentage == "-" || _objitem.invoice.vat_percentage == "/" ||
                                        _objitem.invoice.vat_percentage == "x" || _objitem.invoice.vat_percentage == "KKKNT"
@@ -793,6 +793,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                             strScript += "document.getElementsByClassName('vat-percentage')[0].innerHTML = '" + _objitem.invoice.vat_percentage + " %';\n";
                                     }
                                 }
+                                strScript += "}\n";
 
                                 strScript += "if(document.getElementsByClassName('total-amount-vat')[0])\n";
                                 strScript += "document.getElementsByClassName('total-amount-vat')[0].innerHTML = '" + _objitem.invoice.total_amount_vat + "';\n";
@@ -1085,6 +1086,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         }
                                         else
                                             tiffImage.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                        tiffImage.Dispose();
                                         memoryStream.Position = 0;
                                         byte[] bytes = memoryStream.ToArray();
                                         base64File = Convert.ToBase64String(bytes);

@@ -542,6 +542,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         if (Library.xString.replaceChar(model_export.data.template.extension_file).ToUpper() == "PNG")
                                             imageTemp.Save(streamTemp, System.Drawing.Imaging.ImageFormat.Png);
                                         else imageTemp.Save(streamTemp, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                        imageTemp.Dispose();
                                         streamTemp.Position = 0;
                                         Byte[] _array = streamTemp.ToArray();
                                         _value_base64Vn = System.Convert.ToBase64String(_array);

@@ -910,6 +910,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                                 byte[] stringBase64Array = stream.ToArray();
                                                 stringBase64Result = Convert.ToBase64String(stringBase64Array);
                                             }
+                                            TIFFImageFile.Dispose();
                                             stringBase64 = stringBase64Result;
                                         }
                                         finally

@@ -1208,7 +1208,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                 script += "if(document.getElementsByClassName('total-amount-product-without-vat')[0])\n";
                                 script += "document.getElementsByClassName('total-amount-product-without-vat')[0].innerHTML = '" + _scriptText(_item.invoice.total_amount_product_without_vat) + "';\n";
 
-                                script += "if(document.getElementsByClassName('vat-percentage')[0])\n";
+                                script += "if(document.getElementsByClassName('vat-percentage')[0]){\n";
                                 if (_item.invoice.vat_percentage == "-" || _item.invoice.vat_percentage == "/" ||
                                     _item.invoice.vat_percentage == "x" || _item.invoice.vat_percentage == "KKKNT" ||
                                     _item.invoice.vat_percentage == "KHAC" || _item.invoice.vat_percentage == "KCT")
@@ -1223,6 +1223,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                             script += "document.getElementsByClassName('vat-percentage')[0].innerHTML = '" + _scriptText(_item.invoice.vat_percentage) + " %';\n";
                                     }
                                 }
+                                script += "}\n";
 
                                 script += "if(document.getElementsByClassName('total-amount-vat')[0])\n";
                                 script += "document.getElementsByClassName('total-amount-vat')[0].innerHTML = '" + _scriptText(_item.invoice.total_amount_vat) + "';\n";
@@ -1396,6 +1397,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         }
                                         else
                                             tiffImage.Save(jpgStream, ImageFormat.Jpeg);
+                                        tiffImage.Dispose();
 
                                         jpgStream.Position = 0;
 

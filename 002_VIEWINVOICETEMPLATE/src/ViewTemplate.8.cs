@@ -540,10 +540,10 @@ namespace VIEW.INVOICE.TEMPLATE
                                     // element, so a template may use either class.
                                     script += "if(document.getElementsByClassName('total-amount-product-without-vat')[0])\n";
                                     script += "document.getElementsByClassName('total-amount-product-without-vat')[0].innerHTML = '" + _encodeScriptText(item.invoice.total_amount_product_without_vat) + "';\n";
-                                    script += "if(document.getElementsByClassName('vat-percentage')[0])\n";
+                                    script += "if(document.getElementsByClassName('vat-percentage')[0]){\n";
 
-                                    // The guard emitted just above applies to the single statement
-                                    // that one of the branches below emits. Fixed markers such as
+                                    // The guarded block opened just above holds the statement, if
+                                    // any, that one of the branches below emits. Fixed markers such as
                                     // "-", "x" or "KCT" are written exactly as received.
                                     if (item.invoice.vat_percentage == "-"
                                         || item.invoice.vat_percentage == "/"
@@ -563,6 +563,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         else
                                             script += "document.getElementsByClassName('vat-percentage')[0].innerHTML = '" + _encodeScriptText(item.invoice.vat_percentage) + " %';\n";
                                     }
+                                    script += "}\n";
                                     script += "if(document.getElementsByClassName('total-amount-vat')[0])\n";
                                     script += "document.getElementsByClassName('total-amount-vat')[0].innerHTML = '" + _encodeScriptText(item.invoice.total_amount_vat) + "';\n";
                                     script += "if(document.getElementsByClassName('total-orther')[0])\n";
@@ -893,6 +894,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                 // saved first because the converter takes PDF bytes as input.
                                 case "PNG":
                                 case "JPG":
+                                    System.Drawing.Image image = null;
                                     try
                                     {
                                         document.LicenseKey = "YOUR_EVOPDF_LICENSE_KEY";
@@ -903,7 +905,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         // the TIFF is then decoded with System.Drawing.
                                         byte[] fileTiff = converter.ConvertPdfToTiff(fileDocument);
                                         MemoryStream stream = new MemoryStream(fileTiff);
-                                        var image = System.Drawing.Image.FromStream(stream);
+                                        image = System.Drawing.Image.FromStream(stream);
                                         // stream is reassigned to a new, empty stream that
                                         // receives the re-encoded image.
                                         stream = new MemoryStream();
@@ -926,6 +928,8 @@ namespace VIEW.INVOICE.TEMPLATE
                                     }
                                     finally
                                     {
+                                        if (image != null)
+                                            image.Dispose();
                                     }
                                     break;
                                 case "HTML":
