@@ -40,16 +40,16 @@ namespace VIEW.INVOICE.TEMPLATE
             InvoiceCrmModel objHoaDon = new InvoiceCrmModel();
             template_in model = new template_in();
             data model2 = new data();
-            // The folder is named by day, and the file name below adds the session value and a
-            // time to the second, so two calls with the same session in the same second share one
-            // path.
+            // The folder is named by day, and the file name below adds the session value, a time
+            // to the second and a unique suffix, so two calls with the same session in the same
+            // second do not share one path.
             string pathSaveLogInput = vPublib.PathRoot + @"DataFiles\Tempt\efyvn_previewInvoiceDraft\" + _t.ToString("dd-MM-yyyy");
             if (!System.IO.Directory.Exists(pathSaveLogInput))
             {
                 System.IO.Directory.CreateDirectory(pathSaveLogInput);
             }
             string pathSaveLogAcceptInvoice = "";
-            pathSaveLogAcceptInvoice = pathSaveLogInput + "\\" + _session + "_" + _t.ToString("ddMMyyyy HHmmss") + "_input";
+            pathSaveLogAcceptInvoice = pathSaveLogInput + "\\" + _session + "_" + _t.ToString("ddMMyyyy HHmmss") + "_" + Guid.NewGuid().ToString("N") + "_input";
 
             bool isInLogFolder = false;
             try
@@ -152,7 +152,7 @@ namespace VIEW.INVOICE.TEMPLATE
                     string content = "";
                     List<FormTypeOutput.formtype> _LstForm = FormTypeModel._layDanhSachMauHoaDon(oSettings, _unit, true, ref content);
                     // _layDanhSachMauHoaDon reports problems through content. Any non-empty text
-                    // skips rendering and also leaves the returned string empty.
+                    // skips rendering and is returned as the error message.
                     if (content == "")
                     {
                         if (_LstForm != null && _LstForm.Count > 0)
@@ -253,6 +253,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                             // empty user, no objLien entries and an empty string
                                             // argument. Problems are returned through mess, which
                                             // nothing reads afterwards.
+                                            _oMauIn.Dispose();
                                             _oMauIn = vReports._loadReport(oSettings, ref _lstReports, _lstFormTypeData[0], _unit, new UserModel(), _oInvoice, _oInvoice._lstSanPham, new List<objLien>(), "", false, ref mess);
                                             pathSaveLogAcceptInvoice += ".pdf";
                                             // ExportToPdf writes the file that the next call
@@ -261,6 +262,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                             // pdf64 is replaced on each pass, so it holds the
                                             // output of the last item rendered.
                                             pdf64 = Files._getContentFile(pathSaveLogAcceptInvoice);
+                                            _oMauIn.Dispose();
 
                                             try
                                             {
@@ -302,6 +304,14 @@ namespace VIEW.INVOICE.TEMPLATE
                             });
                         }
                     }
+                    else
+                    {
+                        arrayJson = JsonConvert.SerializeObject(new
+                        {
+                            status = "error",
+                            message = content
+                        });
+                    }
 
 
                 }
@@ -317,8 +327,7 @@ namespace VIEW.INVOICE.TEMPLATE
                 });
             }
 
-            // An empty string is returned when the unit lookup failed or the template fetch
-            // reported an error.
+            // An empty string is returned when the unit lookup failed.
             return arrayJson;
         }
     }
