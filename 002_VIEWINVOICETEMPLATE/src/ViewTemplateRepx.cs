@@ -32,7 +32,7 @@ namespace VIEW.INVOICE.TEMPLATE
             string _pathRoot = vPublib.PathRoot + "DataFiles\\Tempt\\efyvn_previewInvoice\\" + dtStart.ToString("dd-MM-yyyy");
             if (!Directory.Exists(_pathRoot)) { Directory.CreateDirectory(_pathRoot); }
 
-            string _pathFile = _pathRoot + "\\" + _session + "_" + dtStart.ToString("ddMMyyyy HHmmss") + "_input";
+            string _pathFile = _pathRoot + "\\" + _session + "_" + dtStart.ToString("ddMMyyyy HHmmss") + "_" + Guid.NewGuid().ToString("N") + "_input";
 
             try
             {
@@ -71,7 +71,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                     _itemHd.order = _loadInvoiceDefault(countSP);
                                 }
                                 report = _loadReport(_reqArgs, ref _isEditLogo);
-                                if (report.Pages.Count <= 2) break;
+                                if (report.Pages.Count <= 2 || countSP <= 0) break;
                                 countSP--;
                             }
                         }
@@ -146,7 +146,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         }
                                     }
                                 }
-                                catch { }
+                                catch { throw; }
                                 report = mergeReport;
                             }
 
@@ -252,7 +252,7 @@ namespace VIEW.INVOICE.TEMPLATE
             string _pathFile = "";
             try
             {
-                _pathFile = _pathRoot + "\\" + _session + "_" + dtStart.ToString("ddMMyyyy HHmmss") + "_input";
+                _pathFile = _pathRoot + "\\" + _session + "_" + dtStart.ToString("ddMMyyyy HHmmss") + "_" + Guid.NewGuid().ToString("N") + "_input";
                 _checkPathInRoot(_pathRoot, _pathFile);
 
                 //Dữ liệu input
@@ -292,7 +292,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                     _itemHd.order = _loadInvoiceDefault(countSP);
                                 }
                                 report = _loadReport(_reqArgs, ref _isEditLogo);
-                                if (report.Pages.Count <= 2) break;
+                                if (report.Pages.Count <= 2 || countSP <= 0) break;
                                 countSP--;
                             }
                         }
@@ -428,7 +428,7 @@ namespace VIEW.INVOICE.TEMPLATE
 
                         XtraReport report = new XtraReport();
                         report = _loadReport(_reqArgs, ref _isEditLogo);
-                        if (report != null && report.Pages.Count == 1)
+                        if (report != null && report.Pages.Count == _reqArgs.data.item.Count)
                         {
                             _strJson = JsonConvert.SerializeObject(new
                             {
@@ -483,7 +483,7 @@ namespace VIEW.INVOICE.TEMPLATE
             string _pathRoot = vPublib.PathRoot + "DataFiles\\Tempt\\efyvn_editTemplateInvoice\\" + dtStart.ToString("dd-MM-yyyy");
             if (!Directory.Exists(_pathRoot)) { Directory.CreateDirectory(_pathRoot); }
 
-            string _pathFile = _pathRoot + "\\" + _session + "_" + dtStart.ToString("ddMMyyyy HHmmss") + "_input";
+            string _pathFile = _pathRoot + "\\" + _session + "_" + dtStart.ToString("ddMMyyyy HHmmss") + "_" + Guid.NewGuid().ToString("N") + "_input";
 
             try
             {
@@ -1226,8 +1226,8 @@ namespace VIEW.INVOICE.TEMPLATE
                     {
                         DevExpress.XtraPrinting.PageInfoTextBrick itemDummy3 = itemDummy2 as DevExpress.XtraPrinting.PageInfoTextBrick;
                         if (isNoHead)
-                            itemDummy3.Format = "Trang " + (itemDummy1.Index + 1 - page).ToString() + "/" + page.ToString();
-                        else itemDummy3.Format = " trang " + (itemDummy1.Index + 1 - page).ToString() + "/" + page.ToString();
+                            itemDummy3.Format = "Trang " + (itemDummy1.Index + 1).ToString() + "/" + page.ToString();
+                        else itemDummy3.Format = " trang " + (itemDummy1.Index + 1).ToString() + "/" + page.ToString();
                     }
         }
 
