@@ -17,9 +17,11 @@ namespace IXVILIA.Signer.Lib
         public static void SaveAppSetting(string name, string value)
         {
             System.Configuration.Configuration rootWebConfig1 = System.Web.Hosting.HostingEnvironment.IsHosted ? System.Web.Configuration.WebConfigurationManager.OpenWebConfiguration("~") : ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            // The key must already exist, because Settings[name] gives null for an unknown key and
-            // setting Value on it throws.
-            rootWebConfig1.AppSettings.Settings[name].Value = value;
+            // Settings[name] gives null for an unknown key, so such a key is added instead.
+            if (rootWebConfig1.AppSettings.Settings[name] == null)
+                rootWebConfig1.AppSettings.Settings.Add(name, value);
+            else
+                rootWebConfig1.AppSettings.Settings[name].Value = value;
             rootWebConfig1.Save();
             ConfigurationManager.RefreshSection("appSettings");
         }

@@ -41,9 +41,11 @@ namespace IXVILIA.UPDATE.Library
             configMapFile.ExeConfigFilename = appStart;
             Configuration config = ConfigurationManager.OpenMappedExeConfiguration(configMapFile, ConfigurationUserLevel.None);
 
-            // Only changes an existing key: an absent name gives a null entry and throws, so
-            // nothing is added.
-            config.AppSettings.Settings[name].Value = value;
+            // An absent name gives a null entry, so such a key is added instead.
+            if (config.AppSettings.Settings[name] == null)
+                config.AppSettings.Settings.Add(name, value);
+            else
+                config.AppSettings.Settings[name].Value = value;
             config.Save();
         }
     }
