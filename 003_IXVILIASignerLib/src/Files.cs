@@ -131,6 +131,7 @@ namespace IXVILIA.Signer.Lib
             var sourceStream = new FileStream(imgFile, FileMode.Open, FileAccess.Read);
             Byte[] data = new Byte[sourceStream.Length];
             long numBytesToRead = sourceStream.Read(data, 0, (int)sourceStream.Length);
+            sourceStream.Dispose();
             // Inserting image into header
             DocumentBuilder builder = new DocumentBuilder(doc);
             // A new builder starts in the first section, so only that section's page setup and
@@ -179,6 +180,7 @@ namespace IXVILIA.Signer.Lib
             //Read the image data into the data array
             Byte[] data = new Byte[sourceStream.Length];
             long numBytesToRead = sourceStream.Read(data, 0, (int)sourceStream.Length);
+            sourceStream.Dispose();
             // Inserting image into header
             for (int i = 0; i < workbook.Worksheets.Count; i++)
             {
