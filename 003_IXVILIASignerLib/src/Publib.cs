@@ -126,6 +126,7 @@ namespace IXVILIA.Signer.Lib
                     //Convert Bitmap To System.IO.Stream
                     System.IO.MemoryStream streamBarcode = new System.IO.MemoryStream();
                     bitmapBarcode.Save(streamBarcode, System.Drawing.Imaging.ImageFormat.Png);
+                    bitmapBarcode.Dispose();
 
                     //Add Picture In Excel
                     workbookDesigner.Workbook.Worksheets[0].Pictures.Add(0, 5, streamBarcode);
@@ -152,7 +153,7 @@ namespace IXVILIA.Signer.Lib
                     bitmap.Save(streamMemoryImg, System.Drawing.Imaging.ImageFormat.Png);
 
                     //Add Picture In Word
-                    for (int i = 0; i < wordDocument.PageCount; i++)
+                    for (int i = 0; i < wordDocument.Sections.Count; i++)
                     {
                         builder.MoveToSection(i);
                         Aspose.Words.Drawing.Shape img = builder.InsertImage(bitmap);
@@ -164,6 +165,7 @@ namespace IXVILIA.Signer.Lib
                         img.Top = 10;
                     }
 
+                    bitmap.Dispose();
                     wordDocument.Save(fileResult);
                     resultStr = _getContentFile(fileResult);
                     break;
@@ -796,6 +798,8 @@ namespace IXVILIA.Signer.Lib
             string stringVal = Encoding.UTF8.GetString(crldistributionpoints);
 
             int offset = stringVal.IndexOf("http");
+            if (offset < 0)
+                return CrlUrls;
             if (stringVal.Contains(".vn") && stringVal.Contains(".crl"))
             {
                 int length = stringVal.IndexOf(".crl") + 4;
@@ -845,7 +849,7 @@ namespace IXVILIA.Signer.Lib
 
                 if (index >= 0 && next > index)
                 {
-                    var str = Encoding.UTF8.GetString(ce.RawData, index + 2, next - (index + 2));
+                    var str = Encoding.UTF8.GetString(ce.RawData, index + 2, Math.Min(ce.RawData[index + 1], next - (index + 2)));
                     suburls.Add(str);
                 }
                 index = next;
