@@ -58,7 +58,7 @@ namespace IXVILIA.REPORT.Library
                             {
                                 bool _isInvoice = true;
                                 _noPrintConvert = item.invoice.no_print_convert;
-                                _nameFileInput = item.invoice.invoice_date.Value.ToString("ddMMyyyy") + " " + _dtDate.ToString("HHmmss");
+                                _nameFileInput = (item.invoice.invoice_date ?? _dtDate).ToString("ddMMyyyy") + " " + _dtDate.ToString("HHmmss");
                                 if (LIB.Library.vString._getValueToString(item.invoice.receipts_no) != "")
                                 {
                                     _nameFileInput = _getFileNamePart(LIB.Library.vString._getValueToString(item.invoice.receipts_no)) + "_" + _nameFileInput;
@@ -192,7 +192,7 @@ namespace IXVILIA.REPORT.Library
                                                                     if (_getQuy(_objInvoice.C_INVOICE_DATE) == "1")
                                                                     {
                                                                         DateTime _nextDate = new DateTime(_objInvoice.C_INVOICE_DATE.Value.Year, 4, 30);
-                                                                        if (LIB.Library.vDateTime._convertToDataTime(_objInvoice.NgayHuy_Display) > _nextDate)
+                                                                        if (LIB.Library.vDateTime._convertToDataTime(_objInvoice.NgayHuy_Display) >= _nextDate)
                                                                         {
                                                                             string _kq = Newtonsoft.Json.JsonConvert.SerializeObject(new { status = "error", message = "Ngày hủy trước ngày 30 của quý tiếp theo" });
                                                                             _return = _kq;
@@ -354,6 +354,8 @@ namespace IXVILIA.REPORT.Library
                                                                                                 _objInvoice.C_LINK_FILE = _outPutSuccess.data.invoice.link_download_pdf;
                                                                                             }
                                                                                             bool _IsUpdateOK = true;
+                                                                                            bool _IsFileOK = true;
+                                                                                            bool _IsSynOK = true;
                                                                                             try
                                                                                             {
                                                                                                 if (_objSettings._oSystemPara.IsSynchronousInvoiceAfter)
@@ -469,11 +471,12 @@ namespace IXVILIA.REPORT.Library
                                                                                                     if (_objFormType.C_INVOICE_TYPE != "08HSPT" && _xmlInvoiceAfterSignForSupper != "")
                                                                                                     {
                                                                                                         IXVILIA.LIB.Model.InvoiceFileModel _objFile = new LIB.Model.InvoiceFileModel(_objInvoice, _xmlInvoiceAfterSignForSupper);
-                                                                                                        IXVILIA.LIB.Model.InvoiceFileModel._update(_objSettings, _objFile, _objInvoice);
+                                                                                                        _IsFileOK = IXVILIA.LIB.Model.InvoiceFileModel._update(_objSettings, _objFile, _objInvoice);
                                                                                                     }
                                                                                                 }
                                                                                                 catch (Exception ex)
                                                                                                 {
+                                                                                                    _IsFileOK = false;
 
                                                                                                 }
                                                                                                 #endregion
@@ -520,6 +523,7 @@ namespace IXVILIA.REPORT.Library
                                                                                                     || _strIdTraLoiBTH == "ERROR-SYS")
                                                                                                     {
 
+                                                                                                        _IsSynOK = false;
                                                                                                         string _xmlErrorSynchronous = "";
                                                                                                         if (_strIdTraLoiBTH == "ERROR-SYS")
                                                                                                         {
@@ -564,6 +568,7 @@ namespace IXVILIA.REPORT.Library
                                                                                                         }
 
                                                                                                         bool _IsUpdate = IXVILIA.LIB.Model.InvoiceSynModel._update(_objSettings, _objSyn, _IsSyn);
+                                                                                                        _IsSynOK = _IsUpdate;
                                                                                                         if (_IsUpdate)
                                                                                                         {
                                                                                                             if (_objInvoice.C_PROCESS_INVOICE_STATUS == "HD_XOA"
@@ -663,7 +668,7 @@ namespace IXVILIA.REPORT.Library
                                                                                             _linkXML = _apiDownloadFile + "/api/ihd/downloadXmlInvoice?taxcode=" + _taxcode + "&id=" + _objInvoice.PK_INVOICE;
                                                                                             _return = Newtonsoft.Json.JsonConvert.SerializeObject(new
                                                                                             {
-                                                                                                status = !_IsError ? "error" : "success",
+                                                                                                status = !_IsError || !_IsUpdateOK || !_IsFileOK || !_IsSynOK ? "error" : "success",
                                                                                                 message = _outPutSuccess.message,
                                                                                                 data = new
                                                                                                 {
