@@ -203,7 +203,7 @@ namespace IXVILIA.REPORT.Library
             {
                 // When IsNoDisplaySign is set, the signing time is dropped and only the day is
                 // shown.
-                if(!_oSettings._oSystemPara.IsNoDisplaySign)
+                if(_oSettings == null || _oSettings._oSystemPara == null || !_oSettings._oSystemPara.IsNoDisplaySign)
                     _oHD.NGAY_KY = _oInvoiceModel.C_SIGNED_DATE.Value.ToString("dd/MM/yyyy HH:mm:ss");
                 else
                     _oHD.NGAY_KY = _oInvoiceModel.C_SIGNED_DATE.Value.ToString("dd/MM/yyyy");
