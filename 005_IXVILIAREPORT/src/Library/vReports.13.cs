@@ -66,8 +66,8 @@ namespace IXVILIA.REPORT.Library
                 strCurrentDecimal = _oSettings._oSystemPara.DecimalSymbolComma ? "en-US" : "vi-VN";
                 _AfterDecimalNumber = _oSettings._oSystemPara.AfterDecimalNumber;
             }
-            // _objVAT is declared outside the row loop, so the VAT entry matched for one line is
-            // still held when a later row's invoice-level rate is set.
+            // _objVAT is declared outside the row loop; the invoice-level rate does its own lookup
+            // for the first rated line.
             List<objGennerateSelectBox> _lstVAT = new List<objGennerateSelectBox>();
             objGennerateSelectBox _objVAT = new objGennerateSelectBox();
             // All accumulators start as null and stay null until some line contributes. A null
@@ -255,12 +255,12 @@ namespace IXVILIA.REPORT.Library
             // With netted goods of 1,000,000 and tax of 50,000, it is 1,050,000.
             if (_tienThue5 != null || _tienhhdv5 != null)
             {
-                _tienhhdv5KTT = _tienThue5 + _tienhhdv5;
+                _tienhhdv5KTT = NumberUtils._attemptConvertDecimal(_tienThue5) + NumberUtils._attemptConvertDecimal(_tienhhdv5);
             }
             decimal? _tienhhdv10KTT = null;
             if (_tienThue10 != null || _tienhhdv10 != null)
             {
-                _tienhhdv10KTT = _tienThue10 + _tienhhdv10;
+                _tienhhdv10KTT = NumberUtils._attemptConvertDecimal(_tienThue10) + NumberUtils._attemptConvertDecimal(_tienhhdv10);
             }
             // A 5% tax total on the invoice header takes precedence. Only without it is the
             // computed sum netted against the discount lines' 5% tax. Either way, the value
@@ -358,9 +358,9 @@ namespace IXVILIA.REPORT.Library
                 // 1,000,000 with a discount of 50,000 prints 950,000. The field is empty when
                 // C_MONEY is null, whatever the discount.
                 _obj.THANH_TIEN = provObj.C_MONEY == null ? "" : ConvertObject._convertDecimalDisplayInvoice(strCurrentDecimal, NumberUtils._attemptConvertDecimal(provObj.C_MONEY) - NumberUtils._attemptConvertDecimal(provObj.C_TOTAL_DISCOUNT), _thanhtienformat);
-                _obj.CHIET_KHAU_TUNG_SP = provObj.C_TOTAL_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(strCurrentDecimal, NumberUtils._attemptConvertInt(provObj.C_TOTAL_DISCOUNT), _tienchietkhauformat);
-                _obj.TY_LE_CK_ITEM = provObj.C_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(strCurrentDecimal, NumberUtils._attemptConvertInt(provObj.C_DISCOUNT), _chietkhauformat);
-                _obj.CHIET_KHAU_TONG = _InvoiceModel.C_TOTAL_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(strCurrentDecimal, NumberUtils._attemptConvertInt(_InvoiceModel.C_TOTAL_DISCOUNT), _tienchietkhauformat);
+                _obj.CHIET_KHAU_TUNG_SP = provObj.C_TOTAL_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(strCurrentDecimal, NumberUtils._attemptConvertDecimal(provObj.C_TOTAL_DISCOUNT), _tienchietkhauformat);
+                _obj.TY_LE_CK_ITEM = provObj.C_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(strCurrentDecimal, NumberUtils._attemptConvertDecimal(provObj.C_DISCOUNT), _chietkhauformat);
+                _obj.CHIET_KHAU_TONG = _InvoiceModel.C_TOTAL_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(strCurrentDecimal, NumberUtils._attemptConvertDecimal(_InvoiceModel.C_TOTAL_DISCOUNT), _tienchietkhauformat);
 
                 // The invoice-level rate comes from the first line in the whole list that has any
                 // rate, including discount lines and lines that get no row. If no line has one, a
@@ -374,10 +374,13 @@ namespace IXVILIA.REPORT.Library
                 else if (prov.C_VAT != null && NumberUtils._attemptConvertInt(prov.C_VAT) != -1)
                 {
                     if (!(Publib._IsDecimal(prov.C_VAT) == false && NumberUtils._attemptConvertInt(prov.C_VAT) != -2) ||
-                        NumberUtils._attemptConvertInt(provObj.C_VAT) == 7)
+                        NumberUtils._attemptConvertInt(prov.C_VAT) == 7)
                     {
-                        // Uses the VAT entry left by the most recent per-item lookup. If that
-                        // lookup found nothing, THUE_SUAT_GTGT is left unset on this row.
+                        // Looks up the VAT entry for the first rated line the same way as for a
+                        // row; the formatted rate stays when no entry matches.
+                        _obj.THUE_SUAT_GTGT = ConvertObject._convertDecimalDisplayInvoice(strCurrentDecimal, NumberUtils._attemptConvertDecimal(prov.C_VAT), _VATformat);
+                        _lstVAT = vSelectBox._loadVAT(_oSettings, _lstVAT);
+                        _objVAT = _lstVAT.Where(p => p.C_NOTE.Replace(".", "").Replace(",", "") == _obj.THUE_SUAT_GTGT.Replace(".", "").Replace(",", "")).FirstOrDefault();
                         if (_objVAT != null)
                             _obj.THUE_SUAT_GTGT = _objVAT.C_NAME;
                     }
