@@ -460,6 +460,7 @@ namespace IXVILIA.REPORT.Library
                         {
                             // The layout is read again from the stream kept from the first load.
                             // With no form type, the copy has an empty layout.
+                            xtraReportLayoutStream.Position = 0;
                             xtraReport2.LoadLayout(xtraReportLayoutStream);
                         }
                     }
@@ -513,7 +514,7 @@ namespace IXVILIA.REPORT.Library
                         xtraReport2.DataSource = CreateData(_oSettings, _oUnitModel, oUnitRelateModel, _oUserModel, _oInvoiceModel, _lstSanPham, _lstLien[i].TEN_LIEN, "", "", ref oHoadon, _oFormTypeModel, _isPrinterConvert, ref _jsonDataInvoice, ref bPrinterRelease);
                     }
 
-                    oXtraReport.PrintingSystem.ExecCommand(PrintingSystemCommand.RemovePageMargins);
+                    xtraReport2.PrintingSystem.ExecCommand(PrintingSystemCommand.RemovePageMargins);
 
                     XRBarCode HDCode2 = (XRBarCode)xtraReport2.FindControl("xrBarCode", true);
                     if (HDCode2 != null) HDCode2.Text = vString._getValueToString(oHoadon.QRCode);
@@ -581,6 +582,10 @@ namespace IXVILIA.REPORT.Library
 
                 oXtraReport.CreateDocument();
             }
+
+            // The final render regenerates the main document, so the other copies' pages that it
+            // dropped are appended to it again.
+            for (int j = 1; j < _lstXtraReport.Count; j++) oXtraReport.Pages.AddRange(_lstXtraReport[j].Pages.Where(p => !oXtraReport.Pages.Contains(p)).ToList());
 
             return oXtraReport;
         }
