@@ -373,6 +373,9 @@ namespace IXVILIA.REPORT.Library
                         {
                             _oFormType = _lstFormTypeModel.Where(p => p.PK_FORM_TYPE == _oFormReleaseModel.FK_FORM_TYPE).FirstOrDefault();
                         }
+                        // An invoice whose form type is not in the list has no layout to render; it is
+                        // left out, without taking a position, so the later invoices are still merged.
+                        if (_oFormType == null) { iRow--; continue; }
                         if (_oFormType != null)
                         {
                             // C_FORM_FILE holds a base64-encoded layout, which is decoded and
