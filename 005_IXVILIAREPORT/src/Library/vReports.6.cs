@@ -5,8 +5,8 @@
  * CreateProduct first works out a decimal precision per field kind and a culture from the
  * settings. It then walks the rows ordered by C_ORDER, taking row cells from the current row and
  * rebuilding the summary totals on every pass from the whole goods list and the invoice's stored
- * totals. The VAT label matched for a row (_VatText) carries into later passes and feeds the
- * invoice-level rate text, and the same row objects are handed back through the ref list.
+ * totals. The invoice-level rate text is matched from the invoice's own rate, and the same row
+ * objects are handed back through the ref list.
  */
 using DevExpress.XtraReports.UI;
 using IXVILIA.LIB.Category;
@@ -211,8 +211,8 @@ namespace IXVILIA.REPORT.Library
                     // When IsIndexText is off and any goods row has the code THAY_DOI_CONG_TO,
                     // every row's old and new index are overwritten with the previous-to-current
                     // pairs of the first and second goods rows, such as 1200 -> 1350. The
-                    // THAY_DOI_CONG_TO row also loses its name. The goods list must then hold at
-                    // least two rows.
+                    // THAY_DOI_CONG_TO row also loses its name. The new index is overwritten only
+                    // when the goods list holds at least two rows.
                     if(!_oSettings._oSystemPara.IsIndexText)
                     {
                         List<GoodsRelateInvoiceModel> _lstCheckIndex = _lstSanPham.Where(p => vString._getValueToString(p.C_GOODS_CODE) == "THAY_DOI_CONG_TO").ToList();
@@ -220,6 +220,7 @@ namespace IXVILIA.REPORT.Library
                             if (_obj.MA_HANG_HOA == "THAY_DOI_CONG_TO")
                                 _obj.TEN_HANG_HOA = "";
                             _obj.CHI_SO_CU = vString._getValueToString(_lstSanPham[0].C_PREVIOUS_INDEX) + " -> " + vString._getValueToString(_lstSanPham[0].C_CURRENT_INDEX);
+                            if (_lstSanPham.Count > 1)
                             _obj.CHI_SO_MOI = vString._getValueToString(_lstSanPham[1].C_PREVIOUS_INDEX) + " -> " + vString._getValueToString(_lstSanPham[1].C_CURRENT_INDEX); 
                         }
                     }
@@ -285,11 +286,11 @@ namespace IXVILIA.REPORT.Library
                     }
                     
                     // Row discount, discount rate and invoice discount pass through
-                    // _attemptConvertInt before formatting. They are therefore handled as whole
-                    // numbers whatever precision their format allows.
-                    _obj.CHIET_KHAU_TUNG_SP = sp.C_TOTAL_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(_locale,NumberUtils._attemptConvertInt(sp.C_TOTAL_DISCOUNT), _tienchietkhauformat);
-                    _obj.TY_LE_CK_ITEM = sp.C_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(_locale,NumberUtils._attemptConvertInt(sp.C_DISCOUNT), _tylechietkhauformat);
-                    _obj.CHIET_KHAU_TONG = _InvoiceModel.C_TOTAL_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(_locale,NumberUtils._attemptConvertInt(_InvoiceModel.C_TOTAL_DISCOUNT), _tienchietkhauformat);
+                    // _attemptConvertDecimal before formatting, so they keep the precision their
+                    // format allows.
+                    _obj.CHIET_KHAU_TUNG_SP = sp.C_TOTAL_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(_locale,NumberUtils._attemptConvertDecimal(sp.C_TOTAL_DISCOUNT), _tienchietkhauformat);
+                    _obj.TY_LE_CK_ITEM = sp.C_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(_locale,NumberUtils._attemptConvertDecimal(sp.C_DISCOUNT), _tylechietkhauformat);
+                    _obj.CHIET_KHAU_TONG = _InvoiceModel.C_TOTAL_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(_locale,NumberUtils._attemptConvertDecimal(_InvoiceModel.C_TOTAL_DISCOUNT), _tienchietkhauformat);
                     // The invoice-level rate comes from the first goods row with a non-null C_VAT,
                     // in the list's own order rather than C_ORDER. A new empty model stands in
                     // when no such row exists, so _objThueSuat is never null below.
@@ -305,10 +306,17 @@ namespace IXVILIA.REPORT.Library
                     else if (_objThueSuat.C_VAT != null && NumberUtils._attemptConvertInt(_objThueSuat.C_VAT) != -1)
                     {
                         // This is the same rate test as for the row cell. The text comes from
-                        // _VatText, the label matched for the latest row that reached that lookup.
-                        // THUE_SUAT_GTGT stays unset when that label is null.
+                        // _VatText, the label matched here for the invoice-level rate in the same
+                        // way as for a row; the formatted rate stays when no label is found.
                         if (!(!Publib._IsDecimal(_objThueSuat.C_VAT) && NumberUtils._attemptConvertInt(_objThueSuat.C_VAT) != -2) || NumberUtils._attemptConvertInt(_objThueSuat.C_VAT) == 7)
                         {
+                            string _sThueSuat = ConvertObject._convertDecimalDisplayInvoice(_locale, NumberUtils._attemptConvertDecimal(_objThueSuat.C_VAT), _VatFormat);
+                            _obj.THUE_SUAT_GTGT = _sThueSuat;
+                            _lstVAT = vSelectBox._loadVAT(_oSettings, _lstVAT);
+                            if (NumberUtils._attemptConvertInt(_objThueSuat.C_VAT) == 7)
+                                _VatText = _lstVAT.Where(p => p.C_NOTE.Replace(".", "").Replace(",", "") == "7" || p.C_NOTE.Replace(".", "").Replace(",", "") == "70").FirstOrDefault();
+                            else
+                                _VatText = _lstVAT.Where(p => p.C_NOTE.Replace(".", "").Replace(",", "") == _sThueSuat.Replace(".", "").Replace(",", "")).FirstOrDefault();
                             if (_VatText != null)
                             {
                                 // Rates 3.5 and 7 set isND92 for the caller and drop a trailing
