@@ -402,11 +402,11 @@ namespace IXVILIA.REPORT.Library
                                                                 }
 
                                                                 InvoiceFileModel _objInvFile = new InvoiceFileModel(_objInvoice, Files._getContentFile(_fileNameTempt));
-                                                                InvoiceFileModel._update(_objSettings, _objInvFile, _objInvoice);
+                                                                bool _isFileOK = InvoiceFileModel._update(_objSettings, _objInvFile, _objInvoice);
 
                                                                 _return = JsonConvert.SerializeObject(new
                                                                 {
-                                                                    status = "success",
+                                                                    status = _isFileOK ? "success" : "error",
                                                                     message = "",
                                                                     data = new
                                                                     {

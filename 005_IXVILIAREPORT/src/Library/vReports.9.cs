@@ -196,7 +196,7 @@ namespace IXVILIA.REPORT.Library
                                                             if (_getQuy(_invoiceModel.C_INVOICE_DATE) == "1")
                                                             {
                                                                 var _newDate = new DateTime(_invoiceModel.C_INVOICE_DATE.Value.Year, 04, 30);
-                                                                if (vDateTime._convertToDataTime(_invoiceModel.NgayHuy_Display) > _newDate)
+                                                                if (vDateTime._convertToDataTime(_invoiceModel.NgayHuy_Display) >= _newDate)
                                                                 {
                                                                     string _messageErro = JsonConvert.SerializeObject(new
                                                                     {
@@ -512,10 +512,10 @@ namespace IXVILIA.REPORT.Library
                                                                                                 if (_formTypeModel.C_INVOICE_TYPE != "08HSPT" && _fileHashs != "")
                                                                                                 {
                                                                                                     InvoiceFileModel _modelFile = new InvoiceFileModel(_invoiceModel, _fileHashs);
-                                                                                                    InvoiceFileModel._update(_objSettings, _modelFile, _invoiceModel);
+                                                                                                    if (!InvoiceFileModel._update(_objSettings, _modelFile, _invoiceModel)) _isSendInvoice = false;
                                                                                                 }
                                                                                             }
-                                                                                            catch { }
+                                                                                            catch { _isSendInvoice = false; }
                                                                                             if (_invoiceModel.C_PROCESS_INVOICE_STATUS != "HD_XOA")
                                                                                             {
                                                                                                 if (item.files != null && item.files.Count > 0)
@@ -615,6 +615,7 @@ namespace IXVILIA.REPORT.Library
                                                                                                                 InvoiceSynchronousLogsModel._update(_objSettings, _modelLogs, false);
                                                                                                             }
                                                                                                         }
+                                                                                                        else _isSendInvoice = false;
                                                                                                     }
                                                                                                     else
                                                                                                     {
@@ -639,6 +640,7 @@ namespace IXVILIA.REPORT.Library
                                                                                             }
                                                                                             catch
                                                                                             {
+                                                                                                _isSendInvoice = false;
                                                                                             }
 
                                                                                             //logs
@@ -706,7 +708,7 @@ namespace IXVILIA.REPORT.Library
                                                                                         }
                                                                                         _dataOut = JsonConvert.SerializeObject(new
                                                                                         {
-                                                                                            status = _isSendInvoice ? "success" : "error",
+                                                                                            status = _isSendInvoice && changeInvoice ? "success" : "error",
                                                                                             message = _dataOutSuccess.message,
                                                                                             data = new
                                                                                             {
