@@ -130,12 +130,12 @@ namespace IXVILIA.REPORT.Library
                         _strGioBan = "Tỷ giá: 1 " + vString._getValueToString(_oInvoiceModel.C_MONEY_TYPE) + " = " + _exchangeRoundDisplay + " VND";
                 }
 
-                // This text is filled under the same condition as the rate sentence and is built
-                // from it, so it stays empty for VND or a missing currency. It goes to the JSON as
-                // exchange_rate_nte.
+                // This text is filled under the same condition as the rate sentence and is the
+                // short rate-only text, so it stays empty for VND or a missing currency. It goes to
+                // the JSON as exchange_rate_nte.
                 string _strTongTienQuyDoi = "";
                 if (vString._getValueToString(_oInvoiceModel.C_MONEY_TYPE) != "" && vString._getValueToString(_oInvoiceModel.C_MONEY_TYPE) != "VND")
-                    _strTongTienQuyDoi = _strGioBan + " VND";
+                    _strTongTienQuyDoi = _exchangeRoundDisplay + " VND";
 
                 // Lines without a goods name are dropped for every later step: the per-rate sums,
                 // the first-VAT-line lookup, the total quantity, the meter readings and the item
@@ -427,10 +427,9 @@ namespace IXVILIA.REPORT.Library
                 if (_tienhhdv10 != null || _tienThue10 != null)
                     _tienHHDVTotal10 = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_tienhhdv10), _thanhtienformat) + NumberUtils.Round(NumberUtils._attemptConvertDecimal(_tienThue10), _tienthueformat);
 
-                // The VAT option list is filled the first time a row needs it. _dtlItem keeps the
-                // option matched for the last such row and is read again when the header rate is
-                // built, so the header can carry the label found for a different line than the
-                // first VAT line.
+                // The VAT option list is filled the first time a row or the header needs it.
+                // _dtlItem holds the option last matched; the header rate does its own lookup for
+                // the first VAT line.
                 List<objGennerateSelectBox> _lstVatSelect = new List<objGennerateSelectBox>();
                 objGennerateSelectBox _dtlItem = new objGennerateSelectBox();
 
@@ -1060,8 +1059,8 @@ namespace IXVILIA.REPORT.Library
                         // shows old -> new readings from the first two lines of the name-filtered
                         // list, and the THAY_DOI_CONG_TO row loses its name. The first line fills
                         // the previous-index column and the second fills the current-index column.
-                        // With fewer than two named lines, the index read throws and the method
-                        // returns an empty string.
+                        // With fewer than two named lines, the current-index column keeps the
+                        // row's own reading.
                         List<GoodsRelateInvoiceModel> _lstItemIndexChangeClock = _lstSanPham.Where(p => vString._getValueToString(p.C_GOODS_CODE) == "THAY_DOI_CONG_TO").ToList();
                         if (_lstItemIndexChangeClock != null && _lstItemIndexChangeClock.Count > 0)
                         {
@@ -1069,7 +1068,8 @@ namespace IXVILIA.REPORT.Library
                                 _obj.TEN_HANG_HOA = "";
 
                             _obj.CHI_SO_CU = vString._getValueToString(_lstSanPham[0].C_PREVIOUS_INDEX) + " -> " + vString._getValueToString(_lstSanPham[0].C_CURRENT_INDEX);
-                            _obj.CHI_SO_MOI = vString._getValueToString(_lstSanPham[1].C_PREVIOUS_INDEX) + " -> " + vString._getValueToString(_lstSanPham[1].C_CURRENT_INDEX);
+                            if (_lstSanPham.Count > 1)
+                                _obj.CHI_SO_MOI = vString._getValueToString(_lstSanPham[1].C_PREVIOUS_INDEX) + " -> " + vString._getValueToString(_lstSanPham[1].C_CURRENT_INDEX);
                         }
                     }
 
@@ -1145,8 +1145,8 @@ namespace IXVILIA.REPORT.Library
                         }
                     }
 
-                    _obj.CHIET_KHAU_TUNG_SP = _item.C_TOTAL_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(_culture, NumberUtils._attemptConvertInt(_item.C_TOTAL_DISCOUNT), _tienchietkhauformat);
-                    _obj.TY_LE_CK_ITEM = _item.C_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(_culture, NumberUtils._attemptConvertInt(_item.C_DISCOUNT), _tylechietkhauformat);
+                    _obj.CHIET_KHAU_TUNG_SP = _item.C_TOTAL_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(_culture, NumberUtils._attemptConvertDecimal(_item.C_TOTAL_DISCOUNT), _tienchietkhauformat);
+                    _obj.TY_LE_CK_ITEM = _item.C_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(_culture, NumberUtils._attemptConvertDecimal(_item.C_DISCOUNT), _tylechietkhauformat);
                     #endregion
 
                     lstReport.Add(_obj);
@@ -1172,11 +1172,18 @@ namespace IXVILIA.REPORT.Library
                         if (Publib._IsDecimal(_dtlVATNotNull.C_VAT) || NumberUtils._attemptConvertInt(_dtlVATNotNull.C_VAT) == -2
                             || NumberUtils._attemptConvertInt(_dtlVATNotNull.C_VAT) == 7)
                         {
-                            // For decimal rates and the codes -2 and 7, the header reuses
-                            // _dtlItem, the option matched for the last such row in the item loop,
-                            // rather than doing a fresh lookup for this line. If no row ever
-                            // assigned it, _dtlItem is still the empty object created before the
-                            // loop.
+                            // For decimal rates and the codes -2 and 7, the header looks up the
+                            // VAT option matching the first VAT line, the same way the item loop
+                            // does for each row.
+                            _lstVatSelect = vSelectBox._loadVAT(_oSettings, _lstVatSelect);
+                            string _vatHeaderDisplay = ConvertObject._convertDecimalDisplayInvoice(_culture, NumberUtils._attemptConvertDecimal(_dtlVATNotNull.C_VAT), _vatformat);
+                            if (NumberUtils._attemptConvertInt(_dtlVATNotNull.C_VAT) == 7)
+                                _dtlItem = _lstVatSelect.Where(p => p.C_NOTE.Replace(".", "").Replace(",", "") == "7" || p.C_NOTE.Replace(".", "").Replace(",", "") == "70")
+                                                        .FirstOrDefault();
+                            else
+                                _dtlItem = _lstVatSelect.Where(p => p.C_NOTE.Replace(".", "").Replace(",", "") == _vatHeaderDisplay.Replace(".", "").Replace(",", ""))
+                                                        .FirstOrDefault();
+
                             if (_dtlItem != null)
                             {
                                 // For 3.5 and 7, a trailing % in the option name is cut off so
@@ -1461,7 +1468,7 @@ namespace IXVILIA.REPORT.Library
                                         address_export_inv = vString._getValueToString(_oInvoiceModel.C_ADDRESS_EXPORT_INV),
                                         money_type = vString._getValueToString(_oInvoiceModel.C_MONEY_TYPE),
                                         note_on_invoice = vString._getValueToString(_oInvoiceModel.C_NOTE_ON_INVOICE),
-                                        total_amount_discount = _oInvoiceModel.C_TOTAL_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(_culture, NumberUtils._attemptConvertInt(_oInvoiceModel.C_TOTAL_DISCOUNT), _tienchietkhauformat), /* Tien chiet khau */
+                                        total_amount_discount = _oInvoiceModel.C_TOTAL_DISCOUNT == null ? "" : ConvertObject._convertDecimalDisplayInvoice(_culture, NumberUtils._attemptConvertDecimal(_oInvoiceModel.C_TOTAL_DISCOUNT), _tienchietkhauformat), /* Tien chiet khau */
 
                                         // Thông tin phiếu xuất kho nội bộ
                                         delivery_order_number = vString._getValueToString(_oInvoiceModel.C_DELIVERY_ORDER_NUMBER),
