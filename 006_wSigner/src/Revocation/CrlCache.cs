@@ -96,7 +96,7 @@ namespace wSigner.Revocation
             if (!_cache.TryGetValue(url, out entry))
             {
                 entry = FetchAndCache(url);
-                return entry == null ? null : (bool?)entry.Crl.IsRevoked(cert);
+                return entry == null || IsCrlExpired(entry.Crl) ? null : (bool?)entry.Crl.IsRevoked(cert);
             }
 
             if (IsCrlExpired(entry.Crl))
