@@ -151,12 +151,20 @@ namespace wSigner.Revocation
 
             X509CertificateParser parser = new X509CertificateParser();
 
-            X509Certificate candidate = parser.ReadCertificate(raw);
+            X509Certificate candidate = null;
+
+            foreach (X509Certificate c in parser.ReadCertificates(raw))
+            {
+                if (candidate == null || IsIssuerOf(c, cert))
+                {
+                    candidate = c;
+                }
+            }
 
             if (!IsIssuerOf(candidate, cert))
             {
                 throw new Exception("caIssuers tại " + caIssuerUrl + " trả về chứng thư của \"" +
-                    candidate.SubjectDN + "\", không phải CA đã cấp chứng thư này (\"" + cert.IssuerDN + "\")");
+                    (candidate == null ? null : candidate.SubjectDN) + "\", không phải CA đã cấp chứng thư này (\"" + cert.IssuerDN + "\")");
             }
 
             return candidate;
