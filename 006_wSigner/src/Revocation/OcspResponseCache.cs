@@ -76,7 +76,8 @@ namespace wSigner.Revocation
             string key = KeyOf(cert);
 
             CacheEntry entry;
-            if (_cache.TryGetValue(key, out entry)) return entry.OcspBytes;
+            if (_cache.TryGetValue(key, out entry)
+                && (DateTime.UtcNow - entry.FetchedAtUtc).TotalMinutes < REFRESH_PERIOD_MINUTES) return entry.OcspBytes;
 
             return FetchAndCache(key, cert, issuer, out error);
         }
