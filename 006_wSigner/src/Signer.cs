@@ -73,17 +73,24 @@ namespace wSigner
                     {
                         bool isSigned = false;
                         byte[] byteArray = Convert.FromBase64String(_obj.Content);
-                        using (System.IO.Stream s = new MemoryStream(byteArray))
+                        try
                         {
-                            using (Package package = Package.Open(s, FileMode.Open, FileAccess.Read))
+                            using (System.IO.Stream s = new MemoryStream(byteArray))
                             {
-                                var signatureManager = new PackageDigitalSignatureManager(package);
-                                signatureManager.CertificateOption = CertificateEmbeddingOption.InSignaturePart;
-                                if (signatureManager.Signatures != null && signatureManager.Signatures.Count > 0)
+                                using (Package package = Package.Open(s, FileMode.Open, FileAccess.Read))
                                 {
-                                    isSigned = true;
+                                    var signatureManager = new PackageDigitalSignatureManager(package);
+                                    signatureManager.CertificateOption = CertificateEmbeddingOption.InSignaturePart;
+                                    if (signatureManager.Signatures != null && signatureManager.Signatures.Count > 0)
+                                    {
+                                        isSigned = true;
+                                    }
                                 }
                             }
+                        }
+                        catch
+                        {
+                            // not a zip package (pdf, doc, xls): no package signatures
                         }
                         if (!isSigned)
                         {
@@ -265,8 +272,14 @@ namespace wSigner
                                     TElXMLDOMDocument _DocSign_SBB_TT78 = new TElXMLDOMDocument();
                                     FileStream inFileStreamTT78 = null;
                                     if (inFileStreamTT78 == null) inFileStreamTT78 = new FileStream(FileExport, FileMode.Open, FileAccess.Read);
-                                    _DocData_.LoadFromStream(inFileStreamTT78, "", true);
-                                    inFileStreamTT78.Close();
+                                    try
+                                    {
+                                        _DocData_.LoadFromStream(inFileStreamTT78, "", true);
+                                    }
+                                    finally
+                                    {
+                                        inFileStreamTT78.Close();
+                                    }
                                     try
                                     {
                                         TElXMLNodeSet ndAll = null;
@@ -284,6 +297,10 @@ namespace wSigner
                                             _obj.SignXmlByTax = "taxhcm";
                                             _DocSign_SBB_TT78 = wSigner.Signer.Sign_Enveloped_HD_TT78(dteSign, _DocData_, cert, _obj);
                                             _DocSign_SBB_TT78.SaveToFile(fileName);
+                                        }
+                                        else
+                                        {
+                                            throw;
                                         }
                                     }
                                     strReturn = IXVILIA.Signer.Lib.Publib._getContentFileTT78(fileName);
@@ -910,8 +927,8 @@ namespace wSigner
             }
             if (lsObjCerti != null && lsObjCerti.Count > 0 && fileExtension.ToLower().Contains("xml"))
             {
-                var obj = (from p in lsObjCerti where p.signatureStatus == true select p).FirstOrDefault();
-                if (obj != null)
+                var obj = (from p in lsObjCerti where p.signatureStatus == false select p).FirstOrDefault();
+                if (obj == null)
                 {
                     (from item in lsObjCerti
                      select item).ToList().ForEach(p => p.signatureStatus = true);
@@ -952,8 +969,14 @@ namespace wSigner
             XmlNodeList certkeyList = Doc.GetElementsByTagName("X509Certificate");
             X509Certificate2 cert = new X509Certificate2(Convert.FromBase64String(certkeyList[0].InnerText));
 
-            signedXml.LoadXml((XmlElement)nodeList[1]);
-            cert = new X509Certificate2(Convert.FromBase64String(certkeyList[1].InnerText));
+            if (nodeList.Count > 1 && certkeyList.Count > 1)
+            {
+                if (!signedXml.CheckSignature(cert, true))
+                    return false;
+                signedXml = new SignedXml(Doc);
+                signedXml.LoadXml((XmlElement)nodeList[1]);
+                cert = new X509Certificate2(Convert.FromBase64String(certkeyList[1].InnerText));
+            }
             if (signedXml.CheckSignature(cert, true))
             {
                 return true;
