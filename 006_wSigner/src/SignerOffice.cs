@@ -22,9 +22,10 @@ namespace wSigner
             TElX509Certificate certD = new TElX509Certificate();
             certD.FromX509Certificate2(certOrigin, true);
             Boolean result = false;
+            TElOfficeDocument doc = null;
             try
             {
-                TElOfficeDocument doc = new TElOfficeDocument();
+                doc = new TElOfficeDocument();
                 doc.Open(path, false);
                 if (!doc.Signable)
                 {
@@ -94,6 +95,10 @@ namespace wSigner
             }
             catch (Exception ex)
             {
+                if (doc != null)
+                {
+                    doc.Close();
+                }
                 throw ex;
             }
         }
