@@ -110,6 +110,19 @@ namespace wSigner
             if (nodeList != null && nodeList.Count > 0)
             {
                 sig = true;
+                // như Verify(Stream): thử cả bản bỏ khoảng trắng (file ký 2 bước được lưu thụt dòng)
+                XmlDocument xmldoc2 = new XmlDocument();
+                xmldoc2.LoadXml(xmldoc.OuterXml);
+                XmlNodeList nodeList2 = xmldoc2.GetElementsByTagName("Signature");
+                for (int i = 0; i < nodeList.Count; i++)
+                {
+                    SignedXml nodeSignedXml = new SignedXml(xmldoc);
+                    nodeSignedXml.LoadXml((XmlElement)nodeList[i]);
+                    SignedXml nodeSignedXml2 = new SignedXml(xmldoc2);
+                    nodeSignedXml2.LoadXml((XmlElement)nodeList2[i]);
+                    if (!nodeSignedXml.CheckSignature() && !nodeSignedXml2.CheckSignature())
+                        sig = false;
+                }
             }
             return sig;
         }
@@ -152,12 +165,14 @@ namespace wSigner
                         List<string> _crl = wSigner.Library.Publib._getCrlDistributionPoints(dcert2);
                         foreach (string strCrl in _crl)
                         {
+                            if (iTS.certStatusCRL == "REVOKED") break;
                             try
                             {
                                 byte[] crlBytes = new WebClient().DownloadData(strCrl);
 
                                 X509CrlParser myCRLParser = new X509CrlParser();
                                 X509Crl myCRL = myCRLParser.ReadCrl(crlBytes);
+                                myCRL.Verify(_getCrlIssuerKey(dcert2, _objCert));
                                 if (myCRL.IsRevoked(_objCert))
                                     iTS.certStatusCRL = "REVOKED";
                                 else iTS.certStatusCRL = "GOOD";
@@ -192,6 +207,7 @@ namespace wSigner
 
                                     X509CrlParser myCRLParser = new X509CrlParser();
                                     X509Crl myCRL = myCRLParser.ReadCrl(crlBytes);
+                                    myCRL.Verify(_getCrlIssuerKey(dcert2, _objCert));
                                     if (myCRL.IsRevoked(_objCert))
                                         iTS.certStatusCRL = "REVOKED";
                                     else iTS.certStatusCRL = "GOOD";
@@ -246,6 +262,15 @@ namespace wSigner
         }
 
         private static RSA _getPrivateKey(X509Certificate2 cert) => CertUtil.GetRsaPrivateKey(cert);
+
+        // Khóa CA đã cấp chứng thư để kiểm chữ ký CRL: chứng thư CA trong CerIssuer, không có thì tải qua AIA caIssuers
+        private static Org.BouncyCastle.Crypto.AsymmetricKeyParameter _getCrlIssuerKey(X509Certificate2 dcert2, Org.BouncyCastle.X509.X509Certificate _objCert)
+        {
+            string _path = wSigner.Library.Publib._getPathCerIssuer(dcert2);
+            if (_path.Length > 0 && File.Exists(_path))
+                return new X509CertificateParser().ReadCertificate(new X509Certificate2(_path).RawData).GetPublicKey();
+            return wSigner.Revocation.OcspClient.FetchIssuerCert(_objCert).GetPublicKey();
+        }
 
         private static byte[] _signHash(RSA rsa, byte[] hash)
         {
@@ -369,7 +394,7 @@ namespace wSigner
                 SignedXml eSignedXml = new SignedXml(Doc);
                 XmlNodeList nodeList = Doc.GetElementsByTagName("Signature");
                
-                if (nodeList.Count <= 0)
+                if (nodeList.Count <= 0 || index >= nodeList.Count)
                 {
                     return false;
                 }
