@@ -88,12 +88,12 @@ namespace IXVILIA.LIB.Export
                 // Students whose group code matches the class, sorted by first name; this order
                 // carries through to their numbers.
                 var _lstStudentGroup = _lstStudent.Where(p => vString._getValueToString(p.C_GROUP_CODE) == vString._getValueToString(_arrLop[i])).OrderBy(p => p.FirstName).ToList();
-                // CHUA_THU keeps students with no remaining invoice. DA_THU uses a join, so a
-                // student with several invoices appears once per invoice in this list.
+                // CHUA_THU keeps students with no remaining invoice. DA_THU keeps students with at
+                // least one remaining invoice, each listed once.
                 if (_trangthaithu == "CHUA_THU")
                 _lstStudentGroup = _lstStudentGroup.Where(a => !_lstInvoice.Select(b => b.C_CUSTOMER_CODE).Contains(a.C_CODE)).ToList() ;
                 else if(_trangthaithu == "DA_THU")
-                    _lstStudentGroup = _lstStudentGroup.Join(_lstInvoice, p => p.C_CODE, w => w.C_CUSTOMER_CODE, (p, w) => p).ToList();
+                    _lstStudentGroup = _lstStudentGroup.Where(a => _lstInvoice.Select(b => b.C_CUSTOMER_CODE).Contains(a.C_CODE)).ToList();
                 // A class with no matching students adds nothing, not even its marker row, so it
                 // gets no subtotal.
                 if (_lstStudentGroup != null && _lstStudentGroup.Count > 0)
