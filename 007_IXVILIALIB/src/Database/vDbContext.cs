@@ -137,7 +137,7 @@ namespace IXVILIA.LIB.Database
         }
     }
 
-    public abstract class vDbContext
+    public abstract class vDbContext : IDisposable
     {
         private readonly objConnectionType _oConnectionType;
         private readonly bool _isFile;
@@ -169,6 +169,9 @@ namespace IXVILIA.LIB.Database
             if (!_dicSet.TryGetValue(typeof(T), out _IDbSet _oSet)) _dicSet[typeof(T)] = _oSet = new vDbSet<T>(this);
             return (vDbSet<T>)_oSet;
         }
+
+        /// <summary>Drops the rows read so far; each set and SaveChanges open and close their own connection.</summary>
+        public void Dispose() { _dicSet.Clear(); }
 
         public int SaveChanges()
         {

@@ -57,7 +57,8 @@ namespace IXVILIA.LIB.Export
             switch(_objSettings._oConnectionType.ConnectionType)
             {
                 case "MySqlServer":
-                    var _mysql_Entities = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (var _mysql_Entities = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
 
                     // The invoice list is in memory, so this join runs in memory: every goods row
                     // is read and matched by key. An invoice with no goods rows contributes
@@ -72,6 +73,7 @@ namespace IXVILIA.LIB.Export
                             TongTien = goods.C_TOTAL_PAYMENT,
                             GhiChu = ""
                         }).ToList();
+                    }
 
                     // Sorting first matters because GroupBy keeps first-seen order, so groups come
                     // out ascending, with a null rate first. For example, rates 10, 0 and -1
@@ -91,7 +93,8 @@ namespace IXVILIA.LIB.Export
                     break;
                 // Same join, ordering and grouping as above, against the SQL Server context.
                 case "SqlServer":
-                    var _mssql_Entities = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (var _mssql_Entities = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
 
                     _lstReturn = _lstInvoice
                         .Join(_mssql_Entities.mssql_t_ihd_goods_relate_invoice,
@@ -103,6 +106,7 @@ namespace IXVILIA.LIB.Export
                             TongTien = goods.C_TOTAL_PAYMENT,
                             GhiChu = ""
                         }).ToList();
+                    }
 
                     _lstReturn = _lstReturn.OrderBy(p => p.Vat).ToList();
 
