@@ -140,7 +140,7 @@ namespace IXVILIA.LIB.Export
                 // Numbers the group 1, 2, 3 in list order by writing C_ORDER onto the shared
                 // InvoiceModel objects; numbering restarts for every group.
                 _lstInvoiceItems.Select(itemUpdate => itemUpdate).ToList().ForEach(p => p.C_ORDER = ++_index);
-                InvoiceModel _invoiceInsert = _lstInvoiceItems.FirstOrDefault();
+                InvoiceModel _invoiceInsert = _lstInvoice.FirstOrDefault(p => p.C_CUSTOMER_TYPE == item.C_CUSTOMER_TYPE);
                 if (_invoiceInsert != null)
                 {
                     // Position of the group's first invoice; inserting there pushes that invoice
@@ -249,7 +249,7 @@ namespace IXVILIA.LIB.Export
                         // One representative per C_CUSTOMER_TYPE among invoices whose number
                         // converts to a positive int; unlike the other builders, the type may be
                         // null or empty here.
-                        _lstInvoiceGroup = (from p in _lstInvoice where NumberUtils._attemptConvertInt(p.C_INVOICE_NUMBER) > 0 group p by p.C_CUSTOMER_TYPE into g select g.First()).ToList();
+                        _lstInvoiceGroup = (from p in _lstInvoice where NumberUtils._attemptConvertInt(p.C_INVOICE_NUMBER) > 0 group p by vString._getValueToString(p.C_CUSTOMER_TYPE) into g select g.First()).ToList();
                         _lstInvoiceGroup.Select(item => item).ToList().ForEach(p =>
                         {
                             _objBaoCaoChiTiet = new objBaoCaoChiTiet();
@@ -331,6 +331,7 @@ namespace IXVILIA.LIB.Export
                                 /*  End add hóa đơn */
                             }
                         });
+                        _mysql_ihoadonEntities.Dispose();
                     }
                     break;
                 case "SqlServer":
@@ -339,7 +340,7 @@ namespace IXVILIA.LIB.Export
                         // Server context. Here the header is added before the catalogues are
                         // loaded, which leaves the row order unchanged.
                         var _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        _lstInvoiceGroup = (from p in _lstInvoice where NumberUtils._attemptConvertInt(p.C_INVOICE_NUMBER) > 0 group p by p.C_CUSTOMER_TYPE into g select g.First()).ToList();
+                        _lstInvoiceGroup = (from p in _lstInvoice where NumberUtils._attemptConvertInt(p.C_INVOICE_NUMBER) > 0 group p by vString._getValueToString(p.C_CUSTOMER_TYPE) into g select g.First()).ToList();
                         _lstInvoiceGroup.Select(item => item).ToList().ForEach(p =>
                         {
                             _objBaoCaoChiTiet = new objBaoCaoChiTiet();
@@ -400,6 +401,7 @@ namespace IXVILIA.LIB.Export
                                 /*  End add hóa đơn */
                             }
                         });
+                        _mssql_ihoadonEntities.Dispose();
                     }
                     break;
             }
@@ -554,7 +556,7 @@ namespace IXVILIA.LIB.Export
             List<objBaoCaoChiTiet> _lst = new List<objBaoCaoChiTiet>();
             // Ordering by FK_USER keeps each seller's invoices together in the list that headers
             // are inserted into.
-            _lstInvoice = (from p in _lstInvoice where vString._getValueToString(p.C_PROCESS_INVOICE_STATUS) != "HD_XOA" && vString._getValueToString(p.C_PROCESS_INVOICE_STATUS) != "HD_BI_THAY_THE" orderby p.FK_USER select p).ToList();
+            _lstInvoice = (from p in _lstInvoice where vString._getValueToString(p.C_PROCESS_INVOICE_STATUS) != "HD_XOA" && vString._getValueToString(p.C_PROCESS_INVOICE_STATUS) != "HD_BI_THAY_THE" orderby p.FK_USER, p.C_INVOICE_NUMBER descending select p).ToList();
             List<InvoiceModel> _lstInvoiceUserDepartment = (from p in _lstInvoice where NumberUtils._attemptConvertInt(p.C_INVOICE_NUMBER) > 0 && vString._getValueToString(p.FK_USER) != "" group p by p.FK_USER into g select g.First()).ToList();
             foreach (InvoiceModel item in _lstInvoiceUserDepartment)
             {
