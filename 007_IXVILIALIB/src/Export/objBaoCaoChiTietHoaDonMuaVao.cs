@@ -152,6 +152,7 @@ namespace IXVILIA.LIB.Export
                                                            TrangThaiHoaDon = invoice.ProcessInvoiceStatusName,
                                                            GhiChuHoaDon = Library.vString._getValueToString(invoice.C_NOTES)                                                                            
                                                        }).ToList();
+                        _dbContext.Dispose();
                         break;
                     }
 
@@ -190,6 +191,7 @@ namespace IXVILIA.LIB.Export
                                                        TrangThaiHoaDon = invoice.ProcessInvoiceStatusName,
                                                        GhiChuHoaDon = Library.vString._getValueToString(invoice.C_NOTES)
                                                    }).ToList();
+                        _dbContext.Dispose();
                         break;
                     }
             }
