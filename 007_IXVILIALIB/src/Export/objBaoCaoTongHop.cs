@@ -183,7 +183,8 @@ namespace IXVILIA.LIB.Export
             {
                 case "MySqlServer":
                     {
-                        var db = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (var db = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
                         //Nếu Khachhang chọn theo nhom, nhomhang đã chọn theo phân loại hang hóa, chứng loại hàng hóa..
                         _lstInvoiceTempt = _lstInvoice.Where(p => NumberUtils._attemptConvertInt(p.C_INVOICE_NUMBER) > 0).GroupBy(p => p.C_CUSTOMER_TYPE).Select(g => g.First()).ToList();
                         // _index is captured by the lambdas below and shared between parent and
@@ -282,13 +283,15 @@ namespace IXVILIA.LIB.Export
                                 });
                             }
                         });
+                        }
                     }
                     break;
                 // Mirrors the MySQL branch against the SQL Server context and tables, with the
                 // same row order and numbering.
                 case "SqlServer":
                     {
-                        var db = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (var db = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
                         _lstInvoiceTempt = _lstInvoice.Where(p => NumberUtils._attemptConvertInt(p.C_INVOICE_NUMBER) > 0).GroupBy(p => p.C_CUSTOMER_TYPE).Select(g => g.First()).ToList();
                         int _indexSQL = 0;
                         _lstInvoiceTempt.Select(item => item).ToList().ForEach(p =>
@@ -299,9 +302,9 @@ namespace IXVILIA.LIB.Export
                             {
                                 objBaoCaoTongHop.TenNhomHang = h;
                             });
-                            // Compares C_CUSTOMER_TYPE values directly, whereas the MySQL branch
-                            // compares them through vString._getValueToString.
-                            objBaoCaoTongHop.SoHoaDonXuatRa = _lstInvoice.Where(w => w.C_CUSTOMER_TYPE == p.C_CUSTOMER_TYPE).ToList().Count;
+                            // Compares C_CUSTOMER_TYPE values through vString._getValueToString,
+                            // as the MySQL branch does.
+                            objBaoCaoTongHop.SoHoaDonXuatRa = _lstInvoice.Where(w => vString._getValueToString(w.C_CUSTOMER_TYPE) == vString._getValueToString(p.C_CUSTOMER_TYPE)).ToList().Count;
                             var _records = _lstInvoice.Where(w => vString._getValueToString(w.C_CUSTOMER_TYPE) == vString._getValueToString(p.C_CUSTOMER_TYPE));
                             if (_records != null && _records.Count() > 0)
                             {
@@ -354,6 +357,7 @@ namespace IXVILIA.LIB.Export
                                 });
                             }
                         });
+                        }
                     }
                     break;
                 default:
@@ -379,7 +383,8 @@ namespace IXVILIA.LIB.Export
             {
                 case "MySqlServer":
                     {
-                        var db = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (var db = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
                         //Nếu Khachhang không chọn theo nhom, nhomhang 
                         _lstInvoiceTempt = _lstInvoice.Where(p => NumberUtils._attemptConvertInt(p.C_INVOICE_NUMBER) > 0).GroupBy(p => p.C_CUSTOMER_TYPE).Select(g => g.First()).ToList();
 
@@ -407,12 +412,14 @@ namespace IXVILIA.LIB.Export
                                     Thang11 = _lstInvoice.Where(p => p.C_INVOICE_DATE.Value.Month == 11 && p.C_CUSTOMER_TYPE == invoice.C_CUSTOMER_TYPE).ToList().Count,
                                     Thang12 = _lstInvoice.Where(p => p.C_INVOICE_DATE.Value.Month == 12 && p.C_CUSTOMER_TYPE == invoice.C_CUSTOMER_TYPE).ToList().Count
                                 }).ToList();
+                        }
                     }
                     // STT is not set inside either branch; it is assigned after the switch.
                     break;
                 case "SqlServer":
                     {
-                        var db = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (var db = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
                         _lstInvoiceTempt = _lstInvoice.Where(p => NumberUtils._attemptConvertInt(p.C_INVOICE_NUMBER) > 0).GroupBy(p => p.C_CUSTOMER_TYPE).Select(g => g.First()).ToList();
                         // The SQL Server branch does no name lookup. TenNhomKhachHang receives the
                         // raw C_CUSTOMER_TYPE value, and every representative produces a row.
@@ -420,7 +427,7 @@ namespace IXVILIA.LIB.Export
                                 select new objBaoCaoTongHop
                                 {
                                     TenNhomKhachHang = invoice.C_CUSTOMER_TYPE,
-                                    SoHoaDonXuatRa = _lstInvoice.Where(p => vString._getValueToString(p.C_CUSTOMER_TYPE) == vString._getValueToString(invoice.C_CUSTOMER_TYPE)).ToList().Count,
+                                    SoHoaDonXuatRa = _lstInvoice.Where(p => p.C_CUSTOMER_TYPE == invoice.C_CUSTOMER_TYPE).ToList().Count,
                                     TongTien = _lstInvoice.Where(p => p.C_CUSTOMER_TYPE == invoice.C_CUSTOMER_TYPE).Sum(p => p.C_TOTAL_PAYMENT),
                                     GhiChu = "",
                                     Thang1 = _lstInvoice.Where(p => p.C_INVOICE_DATE.Value.Month == 1 && p.C_CUSTOMER_TYPE == invoice.C_CUSTOMER_TYPE).ToList().Count,
@@ -436,6 +443,7 @@ namespace IXVILIA.LIB.Export
                                     Thang11 = _lstInvoice.Where(p => p.C_INVOICE_DATE.Value.Month == 11 && p.C_CUSTOMER_TYPE == invoice.C_CUSTOMER_TYPE).ToList().Count,
                                     Thang12 = _lstInvoice.Where(p => p.C_INVOICE_DATE.Value.Month == 12 && p.C_CUSTOMER_TYPE == invoice.C_CUSTOMER_TYPE).ToList().Count
                                 }).ToList();
+                        }
                     }
                     break;
                 default:
