@@ -234,7 +234,8 @@ namespace IXVILIA.LIB.Export {
                         // The join runs only for its side effect, and ToList forces the deferred
                         // join so the assignments happen. Rows with no matching goods record keep
                         // MaKho null.
-                        _lstReturn.Join(_entity.mysql_t_ihd_goods, itemUpdate => itemUpdate.MaHang, goods => goods.C_STORE_CODE, (itemUpdate, goods) => itemUpdate.MaKho = goods != null ? Library.vString._getValueToString(goods.C_STORE_CODE) : "").ToList();
+                        _lstReturn.Join(_entity.mysql_t_ihd_goods, itemUpdate => itemUpdate.MaHang, goods => goods.C_GOODS_CODE, (itemUpdate, goods) => itemUpdate.MaKho = goods != null ? Library.vString._getValueToString(goods.C_STORE_CODE) : "").ToList();
+                        _entity.Dispose();
                         break;
                     }
                 case "SqlServer": {
@@ -287,7 +288,8 @@ namespace IXVILIA.LIB.Export {
                         }).ToList();
                         // Same side-effect join as the MySQL branch: ToList runs it so MaKho is
                         // assigned on matched rows.
-                        _lstReturn.Join(_entity.mssql_t_ihd_goods, itemUpdate => itemUpdate.MaHang, goods => goods.C_STORE_CODE, (itemUpdate, goods) => itemUpdate.MaKho = goods != null ? Library.vString._getValueToString(goods.C_STORE_CODE) : "").ToList();
+                        _lstReturn.Join(_entity.mssql_t_ihd_goods, itemUpdate => itemUpdate.MaHang, goods => goods.C_GOODS_CODE, (itemUpdate, goods) => itemUpdate.MaKho = goods != null ? Library.vString._getValueToString(goods.C_STORE_CODE) : "").ToList();
+                        _entity.Dispose();
                         break;
                     }
             }
@@ -423,6 +425,7 @@ namespace IXVILIA.LIB.Export {
                             item.TrangThaiHoaDon = invoice.adjustment_type;
                             return item;
                         }).ToList();
+                        _entity.Dispose();
                         break;
                     }
                 case "SqlServer": {
@@ -437,6 +440,7 @@ namespace IXVILIA.LIB.Export {
                             item.TrangThaiHoaDon = invoice.adjustment_type;
                             return item;
                         }).ToList();
+                        _entity.Dispose();
                         break;
                     }
             }
