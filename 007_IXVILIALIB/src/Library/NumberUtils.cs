@@ -203,7 +203,7 @@ namespace IXVILIA.LIB.Library
                 return Math.Round(d, decimals, MidpointRounding.AwayFromZero);
 
             decimal multpl = (decimal)Math.Pow(10, -decimals);
-            return decimal.Round(d / multpl, 0) * multpl;
+            return decimal.Round(d / multpl, 0, MidpointRounding.AwayFromZero) * multpl;
         }
     }
 }
