@@ -1125,11 +1125,12 @@ namespace IXVILIA.LIB.Library
                     HttpWebRequest WebReq = (HttpWebRequest)WebRequest.Create(@"http://www.google.com");
                     WebReq.Timeout = 5000;
                     WebReq.Credentials = CredentialCache.DefaultNetworkCredentials;
-                    HttpWebResponse WebResp = (HttpWebResponse)WebReq.GetResponse();
-
-                    if (WebResp.StatusCode == HttpStatusCode.OK)
-                        return true;
-                    return false;
+                    using (HttpWebResponse WebResp = (HttpWebResponse)WebReq.GetResponse())
+                    {
+                        if (WebResp.StatusCode == HttpStatusCode.OK)
+                            return true;
+                        return false;
+                    }
                 }
                 catch
                 {
@@ -1258,7 +1259,7 @@ namespace IXVILIA.LIB.Library
                     // unit name.
                     if (FilePathSigner.ToLower().Contains(".pdf"))
                         DocSigner.AddImageToHeader(FilePathSigner, OutPutPDFFile, SignImage, "Ký bởi: " + vString._getValueToString(_unitName).ToUpper());
-                    if (FilePathSigner.ToLower().Contains(".pdf") || FilePathSigner.ToLower().Contains(".docx") || FilePathSigner.ToLower().Contains(".xlsx"))
+                    if ((FilePathSigner.ToLower().Contains(".pdf") || FilePathSigner.ToLower().Contains(".docx") || FilePathSigner.ToLower().Contains(".xlsx")) && File.Exists(OutPutPDFFile))
                     {
                         // The original is deleted before the move because File.Move fails when the
                         // destination exists.
@@ -1736,17 +1737,16 @@ namespace IXVILIA.LIB.Library
                         // A name already present in the stored value keeps its stored entry with
                         // the number replaced by the new one; a name not yet stored is added as
                         // given and marks a change.
-                        if (vString._getValueToString(_oConfig.C_VALUE).Contains(_str.Split('-')[0]))
+                        if (vString._getValueToString(_oConfig.C_VALUE).Split(';').Any(p => p.Split('-')[0] == _str.Split('-')[0]))
                         {
                             string[] _oArray = new string[0];
                             _oArray = vString._getValueToString(_oConfig.C_VALUE).Split(';');
                             _oArray = _oArray.Where(p => p != "").ToArray();
                             string _strCurrent = _oArray.Where(p => p.Split('-')[0] == _str.Split('-')[0]).FirstOrDefault();
-                            _strCurrent = _strCurrent.Replace(_strCurrent.Split('-')[1], NumberUtils._attemptConvertInt(_str.Split('-')[1]).ToString());
-                            arr.Add(_strCurrent);
-
                             if (NumberUtils._attemptConvertInt(_strCurrent.Split('-')[1]) != NumberUtils._attemptConvertInt(_str.Split('-')[1]))
                                 _is = true;
+                            _strCurrent = _strCurrent.Replace(_strCurrent.Split('-')[1], NumberUtils._attemptConvertInt(_str.Split('-')[1]).ToString());
+                            arr.Add(_strCurrent);
                         }
                         else
                         {
@@ -1904,10 +1904,10 @@ namespace IXVILIA.LIB.Library
 
         public static long _getSizeFile(string xmlOut)
         {
-            // ASCII encoding gives one byte per character, so the result equals the string length.
+            // UTF-8 encoding counts the bytes each character takes, including non-ASCII characters.
             long _fileSize = 0;
             string stringWithNumbers = xmlOut;
-            byte[] binaryArray = System.Text.Encoding.ASCII.GetBytes(stringWithNumbers);
+            byte[] binaryArray = System.Text.Encoding.UTF8.GetBytes(stringWithNumbers);
             _fileSize = binaryArray.Length;
             return _fileSize;
         }
@@ -2218,7 +2218,8 @@ namespace IXVILIA.LIB.Library
                     break;
             }
             // The watermark file is loaded from PathImage again for every page.
-            System.Drawing.Image backgroundImage = System.Drawing.Image.FromFile(imagePath);
+            using (System.Drawing.Image backgroundImage = System.Drawing.Image.FromFile(imagePath))
+            {
 
             // create an image element with the same size as the PDF page      
             if (backgroundImage != null && isMauVeMayBayTH == false)
@@ -2228,6 +2229,7 @@ namespace IXVILIA.LIB.Library
                 backgroundImageElement.KeepAspectRatio = true;
                 backgroundImageElement.EnlargeEnabled = true;
                 pdfPage.AddElement(backgroundImageElement);
+            }
             }
         }
 
@@ -2451,7 +2453,7 @@ namespace IXVILIA.LIB.Library
                     Org.BouncyCastle.X509.X509Certificate bcUserCert = (Org.BouncyCastle.X509.X509Certificate)bcParser.ReadCertificate(UserCer.RawData);
 
                     List<string> arrUrlOcsp = _getAuthorityInformationAccessOcspUrl(bcUserCert);
-                    if (arrUrlOcsp.Count == 0)
+                    if (arrUrlOcsp == null || arrUrlOcsp.Count == 0)
                     {
                         // Không lấy được địa chỉ OCSP trong chứng thư
                         return 8;
@@ -2690,7 +2692,8 @@ namespace IXVILIA.LIB.Library
                 return null;
             }
 
-            byte[] bytes = cert.GetExtensionValue(new DerObjectIdentifier(oid)).GetOctets();
+            Asn1OctetString extValue = cert.GetExtensionValue(new DerObjectIdentifier(oid));
+            byte[] bytes = extValue == null ? null : extValue.GetOctets();
             if (bytes == null)
             {
                 return null;
