@@ -1,6 +1,6 @@
 /*
  * Extends WebClient so that every request it creates is given this client's Timeout value, in
- * milliseconds, before it is sent.
+ * milliseconds, before it is sent, unless that value is left at 0.
  */
 using System;
 using System.Net;
@@ -10,13 +10,14 @@ namespace IXVILIA.LIB.Library
     public class WebClientEx : WebClient
     {
         /// <summary>
-        /// Left unset, this stays 0, and that 0 is passed to every request.
+        /// Left unset, this stays 0, and each request keeps its own default timeout.
         /// </summary>
         public int Timeout { get; set; }
         protected override WebRequest GetWebRequest(Uri address)
         {
             var request = base.GetWebRequest(address);
-            request.Timeout = Timeout;
+            if (Timeout != 0)
+                request.Timeout = Timeout;
             return request;
         }
     }
