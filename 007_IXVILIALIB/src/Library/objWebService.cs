@@ -30,8 +30,8 @@ namespace IXVILIA.LIB.Library
             string proxyUrl = "";
             string domain = "";
             int port = 0;
-            string proxyUsername = (oSettings._oProxyClient.UserName != null) ? oSettings._oProxyClient.UserName : "";
-            string proxyPassword = (oSettings._oProxyClient.Pass != null) ? oSettings._oProxyClient.Pass : "";
+            string proxyUsername = (oSettings._oProxyClient != null && oSettings._oProxyClient.UserName != null) ? oSettings._oProxyClient.UserName : "";
+            string proxyPassword = (oSettings._oProxyClient != null && oSettings._oProxyClient.Pass != null) ? oSettings._oProxyClient.Pass : "";
             // For https addresses a server certificate callback is added to the process-wide
             // ServicePointManager; each Login adds it once more, and each Logout removes one
             // instance.
