@@ -37,7 +37,7 @@ namespace IXVILIA.LIB.Library
                         }
                         // If data or user_info is missing, PK_USER is set to an empty string.
                         _oUserModel.PK_USER = _pkUser;
-                        _oUserModel.C_NAME = vString._getValueToString(objInfo["data"]["user_info"]["name"]);
+                        _oUserModel.C_NAME = (objInfo["data"] != null && objInfo["data"]["user_info"] != null) ? vString._getValueToString(objInfo["data"]["user_info"]["name"]) : "";
                         if (objInfo["data"] != null && objInfo["data"]["jwt_token"] != null)
                         {
                             // The token goes into C_NOTE. If the reply has none, C_NOTE keeps its
