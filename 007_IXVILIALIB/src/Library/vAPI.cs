@@ -20,6 +20,8 @@ namespace IXVILIA.LIB.Library
 {
     public partial class vAPI
     {
+        private static string _sTokenNoDb = "";
+
         public static Boolean _checkStatusLogin(objSettings _oProxyClient, objServerConfig oServerConfigAPI, string TransactionCode, string PassSend, ref string Token, ref string Status, ref string Message)
         {
             return false;
@@ -38,7 +40,8 @@ namespace IXVILIA.LIB.Library
             ConfigModel row = new ConfigModel();
             // There are three sources: a database connection with a name reads the stored row, a
             // connection without a name gives null so a fresh row is built below, and no
-            // connection wraps the in-memory jwt_token.
+            // connection uses the in-memory value kept for the current jwt_token, or the bare
+            // jwt_token when this method did not sign it in.
             if (_objSettings._oConnectionType != null && _objSettings._oConnectionType.IsConnectionSuccess)
             {
                 if (_objSettings._oConnectionType.DataBaseName != null)
@@ -50,7 +53,7 @@ namespace IXVILIA.LIB.Library
             
             }
             else
-                row = new ConfigModel { C_VALUE =  _objSettings.jwt_token };
+                row = new ConfigModel { C_VALUE = (_sTokenNoDb.StartsWith(_objSettings.jwt_token + ";") ? _sTokenNoDb : _objSettings.jwt_token) };
             // Records whether the token row came from storage; the flag is passed on to
             // ConfigModel._update when the row is saved.
             bool isHasRowSave = true;
@@ -129,7 +132,7 @@ namespace IXVILIA.LIB.Library
                         // "0123456789-001": ten characters, a dash, then the last three.
                         if (mst_register.Length > 10 && mst_register.Length <= 13)
                         {
-                            mst_register = mst_register.Substring(0, 10) + "-" + mst_register.Substring(10, 3);
+                            mst_register = mst_register.Substring(0, 10) + "-" + mst_register.Substring(10);
                         }
                         var _login = new { tax_code = mst_register, username = "superadmin", password = "<SERVICE_PASSWORD>" };
                         var json_login = JsonConvert.SerializeObject(_login);
@@ -162,9 +165,11 @@ namespace IXVILIA.LIB.Library
                                 row.C_VALUE = _objSettings.jwt_token + ";" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
                             }
                             // Nothing is persisted without a named, connected database. In that
-                            // case the token lives only in _objSettings.jwt_token.
+                            // case the token and its time are kept only in memory.
                             if (_objSettings._oConnectionType != null && _objSettings._oConnectionType.IsConnectionSuccess && _objSettings._oConnectionType.DataBaseName != null)
                                 ConfigModel._update(_objSettings, row, isHasRowSave);
+                            else
+                                _sTokenNoDb = vString._getValueToString(row.C_VALUE);
                             if (_objSettings._oConnectionType != null && _objSettings._oConnectionType.IsConnectionSuccess && _objSettings._oConnectionType.DataBaseName != null)
                             {
                                 //Luu nhung thong tin trong config de tham chieu sang moi truong gui ve (Mobi, PM, ERP,...)
