@@ -46,6 +46,9 @@ namespace IXVILIA.LIB.Library
         /// constructor sets it, so footers of the invoice-list view format with the empty string.
         /// </summary>
         public String _specificCulture = "";
+        private static readonly Font _fontBold = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+        private static readonly Font _fontRegular = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+        private static readonly Font _fontStrikeout = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Strikeout, GraphicsUnit.Point, ((byte)(0)));
         /// <summary>
         /// Invoice-list constructor: events are wired first, and then, only when a GridViewModel is
         /// supplied whose C_STATUS is "HOAT_DONG", the configurable bands are rebuilt.
@@ -160,7 +163,7 @@ namespace IXVILIA.LIB.Library
                 // at x=40 with widths 80 and 120 gives a 200-pixel text area starting at x=40.
                 Rectangle bound1 = ((DevExpress.XtraGrid.Views.Grid.ViewInfo.GridViewInfo)view.GetViewInfo()).ColumnsInfo[1].Bounds;
                 Rectangle bound2 = ((DevExpress.XtraGrid.Views.Grid.ViewInfo.GridViewInfo)view.GetViewInfo()).ColumnsInfo[3].Bounds;
-                e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+                e.Appearance.Font = _fontBold;
                 e.Info.Bounds = new Rectangle(bound1.Left, textRect.Top, bound1.Width + bound2.Width, textRect.Height);
                 e.Appearance.DrawString(e.Cache, e.Info.DisplayText, e.Info.Bounds);
                 ControlPaint.DrawBorder(e.Graphics, textRect, Color.FromArgb(217, 218, 224), ButtonBorderStyle.None);
@@ -283,7 +286,7 @@ namespace IXVILIA.LIB.Library
                         // letting the label run into the next column.
                         Rectangle bound1 = ((DevExpress.XtraGrid.Views.Grid.ViewInfo.GridViewInfo)view.GetViewInfo()).ColumnsInfo[iCot].Bounds;
                         Rectangle bound2 = ((DevExpress.XtraGrid.Views.Grid.ViewInfo.GridViewInfo)view.GetViewInfo()).ColumnsInfo[iCot].Bounds;
-                        e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+                        e.Appearance.Font = _fontBold;
                         e.Info.Bounds = new Rectangle(bound1.Left + 10, textRect.Top, bound1.Width + bound2.Width, textRect.Height);
                         e.Appearance.DrawString(e.Cache, e.Info.DisplayText, e.Info.Bounds);
                         ControlPaint.DrawBorder(e.Graphics, textRect, Color.FromArgb(217, 218, 224), ButtonBorderStyle.None);
@@ -339,7 +342,7 @@ namespace IXVILIA.LIB.Library
                         e.Appearance.ForeColor = Color.Blue;
                         Rectangle bound1 = ((DevExpress.XtraGrid.Views.Grid.ViewInfo.GridViewInfo)view.GetViewInfo()).ColumnsInfo[iCot].Bounds;
                         Rectangle bound2 = ((DevExpress.XtraGrid.Views.Grid.ViewInfo.GridViewInfo)view.GetViewInfo()).ColumnsInfo[iCotStatus].Bounds;
-                        e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+                        e.Appearance.Font = _fontBold;
                         e.Info.Bounds = new Rectangle(bound1.Left + 10, textRect.Top, bound1.Width + bound2.Width, textRect.Height);
                         e.Appearance.DrawString(e.Cache, e.Info.DisplayText, e.Info.Bounds);
                         ControlPaint.DrawBorder(e.Graphics, textRect, Color.FromArgb(217, 218, 224), ButtonBorderStyle.None);
@@ -356,7 +359,7 @@ namespace IXVILIA.LIB.Library
                         e.Appearance.ForeColor = Color.Blue;
                         Rectangle bound1 = ((DevExpress.XtraGrid.Views.Grid.ViewInfo.GridViewInfo)view.GetViewInfo()).ColumnsInfo[iCot].Bounds;
                         Rectangle bound2 = ((DevExpress.XtraGrid.Views.Grid.ViewInfo.GridViewInfo)view.GetViewInfo()).ColumnsInfo[iCot].Bounds;
-                        e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+                        e.Appearance.Font = _fontBold;
                         // Text starts 100 pixels before the column's right edge; for example, a
                         // column spanning x=200 to x=500 places the label at x=400, and the box is
                         // twice the column's width, so it extends into the next column.
@@ -473,7 +476,7 @@ namespace IXVILIA.LIB.Library
                 e.Info.DisplayText = Publib._IsDecimal(_totalMoney) ? ConvertObject._convertDecimalToStringN(_specificCulture, _totalMoney, _soPhanLeTinh) : ConvertObject._convertDecimalToStringN(_specificCulture, _totalMoney, vChargeMoney._lamTronTien);
                 // The border is drawn with the unshrunk bounds before the text rectangle is inset.
                 ControlPaint.DrawBorder(e.Graphics, r, Color.FromArgb(217, 218, 224), ButtonBorderStyle.Dashed);
-                e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+                e.Appearance.Font = _fontBold;
                 // Two insets keep the text clear of the border: for example, (0,0,100,20) becomes
                 // (1,1,98,18) and then (3,1,94,18).
                 r.Inflate(-1, -1);
@@ -514,7 +517,7 @@ namespace IXVILIA.LIB.Library
                 Rectangle bound1 = ((DevExpress.XtraGrid.Views.Grid.ViewInfo.GridViewInfo)view.GetViewInfo()).ColumnsInfo[iColStt].Bounds;
                 Rectangle bound2 = ((DevExpress.XtraGrid.Views.Grid.ViewInfo.GridViewInfo)view.GetViewInfo()).ColumnsInfo[iColGoodName].Bounds;
                 e.Appearance.ForeColor = Color.Blue;
-                e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+                e.Appearance.Font = _fontBold;
                 // The hint box starts 10 pixels into the C_STT column and covers both columns plus
                 // 100 extra pixels; for example, widths 40 and 200 give a 340-pixel box.
                 e.Info.Bounds = new Rectangle(bound1.Left + 10, textRect.Top, bound1.Width + bound2.Width + 100, textRect.Height);
@@ -629,7 +632,7 @@ namespace IXVILIA.LIB.Library
                         e.Info.DisplayText = ConvertObject._convertDecimalToStringN(_specificCulture, _totalMoney, _soPhanLeTinhSoLuong);
                 }
                 ControlPaint.DrawBorder(e.Graphics, r, Color.FromArgb(217, 218, 224), ButtonBorderStyle.Dashed);
-                e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+                e.Appearance.Font = _fontBold;
                 r.Inflate(-1, -1);
                 r.Inflate(-2, 0);
                 e.Appearance.DrawString(e.Cache, e.Info.DisplayText, r);
@@ -648,6 +651,7 @@ namespace IXVILIA.LIB.Library
         {
             LinearGradientBrush brush_linear = new LinearGradientBrush(e.Bounds, Color.White, Color.White, 90F);
             e.Graphics.FillRectangle(brush_linear, e.Bounds);
+            brush_linear.Dispose();
             Rectangle r = e.Bounds;
             ControlPaint.DrawBorder(e.Graphics, r, Color.FromArgb(217, 218, 224), ButtonBorderStyle.Solid);
             e.Handled = true;
@@ -684,23 +688,23 @@ namespace IXVILIA.LIB.Library
                         if (_status == "CHUA_DONG_BO")
                         {
                             e.Appearance.ForeColor = System.Drawing.Color.FromArgb(250, 206, 156);
-                            e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+                            e.Appearance.Font = _fontBold;
                         }
                         else if (_status == "DA_DONG_BO")
                         {
                             e.Appearance.ForeColor = System.Drawing.Color.FromArgb(19, 119, 210);
-                            e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+                            e.Appearance.Font = _fontBold;
                         }
                         else if (_status == "DANG_DONG_BO")
                         {
                             e.Appearance.ForeColor = System.Drawing.Color.FromArgb(0, 192, 0);
-                            e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+                            e.Appearance.Font = _fontBold;
 
                         }
                         else
                         {
                             e.Appearance.ForeColor = System.Drawing.Color.FromArgb(197, 0, 35);
-                            e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+                            e.Appearance.Font = _fontBold;
 
                         }
 
@@ -776,7 +780,7 @@ namespace IXVILIA.LIB.Library
                         // applies to that text as well.
                         if (e.Column.FieldName == "CustomerNameDisplay" && _status == "GIU_SO")
                         {
-                            e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+                            e.Appearance.Font = _fontBold;
                         }
                     }
                 }
@@ -796,10 +800,10 @@ namespace IXVILIA.LIB.Library
             string _status = View.GetRowCellValue(e.RowHandle, "C_STATUS") == null ? "" : View.GetRowCellValue(e.RowHandle, "C_STATUS").ToString();
             if (_processInvoiceStatus == "HD_XOA" || _processInvoiceStatus == "HD_BI_THAY_THE")
             {
-                e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Strikeout, GraphicsUnit.Point, ((byte)(0)));
+                e.Appearance.Font = _fontStrikeout;
             }
             else
-                e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+                e.Appearance.Font = _fontRegular;
         }
 
         /// <summary>
@@ -874,7 +878,7 @@ namespace IXVILIA.LIB.Library
                     _hit.Band.MinWidth = 10;
                     for (int i = 0; i < _bandedGridView.Bands.Count; i++)
                     {
-                        if (_bandedGridView.Bands[i].Name == _hit.Band.Name && _bandedGridView.Bands[i].Name != "gridBandChon")
+                        if (_bandedGridView.Bands[i].Name == _hit.Band.Name && _bandedGridView.Bands[i].Name != "gridBandChon" && _bandedGridView.Bands[i].Columns.Count > 0)
                         {
                             if (_bandedGridView.Bands[i].Columns[0].SortOrder == DevExpress.Data.ColumnSortOrder.Ascending)
                                 _bandedGridView.Bands[i].Columns[0].SortOrder = DevExpress.Data.ColumnSortOrder.Descending;
@@ -1080,9 +1084,10 @@ namespace IXVILIA.LIB.Library
                 }
                 // The alignment entry is stored as an integer and cast straight to HorzAlignment,
                 // so the stored number must be a value of that enum.
-                int _align = NumberUtils._attemptConvertInt(_getPropertiesBand(_obj.C_PROPERTIES, "AppearanceCell.TextOptions.HAlignment"));
+                String _alignValue = _getPropertiesBand(_obj.C_PROPERTIES, "AppearanceCell.TextOptions.HAlignment");
+                int _align = NumberUtils._attemptConvertInt(_alignValue);
 
-                if (vString._getValueToString(_align) != "")
+                if (vString._getValueToString(_alignValue) != "")
                 {
                     bandedGridViewColumn.AppearanceCell.TextOptions.HAlignment = (DevExpress.Utils.HorzAlignment)_align;
                 }
