@@ -60,6 +60,9 @@ namespace IXVILIA.LIB.Library
         /// constructor assigns it.
         /// </summary>
         public string _specificCulture = "";
+        private static readonly Font _fontBold = new Font("Microsoft Sans Serif", 9.75f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+        private static readonly Font _fontRegular = new Font("Microsoft Sans Serif", 9.75f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
+        private static readonly Font _fontStrikeout = new Font("Microsoft Sans Serif", 9.75f, System.Drawing.FontStyle.Strikeout, System.Drawing.GraphicsUnit.Point, 0);
         public vBandedGridViewBuy(BandedGridView bandedGridView, objSettings objSettings, UnitModel oUnitModel, GridViewModel oGridViewModel)
         {
             this._bandedGridView = bandedGridView;
@@ -153,7 +156,7 @@ namespace IXVILIA.LIB.Library
                 string display = e.Info.DisplayText;
                 Rectangle firstCellBounds = ((DevExpress.XtraGrid.Views.Grid.ViewInfo.GridViewInfo)(_gridView.GetViewInfo())).ColumnsInfo[1].Bounds;
                 Rectangle thirdCellBounds = ((DevExpress.XtraGrid.Views.Grid.ViewInfo.GridViewInfo)(_gridView.GetViewInfo())).ColumnsInfo[3].Bounds;
-                e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+                e.Appearance.Font = _fontBold;
                 // The label starts at column 1's left edge and is as wide as columns 1 and 3
                 // together; e.g. column 1 at x=40 and 60 wide with column 3 80 wide gives a
                 // rectangle from x=40, 140 wide.
@@ -203,7 +206,7 @@ namespace IXVILIA.LIB.Library
                 // count.
                 e.Info.DisplayText = Publib._IsDecimal(_total) ? ConvertObject._convertDecimalToStringN(_specificCulture, _total, _numberDecimal) : ConvertObject._convertDecimalToStringN(_specificCulture, _total, vChargeMoney._lamTronTien);
                 ControlPaint.DrawBorder(e.Graphics, bounds, Color.FromArgb(217, 218, 224), ButtonBorderStyle.Dashed);
-                e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+                e.Appearance.Font = _fontBold;
                 // The two insets shrink the text area by 3 pixels on each side and 1 pixel top and
                 // bottom; a 100×20 cell leaves 94×18 for the text.
                 bounds.Inflate(-1, -1);
@@ -243,7 +246,7 @@ namespace IXVILIA.LIB.Library
                 Rectangle secondCellBounds = ((GridViewInfo)(_gridView.GetViewInfo())).ColumnsInfo[_sttVisibleIndex].Bounds;
                 Rectangle thirdCellBounds = ((GridViewInfo)(_gridView.GetViewInfo())).ColumnsInfo[_ghiChuVisibleIndex].Bounds;
                 e.Appearance.ForeColor = System.Drawing.Color.Blue;
-                e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+                e.Appearance.Font = _fontBold;
                 // The hint starts 10 pixels inside C_STT and runs across both columns plus 100
                 // pixels; e.g. C_STT at x=0 and 40 wide with C_GOODS_NAME 200 wide gives x=10 and
                 // 340 wide.
@@ -338,7 +341,7 @@ namespace IXVILIA.LIB.Library
                         e.Info.DisplayText = ConvertObject._convertDecimalToStringN(_specificCulture, _total, _soLuongNumberDecimal);
                 }
                 ControlPaint.DrawBorder(e.Graphics, bounds, Color.FromArgb(217, 218, 224), ButtonBorderStyle.Dashed);
-                e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+                e.Appearance.Font = _fontBold;
                 bounds.Inflate(-1, -1);
                 bounds.Inflate(-2, 0);
                 e.Appearance.DrawString(e.Cache, e.Info.DisplayText, bounds);
@@ -354,8 +357,8 @@ namespace IXVILIA.LIB.Library
         /// </summary>
         public static void bandedGridView_CustomDrawFooter(object sender, RowObjectCustomDrawEventArgs e)
         {
-            Brush brush = new LinearGradientBrush(e.Bounds, Color.White, Color.White, 90);
-            e.Graphics.FillRectangle(brush, e.Bounds);
+            using (Brush brush = new LinearGradientBrush(e.Bounds, Color.White, Color.White, 90))
+                e.Graphics.FillRectangle(brush, e.Bounds);
             Rectangle t = e.Bounds;
             ControlPaint.DrawBorder(e.Graphics, t, Color.FromArgb(217, 218, 224), ButtonBorderStyle.Solid);
             e.Handled = true;
@@ -387,22 +390,22 @@ namespace IXVILIA.LIB.Library
                     if (_value == "CHUA_DONG_BO")
                     {
                         e.Appearance.ForeColor = ColorTranslator.FromHtml("#FACE9C");
-                        e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+                        e.Appearance.Font = _fontBold;
                     }
                     else if (_value == "DA_DONG_BO")
                     {
                         e.Appearance.ForeColor = ColorTranslator.FromHtml("#1377d2");
-                        e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+                        e.Appearance.Font = _fontBold;
                     }
                     else if (_value == "DANG_DONG_BO")
                     {
                         e.Appearance.ForeColor = System.Drawing.Color.FromArgb(0, 192, 0);
-                        e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+                        e.Appearance.Font = _fontBold;
                     }
                     else
                     {
                         e.Appearance.ForeColor = System.Drawing.Color.FromArgb(197, 0, 35);
-                        e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+                        e.Appearance.Font = _fontBold;
                     }
 
                 }
@@ -460,7 +463,7 @@ namespace IXVILIA.LIB.Library
                     // bandedGridView_CustomColumnDisplayText fills with placeholder text when it
                     // is empty.
                     if (e.Column.FieldName == "CustomerNameDisplay" &&_status=="GIU_SO")
-                    { e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0); 
+                    { e.Appearance.Font = _fontBold; 
                     }
                 }
             }
@@ -482,10 +485,10 @@ namespace IXVILIA.LIB.Library
             string _Cstatus = _gridView.GetRowCellValue(e.RowHandle, "C_STATUS") != null ? _gridView.GetRowCellValue(e.RowHandle, "C_STATUS").ToString() : "";
             if (_status== "HD_XOA" || _status == "HD_BI_THAY_THE") 
             {
-                e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75f, System.Drawing.FontStyle.Strikeout, System.Drawing.GraphicsUnit.Point, 0);
+                e.Appearance.Font = _fontStrikeout;
             }
             else
-                e.Appearance.Font = new Font("Microsoft Sans Serif", 9.75f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
+                e.Appearance.Font = _fontRegular;
 
         }
 
@@ -567,10 +570,8 @@ namespace IXVILIA.LIB.Library
                     {
                         // gridBandChon never matches here, so clicking it clears its sort along
                         // with all the others.
-                        if (_bandedGridView.Bands[i].Name == hitInfo.Band.Name && _bandedGridView.Bands[i].Name != "gridBandChon")
+                        if (_bandedGridView.Bands[i].Name == hitInfo.Band.Name && _bandedGridView.Bands[i].Name != "gridBandChon" && _bandedGridView.Bands[i].Columns.Count > 0)
                         {
-                            // Columns[0] is read here without a count check; a clicked band with
-                            // no columns throws, and the error is shown through _showError.
                             if (_bandedGridView.Bands[i].Columns[0].SortOrder == ColumnSortOrder.Ascending)
                                 _bandedGridView.Bands[i].Columns[0].SortOrder = ColumnSortOrder.Descending;
                             else
