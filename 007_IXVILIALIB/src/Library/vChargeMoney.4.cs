@@ -78,10 +78,10 @@ namespace IXVILIA.LIB.Library
                             if (vString._getValueToString(p.C_MONEY_TYPE)!="" && vString._getValueToString(p.C_MONEY_TYPE) != "VND" && _objSettings._oSystemPara.IsMoneyCurrency == true)
                                 p.C_PRICE = NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_PRICE_NTE) * NumberUtils._attemptConvertDecimal(p.C_EXCHANG_RATE_INVOICE), _dongiaformat);
 
-                            // This value is only stored for display and uses the line-total
+                            // This value is only stored for display and uses the unit-price
                             // digits. Example: price 2000 with a 10% discount gives 1800. Money
                             // below still uses the undiscounted price.
-                            decimal _price = NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_PRICE) * (100 - _C_DISCOUNT) / 100, _thanhtienformat);
+                            decimal _price = NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_PRICE) * (100 - _C_DISCOUNT) / 100, _dongiaformat);
                             p.C_PRICE_AFTER_DISCOUNT = _price;
 
                             // Money is quantity times the undiscounted price. Example: 60 × 2000 =

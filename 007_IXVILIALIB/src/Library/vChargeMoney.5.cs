@@ -60,7 +60,7 @@ namespace IXVILIA.LIB.Library
                     // discount rate and a price exist. For example, price 200 at rate 10 gives 200
                     // × 90 / 100 = 180.
                     if (_tyleCK != null && p.C_PRICE != null)
-                        _thanhtien = NumberUtils.Round((NumberUtils._attemptConvertDecimal(p.C_PRICE) * (100 - NumberUtils._attemptConvertDecimal(_tyleCK))) / 100, _thanhtienformat);
+                        _thanhtien = NumberUtils.Round((NumberUtils._attemptConvertDecimal(p.C_PRICE) * (100 - NumberUtils._attemptConvertDecimal(_tyleCK))) / 100, _DON_GIAformat);
 
                     if (p.C_PRICE != null)
                     {
@@ -91,13 +91,12 @@ namespace IXVILIA.LIB.Library
                             _thueVAT = NumberUtils.Round((NumberUtils._attemptConvertDecimal(_thanhtienBeforeCK) * NumberUtils._attemptConvertDecimal(_VAT)) / 100, _tienthueformat);
                     }
 
-                    // The total starts from the line's C_MONEY as it stood before this pass,
-                    // because C_MONEY is replaced with the new amount only further down.
+                    // The total starts from the amount computed above in this pass.
                     if (_thanhtienBeforeCK != null)
-                        _tongtien = NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _tongtienformat);
+                        _tongtien = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_thanhtienBeforeCK), _tongtienformat);
 
                     // Tax is added before the discount is subtracted, and the total is rounded
-                    // after each step. With a stored 600, that gives 600 + 54 = 654, then 654 − 60
+                    // after each step. With an amount of 600, that gives 600 + 54 = 654, then 654 − 60
                     // = 594.
                     if (_thueVAT != null)
                         _tongtien = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_tongtien) + NumberUtils._attemptConvertDecimal(_thueVAT), _tongtienformat);
