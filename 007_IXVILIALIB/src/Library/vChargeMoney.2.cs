@@ -362,12 +362,11 @@ namespace IXVILIA.LIB.Library
                                     _totalMoneyVat5WithDisCount = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_totalMoneyVat5WithDisCount), _tienthueformat) + (NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat) - NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_DISCOUNT), _tienchietkhauformat));
                             }
 
-                            // The 10% discount base repeats the 5% step, but rounds its running
-                            // total with the line-money format.
+                            // The 10% discount base repeats the 5% step.
                             if (p.C_VAT == MyConstant._vat10)
                             {
                                 if (p.C_MONEY != null || p.C_TOTAL_DISCOUNT != null)
-                                    _totalMoneyVat10WithDisCount = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_totalMoneyVat10WithDisCount), _thanhtienformat) + (NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat) - NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_DISCOUNT), _tienchietkhauformat));
+                                    _totalMoneyVat10WithDisCount = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_totalMoneyVat10WithDisCount), _tienthueformat) + (NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat) - NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_DISCOUNT), _tienchietkhauformat));
                             }
                         });
 

@@ -397,7 +397,7 @@ namespace IXVILIA.LIB.Library
                                 if (p.C_VAT == 10)
                                 {
                                     if (p.C_MONEY != null || p.C_TOTAL_DISCOUNT != null)
-                                        _totalMoneyVat10WithDisCount = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_totalMoneyVat10WithDisCount), _thanhtienformat) + (NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat) - NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_DISCOUNT),_tienchietkhauformat));
+                                        _totalMoneyVat10WithDisCount = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_totalMoneyVat10WithDisCount), _tienthueformat) + (NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat) - NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_DISCOUNT),_tienchietkhauformat));
                                 }
                             });
                         // Tax on 5% discount rows is taken from their net base. For example, a
