@@ -181,6 +181,8 @@ public class vExcell
         // second time below only for searching, so values written here never change where a later
         // Find lands.
         WorkbookDesigner _designer = new WorkbookDesigner();
+        try
+        {
         _designer.Workbook = new Workbook(_pathFileTem);
         // For a null or empty list no rows are written, but the template is still processed and
         // saved to sPathTo.
@@ -246,11 +248,11 @@ public class vExcell
                             // it back, so numbers and dates are stored as typed cell values, not
                             // text.
                             String _strValue = vString._getValueToString((_propInfo.GetValue(item, null) != null) ? _propInfo.GetValue(item, null).ToString() : "");
-                            // Only the listed type names are written. Any Nullable<T> property
-                            // reports its type name as Nullable`1, so it goes through the Int32
-                            // branch whatever T is. Each branch swallows its own errors, so a
+                            // Only the listed type names are written. A Nullable<T> property is
+                            // matched by the name of T, so it takes the branch of its underlying
+                            // type. Each branch swallows its own errors, so a
                             // value that fails to convert leaves its cell as the template had it.
-                            switch (_propInfo.PropertyType.Name)
+                            switch ((Nullable.GetUnderlyingType(_propInfo.PropertyType) ?? _propInfo.PropertyType).Name)
                             {
                                 case "String":
                                     try
@@ -343,12 +345,16 @@ public class vExcell
         // The workbook is saved only after every item is written. An exception before this point
         // leaves no output file.
         _designer.Workbook.Save(sPathTo);
+        }
+        finally
+        {
         try
         {
             SplashScreenManager.CloseForm();
         }
         catch
         {
+        }
         }
         // Opens the saved file through the shell with its associated application.
         if (_isStart)
@@ -441,6 +447,8 @@ public class vExcell
       string _tongtienformat ="";
       Image _imageHD=null;
       Image _imageHDDC=null;
+      MemoryStream _msHD=null;
+      MemoryStream _msHDDC=null;
       DataSet _ds = new DataSet();
      
     
@@ -585,7 +593,7 @@ public class vExcell
 
                 // The stream stays open because a GDI+ Image created from a stream needs that
                 // stream for its whole life, including the Save at the end.
-                MemoryStream _ms = new MemoryStream();
+                MemoryStream _ms = _msHD = new MemoryStream();
                 _oXtraReport.ExportToImage(_ms, _imageExportOptions);
                 _imageHD = System.Drawing.Image.FromStream(_ms);
             }
@@ -598,7 +606,7 @@ public class vExcell
                     PageBorderWidth = 0
                  };
 
-                MemoryStream _ms = new MemoryStream();
+                MemoryStream _ms = _msHDDC = new MemoryStream();
                 _oXtraReportChuyenDoi.ExportToImage(_ms, _imageExportOptions);
                 _imageHDDC = System.Drawing.Image.FromStream(_ms);
             }
@@ -789,6 +797,14 @@ public class vExcell
              if (_imageHDDC != null)
                  _imageHDDC.Save(pathFileName + @"\" + _pathCD);
         }
+        if (_imageHD != null)
+            _imageHD.Dispose();
+        if (_imageHDDC != null)
+            _imageHDDC.Dispose();
+        if (_msHD != null)
+            _msHD.Dispose();
+        if (_msHDDC != null)
+            _msHDDC.Dispose();
        
     }
     /// <summary>
@@ -942,7 +958,7 @@ public class vExcell
             if (_objThueSuat == null)
                 _objThueSuat = new GoodsRelateInvoiceModel();
 
-            decimal _8_tongtien = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == _objThueSuat.C_VAT && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
+            decimal _8_tongtien = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == 8 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
             // Tax is rounded per line before summing. With 0 decimals, two lines of 10.4 give 10 +
             // 10 = 20, not the 21 a rounded sum of 20.8 would give.
             decimal _0_tongtien = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == 0 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
@@ -951,7 +967,7 @@ public class vExcell
 
             // Discount lines are summed the same way, by rate, so they can be subtracted from the
             // regular totals.
-            decimal _8_tongtien_giam = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == _objThueSuat.C_VAT && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
+            decimal _8_tongtien_giam = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == 8 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
             decimal _0_tongtien_giam = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == 0 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
             decimal _5_tongtien_giam = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == 5 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
             decimal _10_tongtien_giam = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == 10 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
@@ -969,8 +985,8 @@ public class vExcell
             _5_tongtien -= _5_tongtien_giam;
             _10_tongtien -= _10_tongtien_giam;
 
-            // The printed tax is the sum of the net 5 and 10 rate amounts only.
-            decimal _tt = _5_tongtien + _10_tongtien;
+            // The printed tax is the sum of the net 5, 8 and 10 rate amounts.
+            decimal _tt = _5_tongtien + _8_tongtien + _10_tongtien;
 
             _tienthue = ConvertObject._convertDecimalDisplayInvoice(_specificCulture, _tt, _tienthueformat);
             // The total payment and its words are taken from the invoice header, not recomputed
