@@ -15,13 +15,14 @@ namespace IXVILIA.LIB.Library
         /// </summary>
         private int _intHide = 0;
         /// <summary>
-        /// Static, so every instance reads the value set by the most recent constructor or by
-        /// _hide.
+        /// Static; holds the value set by the most recent constructor or by _hide.
         /// </summary>
         public static bool IsCloseQuestion = false;
+        private readonly bool _isCloseQuestion;
         public vFormClosing(Form _owner, bool _IsCloseQuestion)
         {
             IsCloseQuestion = _IsCloseQuestion;
+            _isCloseQuestion = _IsCloseQuestion;
             _owner.FormClosing += new FormClosingEventHandler(MessageBoxSucess_FormClosing);
         }
 
@@ -29,14 +30,19 @@ namespace IXVILIA.LIB.Library
         {
             Form _form = (Form)sender;
             if (this._intHide > 0)
+            {
+                // Only the user's close becomes a hide; an application exit or shutdown still
+                // closes the form.
+                e.Cancel = e.CloseReason == CloseReason.UserClosing;
                 _form.Hide();
+            }
             else
             {
                 // Cancelling keeps the form alive, so a declined question leaves the form open and
                 // visible.
                 e.Cancel = true;
 
-                if (IsCloseQuestion)
+                if (_isCloseQuestion)
                 {
                     Message.MessageBoxQuestion msg = new Message.MessageBoxQuestion("Bạn có chắc muốn đóng cửa sổ này không?");
                     vWaiForm._showDialog(_form, msg);
