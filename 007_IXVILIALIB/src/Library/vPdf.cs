@@ -62,6 +62,8 @@ namespace IXVILIA.LIB.Library
                 image.Save(ms, image.RawFormat);
                 byte[] imageBytes = ms.ToArray();
                 string base64String = Convert.ToBase64String(imageBytes);
+                ms.Dispose();
+                image.Dispose();
                 
 
 
@@ -229,14 +231,22 @@ namespace IXVILIA.LIB.Library
                     try
                     {
                         // The unsigned file is replaced by the returned bytes at the same path. If
-                        // this step throws, the error is swallowed and the empty contentFile is
-                        // returned without setting _dataOutError.
+                        // this step throws, _dataOutError is filled and an empty string is
+                        // returned.
+                        string _tmpPath = FilePathSigner + ".tmp";
+                        System.IO.File.WriteAllBytes(_tmpPath, resultProcessData.@return.fileData);
                         System.IO.File.Delete(FilePathSigner);
 
-                        System.IO.File.WriteAllBytes(FilePathSigner, resultProcessData.@return.fileData);
+                        System.IO.File.Move(_tmpPath, FilePathSigner);
                         contentFile = Files._getContentFile(FilePathSigner);
                     }
-                    catch (Exception) { }
+                    catch (Exception)
+                    {
+                        if (_dataOutError == null) _dataOutError = new vAPI.OutputData.dataOutError();
+                        _dataOutError.code = "SIGN_SERVER";
+                        _dataOutError.message = "Lỗi ký file hóa đơn";
+                        return "";
+                    }
                 }
                 else
                 {
@@ -289,10 +299,10 @@ namespace IXVILIA.LIB.Library
                 string pathMau = _strPathPdfExport;
 
                 Aspose.Words.Document doc = new Aspose.Words.Document(pathMau);
-                // Replace acts on the whole path, so a folder name containing "docx" changes too.
+                // Only the file extension changes; the folder part is kept as is.
                 // For C:\out\Mau_bien_ban_thu_hoi_hoa_don_dien_tu.docx the PDF is
                 // C:\out\Mau_bien_ban_thu_hoi_hoa_don_dien_tu.pdf.
-                pathFilePdfExport = pathMau.Replace("docx", "pdf");
+                pathFilePdfExport = System.IO.Path.ChangeExtension(pathMau, ".pdf");
                 doc.Save(pathFilePdfExport, Aspose.Words.SaveFormat.Pdf);
 
                 // The Word file is only an intermediate step and is removed once the PDF exists.
