@@ -112,7 +112,7 @@ namespace IXVILIA.LIB.Library
         /// <summary>
         /// Returns true when a PDF print produced at least one page, when the A5 path ran, or when
         /// the report print dialog was confirmed. The quick path and the error-recovery paths fall
-        /// through to ss, which stays false.
+        /// through to ss, which holds the retry's result when one was made and is otherwise false.
         /// </summary>
         public static bool _printer(XtraReport _oXtraReport, InvoiceModel _invoice, bool _quickPrinter, IXVILIA.LIB.Model.UnitModel _oUnitModel, objSettings _objSettings, IXVILIA.LIB.Model.FormTypeModel _oFormTypeModel)
         {
@@ -165,7 +165,7 @@ namespace IXVILIA.LIB.Library
                                     )
                                     {
                                         PrinterSettings ps = new PrinterSettings();
-                                        ps.PrintToFile = true;
+                                        ps.PrintToFile = false;
                                         PdfPrinterSettings _PdfPrinterSettings = new PdfPrinterSettings(ps);
                                         // A5 pages print at 95 percent scale in portrait
                                         // orientation, and this branch returns true without
@@ -229,12 +229,12 @@ namespace IXVILIA.LIB.Library
 
                         // After an error the user may choose another printer. The method then
                         // retries itself in the same mode and makes the report's PrinterName the
-                        // Windows default; the retry's result is not returned.
+                        // Windows default; the retry's result is returned.
                         MessageBoxQuestion msg = new MessageBoxQuestion("Không tìm thấy hoặc không kết nối được máy in \"" + GetDefaultPrinter() + "\". Bạn có muốn kết nối máy in khác không?");
                         msg.ShowDialog();
                         if (msg._isOK)
                         {
-                            _printer(_oXtraReport, _invoice, false, _oUnitModel, _objSettings, _oFormTypeModel);
+                            ss = _printer(_oXtraReport, _invoice, false, _oUnitModel, _objSettings, _oFormTypeModel);
                             SetDefaultPrinter(_oXtraReport.PrinterName);
                         }
                     }
