@@ -1012,8 +1012,9 @@ namespace IXVILIA.LIB.Library
                     _lst = Xml._createListObject<objGennerateSelectBox>(_doc.InnerXml, new objGennerateSelectBox(), Xml._pathRootXml);
                     // C_PARENT_ID is a ';'-separated list of form codes, and the test is for the
                     // code followed by ';'. With C_PARENT_ID "A;B;" and input "B", "B;" is found.
-                    // Only a trailing separator is added, so "B" also matches a parent "AB;".
-                    _lst = _lst.Where(p => vString._getValueToString(p.C_PARENT_ID).Contains(_hinhThucDieuChinh + ";")).ToList();
+                    // A leading separator is added to both sides, so "B" does not match a parent
+                    // "AB;".
+                    _lst = _lst.Where(p => (";" + vString._getValueToString(p.C_PARENT_ID)).Contains(";" + _hinhThucDieuChinh + ";")).ToList();
                 }
 
                 // For students, the TENKHACHHANG_DIACHI name has "khách hàng" replaced by "học
