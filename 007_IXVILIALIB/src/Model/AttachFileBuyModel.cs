@@ -145,11 +145,13 @@ namespace IXVILIA.LIB.Model
                         mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
                         List<mysql_t_ihd_attach_file_buy> _mysql_lst = _mysql_ihoadonEntities.mysql_t_ihd_attach_file_buy.Where(p => p.FK_INVOICE == obj.PK_INVOICE).OrderBy(p => p.C_ORDER).ToList();
                         _lst = ConvertIEnumerate(_mysql_lst);
+                        _mysql_ihoadonEntities.Dispose();
                         break;
                     case "SqlServer":
                         mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
                         List<mssql_t_ihd_attach_file_buy> _mssql_lst = _mssql_ihoadonEntities.mssql_t_ihd_attach_file_buy.Where(p => p.FK_INVOICE == obj.PK_INVOICE).OrderBy(p => p.C_ORDER).ToList();
                         _lst = ConvertIEnumerate(_mssql_lst);
+                        _mssql_ihoadonEntities.Dispose();
                         break;
                 }
 
@@ -181,11 +183,13 @@ namespace IXVILIA.LIB.Model
                         mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
                         List<mysql_t_ihd_attach_file_buy> _mysql_lst = _mysql_ihoadonEntities.mysql_t_ihd_attach_file_buy.Where(p => p.FK_INVOICE == obj.PK_INVOICE).OrderBy(p => p.C_ORDER).ToList();
                         _lst = ConvertIEnumerate(_mysql_lst);
+                        _mysql_ihoadonEntities.Dispose();
                         break;
                     case "SqlServer":
                         mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
                         List<mssql_t_ihd_attach_file_buy> _mssql_lst = _mssql_ihoadonEntities.mssql_t_ihd_attach_file_buy.Where(p => p.FK_INVOICE == obj.PK_INVOICE).OrderBy(p => p.C_ORDER).ToList();
                         _lst = ConvertIEnumerate(_mssql_lst);
+                        _mssql_ihoadonEntities.Dispose();
                         break;
                 }
                 _model = _lst.Where(p => p.FileName1 == _name).FirstOrDefault();
@@ -209,11 +213,13 @@ namespace IXVILIA.LIB.Model
                         mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
                         List<mysql_t_ihd_attach_file_buy> _mysql_lst = _mysql_ihoadonEntities.mysql_t_ihd_attach_file_buy.Where(p => p.PK_ATTACH_FILE == id).OrderBy(p => p.C_ORDER).ToList();
                         _lst = ConvertIEnumerate(_mysql_lst);
+                        _mysql_ihoadonEntities.Dispose();
                         break;
                     case "SqlServer":
                         mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
                         List<mssql_t_ihd_attach_file_buy> _mssql_lst = _mssql_ihoadonEntities.mssql_t_ihd_attach_file_buy.Where(p => p.PK_ATTACH_FILE == id).OrderBy(p => p.C_ORDER).ToList();
                         _lst = ConvertIEnumerate(_mssql_lst);
+                        _mssql_ihoadonEntities.Dispose();
                         break;
                 }
                 _model = _lst.FirstOrDefault();
@@ -250,6 +256,7 @@ namespace IXVILIA.LIB.Model
                         }
                         if (_mysql_ihoadonEntities.SaveChanges() >= 0)
                             result = true;
+                        _mysql_ihoadonEntities.Dispose();
                         break;
                     case "SqlServer":
                         mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
@@ -265,6 +272,7 @@ namespace IXVILIA.LIB.Model
                         }
                         if (_mssql_ihoadonEntities.SaveChanges() >= 0)
                             result = true;
+                        _mssql_ihoadonEntities.Dispose();
                         break;
                 }
                 return result;
@@ -323,6 +331,7 @@ namespace IXVILIA.LIB.Model
                             }
                         }
                         _mysql_ihoadonEntities.SaveChanges();
+                        _mysql_ihoadonEntities.Dispose();
                         result = true;
                         break;
                     case "SqlServer":
@@ -336,6 +345,7 @@ namespace IXVILIA.LIB.Model
                             }
                         }
                         _mssql_ihoadonEntities.SaveChanges();
+                        _mssql_ihoadonEntities.Dispose();
                         result = true;
                         break;
                 }
@@ -505,6 +515,7 @@ namespace IXVILIA.LIB.Model
                                 else
                                 {
                                     _message = eSign.Message;
+                                    return "";
                                 }
                             }
 
@@ -544,14 +555,15 @@ namespace IXVILIA.LIB.Model
                         _lstAttachFile = new List<AttachFileBuyModel>();
                         foreach (AttachFileBuyModel _item in _lst)
                         {
-                            if (File.Exists(_item.C_PATH))
+                            string _pathItem = File.Exists(_item.C_PATH) ? _item.C_PATH : Publib.PathDataFilesAttach + _item.C_PATH;
+                            if (File.Exists(_pathItem))
                             {
                                 string fileKyTemp = "";
                                 string _message = "";
-                                if (!Publib._isCheckVerifyFile(_item.C_PATH))
-                                    fileKyTemp = _createContentFileAttach(_objSettings, _oUnitLogin, _cert, _objInvoice, _item.C_PATH, _oFormTypeModel, ref _message, false);
+                                if (!Publib._isCheckVerifyFile(_pathItem))
+                                    fileKyTemp = _createContentFileAttach(_objSettings, _oUnitLogin, _cert, _objInvoice, _pathItem, _oFormTypeModel, ref _message, false);
                                 else
-                                    fileKyTemp = Files._getContentFile(_item.C_PATH);
+                                    fileKyTemp = Files._getContentFile(_pathItem);
 
                                 if (fileKyTemp != "")
                                 {
@@ -559,6 +571,8 @@ namespace IXVILIA.LIB.Model
                                     rowAdd.C_FILE_CONTENT = fileKyTemp;
                                     _lstAttachFile.Add(rowAdd);
                                 }
+                                else if (_message != "")
+                                    _result = _message;
                             }
                         }
                     }
