@@ -194,11 +194,13 @@ namespace IXVILIA.LIB.Model
                         mysql_ihoadonEntities mysql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
                         var _data = mysql.mysql_t_ihd_attach_file.Where(p => p.FK_INVOICE == obj.PK_INVOICE).OrderBy(p => p.C_ORDER).ToList();
                         _objListData = ConvertIEnumerate(_data);
+                        mysql.Dispose();
                         break;
                     case "SqlServer":
                         mssql_ihoadonEntities mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
                         var _data1 = mssql.mssql_t_ihd_attach_file.Where(p => p.FK_INVOICE == obj.PK_INVOICE).OrderBy(p => p.C_ORDER).ToList();
                         _objListData = ConvertIEnumerate(_data1);
+                        mssql.Dispose();
                         break;
                 }
                 // With _isHĐXoa set, only rows whose C_VALUE is not empty and equals the invoice's
@@ -239,11 +241,13 @@ namespace IXVILIA.LIB.Model
                         mysql_ihoadonEntities mysql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
                         var _data = mysql.mysql_t_ihd_attach_file.Where(p => p.C_SWITCH_STATUS == null || p.C_SWITCH_STATUS == "").ToList();
                         _objListData = ConvertIEnumerate(_data);
+                        mysql.Dispose();
                         break;
                     case "SqlServer":
                         mssql_ihoadonEntities mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
                         var _data1 = mssql.mssql_t_ihd_attach_file.Where(p => p.C_SWITCH_STATUS == null || p.C_SWITCH_STATUS == "").ToList();
                         _objListData = ConvertIEnumerate(_data1);
+                        mssql.Dispose();
                         break;
                 }
                 return _objListData;
@@ -271,11 +275,13 @@ namespace IXVILIA.LIB.Model
                         mysql_ihoadonEntities mySql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
                         var _data1 = mySql.mysql_t_ihd_attach_file.Where(p => p.FK_INVOICE == obj.PK_INVOICE).OrderBy(p => p.C_ORDER).ToList();
                         _objListData = ConvertIEnumerate(_data1);
+                        mySql.Dispose();
                         break;
                     case "SqlServer":
                         mssql_ihoadonEntities mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
                         var _data = mssql.mssql_t_ihd_attach_file.Where(p => p.FK_INVOICE == obj.PK_INVOICE).OrderBy(p => p.C_ORDER).ToList();
                         _objListData = ConvertIEnumerate(_data);
+                        mssql.Dispose();
                         break;
                 }
                 _objData = _objListData.Where(p => p.FileName1 == _name).FirstOrDefault();
@@ -302,11 +308,13 @@ namespace IXVILIA.LIB.Model
                         mysql_ihoadonEntities mySql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
                         var _data1 = mySql.mysql_t_ihd_attach_file.Where(p => p.PK_ATTACH_FILE == id).OrderBy(p => p.C_ORDER).ToList();
                         _objListData = ConvertIEnumerate(_data1);
+                        mySql.Dispose();
                         break;
                     case "SqlServer":
                         mssql_ihoadonEntities mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
                         var _data = mssql.mssql_t_ihd_attach_file.Where(p => p.PK_ATTACH_FILE == id).OrderBy(p => p.C_ORDER).ToList();
                         _objListData = ConvertIEnumerate(_data);
+                        mssql.Dispose();
                         break;
                 }
                 _objData = _objListData.FirstOrDefault();
@@ -348,6 +356,7 @@ namespace IXVILIA.LIB.Model
                             if (_objData != null) CloneObject._copyPropertiesTo(_obj, _objData);
                         }
                         if (mysql.SaveChanges() >= 0) ischeck = true;
+                        mysql.Dispose();
                         break;
                     case "SqlServer":
                         mssql_ihoadonEntities mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
@@ -364,6 +373,7 @@ namespace IXVILIA.LIB.Model
                             if (_objData1 != null) CloneObject._copyPropertiesTo(_obj, _objData1);
                         }
                         if (mssql.SaveChanges() >= 0) ischeck = true;
+                        mssql.Dispose();
                         break;
                 }
                 return ischeck;
@@ -395,6 +405,7 @@ namespace IXVILIA.LIB.Model
                             }
                         }
                         mySql.SaveChanges();
+                        mySql.Dispose();
                         ischeck = true;
                         break;
                     case "SqlServer":
@@ -408,6 +419,7 @@ namespace IXVILIA.LIB.Model
                             }
                         }
                         mssql.SaveChanges();
+                        mssql.Dispose();
                         ischeck = true;
                         break;
                 }
@@ -615,8 +627,8 @@ namespace IXVILIA.LIB.Model
                             {
                                 // Only this error message leads to picking a certificate in a
                                 // dialog and signing once more. A second failure there goes to the
-                                // outer catch. Any other error only sets _message, and the file
-                                // steps below still run.
+                                // outer catch. Any other error sets _message and returns an empty
+                                // result, leaving the files as they are.
                                 if (ex.Message.Contains("The parameter is incorrect."))
                                 {
                                     cert = CertUtil.GetByDialog(StoreName.My, StoreLocation.CurrentUser, false, true);
@@ -626,6 +638,7 @@ namespace IXVILIA.LIB.Model
                                 else
                                 {
                                     _message = ex.Message;
+                                    return "";
                                 }
                             }
                             File.Delete(_pathFileTempt);
@@ -676,20 +689,20 @@ namespace IXVILIA.LIB.Model
                         _lstAttachFile = new List<AttachFileModel>();
                         foreach (AttachFileModel _item in _lst)
                         {
-                            // Only C_PATH exactly as stored is checked, not the path under the
-                            // attachment root, so items whose file is missing are skipped without
-                            // a message.
-                            if (File.Exists(_item.C_PATH))
+                            // C_PATH is checked as stored, then under the attachment root; items
+                            // whose file is missing are skipped without a message.
+                            string _pathItem = File.Exists(_item.C_PATH) ? _item.C_PATH : Publib.PathDataFilesAttach + _item.C_PATH;
+                            if (File.Exists(_pathItem))
                             {
                                 string _content = "";
                                 string _message = "";
                                 // Files that pass Publib._isCheckVerifyFile are read as they are;
-                                // all others go through signing with right alignment. Each file's
-                                // own error message is discarded.
-                                if (!Publib._isCheckVerifyFile(_item.C_PATH, null))
-                                    _content = _createContentFileAttach(_objSettings, _oUnitLogin, _cert, _objInvoice, _item.C_PATH, _oFormTypeModel, ref _message,false);
+                                // all others go through signing with right alignment. A file's
+                                // own error message becomes the returned error text.
+                                if (!Publib._isCheckVerifyFile(_pathItem, null))
+                                    _content = _createContentFileAttach(_objSettings, _oUnitLogin, _cert, _objInvoice, _pathItem, _oFormTypeModel, ref _message,false);
                                 else
-                                    _content = Files._getContentFile(_item.C_PATH);
+                                    _content = Files._getContentFile(_pathItem);
                                 // Empty content means signing failed, so that item is left out of
                                 // the output list.
                                 if (_content != "")
@@ -698,6 +711,8 @@ namespace IXVILIA.LIB.Model
                                     _dataNew.C_FILE_CONTENT = _content;
                                     _lstAttachFile.Add(_dataNew);
                                 }
+                                else if (_message != "")
+                                    _msg = _message;
                             }
                         }
                     }
