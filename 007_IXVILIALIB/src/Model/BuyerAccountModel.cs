@@ -763,9 +763,9 @@ namespace IXVILIA.LIB.Model
                     case "MySqlServer":
                         IXVILIA.LIB.Database.MySql.mysql_ihoadonEntities db1 = new IXVILIA.LIB.Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType);
                         // The query runs here, before obj.C_ORDER is replaced, so the filter uses
-                        // obj's old order. For example, with obj at 3 and _order 5, other rows at
+                        // obj's old order, or _order when that is lower. For example, with obj at 3 and _order 5, other rows at
                         // 4 and 6 are renumbered to 6 and 7.
-                        List<IXVILIA.LIB.Database.MySql.mysql_t_ihd_buyer_account> lstItemUpdate1 = db1.mysql_t_ihd_buyer_account.Where(p => p.C_ORDER >= obj.C_ORDER && p.PK_BUYER != obj.PK_BUYER).OrderBy(p => p.C_ORDER).ToList();
+                        List<IXVILIA.LIB.Database.MySql.mysql_t_ihd_buyer_account> lstItemUpdate1 = db1.mysql_t_ihd_buyer_account.Where(p => p.C_ORDER >= (_order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER) && p.PK_BUYER != obj.PK_BUYER).OrderBy(p => p.C_ORDER).ToList();
                         if (_order != 0)
                         {
                             obj.C_ORDER = _order;
@@ -783,7 +783,7 @@ namespace IXVILIA.LIB.Model
                         IXVILIA.LIB.Database.SqlServer.mssql_ihoadonEntities db2 = new IXVILIA.LIB.Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType);
                         // Same renumbering against the SQL Server table, with the query likewise
                         // run before obj's order changes.
-                        List<IXVILIA.LIB.Database.SqlServer.mssql_t_ihd_buyer_account> lstItemUpdate2 = db2.mssql_t_ihd_buyer_account.Where(p => p.C_ORDER >= obj.C_ORDER && p.PK_BUYER != obj.PK_BUYER).OrderBy(p => p.C_ORDER).ToList();
+                        List<IXVILIA.LIB.Database.SqlServer.mssql_t_ihd_buyer_account> lstItemUpdate2 = db2.mssql_t_ihd_buyer_account.Where(p => p.C_ORDER >= (_order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER) && p.PK_BUYER != obj.PK_BUYER).OrderBy(p => p.C_ORDER).ToList();
                         if (_order != 0)
                         {
                             obj.C_ORDER = _order;

@@ -419,7 +419,7 @@ namespace IXVILIA.LIB.Model
 
         /// <summary>
         /// Makes room for obj at position _order. It loads the other entries of the same list type
-        /// whose C_ORDER is at or above obj's current order, then renumbers them consecutively
+        /// whose C_ORDER is at or above the lower of obj's current order and _order, then renumbers them consecutively
         /// after _order. A zero _order changes nothing.
         /// </summary>
         public static void _orderData(objSettings _objSettings, CategorysListModel obj, int _order)
@@ -431,9 +431,10 @@ namespace IXVILIA.LIB.Model
                     case "MySqlServer":
                         Database.MySql.mysql_ihoadonEntities _mysql_ihoadonEntities = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType);
                         // The query runs here, before obj.C_ORDER is reassigned, so the threshold
-                        // is obj's old order. For example, with obj at 3, _order 3 and other
+                        // is obj's old order, or _order when that is lower. For example, with obj at 3, _order 3 and other
                         // entries at 3, 4 and 7, those three become 4, 5 and 6.
-                        List<Database.MySql.mysql_t_efylib_list> lst = (from p in _mysql_ihoadonEntities.mysql_t_efylib_list where p.FK_LISTTYPE == obj.FK_LISTTYPE && p.C_ORDER >= obj.C_ORDER && p.PK_LISTTYPE != obj.PK_LISTTYPE orderby p.C_ORDER select p).ToList();
+                        int? _fromOrder = _order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER;
+                        List<Database.MySql.mysql_t_efylib_list> lst = (from p in _mysql_ihoadonEntities.mysql_t_efylib_list where p.FK_LISTTYPE == obj.FK_LISTTYPE && p.C_ORDER >= _fromOrder && p.PK_LISTTYPE != obj.PK_LISTTYPE orderby p.C_ORDER select p).ToList();
                         if (_order != 0)
                         {
                             // obj is not tracked by this context, so its new C_ORDER changes only
@@ -453,7 +454,8 @@ namespace IXVILIA.LIB.Model
                     case "SqlServer":
                         Database.SqlServer.mssql_ihoadonEntities _mssql_ihoadonEntities = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType);
                         // Same renumbering as the MySQL branch, against the SQL Server context.
-                        List<Database.SqlServer.mssql_t_efylib_list> lst_2 = (from p in _mssql_ihoadonEntities.mssql_t_efylib_list where p.FK_LISTTYPE == obj.FK_LISTTYPE && p.C_ORDER >= obj.C_ORDER && p.PK_LISTTYPE != obj.PK_LISTTYPE orderby p.C_ORDER select p).ToList();
+                        int? _fromOrder_2 = _order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER;
+                        List<Database.SqlServer.mssql_t_efylib_list> lst_2 = (from p in _mssql_ihoadonEntities.mssql_t_efylib_list where p.FK_LISTTYPE == obj.FK_LISTTYPE && p.C_ORDER >= _fromOrder_2 && p.PK_LISTTYPE != obj.PK_LISTTYPE orderby p.C_ORDER select p).ToList();
                         if (_order != 0)
                         {
                             obj.C_ORDER = _order;

@@ -456,7 +456,7 @@ namespace IXVILIA.LIB.Model
                         // The filter must run before obj.C_ORDER is reassigned. Moving the
                         // assignment above this line would select rows by the new position instead
                         // of the old one.
-                        var _data = _entities.mysql_t_efylib_listtype.Where(p => p.C_ORDER >= obj.C_ORDER && p.PK_LISTTYPE != obj.PK_LISTTYPE).OrderBy(p => p.C_ORDER).ToList();
+                        var _data = _entities.mysql_t_efylib_listtype.Where(p => p.C_ORDER >= (_order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER) && p.PK_LISTTYPE != obj.PK_LISTTYPE).OrderBy(p => p.C_ORDER).ToList();
                         if (_order != 0)
                         {
                             obj.C_ORDER = _order;
@@ -479,7 +479,7 @@ namespace IXVILIA.LIB.Model
                         var _sqlEntities = new IXVILIA.LIB.Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType);
                         // Follows the same order of steps as the MySQL branch: the rows are read
                         // with the old obj.C_ORDER before the new position is assigned.
-                        var _mssqlData = _sqlEntities.mssql_t_efylib_listtype.Where(p => p.C_ORDER >= obj.C_ORDER && p.PK_LISTTYPE != obj.PK_LISTTYPE).OrderBy(p => p.C_ORDER).ToList();
+                        var _mssqlData = _sqlEntities.mssql_t_efylib_listtype.Where(p => p.C_ORDER >= (_order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER) && p.PK_LISTTYPE != obj.PK_LISTTYPE).OrderBy(p => p.C_ORDER).ToList();
                         if (_order != 0)
                         {
                             obj.C_ORDER = _order;

@@ -665,9 +665,9 @@ namespace IXVILIA.LIB.Model
                         #region MySqlServer
                         mysql_ihoadonEntities mysql_Db = new mysql_ihoadonEntities(_objSettings._oConnectionType);
                         // The filter reads obj.C_ORDER before it is overwritten below, so the rows
-                        // selected are those from obj's old position onward, and obj itself is
+                        // selected are those from obj's old position, or _order when that is lower, onward, and obj itself is
                         // excluded.
-                        List<mysql_t_ihd_tax_authorities> mysql_lst = mysql_Db.mysql_t_ihd_tax_authorities.Where(p => p.C_ORDER >= obj.C_ORDER && p.PK_TAX_AUTHORITIES != obj.PK_TAX_AUTHORITIES).OrderBy(p => p.C_ORDER).ToList();
+                        List<mysql_t_ihd_tax_authorities> mysql_lst = mysql_Db.mysql_t_ihd_tax_authorities.Where(p => p.C_ORDER >= (_order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER) && p.PK_TAX_AUTHORITIES != obj.PK_TAX_AUTHORITIES).OrderBy(p => p.C_ORDER).ToList();
                         if (_order != 0)
                         {
                             obj.C_ORDER = _order;
@@ -685,7 +685,7 @@ namespace IXVILIA.LIB.Model
                     case "SqlServer":
                         #region SqlServer
                         mssql_ihoadonEntities mssql_Db = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        List<mssql_t_ihd_tax_authorities> mssql_x = mssql_Db.mssql_t_ihd_tax_authorities.Where(p => p.C_ORDER >= obj.C_ORDER && p.PK_TAX_AUTHORITIES != obj.PK_TAX_AUTHORITIES).OrderBy(p => p.C_ORDER).ToList();
+                        List<mssql_t_ihd_tax_authorities> mssql_x = mssql_Db.mssql_t_ihd_tax_authorities.Where(p => p.C_ORDER >= (_order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER) && p.PK_TAX_AUTHORITIES != obj.PK_TAX_AUTHORITIES).OrderBy(p => p.C_ORDER).ToList();
                         if (_order != 0)
                         {
                             obj.C_ORDER = _order;

@@ -369,8 +369,8 @@ namespace IXVILIA.LIB.Model
                     case "MySqlServer":
                         var DBMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
                         // The query runs at ToList, before obj.C_ORDER is reassigned, so it
-                        // selects rows at or after obj's old position, excluding obj itself.
-                        var _lstMySql = DBMySql.mysql_t_ihd_warehouse.Where(p => p.C_ORDER >= obj.C_ORDER && p.PK_WAREHOUSE != obj.PK_WAREHOUSE).OrderBy(p => p.C_ORDER).ToList();
+                        // selects rows at or after obj's old position (or _order when lower), excluding obj itself.
+                        var _lstMySql = DBMySql.mysql_t_ihd_warehouse.Where(p => p.C_ORDER >= (_order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER) && p.PK_WAREHOUSE != obj.PK_WAREHOUSE).OrderBy(p => p.C_ORDER).ToList();
                         if (_order != 0)
                         {
                             obj.C_ORDER = _order;
@@ -387,7 +387,7 @@ namespace IXVILIA.LIB.Model
                         break;
                     case "SqlServer":
                         var DBSql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _lstSql = DBSql.mssql_t_ihd_warehouse.Where(p => p.C_ORDER >= obj.C_ORDER && p.PK_WAREHOUSE != obj.PK_WAREHOUSE).OrderBy(p => p.C_ORDER).ToList();
+                        var _lstSql = DBSql.mssql_t_ihd_warehouse.Where(p => p.C_ORDER >= (_order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER) && p.PK_WAREHOUSE != obj.PK_WAREHOUSE).OrderBy(p => p.C_ORDER).ToList();
                         if (_order != 0)
                         {
                             obj.C_ORDER = _order;
