@@ -147,16 +147,20 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        Database.MySql.mysql_ihoadonEntities _conn = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        // ToList materialises the whole table before conversion, so this path
-                        // always reads every row.
-                        List<Database.MySql.mysql_t_ihd_computer> lst = _conn.mysql_t_ihd_computer.ToList();
-                        _result = ConvertIEnumerate(lst);
+                        using (Database.MySql.mysql_ihoadonEntities _conn = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            // ToList materialises the whole table before conversion, so this path
+                            // always reads every row.
+                            List<Database.MySql.mysql_t_ihd_computer> lst = _conn.mysql_t_ihd_computer.ToList();
+                            _result = ConvertIEnumerate(lst);
+                        }
                         break;
                     case "SqlServer":
-                        Database.SqlServer.mssql_ihoadonEntities _connMSSQL = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        List<Database.SqlServer.mssql_t_ihd_computer> _lstMSSQL = _connMSSQL.mssql_t_ihd_computer.ToList();
-                        _result = ConvertIEnumerate(_lstMSSQL);
+                        using (Database.SqlServer.mssql_ihoadonEntities _connMSSQL = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            List<Database.SqlServer.mssql_t_ihd_computer> _lstMSSQL = _connMSSQL.mssql_t_ihd_computer.ToList();
+                            _result = ConvertIEnumerate(_lstMSSQL);
+                        }
                         break;
                     default: break;
                 }
@@ -178,21 +182,25 @@ namespace IXVILIA.LIB.Model
             switch (_objSettings._oConnectionType.ConnectionType)
             {
                 case "MySqlServer":
-                    Database.MySql.mysql_ihoadonEntities _conn = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType);
-                    var invoice = _conn.mysql_t_ihd_computer.Where(p => p.PK_ID == invoiceId).FirstOrDefault();
-                    if (invoice != null)
+                    using (Database.MySql.mysql_ihoadonEntities _conn = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType))
                     {
-                        _result = CloneObject._copyPropertiesTo<Database.MySql.mysql_t_ihd_computer, ComputerModel>(invoice, _result);
-                        return _result;
+                        var invoice = _conn.mysql_t_ihd_computer.Where(p => p.PK_ID == invoiceId).FirstOrDefault();
+                        if (invoice != null)
+                        {
+                            _result = CloneObject._copyPropertiesTo<Database.MySql.mysql_t_ihd_computer, ComputerModel>(invoice, _result);
+                            return _result;
+                        }
                     }
                     break;
                 case "SqlServer":
-                    Database.SqlServer.mssql_ihoadonEntities _connSQLServer = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType);
-                    var invoiceSQLSever = _connSQLServer.mssql_t_ihd_computer.Where(p => p.PK_ID == invoiceId).FirstOrDefault();
-                    if (invoiceSQLSever != null)
+                    using (Database.SqlServer.mssql_ihoadonEntities _connSQLServer = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType))
                     {
-                        _result = CloneObject._copyPropertiesTo<Database.SqlServer.mssql_t_ihd_computer, ComputerModel>(invoiceSQLSever, _result);
-                        return _result;
+                        var invoiceSQLSever = _connSQLServer.mssql_t_ihd_computer.Where(p => p.PK_ID == invoiceId).FirstOrDefault();
+                        if (invoiceSQLSever != null)
+                        {
+                            _result = CloneObject._copyPropertiesTo<Database.SqlServer.mssql_t_ihd_computer, ComputerModel>(invoiceSQLSever, _result);
+                            return _result;
+                        }
                     }
                     break;
                 default: break;
@@ -212,34 +220,38 @@ namespace IXVILIA.LIB.Model
             switch (_objSettings._oConnectionType.ConnectionType)
             {
                 case "MySqlServer":
-                    Database.MySql.mysql_ihoadonEntities _conn = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType);
-                    List<Database.MySql.mysql_t_ihd_computer> lst = _conn.mysql_t_ihd_computer.ToList();
-                    lstComputer = ConvertIEnumerate(lst);
-                    // The filter runs on the converted list in memory, so the helper call is never
-                    // sent to the database as part of the query.
-                    lstComputer = lstComputer.Where(p => NumberUtils._attemptConvertBool(p.C_IS_SERVER)).ToList();
-                    if (lstComputer != null && lstComputer.Count > 0)
+                    using (Database.MySql.mysql_ihoadonEntities _conn = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType))
                     {
-                        long _max = lstComputer.Max(p => p._version);
-                        _result = lstComputer.Where(p => p._version == _max).FirstOrDefault();
-                        if (_result != null)
+                        List<Database.MySql.mysql_t_ihd_computer> lst = _conn.mysql_t_ihd_computer.ToList();
+                        lstComputer = ConvertIEnumerate(lst);
+                        // The filter runs on the converted list in memory, so the helper call is never
+                        // sent to the database as part of the query.
+                        lstComputer = lstComputer.Where(p => NumberUtils._attemptConvertBool(p.C_IS_SERVER)).ToList();
+                        if (lstComputer != null && lstComputer.Count > 0)
                         {
-                            return _result;
+                            long _max = lstComputer.Max(p => p._version);
+                            _result = lstComputer.Where(p => p._version == _max).FirstOrDefault();
+                            if (_result != null)
+                            {
+                                return _result;
+                            }
                         }
                     }
                     break;
                 case "SqlServer":
-                    Database.SqlServer.mssql_ihoadonEntities _connMSSQL = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType);
-                    List<Database.SqlServer.mssql_t_ihd_computer> lstMSSQL = _connMSSQL.mssql_t_ihd_computer.ToList();
-                    lstComputer = ConvertIEnumerate(lstMSSQL);
-                    lstComputer = lstComputer.Where(p => NumberUtils._attemptConvertBool(p.C_IS_SERVER)).ToList();
-                    if (lstComputer != null && lstComputer.Count > 0)
+                    using (Database.SqlServer.mssql_ihoadonEntities _connMSSQL = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType))
                     {
-                        long _max = lstComputer.Max(p => p._version);
-                        _result = lstComputer.Where(p => p._version == _max).FirstOrDefault();
-                        if (_result != null)
+                        List<Database.SqlServer.mssql_t_ihd_computer> lstMSSQL = _connMSSQL.mssql_t_ihd_computer.ToList();
+                        lstComputer = ConvertIEnumerate(lstMSSQL);
+                        lstComputer = lstComputer.Where(p => NumberUtils._attemptConvertBool(p.C_IS_SERVER)).ToList();
+                        if (lstComputer != null && lstComputer.Count > 0)
                         {
-                            return _result;
+                            long _max = lstComputer.Max(p => p._version);
+                            _result = lstComputer.Where(p => p._version == _max).FirstOrDefault();
+                            if (_result != null)
+                            {
+                                return _result;
+                            }
                         }
                     }
                     break;
@@ -260,45 +272,49 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        Database.MySql.mysql_ihoadonEntities _conn = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        Database.MySql.mysql_t_ihd_computer _objNew = new Database.MySql.mysql_t_ihd_computer();
-                        if (!_isEdit)
+                        using (Database.MySql.mysql_ihoadonEntities _conn = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            _objNew = Library.CloneObject._copyPropertiesTo<ComputerModel, Database.MySql.mysql_t_ihd_computer>(_obj, new Database.MySql.mysql_t_ihd_computer());
-                            _conn.mysql_t_ihd_computer.Add(_objNew);
+                            Database.MySql.mysql_t_ihd_computer _objNew = new Database.MySql.mysql_t_ihd_computer();
+                            if (!_isEdit)
+                            {
+                                _objNew = Library.CloneObject._copyPropertiesTo<ComputerModel, Database.MySql.mysql_t_ihd_computer>(_obj, new Database.MySql.mysql_t_ihd_computer());
+                                _conn.mysql_t_ihd_computer.Add(_objNew);
+                            }
+                            else
+                            {
+                                var _computer = _conn.mysql_t_ihd_computer.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
+                                // Copying onto the entity the context already tracks is what makes
+                                // SaveChanges issue an update; no Attach or state change is needed.
+                                if (_computer != null)
+                                    _computer = Library.CloneObject._copyPropertiesTo<ComputerModel, Database.MySql.mysql_t_ihd_computer>(_obj, _computer);
+                            }
+                            // SaveChanges returns the number of entries written, so this check holds
+                            // whenever the call does not throw; false comes back only for an unknown
+                            // connection type.
+                            if (_conn.SaveChanges() >= 0)
+                                _result = true;
                         }
-                        else
-                        {
-                            var _computer = _conn.mysql_t_ihd_computer.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
-                            // Copying onto the entity the context already tracks is what makes
-                            // SaveChanges issue an update; no Attach or state change is needed.
-                            if (_computer != null)
-                                _computer = Library.CloneObject._copyPropertiesTo<ComputerModel, Database.MySql.mysql_t_ihd_computer>(_obj, _computer);
-                        }
-                        // SaveChanges returns the number of entries written, so this check holds
-                        // whenever the call does not throw; false comes back only for an unknown
-                        // connection type.
-                        if (_conn.SaveChanges() >= 0)
-                            _result = true;
 
                         break;
                     case "SqlServer":
-                        Database.SqlServer.mssql_ihoadonEntities _connMSSQL = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        Database.SqlServer.mssql_t_ihd_computer _objNewMSSQL = Library.CloneObject._copyPropertiesTo<ComputerModel, Database.SqlServer.mssql_t_ihd_computer>(_obj, new Database.SqlServer.mssql_t_ihd_computer());
-                        // The same insert-or-overwrite rule as the MySQL branch, except that the
-                        // new entity is built before the branch.
-                        if (!_isEdit)
+                        using (Database.SqlServer.mssql_ihoadonEntities _connMSSQL = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            _connMSSQL.mssql_t_ihd_computer.Add(_objNewMSSQL);
+                            Database.SqlServer.mssql_t_ihd_computer _objNewMSSQL = Library.CloneObject._copyPropertiesTo<ComputerModel, Database.SqlServer.mssql_t_ihd_computer>(_obj, new Database.SqlServer.mssql_t_ihd_computer());
+                            // The same insert-or-overwrite rule as the MySQL branch, except that the
+                            // new entity is built before the branch.
+                            if (!_isEdit)
+                            {
+                                _connMSSQL.mssql_t_ihd_computer.Add(_objNewMSSQL);
+                            }
+                            else
+                            {
+                                var _cpt = _connMSSQL.mssql_t_ihd_computer.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
+                                if (_cpt != null)
+                                    _cpt = Library.CloneObject._copyPropertiesTo<ComputerModel, Database.SqlServer.mssql_t_ihd_computer>(_obj, _cpt);
+                            }
+                            if (_connMSSQL.SaveChanges() >= 0)
+                                _result = true;
                         }
-                        else
-                        {
-                            var _cpt = _connMSSQL.mssql_t_ihd_computer.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
-                            if (_cpt != null)
-                                _cpt = Library.CloneObject._copyPropertiesTo<ComputerModel, Database.SqlServer.mssql_t_ihd_computer>(_obj, _cpt);
-                        }
-                        if (_connMSSQL.SaveChanges() >= 0)
-                            _result = true;
                         break;
                     default: break;
                 }
@@ -322,20 +338,24 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        Database.MySql.mysql_ihoadonEntities _conn = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _computer = _conn.mysql_t_ihd_computer.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
-                        if (_computer != null)
-                            _conn.mysql_t_ihd_computer.Remove(_computer);
-                        _conn.SaveChanges();
-                        _result = true;
+                        using (Database.MySql.mysql_ihoadonEntities _conn = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _computer = _conn.mysql_t_ihd_computer.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
+                            if (_computer != null)
+                                _conn.mysql_t_ihd_computer.Remove(_computer);
+                            _conn.SaveChanges();
+                            _result = true;
+                        }
                         break;
                     case "SqlServer":
-                        Database.SqlServer.mssql_ihoadonEntities _connMSSQL = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _cpt = _connMSSQL.mssql_t_ihd_computer.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
-                        if (_cpt != null)
-                            _connMSSQL.mssql_t_ihd_computer.Remove(_cpt);
-                        _connMSSQL.SaveChanges();
-                        _result = true;
+                        using (Database.SqlServer.mssql_ihoadonEntities _connMSSQL = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _cpt = _connMSSQL.mssql_t_ihd_computer.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
+                            if (_cpt != null)
+                                _connMSSQL.mssql_t_ihd_computer.Remove(_cpt);
+                            _connMSSQL.SaveChanges();
+                            _result = true;
+                        }
                         break;
                     default: break;
                 }
