@@ -458,7 +458,8 @@ namespace IXVILIA.LIB.Model
                             // account match. If user A already has "X" and user B saves "X", B
                             // finds no row, so a separate row is inserted for B instead of
                             // overwriting A's row.
-                            if (_objSettings._oSystemPara.IsLoginBySeller) _entity = _iEntities.mysql_t_efylib_config.FirstOrDefault(p => p.C_NAME == _obj.C_NAME && p.FK_ACCOUNT == _obj.FK_ACCOUNT);
+                            if (_objSettings._oSystemPara != null)
+                                if (_objSettings._oSystemPara.IsLoginBySeller) _entity = _iEntities.mysql_t_efylib_config.FirstOrDefault(p => p.C_NAME == _obj.C_NAME && p.FK_ACCOUNT == _obj.FK_ACCOUNT);
                             if ((_entity != null))
                             {
                                 string PK_CONFIG = _entity.PK_CONFIG;
@@ -491,7 +492,8 @@ namespace IXVILIA.LIB.Model
                                 var _entity = _iEntities.mssql_t_efylib_config.FirstOrDefault(p => p.C_NAME == _obj.C_NAME);
                                 // Same seller-specific lookup as the MySQL branch. A null here
                                 // leads to an insert, never to an update of another account's row.
-                                if (_objSettings._oSystemPara.IsLoginBySeller) _entity = _iEntities.mssql_t_efylib_config.FirstOrDefault(p => p.C_NAME == _obj.C_NAME && p.FK_ACCOUNT == _obj.FK_ACCOUNT);
+                                if (_objSettings._oSystemPara != null)
+                                    if (_objSettings._oSystemPara.IsLoginBySeller) _entity = _iEntities.mssql_t_efylib_config.FirstOrDefault(p => p.C_NAME == _obj.C_NAME && p.FK_ACCOUNT == _obj.FK_ACCOUNT);
                                 if ((_entity != null))
                                 {
                                     string PK_CONFIG = _entity.PK_CONFIG;
@@ -539,9 +541,12 @@ namespace IXVILIA.LIB.Model
                     case "MySqlServer":
                         {
                             var _iEntities = new IXVILIA.LIB.Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType);
-                            // Only the first row with this C_NAME is removed, whatever its
-                            // account. Other rows sharing the name stay in place.
+                            // Only the first row with this C_NAME is removed. With seller login on,
+                            // it must also belong to the current account. Other rows sharing the
+                            // name stay in place.
                             var _entity = _iEntities.mysql_t_efylib_config.FirstOrDefault(p => p.C_NAME == _obj.C_NAME);
+                            if (_objSettings._oSystemPara != null)
+                                if (_objSettings._oSystemPara.IsLoginBySeller) _entity = _iEntities.mysql_t_efylib_config.FirstOrDefault(p => p.C_NAME == _obj.C_NAME && p.FK_ACCOUNT == _objSettings._oServerConfigHoaDon.UserName);
                             if (_entity != null) _iEntities.mysql_t_efylib_config.Remove(_entity);
                             // SaveChanges runs even when nothing matched, so deleting a name that
                             // does not exist still returns true.
@@ -559,6 +564,8 @@ namespace IXVILIA.LIB.Model
                         {
                             var _iEntities = new IXVILIA.LIB.Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType);
                             var _entity = _iEntities.mssql_t_efylib_config.FirstOrDefault(p => p.C_NAME == _obj.C_NAME);
+                            if (_objSettings._oSystemPara != null)
+                                if (_objSettings._oSystemPara.IsLoginBySeller) _entity = _iEntities.mssql_t_efylib_config.FirstOrDefault(p => p.C_NAME == _obj.C_NAME && p.FK_ACCOUNT == _objSettings._oServerConfigHoaDon.UserName);
                             if (_entity != null) _iEntities.mssql_t_efylib_config.Remove(_entity);
                             _iEntities.SaveChanges();
                             b = true;
