@@ -574,9 +574,8 @@ namespace IXVILIA.LIB.Model
                     using (var connect = new SqlConnection(_objSettings._oConnectionType.ConnectionString))
                     {
                         connect.Open();
-                        // The statement runs inside a transaction. The catch rolls back and does
-                        // not rethrow, so the method returns normally whether or not the count was
-                        // raised.
+                        // The statement runs inside a transaction. The catch rolls back and
+                        // rethrows, so the caller learns when the count was not raised.
                         SqlTransaction trans = connect.BeginTransaction();
                         SqlCommand cmd = connect.CreateCommand();
                         cmd.Connection = connect;
@@ -594,6 +593,7 @@ namespace IXVILIA.LIB.Model
                         catch
                         {
                             Db._rollBackTran(trans, null);
+                            throw;
                         }
                     }
                     break;
@@ -616,6 +616,7 @@ namespace IXVILIA.LIB.Model
                         catch
                         {
                             Db._rollBackTran(null, trans);
+                            throw;
                         }
                     }
                     break;
