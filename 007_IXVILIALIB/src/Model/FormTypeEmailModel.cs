@@ -98,14 +98,18 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        var db = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        List<mysql_t_ihd_form_type_email> _lst = db.mysql_t_ihd_form_type_email.ToList();
-                        _lstRes = ConvertIEnumerate(_lst);
+                        using (var db = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            List<mysql_t_ihd_form_type_email> _lst = db.mysql_t_ihd_form_type_email.ToList();
+                            _lstRes = ConvertIEnumerate(_lst);
+                        }
                         break;
                     case "SqlServer":
-                        var db1 = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        List<mssql_t_ihd_form_type_email> _lst1 = db1.mssql_t_ihd_form_type_email.ToList();
-                        _lstRes = ConvertIEnumerate(_lst1);
+                        using (var db1 = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            List<mssql_t_ihd_form_type_email> _lst1 = db1.mssql_t_ihd_form_type_email.ToList();
+                            _lstRes = ConvertIEnumerate(_lst1);
+                        }
                         break;
                 }
                 return _lstRes;
@@ -128,22 +132,26 @@ namespace IXVILIA.LIB.Model
             {
                 case "MySqlServer":
 
-                    var db = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                    var invoiceDetail = db.mysql_t_ihd_form_type_email.Where(p => p.PK_ID == invoiceId).FirstOrDefault();
-                    if (invoiceDetail != null)
+                    using (var db = new mysql_ihoadonEntities(_objSettings._oConnectionType))
                     {
-                        _item = CloneObject._copyPropertiesTo(invoiceDetail, _item);
-                        return _item;
+                        var invoiceDetail = db.mysql_t_ihd_form_type_email.Where(p => p.PK_ID == invoiceId).FirstOrDefault();
+                        if (invoiceDetail != null)
+                        {
+                            _item = CloneObject._copyPropertiesTo(invoiceDetail, _item);
+                            return _item;
+                        }
                     }
                     break;
                 case "SqlServer":
-                    var db1 = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                    var invoiceDetail1 = db1.mssql_t_ihd_form_type_email.Where(p => p.PK_ID == invoiceId).FirstOrDefault();
-                    if (invoiceDetail1 != null)
+                    using (var db1 = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                     {
+                        var invoiceDetail1 = db1.mssql_t_ihd_form_type_email.Where(p => p.PK_ID == invoiceId).FirstOrDefault();
+                        if (invoiceDetail1 != null)
+                        {
 
-                        _item = CloneObject._copyPropertiesTo(invoiceDetail1, _item);
-                        return _item;
+                            _item = CloneObject._copyPropertiesTo(invoiceDetail1, _item);
+                            return _item;
+                        }
                     }
                     break;
             }
@@ -162,40 +170,44 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        var db = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _item = new mysql_t_ihd_form_type_email();
-                        if (!_isEdit)
+                        using (var db = new mysql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            _item = CloneObject._copyPropertiesTo(_obj, new mysql_t_ihd_form_type_email());
-                            db.mysql_t_ihd_form_type_email.Add(_item);
-                        }
-                        else
-                        {
-                            var _itemEdit = db.mysql_t_ihd_form_type_email.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
-                            if (_itemEdit != null)
-                                _item = CloneObject._copyPropertiesTo(_obj, _itemEdit);
-                        }
+                            var _item = new mysql_t_ihd_form_type_email();
+                            if (!_isEdit)
+                            {
+                                _item = CloneObject._copyPropertiesTo(_obj, new mysql_t_ihd_form_type_email());
+                                db.mysql_t_ihd_form_type_email.Add(_item);
+                            }
+                            else
+                            {
+                                var _itemEdit = db.mysql_t_ihd_form_type_email.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
+                                if (_itemEdit != null)
+                                    _item = CloneObject._copyPropertiesTo(_obj, _itemEdit);
+                            }
 
-                        // SaveChanges returns the number of affected entries, which is never
-                        // negative, so the result is true whenever the save does not throw.
-                        if (db.SaveChanges() >= 0)
-                            _bRes = true;
+                            // SaveChanges returns the number of affected entries, which is never
+                            // negative, so the result is true whenever the save does not throw.
+                            if (db.SaveChanges() >= 0)
+                                _bRes = true;
+                        }
                         break;
                     case "SqlServer":
-                        var db1 = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        // This backend copies _obj into a new entity before branching; in edit
-                        // mode that copy is dropped if the stored row is found.
-                        var _item1 = CloneObject._copyPropertiesTo(_obj, new mssql_t_ihd_form_type_email());
-                        if (_isEdit)
+                        using (var db1 = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            var _itemEdit1 = db1.mssql_t_ihd_form_type_email.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
-                            if (_itemEdit1 != null)
-                                _item1 = CloneObject._copyPropertiesTo(_obj, _itemEdit1);
+                            // This backend copies _obj into a new entity before branching; in edit
+                            // mode that copy is dropped if the stored row is found.
+                            var _item1 = CloneObject._copyPropertiesTo(_obj, new mssql_t_ihd_form_type_email());
+                            if (_isEdit)
+                            {
+                                var _itemEdit1 = db1.mssql_t_ihd_form_type_email.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
+                                if (_itemEdit1 != null)
+                                    _item1 = CloneObject._copyPropertiesTo(_obj, _itemEdit1);
+                            }
+                            else
+                                db1.mssql_t_ihd_form_type_email.Add(_item1);
+                            if (db1.SaveChanges() >= 0)
+                                _bRes = true;
                         }
-                        else
-                            db1.mssql_t_ihd_form_type_email.Add(_item1);
-                        if (db1.SaveChanges() >= 0)
-                            _bRes = true;
                         break;
                 }
 
@@ -218,19 +230,23 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        var db = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _item = db.mysql_t_ihd_form_type_email.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
-                        if (_item != null)
-                            db.mysql_t_ihd_form_type_email.Remove(_item);
-                        db.SaveChanges();
+                        using (var db = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _item = db.mysql_t_ihd_form_type_email.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
+                            if (_item != null)
+                                db.mysql_t_ihd_form_type_email.Remove(_item);
+                            db.SaveChanges();
+                        }
                         _bRes = true;
                         break;
                     case "SqlServer":
-                        var db1 = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _item1 = db1.mssql_t_ihd_form_type_email.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
-                        if (_item1 != null)
-                            db1.mssql_t_ihd_form_type_email.Remove(_item1);
-                        db1.SaveChanges();
+                        using (var db1 = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _item1 = db1.mssql_t_ihd_form_type_email.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
+                            if (_item1 != null)
+                                db1.mssql_t_ihd_form_type_email.Remove(_item1);
+                            db1.SaveChanges();
+                        }
                         _bRes = true;
                         break;
                 }
@@ -349,19 +365,23 @@ namespace IXVILIA.LIB.Model
                         // vString._getValueToString, so a new template is checked against every
                         // row whose PK_ID differs from that value.
                         string pkID = vString._getValueToString(_obj.PK_ID);
-                        var db = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _item = db.mysql_t_ihd_form_type_email.Where(p => p.PK_ID != pkID && p.C_CODE == _obj.C_CODE).FirstOrDefault();
-                        if (_item != null)
-                            bRes = true;
+                        using (var db = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _item = db.mysql_t_ihd_form_type_email.Where(p => p.PK_ID != pkID && p.C_CODE == _obj.C_CODE).FirstOrDefault();
+                            if (_item != null)
+                                bRes = true;
+                        }
                         break;
                     case "SqlServer":
-                        var db1 = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        // An empty PK_ID is replaced with a fresh GUID, which no stored row has,
-                        // so the check covers every row with that code when the template is new.
-                        string pkID1 = vString._getValueToString(_obj.PK_ID).Length > 0 ? vString._getValueToString(_obj.PK_ID) : Guid.NewGuid().ToString();
-                        var _item1 = db1.mssql_t_ihd_form_type_email.Where(p => p.PK_ID != pkID1 && p.C_CODE == _obj.C_CODE).FirstOrDefault();
-                        if (_item1 != null)
-                            bRes = true;
+                        using (var db1 = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            // An empty PK_ID is replaced with a fresh GUID, which no stored row has,
+                            // so the check covers every row with that code when the template is new.
+                            string pkID1 = vString._getValueToString(_obj.PK_ID).Length > 0 ? vString._getValueToString(_obj.PK_ID) : Guid.NewGuid().ToString();
+                            var _item1 = db1.mssql_t_ihd_form_type_email.Where(p => p.PK_ID != pkID1 && p.C_CODE == _obj.C_CODE).FirstOrDefault();
+                            if (_item1 != null)
+                                bRes = true;
+                        }
                         break;
                 }
                 return bRes;
@@ -383,22 +403,26 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        var db = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _item = db.mysql_t_ihd_form_type_email.OrderByDescending(p => p.C_ORDER).FirstOrDefault();
-                        // Gives 1 both when the table is empty and when the top row's C_ORDER is
-                        // null.
-                        if (_item != null)
-                            order = (_item.C_ORDER == null ? 1 : NumberUtils._attemptConvertInt(_item.C_ORDER) + 1);
-                        else
-                            order = 1;
+                        using (var db = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _item = db.mysql_t_ihd_form_type_email.OrderByDescending(p => p.C_ORDER).FirstOrDefault();
+                            // Gives 1 both when the table is empty and when the top row's C_ORDER is
+                            // null.
+                            if (_item != null)
+                                order = (_item.C_ORDER == null ? 1 : NumberUtils._attemptConvertInt(_item.C_ORDER) + 1);
+                            else
+                                order = 1;
+                        }
                         break;
                     case "SqlServer":
-                        var db1 = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _item1 = db1.mssql_t_ihd_form_type_email.OrderByDescending(p => p.C_ORDER).FirstOrDefault();
-                        if (_item1 != null)
-                            order = (_item1.C_ORDER == null ? 1 : NumberUtils._attemptConvertInt(_item1.C_ORDER) + 1);
-                        else
-                            order = 1;
+                        using (var db1 = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _item1 = db1.mssql_t_ihd_form_type_email.OrderByDescending(p => p.C_ORDER).FirstOrDefault();
+                            if (_item1 != null)
+                                order = (_item1.C_ORDER == null ? 1 : NumberUtils._attemptConvertInt(_item1.C_ORDER) + 1);
+                            else
+                                order = 1;
+                        }
                         break;
                 }
                 return order;
