@@ -28,6 +28,7 @@ namespace IXVILIA.LIB.Model
             // _data holds whichever service response arrived last, and that response is the one
             // parsed for the final status.
             string _imgLogoBase64Format = "", _imgFormBase64Format = "", _data = "";
+            bool _templateCalled = !_isLoginSeller;
             try
             {
                 // A null _obj, or a C_NUMBER_FORM containing "0/000", sends nothing and returns
@@ -170,7 +171,7 @@ namespace IXVILIA.LIB.Model
                         _oXtraReport.ExportToImage(_pathFile, optionsImg);
                         // watermark_text_color joins the RGB channels with semicolons, so red 255,
                         // green 0, blue 0 becomes "255;0;0"; size, bold and italic are read from
-                        // the report's Font, while text and transparency come from its Watermark.
+                        // the Watermark's Font, while text and transparency come from its Watermark.
                         var _objContent = new
                         {
                             template = new
@@ -193,9 +194,9 @@ namespace IXVILIA.LIB.Model
                                     watermark_text = _oXtraReport.Watermark.Text,
                                     watermark_text_direction = _optionWatermark,
                                     watermark_text_color = _oXtraReport.Watermark.ForeColor.R + ";" + _oXtraReport.Watermark.ForeColor.G + ";" + _oXtraReport.Watermark.ForeColor.B,
-                                    watermark_text_size = _oXtraReport.Font.Size,
-                                    watermark_text_bold = _oXtraReport.Font.Bold,
-                                    watermark_text_italic = _oXtraReport.Font.Italic,
+                                    watermark_text_size = _oXtraReport.Watermark.Font.Size,
+                                    watermark_text_bold = _oXtraReport.Watermark.Font.Bold,
+                                    watermark_text_italic = _oXtraReport.Watermark.Font.Italic,
                                     watermark_text_transparency = _oXtraReport.Watermark.TextTransparency
                                 },
                                 symbol_no_vat = _obj.C_DISPLAY_NO_VAT,
@@ -260,6 +261,7 @@ namespace IXVILIA.LIB.Model
                                 // The token is stored on the cloned settings so that the templates
                                 // call below is made with it.
                                 objCloneSettings.jwt_token = _token;
+                                _templateCalled = true;
                                 // A template not yet marked as synchronised is created with POST,
                                 // and the id the service returns is stored in FK_ID_SYN; a
                                 // response without data.template throws into the catch.
@@ -289,7 +291,7 @@ namespace IXVILIA.LIB.Model
                     // Both paths end here, and the response is read as vAPI.OutputData.dataOut,
                     // where only status and message are used.
                     var _objX = Newtonsoft.Json.JsonConvert.DeserializeObject<vAPI.OutputData.dataOut>(_data);
-                    if (_objX != null && _objX.status == "success")
+                    if (_objX != null && _objX.status == "success" && _templateCalled)
                     {
                         // The flag is stored as the string "true" because C_IS_SYNCHRONOUS is a
                         // text field that NumberUtils._attemptConvertBool parses on return.
@@ -297,14 +299,15 @@ namespace IXVILIA.LIB.Model
                     }
                     else
                     {
-                        // The service message is shown to the user before the flag is reset, so a
-                        // template that failed to update is created again with POST on the next
-                        // call.
+                        // The service message is shown to the user; the direct path resets the
+                        // flag, while the seller path keeps it so an already synchronised template
+                        // is updated again with PUT on the next call.
                         Publib._showError(_objX.message, "Thông báo");
-                        _obj.C_IS_SYNCHRONOUS = "false";
+                        if (!_isLoginSeller) _obj.C_IS_SYNCHRONOUS = "false";
+                        return false;
                     }
-                    // The result is read back from the flag just set, so the return value always
-                    // matches C_IS_SYNCHRONOUS.
+                    // The result is read back from the flag just set, so on success the return
+                    // value matches C_IS_SYNCHRONOUS.
                     return NumberUtils._attemptConvertBool(_obj.C_IS_SYNCHRONOUS);//true = đã đồng bộ
                 }
                 return false; //none = không đồng bộ
