@@ -238,8 +238,8 @@ namespace IXVILIA.LIB.Model
                 {
                     case "MySqlServer":
                         #region [ MySqlServer ]
+                        using (var db = new mysql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            var db = new mysql_ihoadonEntities(_objSettings._oConnectionType);
                             // The whole table is loaded first. If seller login is on, that list is
                             // replaced by a second query that keeps only rows whose FK_ACCOUNT
                             // equals the configured user name; for example, with UserName "A", a
@@ -256,8 +256,8 @@ namespace IXVILIA.LIB.Model
                         break;
                     case "SqlServer":
                         #region [ SqlServer ]
+                        using (var db = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            var db = new mssql_ihoadonEntities(_objSettings._oConnectionType);
                             // Runs the same two-step load as the MySQL branch, using the SQL
                             // Server context.
                             var lst = db.mssql_t_ihd_form_type.ToList();
@@ -292,8 +292,8 @@ namespace IXVILIA.LIB.Model
                 {
                     case "MySqlServer":
                         #region [ MySqlServer ]
+                        using (var db = new mysql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            var db = new mysql_ihoadonEntities(_objSettings._oConnectionType);
                             // The Where is applied to the Entity Framework set before ToList, so
                             // the null-or-empty test is sent to the database and only matching
                             // rows are read. A row with a null status and a row with "" both count
@@ -306,8 +306,8 @@ namespace IXVILIA.LIB.Model
                         break;
                     case "SqlServer":
                         #region [ SqlServer ]
+                        using (var db = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            var db = new mssql_ihoadonEntities(_objSettings._oConnectionType);
                             // Applies the same null-or-empty filter to the SQL Server table.
                             var lst = db.mssql_t_ihd_form_type.Where(p => p.C_SWITCH_STATUS == null || p.C_SWITCH_STATUS == "").ToList();
                             lstReturn = ConvertIEnumerate(lst);
