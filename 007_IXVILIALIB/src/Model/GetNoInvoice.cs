@@ -49,14 +49,27 @@ namespace IXVILIA.LIB.Model
                         s += "C_CODE_MESSAGE  varchar (36)  NULL,";
                         s += "C_MESSAGE  nvarchar(max)  NULL,";
                         s += "C_DATE_UPDATE  datetime  NULL)";
+                        if (_objSettings._oConnectionType.ConnectionType != "SqlServer")
+                        {
+                            s = "create table " + TableName;
+                            s += " (PK_NO  varchar (36) NOT NULL primary key,";
+                            s += "FK_INVOICE  varchar (36) NOT NULL,";
+                            s += "C_NO int NOT NULL AUTO_INCREMENT UNIQUE,";
+                            s += "C_CREATE_DATE  datetime  NULL,";
+                            s += "C_DATA_IN  longtext  NULL,";
+                            s += "C_DATA_OUT  longtext  NULL,";
+                            s += "C_CODE_MESSAGE  varchar (36)  NULL,";
+                            s += "C_MESSAGE  longtext  NULL,";
+                            s += "C_DATE_UPDATE  datetime  NULL) AUTO_INCREMENT = " + _oFormReleaseModel.C_FROM_NUMBER;
+                        }
                         LIB.Library.Db._execSqlString(_objSettings, s);
 
                         string s_index = "CREATE INDEX index_no ON " + TableName + " (C_NO)";
                         LIB.Library.Db._execSqlString(_objSettings, s_index);
                     }
-                    if (Temptext <= _oFormReleaseModel.C_TO_NUMBER)
+                    if (Temptext < _oFormReleaseModel.C_TO_NUMBER)
                     {
-                        if (Temptext + 1 >= _oFormReleaseModel.C_FROM_NUMBER)
+                        if (Temptext == 0 || Temptext + 1 >= _oFormReleaseModel.C_FROM_NUMBER)
                         {
                             s = "insert into " + TableName;
                             s += " (PK_NO,FK_INVOICE,C_DATA_IN,C_DATA_OUT,C_CREATE_DATE) values ('";
@@ -92,7 +105,11 @@ namespace IXVILIA.LIB.Model
 
                 return 0;
             }
-            catch { return 0; }
+            catch (Exception ex)
+            {
+                _laySoHoaDon = "Không lấy được số hóa đơn !\r\n" + ex.Message;
+                return 0;
+            }
         }
 
         public static int _getNoInvoice(LIB.Library.objSettings _objSettings, SqlTransaction sqlTran, SqlCommand sqlCommand, MySqlTransaction mySqlTran, MySqlCommand mySqlCommand, FormReleaseModel _oFormReleaseModel, ref string _laySoHoaDon, bool _isCommit)
@@ -316,10 +333,16 @@ namespace IXVILIA.LIB.Model
                         else
                             str_insert += " C_DATE_UPDATE = NOW() ";
                         str_insert += " where PK_NO = '" + _sqlText(_objSettings, _oFormReleaseModel.PK_FORM_RELEASE) + "' ";
+                        string str_nextNo = str_insert;
                         _vTransacsion._executeNonQuery(str_insert);
 
                         str_insert = "select C_NO from " + GetNo + " where PK_NO ='" + _sqlText(_objSettings, _oFormReleaseModel.PK_FORM_RELEASE) + "'";
                         C_NO = LIB.Library.NumberUtils._attemptConvertInt(_vTransacsion._executeScalar(str_insert));
+                        while (newSoHuyLe.Contains(C_NO))
+                        {
+                            _vTransacsion._executeNonQuery(str_nextNo);
+                            C_NO = LIB.Library.NumberUtils._attemptConvertInt(_vTransacsion._executeScalar(str_insert));
+                        }
 
                         if (C_NO <= _oFormReleaseModel.C_TO_NUMBER)
                         {
@@ -531,8 +554,9 @@ namespace IXVILIA.LIB.Model
                 }
                 return 0;
             }
-            catch
+            catch (Exception ex)
             {
+                _laySoHoaDon = "Không lấy được số hóa đơn !\r\n" + ex.Message;
                 _vTransacsion._rollBack();
                 return 0;
             }
@@ -857,7 +881,10 @@ namespace IXVILIA.LIB.Model
                 else
                     s += " C_DATA_OUT ='" + _sqlText(_objSettings, LIB.Library.vString._getValueToString(_oGetNoInvoice.C_DATA_OUT)) + "',";
 
-                s += " C_DATE_UPDATE = GETDATE()";
+                if (_objSettings._oConnectionType.ConnectionType == "SqlServer")
+                    s += " C_DATE_UPDATE = GETDATE()";
+                else
+                    s += " C_DATE_UPDATE = NOW()";
 
                 s += " where PK_NO = '" + _sqlText(_objSettings, LIB.Library.vString._getValueToString(_oGetNoInvoice.PK_NO)) + "'";
 
