@@ -217,14 +217,16 @@ namespace IXVILIA.LIB.Model {
 
                 switch (_objSettings._oConnectionType.ConnectionType) {
                     case "MySqlServer":
-                        mysql_ihoadonEntities db_mysql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mysql_ihoadonEntities db_mysql = new mysql_ihoadonEntities(_objSettings._oConnectionType)) {
                         List<mysql_t_ihd_goods_relate_invoice_buy> lst_mysql = db_mysql.mysql_t_ihd_goods_relate_invoice_buy.ToList();
                         lst = ConvertIEnumerate(lst_mysql);
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities db_mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mssql_ihoadonEntities db_mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType)) {
                         List<mssql_t_ihd_goods_relate_invoice_buy> lst_mssql = db_mssql.mssql_t_ihd_goods_relate_invoice_buy.ToList();
                         lst = ConvertIEnumerate(lst_mssql);
+                        }
                         break;
                 }
 
@@ -243,16 +245,18 @@ namespace IXVILIA.LIB.Model {
                 List<GoodsRelateInvoiceBuyModel> lst = new List<GoodsRelateInvoiceBuyModel>();
                 switch (oSettings._oConnectionType.ConnectionType) {
                     case "MySqlServer":
-                        mysql_ihoadonEntities db_mysql = new mysql_ihoadonEntities(oSettings._oConnectionType);
+                        using (mysql_ihoadonEntities db_mysql = new mysql_ihoadonEntities(oSettings._oConnectionType)) {
                         List<mysql_t_ihd_goods_relate_invoice_buy> lst_mysql = db_mysql.mysql_t_ihd_goods_relate_invoice_buy
                         .Where(p => p.FK_INVOICE == _objInvoiceModel.PK_INVOICE).OrderBy(p => p.C_ORDER).ToList();
                         lst = ConvertIEnumerate(lst_mysql);
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities db_mssql = new mssql_ihoadonEntities(oSettings._oConnectionType);
+                        using (mssql_ihoadonEntities db_mssql = new mssql_ihoadonEntities(oSettings._oConnectionType)) {
                         List<mssql_t_ihd_goods_relate_invoice_buy> lst_mssql = db_mssql.mssql_t_ihd_goods_relate_invoice_buy
                         .Where(p => p.FK_INVOICE == _objInvoiceModel.PK_INVOICE).OrderBy(p => p.C_ORDER).ToList();
                         lst = ConvertIEnumerate(lst_mssql);
+                        }
                         break;
                 }
 
@@ -271,16 +275,18 @@ namespace IXVILIA.LIB.Model {
                 List<GoodsRelateInvoiceBuyModel> lst = new List<GoodsRelateInvoiceBuyModel>();
                 switch (_objSettings._oConnectionType.ConnectionType) {
                     case "MySqlServer":
-                        mysql_ihoadonEntities db_mysql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mysql_ihoadonEntities db_mysql = new mysql_ihoadonEntities(_objSettings._oConnectionType)) {
                         List<mysql_t_ihd_goods_relate_invoice_buy> lst_mysql = db_mysql.mysql_t_ihd_goods_relate_invoice_buy
                         .Where(p => p.FK_INVOICE == _invoiceId).OrderBy(p => p.C_ORDER).ToList();
                         lst = ConvertIEnumerate(lst_mysql);
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities db_mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mssql_ihoadonEntities db_mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType)) {
                         List<mssql_t_ihd_goods_relate_invoice_buy> lst_mssql = db_mssql.mssql_t_ihd_goods_relate_invoice_buy
                         .Where(p => p.FK_INVOICE == _invoiceId).OrderBy(p => p.C_ORDER).ToList();
                         lst = ConvertIEnumerate(lst_mssql);
+                        }
                         break;
                 }
 
@@ -301,16 +307,18 @@ namespace IXVILIA.LIB.Model {
 
                 switch (_objSettings._oConnectionType.ConnectionType) {
                     case "MySqlServer":
-                        mysql_ihoadonEntities db_mysql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mysql_ihoadonEntities db_mysql = new mysql_ihoadonEntities(_objSettings._oConnectionType)) {
                         List<mysql_t_ihd_goods_relate_invoice_buy> lst_mysql = db_mysql.mysql_t_ihd_goods_relate_invoice_buy
                         .Where(p => p.FK_INVOICE == PK_INVOICE).ToList();
                         lst = ConvertIEnumerate(lst_mysql);
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities db_mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mssql_ihoadonEntities db_mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType)) {
                         List<mssql_t_ihd_goods_relate_invoice_buy> lst_mssql = db_mssql.mssql_t_ihd_goods_relate_invoice_buy
                         .Where(p => p.FK_INVOICE == PK_INVOICE).ToList();
                         lst = ConvertIEnumerate(lst_mssql);
+                        }
                         break;
                 }
 
@@ -405,7 +413,7 @@ namespace IXVILIA.LIB.Model {
                 bool isSuccess = false;
                 switch (_objSettings._oConnectionType.ConnectionType) {
                     case "MySqlServer":
-                        mysql_ihoadonEntities db_mysql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mysql_ihoadonEntities db_mysql = new mysql_ihoadonEntities(_objSettings._oConnectionType)) {
                         mysql_t_ihd_goods_relate_invoice_buy mysqlObj = new mysql_t_ihd_goods_relate_invoice_buy();
 
                         // Kiem tra thêm mới và update
@@ -424,12 +432,13 @@ namespace IXVILIA.LIB.Model {
                                 CloneObject._copyPropertiesTo<GoodsRelateInvoiceBuyModel, mysql_t_ihd_goods_relate_invoice_buy>(_obj, mysqlObj);
                         }
 
-                        if (db_mysql.SaveChanges() >= 0)
+                        if (db_mysql.SaveChanges() >= 0 && mysqlObj != null)
                             isSuccess = true;
+                        }
 
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities db_mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mssql_ihoadonEntities db_mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType)) {
                         mssql_t_ihd_goods_relate_invoice_buy mssqlObj = CloneObject._copyPropertiesTo<GoodsRelateInvoiceBuyModel, mssql_t_ihd_goods_relate_invoice_buy>(_obj, new mssql_t_ihd_goods_relate_invoice_buy());
                         // Kiem tra thêm mới và update
                         if (!_isUpdate) {
@@ -446,8 +455,9 @@ namespace IXVILIA.LIB.Model {
                                 CloneObject._copyPropertiesTo<GoodsRelateInvoiceBuyModel, mssql_t_ihd_goods_relate_invoice_buy>(_obj, mssqlObj);
                         }
 
-                        if (db_mssql.SaveChanges() >= 0)
+                        if (db_mssql.SaveChanges() >= 0 && mssqlObj != null)
                             isSuccess = true;
+                        }
                         break;
                 }
 
@@ -726,7 +736,7 @@ namespace IXVILIA.LIB.Model {
                 bool isSuccess = false;
                 switch (_objSettings._oConnectionType.ConnectionType) {
                     case "MySqlServer":
-                        mysql_ihoadonEntities db_mysql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mysql_ihoadonEntities db_mysql = new mysql_ihoadonEntities(_objSettings._oConnectionType)) {
                         mysql_t_ihd_goods_relate_invoice_buy mysqlObj = db_mysql.mysql_t_ihd_goods_relate_invoice_buy
                         .Where(p => p.PK_GOODS_RELATE_INVOICE == _obj.PK_GOODS_RELATE_INVOICE).FirstOrDefault();
 
@@ -736,9 +746,10 @@ namespace IXVILIA.LIB.Model {
 
                         db_mysql.SaveChanges();
                         isSuccess = true;
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities db_mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mssql_ihoadonEntities db_mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType)) {
                         mssql_t_ihd_goods_relate_invoice_buy mssqlObj = db_mssql.mssql_t_ihd_goods_relate_invoice_buy
                         .Where(p => p.PK_GOODS_RELATE_INVOICE == _obj.PK_GOODS_RELATE_INVOICE).FirstOrDefault();
 
@@ -747,6 +758,7 @@ namespace IXVILIA.LIB.Model {
                             db_mssql.mssql_t_ihd_goods_relate_invoice_buy.Remove(mssqlObj);
                         db_mssql.SaveChanges();
                         isSuccess = true;
+                        }
                         break;
                 }
 
@@ -783,7 +795,7 @@ namespace IXVILIA.LIB.Model {
 
                 switch (_objSettings._oConnectionType.ConnectionType) {
                     case "MySqlServer":
-                        mysql_ihoadonEntities db_mysql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mysql_ihoadonEntities db_mysql = new mysql_ihoadonEntities(_objSettings._oConnectionType)) {
                         List<mysql_t_ihd_goods_relate_invoice_buy> mysqlObj = db_mysql.mysql_t_ihd_goods_relate_invoice_buy
                         .Where(p => p.FK_INVOICE == _obj.PK_INVOICE).ToList();
 
@@ -795,10 +807,11 @@ namespace IXVILIA.LIB.Model {
                         }
                         db_mysql.SaveChanges();
                         isSuccess = true;
+                        }
 
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities db_mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mssql_ihoadonEntities db_mssql = new mssql_ihoadonEntities(_objSettings._oConnectionType)) {
                         List<mssql_t_ihd_goods_relate_invoice_buy> mssqlObj = db_mssql.mssql_t_ihd_goods_relate_invoice_buy
                         .Where(p => p.FK_INVOICE == _obj.PK_INVOICE).ToList();
 
@@ -811,6 +824,7 @@ namespace IXVILIA.LIB.Model {
 
                         db_mssql.SaveChanges();
                         isSuccess = true;
+                        }
                         break;
                 }
                 return isSuccess;
