@@ -116,16 +116,20 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _dbContextMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _reportViewMySql = _dbContextMySql.mysql_t_ihd_gridview_column.Where(p => p.FK_GRIDVIEW == _obj.PK_ID).OrderBy(p => p.C_ORDER).ToList();
-                        // ConvertIEnumerate keeps the source order, so the C_ORDER sort carries
-                        // through to the result.
-                        _lstResult = ConvertIEnumerate(_reportViewMySql);
+                        using (mysql_ihoadonEntities _dbContextMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _reportViewMySql = _dbContextMySql.mysql_t_ihd_gridview_column.Where(p => p.FK_GRIDVIEW == _obj.PK_ID).OrderBy(p => p.C_ORDER).ToList();
+                            // ConvertIEnumerate keeps the source order, so the C_ORDER sort carries
+                            // through to the result.
+                            _lstResult = ConvertIEnumerate(_reportViewMySql);
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities _dbContextSqlServer = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _reportViewSql = _dbContextSqlServer.mssql_t_ihd_gridview_column.Where(p => p.FK_GRIDVIEW == _obj.PK_ID).OrderBy(p => p.C_ORDER).ToList();
-                        _lstResult = ConvertIEnumerate(_reportViewSql);
+                        using (mssql_ihoadonEntities _dbContextSqlServer = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _reportViewSql = _dbContextSqlServer.mssql_t_ihd_gridview_column.Where(p => p.FK_GRIDVIEW == _obj.PK_ID).OrderBy(p => p.C_ORDER).ToList();
+                            _lstResult = ConvertIEnumerate(_reportViewSql);
+                        }
                         break;
                     default:
                         break;
@@ -148,23 +152,27 @@ namespace IXVILIA.LIB.Model
             switch (_objSettings._oConnectionType.ConnectionType)
             {
                 case "MySqlServer":
-                    mysql_ihoadonEntities _dbContextMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                    var _reportViewMySql = _dbContextMySql.mysql_t_ihd_gridview_column.Where(p => p.PK_ID == invoiceId).FirstOrDefault();
-                    if (_reportViewMySql != null)
+                    using (mysql_ihoadonEntities _dbContextMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType))
                     {
-                        // The result of _copyPropertiesTo replaces _obj, and only that returned
-                        // object is handed back.
-                        _obj = CloneObject._copyPropertiesTo(_reportViewMySql, _obj);
-                        return _obj;
+                        var _reportViewMySql = _dbContextMySql.mysql_t_ihd_gridview_column.Where(p => p.PK_ID == invoiceId).FirstOrDefault();
+                        if (_reportViewMySql != null)
+                        {
+                            // The result of _copyPropertiesTo replaces _obj, and only that returned
+                            // object is handed back.
+                            _obj = CloneObject._copyPropertiesTo(_reportViewMySql, _obj);
+                            return _obj;
+                        }
                     }
                     break;
                 case "SqlServer":
-                    mssql_ihoadonEntities _dbContextSqlServer = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                    var _reportViewSql = _dbContextSqlServer.mssql_t_ihd_gridview_column.Where(p => p.PK_ID == invoiceId).FirstOrDefault();
-                    if (_reportViewSql != null)
+                    using (mssql_ihoadonEntities _dbContextSqlServer = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                     {
-                        _obj = CloneObject._copyPropertiesTo(_reportViewSql, _obj);
-                        return _obj;
+                        var _reportViewSql = _dbContextSqlServer.mssql_t_ihd_gridview_column.Where(p => p.PK_ID == invoiceId).FirstOrDefault();
+                        if (_reportViewSql != null)
+                        {
+                            _obj = CloneObject._copyPropertiesTo(_reportViewSql, _obj);
+                            return _obj;
+                        }
                     }
                     break;
                 default:
@@ -186,7 +194,8 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _dbContextMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mysql_ihoadonEntities _dbContextMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
                         var _reportViewMySql = _dbContextMySql.mysql_t_ihd_gridview_column.Where(p => p.FK_GRIDVIEW == _obj.PK_ID).OrderByDescending(p => p.C_ORDER).FirstOrDefault();
                         if(_reportViewMySql!=null)
                         {                           
@@ -198,17 +207,20 @@ namespace IXVILIA.LIB.Model
                         {
                             orderMax = 1;
                         }
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities _dbContextSqlServer = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _reportViewSql = _dbContextSqlServer.mssql_t_ihd_gridview_column.Where(p => p.FK_GRIDVIEW == _obj.PK_ID).OrderByDescending(p => p.C_ORDER).FirstOrDefault();
-                        if (_reportViewSql != null)
+                        using (mssql_ihoadonEntities _dbContextSqlServer = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            orderMax = ((_reportViewSql.C_ORDER == null) ? 1 : (int)_reportViewSql.C_ORDER + 1);
-                        }
-                        else
-                        {
-                            orderMax = 1;
+                            var _reportViewSql = _dbContextSqlServer.mssql_t_ihd_gridview_column.Where(p => p.FK_GRIDVIEW == _obj.PK_ID).OrderByDescending(p => p.C_ORDER).FirstOrDefault();
+                            if (_reportViewSql != null)
+                            {
+                                orderMax = ((_reportViewSql.C_ORDER == null) ? 1 : (int)_reportViewSql.C_ORDER + 1);
+                            }
+                            else
+                            {
+                                orderMax = 1;
+                            }
                         }
                         break;
                     default:
@@ -235,7 +247,8 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _dbContextMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mysql_ihoadonEntities _dbContextMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
                         mysql_t_ihd_gridview_column _item = new mysql_t_ihd_gridview_column();
                         if (_isEdit)
                         {
@@ -252,24 +265,27 @@ namespace IXVILIA.LIB.Model
                             _dbContextMySql.mysql_t_ihd_gridview_column.Add(_item);                            
                         }
                         if (_dbContextMySql.SaveChanges() >= 0) _flag = true;
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities _dbContextSqlServer = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        // The entity is built from the model before the branch. The edit path
-                        // replaces it with the loaded row, so this first copy is saved only when
-                        // inserting.
-                        mssql_t_ihd_gridview_column _itemSS = CloneObject._copyPropertiesTo(_obj, new mssql_t_ihd_gridview_column());
-                        if (_isEdit)
+                        using (mssql_ihoadonEntities _dbContextSqlServer = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            _itemSS = _dbContextSqlServer.mssql_t_ihd_gridview_column.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
-                            if (_itemSS != null)
-                                _itemSS = CloneObject._copyPropertiesTo(_obj, _itemSS);
+                            // The entity is built from the model before the branch. The edit path
+                            // replaces it with the loaded row, so this first copy is saved only when
+                            // inserting.
+                            mssql_t_ihd_gridview_column _itemSS = CloneObject._copyPropertiesTo(_obj, new mssql_t_ihd_gridview_column());
+                            if (_isEdit)
+                            {
+                                _itemSS = _dbContextSqlServer.mssql_t_ihd_gridview_column.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
+                                if (_itemSS != null)
+                                    _itemSS = CloneObject._copyPropertiesTo(_obj, _itemSS);
+                            }
+                            else
+                            {
+                                _dbContextSqlServer.mssql_t_ihd_gridview_column.Add(_itemSS);
+                            }
+                            if (_dbContextSqlServer.SaveChanges() >= 0) _flag = true;
                         }
-                        else
-                        {
-                            _dbContextSqlServer.mssql_t_ihd_gridview_column.Add(_itemSS);
-                        }
-                        if (_dbContextSqlServer.SaveChanges() >= 0) _flag = true;
                         break;
                     default:
                         break;
@@ -293,19 +309,23 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _dbContextMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _reportViewMySql = _dbContextMySql.mysql_t_ihd_gridview_column.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
-                        if (_reportViewMySql != null)
-                            _dbContextMySql.mysql_t_ihd_gridview_column.Remove(_reportViewMySql);
-                        _dbContextMySql.SaveChanges();
+                        using (mysql_ihoadonEntities _dbContextMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _reportViewMySql = _dbContextMySql.mysql_t_ihd_gridview_column.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
+                            if (_reportViewMySql != null)
+                                _dbContextMySql.mysql_t_ihd_gridview_column.Remove(_reportViewMySql);
+                            _dbContextMySql.SaveChanges();
+                        }
                         _flag = true;
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities _dbContextSqlServer = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _reportViewSql = _dbContextSqlServer.mssql_t_ihd_gridview_column.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
-                        if (_reportViewSql != null)
-                            _dbContextSqlServer.mssql_t_ihd_gridview_column.Remove(_reportViewSql);
-                        _dbContextSqlServer.SaveChanges();
+                        using (mssql_ihoadonEntities _dbContextSqlServer = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _reportViewSql = _dbContextSqlServer.mssql_t_ihd_gridview_column.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
+                            if (_reportViewSql != null)
+                                _dbContextSqlServer.mssql_t_ihd_gridview_column.Remove(_reportViewSql);
+                            _dbContextSqlServer.SaveChanges();
+                        }
                         _flag = true;
                         break;
                     default:
@@ -352,29 +372,33 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _dbContextMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _reportViewMySql = _dbContextMySql.mysql_t_ihd_gridview_column.Where(p => p.FK_GRIDVIEW == _obj.PK_ID).ToList();
-                        if(_reportViewMySql.Count>0)
+                        using (mysql_ihoadonEntities _dbContextMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            foreach(mysql_t_ihd_gridview_column _item in _reportViewMySql)
+                            var _reportViewMySql = _dbContextMySql.mysql_t_ihd_gridview_column.Where(p => p.FK_GRIDVIEW == _obj.PK_ID).ToList();
+                            if(_reportViewMySql.Count>0)
                             {
-                                _dbContextMySql.mysql_t_ihd_gridview_column.Remove(_item);
+                                foreach(mysql_t_ihd_gridview_column _item in _reportViewMySql)
+                                {
+                                    _dbContextMySql.mysql_t_ihd_gridview_column.Remove(_item);
+                                }
                             }
+                            _dbContextMySql.SaveChanges();
                         }
-                        _dbContextMySql.SaveChanges();
                         _flag = true;
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities _dbContextSqlServer = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _reportViewSql = _dbContextSqlServer.mssql_t_ihd_gridview_column.Where(p => p.FK_GRIDVIEW == _obj.PK_ID).ToList();
-                        if (_reportViewSql.Count > 0)
+                        using (mssql_ihoadonEntities _dbContextSqlServer = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            foreach (mssql_t_ihd_gridview_column _item in _reportViewSql)
+                            var _reportViewSql = _dbContextSqlServer.mssql_t_ihd_gridview_column.Where(p => p.FK_GRIDVIEW == _obj.PK_ID).ToList();
+                            if (_reportViewSql.Count > 0)
                             {
-                                _dbContextSqlServer.mssql_t_ihd_gridview_column.Remove(_item);
+                                foreach (mssql_t_ihd_gridview_column _item in _reportViewSql)
+                                {
+                                    _dbContextSqlServer.mssql_t_ihd_gridview_column.Remove(_item);
+                                }
                             }
+                            _dbContextSqlServer.SaveChanges();
                         }
-                        _dbContextSqlServer.SaveChanges();
                         _flag = true;
                         break;
                     default:
@@ -405,16 +429,20 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _dbContextMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mysql_ihoadonEntities _dbContextMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
                         var _reportMMySql = _dbContextMySql.mysql_t_ihd_gridview_column.Where(p => p.FK_GRIDVIEW == idGrid && p.PK_ID!=PK_ID && p.C_CODE == _obj.C_CODE).FirstOrDefault();
                         if (_reportMMySql != null)                        
                             _flag = true;                        
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities _dbContextSqlServer = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _reportViewSql = _dbContextSqlServer.mssql_t_ihd_gridview_column.Where(p => p.FK_GRIDVIEW == idGrid && p.PK_ID != PK_ID && p.C_CODE == _obj.C_CODE).FirstOrDefault();
-                        if (_reportViewSql != null)
-                            _flag = true;
+                        using (mssql_ihoadonEntities _dbContextSqlServer = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _reportViewSql = _dbContextSqlServer.mssql_t_ihd_gridview_column.Where(p => p.FK_GRIDVIEW == idGrid && p.PK_ID != PK_ID && p.C_CODE == _obj.C_CODE).FirstOrDefault();
+                            if (_reportViewSql != null)
+                                _flag = true;
+                        }
                         break;
                     default:
                         break;
