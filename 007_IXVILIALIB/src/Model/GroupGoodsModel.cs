@@ -147,16 +147,20 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities mysqlEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        // ToList runs the query here, before conversion, so the models are built
-                        // from rows already in memory.
-                        var resultMySql = mysqlEntities.mysql_t_ihd_group_goods.OrderBy(p => p.C_CODE).ToList();
-                        _lst = ConvertIEnumerate(resultMySql);
+                        using (mysql_ihoadonEntities mysqlEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            // ToList runs the query here, before conversion, so the models are built
+                            // from rows already in memory.
+                            var resultMySql = mysqlEntities.mysql_t_ihd_group_goods.OrderBy(p => p.C_CODE).ToList();
+                            _lst = ConvertIEnumerate(resultMySql);
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities mssqlEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var resultSql = mssqlEntities.mssql_t_ihd_group_goods.OrderBy(p => p.C_CODE).ToList();
-                        _lst = ConvertIEnumerate(resultSql);
+                        using (mssql_ihoadonEntities mssqlEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var resultSql = mssqlEntities.mssql_t_ihd_group_goods.OrderBy(p => p.C_CODE).ToList();
+                            _lst = ConvertIEnumerate(resultSql);
+                        }
                         break;
                 }
                 return _lst;
@@ -185,42 +189,46 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities mysqlEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        mysql_t_ihd_group_goods mysqlObj = new mysql_t_ihd_group_goods();
-                        // For an insert the key written is the model's own PK_GROUP_GOODS, carried
-                        // over by the mapping call.
-                        if (!_isEdit)
+                        using (mysql_ihoadonEntities mysqlEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            mysql_t_ihd_group_goods(_obj, mysqlObj);
-                            mysqlEntities.mysql_t_ihd_group_goods.Add(mysqlObj);
+                            mysql_t_ihd_group_goods mysqlObj = new mysql_t_ihd_group_goods();
+                            // For an insert the key written is the model's own PK_GROUP_GOODS, carried
+                            // over by the mapping call.
+                            if (!_isEdit)
+                            {
+                                mysql_t_ihd_group_goods(_obj, mysqlObj);
+                                mysqlEntities.mysql_t_ihd_group_goods.Add(mysqlObj);
+                            }
+                            else
+                            {
+                                // Fetches the entity the context tracks, so the mapping call below
+                                // marks its columns as changed and SaveChanges sends an update.
+                                mysqlObj = mysqlEntities.mysql_t_ihd_group_goods.Where(p => p.PK_GROUP_GOODS == _obj.PK_GROUP_GOODS).FirstOrDefault();
+                                if (mysqlObj != null) mysql_t_ihd_group_goods(_obj, mysqlObj);
+                            }
+                            // SaveChanges returns the number of rows written, so this test passes for
+                            // 0 as well as for 1.
+                            if (mysqlEntities.SaveChanges() >= 0)
+                                _refreshSuccess = true;
                         }
-                        else
-                        {
-                            // Fetches the entity the context tracks, so the mapping call below
-                            // marks its columns as changed and SaveChanges sends an update.
-                            mysqlObj = mysqlEntities.mysql_t_ihd_group_goods.Where(p => p.PK_GROUP_GOODS == _obj.PK_GROUP_GOODS).FirstOrDefault();
-                            if (mysqlObj != null) mysql_t_ihd_group_goods(_obj, mysqlObj);
-                        }
-                        // SaveChanges returns the number of rows written, so this test passes for
-                        // 0 as well as for 1.
-                        if (mysqlEntities.SaveChanges() >= 0)
-                            _refreshSuccess = true;
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities mssqlEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        mssql_t_ihd_group_goods mssqlObj = new mssql_t_ihd_group_goods();
-                        if (!_isEdit)
+                        using (mssql_ihoadonEntities mssqlEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            mssql_t_ihd_group_goods(_obj, mssqlObj);
-                            mssqlEntities.mssql_t_ihd_group_goods.Add(mssqlObj);
+                            mssql_t_ihd_group_goods mssqlObj = new mssql_t_ihd_group_goods();
+                            if (!_isEdit)
+                            {
+                                mssql_t_ihd_group_goods(_obj, mssqlObj);
+                                mssqlEntities.mssql_t_ihd_group_goods.Add(mssqlObj);
+                            }
+                            else
+                            {
+                                mssqlObj = mssqlEntities.mssql_t_ihd_group_goods.Where(p => p.PK_GROUP_GOODS == _obj.PK_GROUP_GOODS).FirstOrDefault();
+                                if (mssqlObj != null) mssql_t_ihd_group_goods(_obj, mssqlObj);
+                            }
+                            if (mssqlEntities.SaveChanges() >= 0)
+                                _refreshSuccess = true;
                         }
-                        else
-                        {
-                            mssqlObj = mssqlEntities.mssql_t_ihd_group_goods.Where(p => p.PK_GROUP_GOODS == _obj.PK_GROUP_GOODS).FirstOrDefault();
-                            if (mssqlObj != null) mssql_t_ihd_group_goods(_obj, mssqlObj);
-                        }
-                        if (mssqlEntities.SaveChanges() >= 0)
-                            _refreshSuccess = true;
                         break;
                 }
                 return _refreshSuccess;
@@ -244,18 +252,22 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities mysqlEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        mysql_t_ihd_group_goods mysqlObj = mysqlEntities.mysql_t_ihd_group_goods.Where(p => p.PK_GROUP_GOODS == _obj.PK_GROUP_GOODS).FirstOrDefault();
-                        if (mysqlObj != null) mysqlEntities.mysql_t_ihd_group_goods.Remove(mysqlObj);
-                        mysqlEntities.SaveChanges();
-                        _refreshSuccess = true;
+                        using (mysql_ihoadonEntities mysqlEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            mysql_t_ihd_group_goods mysqlObj = mysqlEntities.mysql_t_ihd_group_goods.Where(p => p.PK_GROUP_GOODS == _obj.PK_GROUP_GOODS).FirstOrDefault();
+                            if (mysqlObj != null) mysqlEntities.mysql_t_ihd_group_goods.Remove(mysqlObj);
+                            mysqlEntities.SaveChanges();
+                            _refreshSuccess = true;
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities mssqlEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        mssql_t_ihd_group_goods mssqlObj = mssqlEntities.mssql_t_ihd_group_goods.Where(p => p.PK_GROUP_GOODS == _obj.PK_GROUP_GOODS).FirstOrDefault();
-                        if (mssqlObj != null) mssqlEntities.mssql_t_ihd_group_goods.Remove(mssqlObj);
-                        mssqlEntities.SaveChanges();
-                        _refreshSuccess = true;
+                        using (mssql_ihoadonEntities mssqlEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            mssql_t_ihd_group_goods mssqlObj = mssqlEntities.mssql_t_ihd_group_goods.Where(p => p.PK_GROUP_GOODS == _obj.PK_GROUP_GOODS).FirstOrDefault();
+                            if (mssqlObj != null) mssqlEntities.mssql_t_ihd_group_goods.Remove(mssqlObj);
+                            mssqlEntities.SaveChanges();
+                            _refreshSuccess = true;
+                        }
                         break;
                 }
                 return _refreshSuccess;
@@ -358,23 +370,27 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities mysqlEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        // On MySQL the key is compared as text, with no substitution when it is
-                        // blank; only whether a row exists matters, and the row itself is
-                        // discarded.
-                        mysql_t_ihd_group_goods mysqlObj = mysqlEntities.mysql_t_ihd_group_goods.Where(p => p.PK_GROUP_GOODS != _pkGroupGood && p.C_CODE == _obj.C_CODE).FirstOrDefault();
-                        if (mysqlObj != null)
-                            _refreshSuccess = true;
+                        using (mysql_ihoadonEntities mysqlEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            // On MySQL the key is compared as text, with no substitution when it is
+                            // blank; only whether a row exists matters, and the row itself is
+                            // discarded.
+                            mysql_t_ihd_group_goods mysqlObj = mysqlEntities.mysql_t_ihd_group_goods.Where(p => p.PK_GROUP_GOODS != _pkGroupGood && p.C_CODE == _obj.C_CODE).FirstOrDefault();
+                            if (mysqlObj != null)
+                                _refreshSuccess = true;
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities mssqlEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        // A blank key is replaced by a fresh GUID that will not equal a stored
-                        // key, so for an unsaved record every row with the code counts as a
-                        // duplicate.
-                        string PK_GROUP_GOODS = vString._getValueToString(_obj.PK_GROUP_GOODS).Length > 0 ? vString._getValueToString(_obj.PK_GROUP_GOODS) : Guid.NewGuid().ToString();
-                        mssql_t_ihd_group_goods mssqlObj = mssqlEntities.mssql_t_ihd_group_goods.Where(p => p.PK_GROUP_GOODS != PK_GROUP_GOODS && p.C_CODE == _obj.C_CODE).FirstOrDefault();
-                        if (mssqlObj != null)
-                            _refreshSuccess = true;
+                        using (mssql_ihoadonEntities mssqlEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            // A blank key is replaced by a fresh GUID that will not equal a stored
+                            // key, so for an unsaved record every row with the code counts as a
+                            // duplicate.
+                            string PK_GROUP_GOODS = vString._getValueToString(_obj.PK_GROUP_GOODS).Length > 0 ? vString._getValueToString(_obj.PK_GROUP_GOODS) : Guid.NewGuid().ToString();
+                            mssql_t_ihd_group_goods mssqlObj = mssqlEntities.mssql_t_ihd_group_goods.Where(p => p.PK_GROUP_GOODS != PK_GROUP_GOODS && p.C_CODE == _obj.C_CODE).FirstOrDefault();
+                            if (mssqlObj != null)
+                                _refreshSuccess = true;
+                        }
                         break;
                 }
                 return _refreshSuccess;
@@ -397,16 +413,20 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities mysqlEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        mysql_t_ihd_group_goods mysqlObj = mysqlEntities.mysql_t_ihd_group_goods.Where(p => p.C_CODE == _groupGood).FirstOrDefault();
-                        if (mysqlObj != null)
-                            _refreshSuccess = true;
+                        using (mysql_ihoadonEntities mysqlEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            mysql_t_ihd_group_goods mysqlObj = mysqlEntities.mysql_t_ihd_group_goods.Where(p => p.C_CODE == _groupGood).FirstOrDefault();
+                            if (mysqlObj != null)
+                                _refreshSuccess = true;
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities mssqlEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        mssql_t_ihd_group_goods mssqlObj = mssqlEntities.mssql_t_ihd_group_goods.Where(p => p.C_CODE == _groupGood).FirstOrDefault();
-                        if (mssqlObj != null)
-                            _refreshSuccess = true;
+                        using (mssql_ihoadonEntities mssqlEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            mssql_t_ihd_group_goods mssqlObj = mssqlEntities.mssql_t_ihd_group_goods.Where(p => p.C_CODE == _groupGood).FirstOrDefault();
+                            if (mssqlObj != null)
+                                _refreshSuccess = true;
+                        }
                         break;
                 }
                 return _refreshSuccess;
@@ -431,21 +451,25 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities mysqlEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        mysql_t_ihd_group_goods mysqlObj = mysqlEntities.mysql_t_ihd_group_goods.Where(p => p.PK_GROUP_GOODS != _obj.PK_GROUP_GOODS && p.C_CODE == _obj.C_CODE).FirstOrDefault();
-                        if (mysqlObj != null)
+                        using (mysql_ihoadonEntities mysqlEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            _objExist = mysqlObj._copyPropertiesTo<mysql_t_ihd_group_goods, GroupGoodsModel>(new GroupGoodsModel());
-                            _refreshSuccess = true;
+                            mysql_t_ihd_group_goods mysqlObj = mysqlEntities.mysql_t_ihd_group_goods.Where(p => p.PK_GROUP_GOODS != _obj.PK_GROUP_GOODS && p.C_CODE == _obj.C_CODE).FirstOrDefault();
+                            if (mysqlObj != null)
+                            {
+                                _objExist = mysqlObj._copyPropertiesTo<mysql_t_ihd_group_goods, GroupGoodsModel>(new GroupGoodsModel());
+                                _refreshSuccess = true;
+                            }
                         }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities mssqlEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        mssql_t_ihd_group_goods mssqlObj = mssqlEntities.mssql_t_ihd_group_goods.Where(p => p.PK_GROUP_GOODS != _obj.PK_GROUP_GOODS && p.C_CODE == _obj.C_CODE).FirstOrDefault();
-                        if (mssqlObj != null)
+                        using (mssql_ihoadonEntities mssqlEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            _objExist = mssqlObj._copyPropertiesTo<mssql_t_ihd_group_goods, GroupGoodsModel>(new GroupGoodsModel());
-                            _refreshSuccess = true;
+                            mssql_t_ihd_group_goods mssqlObj = mssqlEntities.mssql_t_ihd_group_goods.Where(p => p.PK_GROUP_GOODS != _obj.PK_GROUP_GOODS && p.C_CODE == _obj.C_CODE).FirstOrDefault();
+                            if (mssqlObj != null)
+                            {
+                                _objExist = mssqlObj._copyPropertiesTo<mssql_t_ihd_group_goods, GroupGoodsModel>(new GroupGoodsModel());
+                                _refreshSuccess = true;
+                            }
                         }
                         break;
                 }
@@ -471,16 +495,20 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities mysqlEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        List<mysql_t_ihd_goods> mysqlObj = mysqlEntities.mysql_t_ihd_goods.Where(p => p.C_GROUP_GOODS == _obj.C_CODE).ToList();
-                        if (mysqlObj != null)
-                            _refreshSuccess = (mysqlObj.Count > 0);
+                        using (mysql_ihoadonEntities mysqlEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            List<mysql_t_ihd_goods> mysqlObj = mysqlEntities.mysql_t_ihd_goods.Where(p => p.C_GROUP_GOODS == _obj.C_CODE).ToList();
+                            if (mysqlObj != null)
+                                _refreshSuccess = (mysqlObj.Count > 0);
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities mssqlEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        List<mssql_t_ihd_goods> mssqlObj = mssqlEntities.mssql_t_ihd_goods.Where(p => p.C_GROUP_GOODS == _obj.C_CODE).ToList();
-                        if (mssqlObj != null)
-                            _refreshSuccess = (mssqlObj.Count > 0);
+                        using (mssql_ihoadonEntities mssqlEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            List<mssql_t_ihd_goods> mssqlObj = mssqlEntities.mssql_t_ihd_goods.Where(p => p.C_GROUP_GOODS == _obj.C_CODE).ToList();
+                            if (mssqlObj != null)
+                                _refreshSuccess = (mssqlObj.Count > 0);
+                        }
                         break;
                 }
                 return _refreshSuccess;
@@ -503,29 +531,33 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities mysqlEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var resultMySql = mysqlEntities.mysql_t_ihd_group_goods.OrderByDescending(p => p.C_ORDER).FirstOrDefault();
-                        if (resultMySql != null)
+                        using (mysql_ihoadonEntities mysqlEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            // The highest value passes through NumberUtils._attemptConvertInt
-                            // before one is added.
-                            _order = (resultMySql.C_ORDER == null) ? 1 : NumberUtils._attemptConvertInt(resultMySql.C_ORDER) + 1;
-                        }
-                        else
-                        {
-                            _order = 1;
+                            var resultMySql = mysqlEntities.mysql_t_ihd_group_goods.OrderByDescending(p => p.C_ORDER).FirstOrDefault();
+                            if (resultMySql != null)
+                            {
+                                // The highest value passes through NumberUtils._attemptConvertInt
+                                // before one is added.
+                                _order = (resultMySql.C_ORDER == null) ? 1 : NumberUtils._attemptConvertInt(resultMySql.C_ORDER) + 1;
+                            }
+                            else
+                            {
+                                _order = 1;
+                            }
                         }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities mssqlEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var resultSql = mssqlEntities.mssql_t_ihd_group_goods.OrderByDescending(p => p.C_ORDER).FirstOrDefault();
-                        if (resultSql != null)
+                        using (mssql_ihoadonEntities mssqlEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            _order = (resultSql.C_ORDER == null) ? 1 : NumberUtils._attemptConvertInt(resultSql.C_ORDER) + 1;
-                        }
-                        else
-                        {
-                            _order = 1;
+                            var resultSql = mssqlEntities.mssql_t_ihd_group_goods.OrderByDescending(p => p.C_ORDER).FirstOrDefault();
+                            if (resultSql != null)
+                            {
+                                _order = (resultSql.C_ORDER == null) ? 1 : NumberUtils._attemptConvertInt(resultSql.C_ORDER) + 1;
+                            }
+                            else
+                            {
+                                _order = 1;
+                            }
                         }
                         break;
                 }
