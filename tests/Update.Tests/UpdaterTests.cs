@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
+using System.Windows.Forms;
 using IXVILIA.UPDATE;
 using Xunit;
 
@@ -28,6 +31,25 @@ namespace Update.Tests
             Assert.Equal("<root/>", File.ReadAllText(Path.Combine(target, "Config", "config.xml")));
             Assert.Equal("keep", File.ReadAllText(Path.Combine(target, "keep.txt")));
             Directory.Delete(root, true);
+        }
+
+        // The error box (Publib._ShowError of the updater and of the update fetcher) on a one-line error text that holds
+        // the exception marker with no line break after it: the box is shown, the call does not throw.
+        [Fact]
+        public void ShowError_OneLineMarkedMessage_ShowsTheBox()
+        {
+            var shown = new List<string>();
+            using (var t = new Timer { Interval = 500 })
+            {
+                t.Tick += (o, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) { shown.Add(f.Text); f.Close(); }
+                };
+                t.Start();
+                IXVILIA.UPDATE.Library.Publib._ShowError("Cập nhật không thành công (System.Exception: Không tải được gói cập nhật)", "Lỗi");
+                IXVILIA.GETVERSION.Library.Publib._ShowError("Lưu không thành công (System.Data.SqlClient.SqlException: Hết thời gian chờ)", "Lỗi");
+            }
+            Assert.Equal(new[] { "Lỗi", "Lỗi" }, shown);
         }
     }
 }
