@@ -79,6 +79,15 @@ namespace Lib.Tests
             Assert.Equal(payment, r.C_TOTAL_PAYMENT);
         }
 
+        // Purchase line totals (vChargeMoney._chargeMoneyItemInvoiceBuy): the payment is this line's money less discount plus VAT.
+        [Fact]
+        public void PurchaseLineTotals()
+        {
+            var line = new GoodsRelateInvoiceBuyModel { C_NUMBER = 3, C_PRICE = 200, C_DISCOUNT = 10, C_VAT = 10 };
+            var r = vChargeMoney._chargeMoneyItemInvoiceBuy(new List<GoodsRelateInvoiceBuyModel> { line }, "VND", false, new InvoiceBuyModel(), _settings()).Single();
+            Assert.Equal(594m, r.C_TOTAL_PAYMENT);
+        }
+
         // Invoice totals (vChargeMoney._chargeMoneyInvoice): sums by VAT rate, discount lines subtract.
         [Fact]
         public void InvoiceTotals()
