@@ -134,6 +134,30 @@ namespace Signer.Tests
             Assert.Contains("\"signatureStatus\":true", wSigner.Signer.VerifyServer(signed, "pdf"));
         }
 
+        // BHXH stamps "Ký bởi: <signer>" into the header of a PDF (no zip package) before signing it.
+        [Fact]
+        public void SingServer_BhxhPdf_StampsSignerNameInHeader()
+        {
+            objFile obj = PdfObj();
+            string name = "", err = "";
+
+            byte[] signed = Convert.FromBase64String(wSigner.Signer.SingServer(Pki.Cert("signer"), DateTime.Now, "BHXH", obj, ref name, ref err));
+
+            string text = string.Join(" ", UglyToad.PdfPig.PdfDocument.Open(signed).GetPage(1).GetWords().Select(w => w.Text));
+            Assert.Contains("Ký bởi: NGUYEN VAN TEST", text);
+        }
+
+        [Fact]
+        public void VerifyXml_SingleSignature_Verifies()
+        {
+            string name = "", err = "";
+            string signed = wSigner.Signer.SingServer(Pki.Cert("signer"), DateTime.Now, "IHDTT78", Obj("xml", Convert.ToBase64String(Encoding.UTF8.GetBytes(Invoice))), ref name, ref err);
+            var doc = new System.Xml.XmlDocument { PreserveWhitespace = true };
+            doc.LoadXml(Encoding.UTF8.GetString(Convert.FromBase64String(signed)));
+
+            Assert.True(wSigner.Signer.VerifyXml(doc));
+        }
+
         [Theory]
         [InlineData("signer", 0)]
         [InlineData("revoked", 1)]
