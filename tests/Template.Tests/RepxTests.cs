@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using DevExpress.XtraReports.UI;
 using Newtonsoft.Json.Linq;
 using VIEW.INVOICE.TEMPLATE;
@@ -11,7 +12,7 @@ namespace Template.Tests
     /// <summary>The .repx previews, with a layout in the report stand-in's format: a title, the bound invoice number and buyer.</summary>
     public class RepxTests
     {
-        internal static JObject _request(int rows = 1)
+        internal static JObject _request(int rows = 1, float goodsHeight = 100)
         {
             var report = new XtraReport();
             var detail = new DetailBand { Name = "Detail" };
@@ -24,7 +25,7 @@ namespace Template.Tests
             detail.Controls.Add(buyer);
             var products = new DetailReportBand { Name = "DetailReport", DataMember = "Products" };
             var goods = new DetailReportBand { Name = "DetailReport1", DataMember = "Products.OrderDetails" };
-            goods.Bands.Add(new DetailBand { Name = "DetailGoods", HeightF = 100 });
+            goods.Bands.Add(new DetailBand { Name = "DetailGoods", HeightF = goodsHeight });
             products.Bands.Add(goods);
             report.Bands.Add(detail);
             report.Bands.Add(products);
@@ -56,6 +57,32 @@ namespace Template.Tests
             JObject reply = TemplateTests._call(new ViewTemplateRepx(), "efyvn_overflowPageInvoice", _request(rows));
             Assert.Equal(status, (string)reply["status"]);
             Assert.Equal(message, (string)reply["message"]);
+        }
+
+        // Two invoices of one page each fit their pages.
+        [Fact]
+        public void OverflowCheckPassesOnePageInvoices()
+        {
+            JObject req = _request();
+            req["data"]["item"] = new JArray(req["data"]["item"][0], req["data"]["item"][0]);
+            Assert.Equal("success", (string)TemplateTests._call(new ViewTemplateRepx(), "efyvn_overflowPageInvoice", req)["status"]);
+        }
+
+        // A multi-page sample of three invoices, a page each whatever its sample rows, ends with their pages.
+        [Theory]
+        [InlineData("efyvn_previewInvoice")]
+        [InlineData("efyvn_viewInvoiceParallel")]
+        public void MultiPageSampleOfThreeInvoicesEnds(string method)
+        {
+            JObject req = _request(goodsHeight: 20);
+            req["data"]["template"]["is_multi_pages"] = "1";
+            req["data"]["item"] = new JArray(Enumerable.Repeat(req["data"]["item"][0], 3));
+            JObject reply = null;
+            var call = new Thread(() => reply = TemplateTests._call(new ViewTemplateRepx(), method, req)) { IsBackground = true };
+            call.Start();
+            Assert.True(call.Join(TimeSpan.FromSeconds(60)), "no reply within a minute");
+            using (var pdf = TemplateTests._pdf(reply))
+                Assert.Equal(3, pdf.NumberOfPages);
         }
 
         [Fact]

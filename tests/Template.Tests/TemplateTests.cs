@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using Newtonsoft.Json.Linq;
 using UglyToad.PdfPig;
 using VIEW.INVOICE.TEMPLATE;
@@ -27,6 +28,14 @@ namespace Template.Tests
             return req;
         }
 
+        /// <summary>Changes the HTML inside the request's base64 template.</summary>
+        internal static void _changeHtml(JObject req, Func<string, string> change)
+        {
+            JObject raw = JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String((string)req["data"]["template"]["content"])));
+            raw["html"] = change((string)raw["html"]);
+            req["data"]["template"]["content"] = Convert.ToBase64String(Encoding.UTF8.GetBytes(raw.ToString()));
+        }
+
         internal static JObject _call(object service, string method, JObject req, string session = "s1")
             => JObject.Parse((string)service.GetType().GetMethod(method).Invoke(service, new object[] { req.ToString(), session }));
 
@@ -45,6 +54,41 @@ namespace Template.Tests
         {
             using (var pdf = _pdf(_call(new ViewTemplate(), method, _request())))
                 Assert.Contains("Công ty A", string.Join(" ", pdf.GetPage(1).GetWords().Select(w => w.Text)));
+        }
+
+        // Multi-line cells (the goods name and a pre-line journey column) keep the table script whole, line breaks as breaks.
+        [Fact]
+        public void MultiLineCellsShowInTheTable()
+        {
+            JObject req = _request(r =>
+            {
+                _changeHtml(r, html => html.Replace("<th class=\"columnThanhTien\">", "<th class=\"columnTenHanhTrinh\">Hành trình</th><th class=\"columnThanhTien\">"));
+                r["data"]["item"][0]["order"][0]["item_name"] = "Hàng 1\nloại A";
+                r["data"]["item"][0]["order"][0]["journey_name"] = "Hà Nội\nHải Phòng";
+            });
+            using (var pdf = _pdf(_call(new ViewTemplate(), "selvitia_previewInvoiceHtml", req)))
+            {
+                string text = string.Join(" ", pdf.GetPage(1).GetWords().Select(w => w.Text));
+                Assert.Contains("Hải Phòng", text);
+                Assert.Contains("loại A", text);
+                Assert.DoesNotContain("\\", text);
+            }
+        }
+
+        // In view mode a numeric VAT rate leaves the VAT total written where the template has no rate cell.
+        [Theory]
+        [InlineData("efyvn_previewInvoiceHtmlForSeries")]
+        [InlineData("selvitia_Test")]
+        public void VatTotalShowsWithoutRateCell(string method)
+        {
+            JObject req = _request(r =>
+            {
+                _changeHtml(r, html => html.Replace("</table>", "</table>\n<div>Tiền thuế GTGT: <span class=\"total-amount-vat\"></span></div>"));
+                r["data"]["item"][0]["invoice"]["vat_percentage"] = "10";
+                r["data"]["item"][0]["invoice"]["total_amount_vat"] = "200";
+            });
+            using (var pdf = _pdf(_call(new ViewTemplate(), method, req)))
+                Assert.Contains("GTGT: 200", string.Join(" ", pdf.GetPage(1).GetWords().Select(w => w.Text)));
         }
 
         [Fact]
