@@ -75,5 +75,30 @@ namespace Lib.Data.Tests
             Assert.Equal(30, para.PageSizeInvoice);
             Assert.StartsWith("SO_LUONG-0;", para.C_STRUCTURE_DECIMAL);
         }
+
+        // Saving by name with no system parameters loaded.
+        [Fact]
+        public void ConfigUpdateByNameWithoutSystemPara()
+        {
+            var s = _settings();
+            string name = "TEST_" + _id();
+            Assert.True(ConfigModel._updateByName(s, new ConfigModel { C_NAME = name, C_VALUE = "1" }));
+            Assert.Equal("1", ConfigModel._loadDataByName(s, name).Single().C_VALUE);
+        }
+
+        // Moving an entry up, from 5 to 2: the entries from 2 on shift down, no order repeats.
+        [Fact]
+        public void CategoryListMoveUp()
+        {
+            var s = _settings();
+            var lt = new CategorysTypeModel { PK_LISTTYPE = _id(), C_CODE = _id().Substring(0, 8), C_NAME = "Loại", C_ORDER = 1 };
+            Assert.True(CategorysTypeModel._update(s, lt, false));
+            var items = Enumerable.Range(1, 5).Select(i => new CategorysListModel { PK_LISTTYPE = _id(), FK_LISTTYPE = lt.PK_LISTTYPE, C_CODE = "M" + i, C_NAME = "Mục " + i, C_ORDER = i }).ToList();
+            items.ForEach(p => Assert.True(CategorysListModel._update(s, p, false)));
+            CategorysListModel._orderData(s, items[4], 2);
+            Assert.True(CategorysListModel._update(s, items[4], true));
+            Assert.Equal(new[] { "M1", "M5", "M2", "M3", "M4" }, CategorysListModel._loadData(s, lt).Select(p => p.C_CODE));
+            Assert.Equal(5, CategorysListModel._loadData(s, lt).Select(p => p.C_ORDER).Distinct().Count());
+        }
     }
 }

@@ -1,6 +1,8 @@
 // The remaining DB job groups of 007's models against MariaDB, one test each.
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using IXVILIA.LIB.Export;
 using IXVILIA.LIB.Find;
 using IXVILIA.LIB.Library;
 using IXVILIA.LIB.Model;
@@ -107,6 +109,45 @@ namespace Lib.Data.Tests
             Assert.Equal(new[] { cls, cls + "-1" }, rows.Take(2).Select(r => r.MaHssv).ToArray());
             Assert.Equal(400m, rows[1].MucHocPhi);
             Assert.Equal(("Tổng cộng: ", 400m), (rows[2].STT, rows[2].CongNo));
+        }
+
+        // Paid students (DA_THU): a student with two invoices is one row, paid the sum of both, debt the fee less that.
+        [Fact]
+        public void SchoolFeeDebtReportPaid()
+        {
+            var s = DataTests._settings();
+            s._oSystemPara = new objSystemPara { MoneyOfMonth = 100 };
+            string cls = _id().Substring(0, 8);
+            Assert.True(CustomerModel._update(s, new CustomerModel { C_CODE = cls + "-1", C_NAME = "Nguyễn Văn An", C_GROUP_CODE = cls }));
+            var invoices = new List<InvoiceModel> { new InvoiceModel { PK_INVOICE = _id(), C_CUSTOMER_CODE = cls + "-1", C_TOTAL_PAYMENT = 100 }, new InvoiceModel { PK_INVOICE = _id(), C_CUSTOMER_CODE = cls + "-1", C_TOTAL_PAYMENT = 150 } };
+            var rows = objBCChiTietCongNoThuHocPhi._loadData(s, invoices, cls, new FindInvoice { KyHoaDon = "KY_I" }, "DA_THU");
+            Assert.Equal((cls + "-1", 250m, 150m), (rows[1].MaHssv, rows[1].SoTienDaNop, rows[1].CongNo));
+            Assert.Equal(3, rows.Count);
+        }
+
+        // Accounting export (objExportDataDramevia._loadData): a goods line takes its store (MaKho) from the goods catalogue.
+        [Fact]
+        public void ExportStoreCodeOfGoods()
+        {
+            var s = DataTests._settings();
+            string code = _id().Substring(0, 8);
+            Assert.True(GoodsModel._update(s, new GoodsModel { C_GOODS_CODE = code, C_GOODS_NAME = "Hàng", C_STORE_CODE = "KHO-" + code }, false));
+            var inv = new InvoiceModel { PK_INVOICE = _id(), C_INVOICE_NUMBER = 1, C_INVOICE_DATE = DateTime.Today };
+            Assert.True(GoodsRelateInvoiceModel._update(s, new GoodsRelateInvoiceModel { PK_GOODS_RELATE_INVOICE = _id(), FK_INVOICE = inv.PK_INVOICE, C_GOODS_CODE = code, C_GOODS_NAME = "Hàng", C_TOTAL_PAYMENT = 110 }, false));
+            Assert.Equal("KHO-" + code, objExportDataDramevia._loadData(s, new List<InvoiceModel> { inv }, new List<FormReleaseModel>(), "").Single().MaKho);
+        }
+
+        // Goods-line report by customer type: invoices without a type (null or empty) form one group, listed once.
+        [Fact]
+        public void GoodsReportByCustomerTypeUntyped()
+        {
+            var s = DataTests._settings();
+            var invoices = new List<InvoiceModel> { new InvoiceModel { PK_INVOICE = _id(), C_INVOICE_NUMBER = 1 }, new InvoiceModel { PK_INVOICE = _id(), C_INVOICE_NUMBER = 2, C_CUSTOMER_TYPE = "" } };
+            foreach (var inv in invoices)
+                Assert.True(GoodsRelateInvoiceModel._update(s, new GoodsRelateInvoiceModel { PK_GOODS_RELATE_INVOICE = _id(), FK_INVOICE = inv.PK_INVOICE, C_GOODS_NAME = "Hàng", C_TOTAL_PAYMENT = 110 }, false));
+            var rows = objBaoCaoChiTiet._loadDataByGroupCustomer(s, invoices);
+            Assert.Equal(new[] { "1", "2" }, rows.Skip(1).Select(r => r.STT).ToArray());
+            Assert.Equal(220m, rows[0].TongTien);
         }
     }
 }

@@ -102,5 +102,45 @@ namespace Lib.Data.Tests
             foreach (string v in new[] { "Bên bán (bên A): Công ty Văn Số", "Bên mua (bên B): Khách O'Neil", "thu hồi hóa đơn số 0000001", "Lý do thu hồi: Sai địa chỉ người mua" })
                 Assert.Contains(v, text);
         }
+
+        // Revocation record of an invoice whose line is taxed at 8%: the printed tax is that line's 8, not 0.
+        [Fact]
+        public void RevocationRecordTax8Percent()
+        {
+            string text;
+            using (var d = UglyToad.PdfPig.PdfDocument.Open(_revocationPdf("libtest-", 8))) text = string.Join("\n", d.GetPages().Select(p => p.Text));
+            Assert.Contains("Tiền thuế GTGT: 8", text);
+        }
+
+        // Revocation record written into a folder whose name holds "docx": the PDF is made in that folder.
+        [Fact]
+        public void RevocationRecordInDocxFolder()
+        {
+            string pdf = _revocationPdf("libtest-docx-", 10);
+            Assert.True(File.Exists(pdf), pdf);
+        }
+
+        // Issues one invoice 100 + VAT at the given rate and makes its revocation record in a new folder; no dialog may show.
+        static string _revocationPdf(string folder, decimal vat)
+        {
+            var s = DataTests._settings();
+            string id = Guid.NewGuid().ToString(), message = "", dir = Path.Combine(Path.GetTempPath(), folder + id), name = "MAU_BIEN_BAN_THU_HOI_HOA_DON_DIEN_TU_NEW.dot";
+            Directory.CreateDirectory(dir);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataFiles", "Templace", "ImportExport", name), Publib.PathDataFilesTemplace + name, true);
+            Assert.Equal(new[] { 1 }, InvoiceTests._issue(s, id, 1, 5, 1, ref message));
+            var inv = InvoiceModel._loadDataByTBPH(s, id).Single();
+            using (var c = Db._setConnectionMySQL(s, false))
+            {
+                c.Open();
+                var cmd = new MySql.Data.MySqlClient.MySqlCommand("update mysql_t_ihd_goods_relate_invoice set C_VAT = @vat, C_TOTAL_VAT = @vat where FK_INVOICE = @id", c);
+                cmd.Parameters.AddWithValue("@vat", vat);
+                cmd.Parameters.AddWithValue("@id", inv.PK_INVOICE);
+                Assert.Equal(1, cmd.ExecuteNonQuery());
+            }
+            string pdf = "";
+            Assert.Empty(Lib.Tests.Dialogs._shown(() => pdf = vPdf.createPdf(s, new UnitModel { C_NAME = "Công ty Văn Số" }, null, inv, dir, FormReleaseModel._loadDataById(s, id),
+                FormTypeModel._loadDataById(s, id), new List<CustomerModel>(), FormTypeModel._loadData(s), FormReleaseModel._loadData(s), "", false)));
+            return pdf;
+        }
     }
 }

@@ -33,6 +33,34 @@ namespace Lib.Data.Tests
             Assert.Equal("Mẫu hóa đơn này đã hết số !", message);
         }
 
+        // Numbers 1 and 2 of a release 1..5 cancelled one by one (HUY_THEO_SO): the first invoice gets 3.
+        [Fact]
+        public void NumberingSkipsCancelledNumbers()
+        {
+            var s = DataTests._settings();
+            string id = Guid.NewGuid().ToString(), message = "";
+            Assert.Equal(new[] { 3 }, InvoiceTests._issue(s, id, 1, 5, 1, ref message, () => Assert.True(ProcessSuppressModel._update(s,
+                new ProcessSuppressModel { PK_SUPPRESS = id, FK_FORM_RELEASE = id, C_TYPE = "HUY_THEO_SO", C_SUPPRESS_NUMBER = "1;2", C_CREATE_DATE = DateTime.Now }, false))));
+        }
+
+        // The per-form number table on MySQL: a release 5..6 hands out 5 and 6, then none; the reply is saved on the row.
+        [Fact]
+        public void NumberTablePerForm()
+        {
+            var s = DataTests._settings();
+            string id = Guid.NewGuid().ToString(), message = "";
+            InvoiceTests._issue(s, id, 5, 6, 0, ref message);
+            var release = FormReleaseModel._loadDataById(s, id);
+            var numbers = new int[3];
+            for (int i = 0; i < 3; i++)
+                numbers[i] = GetNoInvoice._createNoInvoice(s, release, new GetNoInvoice { PK_NO = id.Substring(1) + i, FK_INVOICE = id.Substring(1) + i, C_CREATE_DATE = DateTime.Now }, ref message);
+            Assert.Equal(new[] { 5, 6, 0 }, numbers);
+            Assert.Equal("Mẫu hóa đơn này đã hết số !", message);
+            var type = FormTypeModel._loadDataById(s, id);
+            Assert.True(GetNoInvoice._update(s, type, new GetNoInvoice { PK_NO = id.Substring(1) + 0, C_CODE_MESSAGE = "00" }));
+            IXVILIA.LIB.Library.Db._execSqlString(s, "drop table " + GetNoInvoice._getTableNo(s, type));
+        }
+
         // The INSERT text per engine: its table, quotes doubled on both, backslashes doubled only on MySQL,
         // and the bit literal of a goods line quoted only on SQL Server.
         [Theory]
