@@ -92,6 +92,19 @@ namespace Report.Tests
             Assert.Contains("Gói dịch vụ đăng ký đã hết hạn hoặc hết Số hóa đơn được xuất", result);
         }
 
+        [Fact]
+        public void Multi_report_merges_the_invoices_after_one_whose_form_type_is_not_listed()
+        {
+            objSettings s = _settings();
+            FormTypeModel listed = _store(s, new GTTT002_MultiPages(), 1, out List<InvoiceModel> invoices);
+            _store(s, new GTTT002_MultiPages(), 1, out List<InvoiceModel> unlisted);
+            List<GoodsRelateInvoiceModel> goods = new List<GoodsRelateInvoiceModel> { new GoodsRelateInvoiceModel { C_GOODS_NAME = "Bút bi" } };
+            XtraReport report = null;
+            List<string> shown = Lib.Tests.Dialogs._shown(() => report = vReports._loadMultiReport(s, new List<FormTypeModel> { listed }, new UnitModel { C_FRIENDLY_NAME = "Công ty Thử", C_TAX_CODE = "0101234567" }, new UserModel(), unlisted.Concat(invoices).ToList(), goods, true, false));
+            Assert.True(shown.Count == 0, string.Join("\n", shown));
+            Assert.Single(report.Pages);
+        }
+
         // A4 stays as merged; A5 is redrawn two pages to an A4 sheet (TestPT); for A6-to-A5 an A5 source stays and an
         // A5Transverse source comes back page by page in TestPT1; the view-PDF merge keeps the first invoice's report.
         [Theory]

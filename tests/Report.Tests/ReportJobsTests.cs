@@ -82,6 +82,14 @@ namespace Report.Tests
         }
 
         [Fact]
+        public void LoadReport_prints_a_single_meter_change_line()
+        {
+            List<GoodsRelateInvoiceModel> goods = new List<GoodsRelateInvoiceModel> { new GoodsRelateInvoiceModel { C_STT = 1, C_GOODS_CODE = "THAY_DOI_CONG_TO", C_GOODS_NAME = "Thay đổi công tơ", C_PREVIOUS_INDEX = "1200", C_CURRENT_INDEX = "1350" } };
+            XtraReport report = _load(1, out _, null, goods);
+            Assert.Single(report.Pages);
+        }
+
+        [Fact]
         public void Vat_layout_prints_the_goods_and_the_vat_total_in_its_pdf()
         {
             string path = Path.Combine(Path.GetTempPath(), "report-tests-gtkt.pdf");
@@ -145,6 +153,17 @@ namespace Report.Tests
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataFiles", "Templace", "FormType", "TemptView", "03XKNB0.repx"), Publib.PathDataFilesTemptView + "03XKNB0.repx", true);
             XtraReport report = vReports._loadInvoiceReport(_settings(), invoice, goods, _unit());
             Assert.Contains("Giấy in", _texts(report));
+        }
+
+        [Fact]
+        public void Received_invoice_prints_the_5_percent_payment_of_lines_without_tax_amounts()
+        {
+            InvoiceBuyModel invoice = new InvoiceBuyModel { C_TEMPLATE_CODE = "01GTKT0/001", C_INVOICE_SERIES = "AA/24E", C_INVOICE_NUMBER = 46, C_SELLER_LEGAL_NAME = "NHÀ CUNG CẤP A" };
+            List<GoodsRelateInvoiceBuyModel> goods = new List<GoodsRelateInvoiceBuyModel> { new GoodsRelateInvoiceBuyModel { C_GOODS_NAME = "Giấy in", C_VAT = 5, C_MONEY = 1000000 } };
+            Hoadon hd = new Hoadon();
+            vReports.CreateDataInvoiceBuy(_settings(), invoice, goods, ref hd, _unit());
+            objGoodsRelateInvoice row = (objGoodsRelateInvoice)((Sanpham)hd.Products[0]).OrderDetails[0];
+            Assert.Equal(ConvertObject._convertDecimalDisplayInvoice("vi-VN", 1000000m, 0), row.TIEN_THANH_TOAN_GTGT5);
         }
 
         [Fact]
