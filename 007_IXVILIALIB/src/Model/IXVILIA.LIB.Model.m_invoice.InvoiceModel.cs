@@ -481,14 +481,14 @@ namespace IXVILIA.LIB.Model
                 else
                     _objInvoice.total_amount_with_VAT = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(_objHoaDon.C_TOTAL_PAYMENT), _tongTienFormat).Replace(",", "");
                 // The foreign-currency total is built only for non-VND invoices; VND invoices send
-                // "0". It adds two nullable decimals, so if either one is null the sum is null
-                // before conversion.
+                // "0". Each nullable amount is converted on its own before they are added, so a
+                // null one counts as zero.
                 if (_objHoaDon.C_MONEY_TYPE != "VND")
                 {
                     if (currentCulture.Name == "vi-VN")
-                        _objInvoice.total_amount_with_VAT_frn = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(_objHoaDon.C_TOTAL_FOREIGN_CURRENCY + _objHoaDon.C_TOTAL_VAT), _tienCKFormat).Replace(",", "");
+                        _objInvoice.total_amount_with_VAT_frn = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(_objHoaDon.C_TOTAL_FOREIGN_CURRENCY) + NumberUtils._attemptConvertDecimal(_objHoaDon.C_TOTAL_VAT), _tienCKFormat).Replace(",", "");
                     else
-                        _objInvoice.total_amount_with_VAT_frn = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(_objHoaDon.C_TOTAL_FOREIGN_CURRENCY + _objHoaDon.C_TOTAL_VAT), _tienCKFormat).Replace(",", "");
+                        _objInvoice.total_amount_with_VAT_frn = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(_objHoaDon.C_TOTAL_FOREIGN_CURRENCY) + NumberUtils._attemptConvertDecimal(_objHoaDon.C_TOTAL_VAT), _tienCKFormat).Replace(",", "");
                 }
                 else _objInvoice.total_amount_with_VAT_frn = "0";
 
