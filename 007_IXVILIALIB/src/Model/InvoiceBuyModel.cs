@@ -450,11 +450,11 @@ namespace IXVILIA.LIB.Model
                 //theo số tiền
                 if (_find.TuSo != null)
                 {
-                    sqlQuery += " And C_TOTAL_PAYMENT " + _getComparisonOperator(_find.ToanTuSoSanhTuSo) + " " + _attemptConvertDecimal(_find.TuSo);
+                    sqlQuery += " And C_TOTAL_PAYMENT " + _getComparisonOperator(_find.ToanTuSoSanhTuSo) + " " + _attemptConvertDecimal(_find.TuSo).ToString(CultureInfo.InvariantCulture);
                 }
                 if (_find.DenSo != null)
                 {
-                    sqlQuery += " And C_TOTAL_PAYMENT " + _getComparisonOperator(_find.ToanTuSoSanhDenSo) + " " + _attemptConvertDecimal(_find.DenSo);
+                    sqlQuery += " And C_TOTAL_PAYMENT " + _getComparisonOperator(_find.ToanTuSoSanhDenSo) + " " + _attemptConvertDecimal(_find.DenSo).ToString(CultureInfo.InvariantCulture);
                 }
                 if (vString._getValueToString(_find.FromNumberInvoice) != "")
                 {
@@ -654,7 +654,7 @@ namespace IXVILIA.LIB.Model
                     }
                     break;
                 case "DAU_QUY_DEN_HIEN_TAI":
-                    tungay = new DateTime(_dteCurrent.Year, 1, 1).ToString("dd/MM/yyyy");
+                    tungay = new DateTime(_dteCurrent.Year, (_dteCurrent.Month - 1) / 3 * 3 + 1, 1).ToString("dd/MM/yyyy");
                     denngay = _dteCurrent.ToString("dd/MM/yyyy");
                     break;
                 case "QUYI":
@@ -903,7 +903,7 @@ namespace IXVILIA.LIB.Model
                 else _sqlString += ",null";
                 if (_obj.C_SUBMITTED_DATE != null) _sqlString += ",N'" + _obj.C_SUBMITTED_DATE.Value.ToString("yyyy-MM-dd HH:mm:ss.fff") + "'";
                 else _sqlString += ",null";
-                _sqlString += "," + _obj.C_INVOICE_NUMBER;
+                _sqlString += "," + (_obj.C_INVOICE_NUMBER != null ? _obj.C_INVOICE_NUMBER.ToString() : "null");
                 _sqlString += ",N'" + (vString._getValueToStringSpecial(_objSettings, _obj.C_SELLER_TAXCODE)) + "'";
                 _sqlString += ",N'" + (vString._getValueToStringSpecial(_objSettings, _obj.C_SELLER_MOBILE)) + "'";
                 _sqlString += ",N'" + (vString._getValueToStringSpecial(_objSettings, _obj.C_CURRENCY_CODE)) + "'";
@@ -1073,7 +1073,7 @@ namespace IXVILIA.LIB.Model
                 }
                 else _sqlString += ",null";
                 if (_obj.C_VAT_TICKET != null)
-                    _sqlString += "," + _obj.C_VAT_TICKET;
+                    _sqlString += "," + _attemptConvertDecimal(_obj.C_VAT_TICKET).ToString(CultureInfo.InvariantCulture);
                 else _sqlString += ",null";
 
                 if (_obj.C_TOTAL_VAT_TICKET != null)
@@ -1459,9 +1459,9 @@ namespace IXVILIA.LIB.Model
                     XmlElement vatTaxableAmount = doc.CreateElement("vatTaxableAmount", dulieuthai);
                     vatTaxableAmount.Prefix = tkythai;
                     if (format.Name == "vi-VN")
-                        vatTaxableAmount.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(lst.Where(p => p.C_VAT == itemSP.C_VAT).Sum(p => p.C_PRICE)), dg).Replace(",", "");
+                        vatTaxableAmount.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(lst.Where(p => p.C_VAT == itemSP.C_VAT).Sum(p => p.C_MONEY)), dg).Replace(",", "");
                     else
-                        vatTaxableAmount.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(lst.Where(p => p.C_VAT == itemSP.C_VAT).Sum(p => p.C_PRICE)), dg).Replace(",", "");
+                        vatTaxableAmount.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(lst.Where(p => p.C_VAT == itemSP.C_VAT).Sum(p => p.C_MONEY)), dg).Replace(",", "");
                     if (vString._getValueToString(vatTaxableAmount.InnerText).Length > 0) invoiceTaxBreakdow.AppendChild(vatTaxableAmount);
                     XmlElement vatTaxAmount = doc.CreateElement("vatTaxAmount", dulieuthai);
                     vatTaxAmount.Prefix = tkythai;
