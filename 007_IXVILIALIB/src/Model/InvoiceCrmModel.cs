@@ -17,6 +17,7 @@ using IXVILIA.LIB.Message;
 using IXVILIA.LIB.Category;
 using System.Xml;
 using System.Data;
+using System.Globalization;
 using MySql.Data.MySqlClient;
 using System.Windows.Forms;
 
@@ -97,8 +98,8 @@ namespace IXVILIA.LIB.Model
 
                 // When either the form or the symbol is blank, both are taken from the form type
                 // of the invoice's form release, and they are also written back to _obj so the
-                // caller's object carries them. _invoiceNoNumberStr was composed before this step
-                // and keeps the values read at that point.
+                // caller's object carries them. _invoiceNoNumberStr is then composed again with
+                // the resolved values.
                 if (vString._getValueToString(_noForm) == "" || vString._getValueToString(_notationSystem) == "")
                 {
                     FormReleaseModel _objFormRelease = FormReleaseModel._loadDataById(oSettings, _obj.FK_FORM_RELEASE);
@@ -111,6 +112,7 @@ namespace IXVILIA.LIB.Model
                             _notationSystem = _objFormtype.C_SYMBOL;
                             _obj.C_SYMBOL = _objFormtype.C_SYMBOL;
                             _obj.C_NUMBER_FORM = _objFormtype.C_NUMBER_FORM;
+                            _invoiceNoNumberStr = _noForm + ", " + _notationSystem + "-" + inInvNo;
                         }
                     }
                 }
@@ -325,15 +327,15 @@ namespace IXVILIA.LIB.Model
                 // sign date and update date below.
                 objGennerateSelectBox _oColInvoiceDateRef = _lstXml.Where(p => p.C_CODE == "invoice_date_ref").FirstOrDefault();
                 if (_oColInvoiceDateRef != null)
-                    _query += ", " + _oColInvoiceDateRef.C_NAME + "='" + _escapeSql(_obj.C_INVOICE_DATE) + "'";
+                    _query += ", " + _oColInvoiceDateRef.C_NAME + "='" + _escapeSql(_obj.C_INVOICE_DATE.HasValue ? _obj.C_INVOICE_DATE.Value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) : "") + "'";
 
                 objGennerateSelectBox _oColSignDateRef = _lstXml.Where(p => p.C_CODE == "sign_date_ref").FirstOrDefault();
                 if (_oColSignDateRef != null)
-                    _query += ", " + _oColSignDateRef.C_NAME + "='" + _escapeSql(_obj.C_INVOICE_DATE) + "'";
+                    _query += ", " + _oColSignDateRef.C_NAME + "='" + _escapeSql(_obj.C_INVOICE_DATE.HasValue ? _obj.C_INVOICE_DATE.Value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) : "") + "'";
 
                 objGennerateSelectBox _oColModifiedDateRef = _lstXml.Where(p => p.C_CODE == "update_date_ref").FirstOrDefault();
                 if (_oColModifiedDateRef != null)
-                    _query += ", " + _oColModifiedDateRef.C_NAME + "='" + _escapeSql(_obj.C_INVOICE_DATE) + "'";
+                    _query += ", " + _oColModifiedDateRef.C_NAME + "='" + _escapeSql(_obj.C_INVOICE_DATE.HasValue ? _obj.C_INVOICE_DATE.Value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) : "") + "'";
 
                 // The row key is PK_INVOICE; without an id_invoice alias the statement has no
                 // WHERE clause.
@@ -362,6 +364,17 @@ namespace IXVILIA.LIB.Model
         private static string _escapeSql(object _value)
         {
             return MySqlHelper.EscapeString(Convert.ToString(_value));
+        }
+
+        /// <summary>
+        /// Line money less its percentage discount, applied only when the percentage converts to
+        /// an integer above 0, as the saved lines do.
+        /// </summary>
+        internal static decimal? _moneyAfterDiscount(InvoiceCrmModel.orders _order)
+        {
+            if (NumberUtils._attemptConvertInt(_order.discount_percentage) > 0)
+                return _order.money - _order.money * _order.discount_percentage / 100;
+            return _order.money;
         }
 
         //lay danh sach hoa don cho xuat
@@ -405,6 +418,7 @@ namespace IXVILIA.LIB.Model
                 string _fkFormRelease = _objSettings._oSystemPara.FormReleaseDefault;
                 if (vString._getValueToString(_fkFormRelease) == "")
                 {
+                    vWaiForm._closeWaiForm();
                     Publib._showError("Bạn chưa chọn thông báo phát hành!\r\nVui lòng vào menu \"Tham số hệ thống\" để chọn mẫu thông báo phát hành", "Thông báo");
                     return;
                 }
@@ -715,14 +729,14 @@ namespace IXVILIA.LIB.Model
                                         // Only lines whose rate converts to 5 count; lines of
                                         // 200,000 and 100,000 at 5% give 300,000 × 5 / 100 =
                                         // 15,000 before rounding.
-                                        decimal? _nAmount5 = _item.order.Where(p => NumberUtils._attemptConvertInt(p.vat_percentage) == _CONST_NUMBER_MONEY_VAT).Sum(p => p.money) * _CONST_NUMBER_MONEY_VAT / _numberDivideVAT100;
+                                        decimal? _nAmount5 = _item.order.Where(p => NumberUtils._attemptConvertInt(p.vat_percentage) == _CONST_NUMBER_MONEY_VAT).Sum(p => _moneyAfterDiscount(p)) * _CONST_NUMBER_MONEY_VAT / _numberDivideVAT100;
                                         decimal _totalVat5 = NumberUtils._attemptConvertDecimal(_nAmount5);
                                         decimal _totalVat5LamTron = NumberUtils._attemptConvertDecimal(ConvertObject._convertDecimalToStringN(_oUnitModel.SpecificCulture, _totalVat5, vChargeMoney._lamTronTien));
                                         _objInvoiceLocal.C_TOTAL_VAT5 = _totalVat5LamTron;
 
                                         // Same rule at 10%: lines of 1,000,000 and 500,000 give
                                         // 150,000 before rounding.
-                                        decimal? _nAmount10 = _item.order.Where(p => NumberUtils._attemptConvertInt(p.vat_percentage) == _CONST_NUMBER_MONEY_VAT10).Sum(p => p.money) * _CONST_NUMBER_MONEY_VAT10 / _numberDivideVAT100;
+                                        decimal? _nAmount10 = _item.order.Where(p => NumberUtils._attemptConvertInt(p.vat_percentage) == _CONST_NUMBER_MONEY_VAT10).Sum(p => _moneyAfterDiscount(p)) * _CONST_NUMBER_MONEY_VAT10 / _numberDivideVAT100;
                                         decimal _totalVat10 = NumberUtils._attemptConvertDecimal(_nAmount10);
                                         decimal _totalVat10LamTron = NumberUtils._attemptConvertDecimal(ConvertObject._convertDecimalToStringN(_oUnitModel.SpecificCulture, _totalVat10, vChargeMoney._lamTronTien));
                                         _objInvoiceLocal.C_TOTAL_VAT10 = _totalVat10LamTron;
@@ -737,7 +751,7 @@ namespace IXVILIA.LIB.Model
                                         decimal _totalVat8LamTron = 0;
                                         if (_nVat != null)
                                         {
-                                            decimal? _nAmount = _item.order.Where(p => NumberUtils._attemptConvertInt(p.vat_percentage) != -1 && NumberUtils._attemptConvertInt(p.vat_percentage) != 0 && NumberUtils._attemptConvertInt(p.vat_percentage) != _CONST_NUMBER_MONEY_VAT && NumberUtils._attemptConvertInt(p.vat_percentage) != _CONST_NUMBER_MONEY_VAT10).Sum(p => p.money) * NumberUtils._attemptConvertDecimal(_nVat.vat_percentage) / _numberDivideVAT100;
+                                            decimal? _nAmount = _item.order.Where(p => NumberUtils._attemptConvertInt(p.vat_percentage) != -1 && NumberUtils._attemptConvertInt(p.vat_percentage) != 0 && NumberUtils._attemptConvertInt(p.vat_percentage) != _CONST_NUMBER_MONEY_VAT && NumberUtils._attemptConvertInt(p.vat_percentage) != _CONST_NUMBER_MONEY_VAT10).Sum(p => _moneyAfterDiscount(p)) * NumberUtils._attemptConvertDecimal(_nVat.vat_percentage) / _numberDivideVAT100;
                                             decimal _totalVat8 = NumberUtils._attemptConvertDecimal(_nAmount);
                                             _totalVat8LamTron = NumberUtils._attemptConvertDecimal(ConvertObject._convertDecimalToStringN(_oUnitModel.SpecificCulture, _totalVat8, vChargeMoney._lamTronTien));
                                         }
@@ -745,6 +759,7 @@ namespace IXVILIA.LIB.Model
                                         // minus discount and other charges, each read through an
                                         // integer conversion. Example: 300,000 + 15,000 + 0 +
                                         // 12,000 − 0 − 0 = 327,000.
+                                        _objInvoiceLocal.C_TOTAL_DISCOUNT = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_item.order.Sum(p => p.money - _moneyAfterDiscount(p))), _iTienThue);
                                         _objInvoiceLocal.C_TOTAL_PAYMENT = _itotalMNy + _totalVat5LamTron + _totalVat10LamTron + _totalVat8LamTron - NumberUtils._attemptConvertInt(_objInvoiceLocal.C_TOTAL_DISCOUNT) - NumberUtils._attemptConvertInt(_objInvoiceLocal.C_TOTAL_OTHER);
                                     }
                                     //doc tien bang chu
@@ -770,7 +785,6 @@ namespace IXVILIA.LIB.Model
                                         {
                                             _objCustomer = new CustomerModel();
                                             _objCustomer.PK_CUSTOMER = Guid.NewGuid().ToString();
-                                            _objInvoiceLocal.FK_CUSTOMER = _objCustomer.PK_CUSTOMER;
                                             _objCustomer.C_CODE = vString._getValueToString(_item.customer.code);
                                             _objCustomer.C_TAX_CODE = _objInvoiceLocal.C_TAX_CODE;
                                             _objCustomer.C_NAME = vString._getValueToString(_item.customer.unit_name);
@@ -795,6 +809,7 @@ namespace IXVILIA.LIB.Model
                                                 _objCustomer.C_ORDER = 1;
                                             if (CustomerModel._update(_objSettings, _objCustomer, false))
                                             {
+                                                _objInvoiceLocal.FK_CUSTOMER = _objCustomer.PK_CUSTOMER;
                                                 _lstCustomer.Add(_objCustomer);
                                             }
                                         }
@@ -1027,13 +1042,17 @@ namespace IXVILIA.LIB.Model
                     vWaiForm._closeWaiForm();
                 }
                 else
+                {
+                    vWaiForm._closeWaiForm();
                     Publib._showError(_oInvoice != null ? _oInvoice.message : "", "Thông báo lỗi: " + (_oInvoice != null ? _oInvoice.code : ""));
+                }
 
             }
             catch (Exception ex)
             {
                 // An exception stops the loop, so items after the failing one are not imported in
                 // this run.
+                try { vWaiForm._closeWaiForm(); } catch { }
                 Publib._showError(ex);
             }
         }
