@@ -114,14 +114,18 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType, "FILE");
+                        using (mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType, "FILE"))
+                        {
                         List<mysql_t_ihd_invoice_file> _mysql_t_ihd_invoice_file = (List<mysql_t_ihd_invoice_file>)_mysql_ihoadonEntities.mysql_t_ihd_invoice_file.Where(p => p.FK_INVOICE == obj.PK_INVOICE).ToList();
                         _lst = ConvertIEnumerate(_mysql_t_ihd_invoice_file);
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType, "FILE");
+                        using (mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType, "FILE"))
+                        {
                         List<mssql_t_ihd_invoice_file> _mssql_t_ihd_invoice_file = (List<mssql_t_ihd_invoice_file>)_mssql_ihoadonEntities.mssql_t_ihd_invoice_file.Where(p => p.FK_INVOICE == obj.PK_INVOICE).ToList();
                         _lst = ConvertIEnumerate(_mssql_t_ihd_invoice_file);
+                        }
                         break;
                 }
 
@@ -146,7 +150,8 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType, "FILE");
+                        using (mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType, "FILE"))
+                        {
                         mysql_t_ihd_invoice_file _mysql_t_ihd_invoice_file = new mysql_t_ihd_invoice_file();
                         // FirstOrDefault means only one row per invoice is updated; if several
                         // exist, the others keep their old values.
@@ -171,11 +176,13 @@ namespace IXVILIA.LIB.Model
                         // completes without an exception sets the result to true, including when
                         // no values changed.
                         if (_mysql_ihoadonEntities.SaveChanges() >= 0) iResult = true;
+                        }
 
                         break;
                     case "SqlServer":
 
-                        mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType, "FILE");
+                        using (mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType, "FILE"))
+                        {
                         mssql_t_ihd_invoice_file _mssql_t_ihd_invoice_file = new mssql_t_ihd_invoice_file();
                         _mssql_t_ihd_invoice_file = _mssql_ihoadonEntities.mssql_t_ihd_invoice_file.Where(p => p.FK_INVOICE == _objInvoice.PK_INVOICE).FirstOrDefault();
                         if (_mssql_t_ihd_invoice_file != null)
@@ -190,6 +197,7 @@ namespace IXVILIA.LIB.Model
                             _mssql_ihoadonEntities.mssql_t_ihd_invoice_file.Add(_mssql_t_ihd_invoice_file);
                         }
                         if (_mssql_ihoadonEntities.SaveChanges() >= 0) iResult = true;
+                        }
                         break;
                 }
             }
@@ -209,7 +217,8 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType, "");
+                        using (mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType, ""))
+                        {
                         List<mysql_t_ihd_invoice_file> _mysql_t_ihd_invoice_file = (List<mysql_t_ihd_invoice_file>)_mysql_ihoadonEntities.mysql_t_ihd_invoice_file.Where(p => p.FK_INVOICE ==  _obj.PK_INVOICE).ToList();
                         // With no matching rows the loop is skipped, SaveChanges still runs and
                         // writes nothing, and the method returns true.
@@ -222,11 +231,13 @@ namespace IXVILIA.LIB.Model
                         }
                         _mysql_ihoadonEntities.SaveChanges();
                         iResult = true;
+                        }
 
                         break;
                     case "SqlServer":
 
-                        mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType, "");
+                        using (mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType, ""))
+                        {
                         List<mssql_t_ihd_invoice_file> _mssql_t_ihd_invoice_file = (List<mssql_t_ihd_invoice_file>)_mssql_ihoadonEntities.mssql_t_ihd_invoice_file.Where(p => p.FK_INVOICE == _obj.PK_INVOICE).ToList();
                         if (_mssql_t_ihd_invoice_file.Count > 0)
                         {
@@ -237,6 +248,7 @@ namespace IXVILIA.LIB.Model
                         }
                         _mssql_ihoadonEntities.SaveChanges();
                         iResult = true;
+                        }
                         break;
                 }
             }
