@@ -38,7 +38,8 @@ namespace IXVILIA.LIB.Model
                 case "MySqlServer":
                     // A context is built from the settings' connection details on every call;
                     // nothing is cached between lookups.
-                    mysql_ihoadonEntities _mysqlSettingEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (mysql_ihoadonEntities _mysqlSettingEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     // FirstOrDefault yields null when nothing matches; with no ordering applied,
                     // the database decides which row comes first if several match.
                     var objInvoiceMySql = _mysqlSettingEntities.mysql_t_ihd_invoice.Where(p => p.PK_INVOICE == id && p.FK_FORM_RELEASE == idFormRelease).FirstOrDefault();
@@ -49,14 +50,17 @@ namespace IXVILIA.LIB.Model
                         _objInvoiceModel = CloneObject._copyPropertiesTo(objInvoiceMySql, _objInvoiceModel);
                         return _objInvoiceModel;
                     }
+                    }
                     break;
                 case "SqlServer":
-                    mssql_ihoadonEntities _sqlSettingEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (mssql_ihoadonEntities _sqlSettingEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var objInvoiceSql = _sqlSettingEntities.mssql_t_ihd_invoice.Where(p => p.PK_INVOICE == id && p.FK_FORM_RELEASE == idFormRelease).FirstOrDefault();
                     if (objInvoiceSql != null)
                     {
                         _objInvoiceModel = CloneObject._copyPropertiesTo(objInvoiceSql, _objInvoiceModel);
                         return _objInvoiceModel;
+                    }
                     }
                     break;
             }
@@ -75,21 +79,25 @@ namespace IXVILIA.LIB.Model
             switch (_objSettings._oConnectionType.ConnectionType)
             {
                 case "MySqlServer":
-                    mysql_ihoadonEntities _mysqlSettingEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (mysql_ihoadonEntities _mysqlSettingEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var objInvoiceMySql = _mysqlSettingEntities.mysql_t_ihd_invoice.Where(p => p.C_INVOICE_NUMBER_TEMPT == invoiceNumberTempt && p.FK_FORM_RELEASE == idTPPH).FirstOrDefault();
                     if (objInvoiceMySql != null)
                     {
                         _objInvoiceModel = CloneObject._copyPropertiesTo(objInvoiceMySql, _objInvoiceModel);
                         return _objInvoiceModel;
                     }
+                    }
                     break;
                 case "SqlServer":
-                    mssql_ihoadonEntities _sqlSettingEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (mssql_ihoadonEntities _sqlSettingEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var objInvoiceSql = _sqlSettingEntities.mssql_t_ihd_invoice.Where(p =>p.C_INVOICE_NUMBER_TEMPT == invoiceNumberTempt && p.FK_FORM_RELEASE == idTPPH).FirstOrDefault();
                     if (objInvoiceSql != null)
                     {
                         _objInvoiceModel = CloneObject._copyPropertiesTo(objInvoiceSql, _objInvoiceModel);
                         return _objInvoiceModel;
+                    }
                     }
                     break;
             }
@@ -108,21 +116,25 @@ namespace IXVILIA.LIB.Model
             switch (_objSettings._oConnectionType.ConnectionType)
             {
                 case "MySqlServer":
-                    mysql_ihoadonEntities _mysqlSettingEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (mysql_ihoadonEntities _mysqlSettingEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var objInvoiceMySql = _mysqlSettingEntities.mysql_t_ihd_invoice.Where(p => p.C_INVOICE_NUMBER == invoiceNumber && p.C_VERIFY_INVOICE_CODE == verifyCode).FirstOrDefault();
                     if (objInvoiceMySql != null)
                     {
                         _objInvoiceModel = CloneObject._copyPropertiesTo(objInvoiceMySql, _objInvoiceModel);
                         return _objInvoiceModel;
                     }
+                    }
                     break;
                 case "SqlServer":
-                    mssql_ihoadonEntities _sqlSettingEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (mssql_ihoadonEntities _sqlSettingEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var objInvoiceSql = _sqlSettingEntities.mssql_t_ihd_invoice.Where(p => p.C_INVOICE_NUMBER == invoiceNumber  && p.C_VERIFY_INVOICE_CODE == verifyCode).FirstOrDefault();
                     if (objInvoiceSql != null)
                     {
                         _objInvoiceModel = CloneObject._copyPropertiesTo(objInvoiceSql, _objInvoiceModel);
                         return _objInvoiceModel;
+                    }
                     }
                     break;
             }
@@ -197,10 +209,10 @@ namespace IXVILIA.LIB.Model
                 strSQL += " on C.FK_FORM_TYPE = D.PK_FORM_TYPE ";
                 strSQL += " Where D.C_INVOICE_TYPE = '08HSPT')";
                 // This keeps invoices that have a date, a number above zero, and either an empty
-                // or null FK_INVOICE_ID or a non-empty C_DATA_ERROR_GW. SQL binds AND tighter than
-                // OR, so the trailing OR applies to the whole WHERE clause. Rows with C_STATUS
-                // 'XUAT_LOI' are therefore selected whatever the other conditions say.
-                strSQL += " And  (A.C_INVOICE_DATE is not null And A.C_INVOICE_NUMBER > 0 And (A.FK_INVOICE_ID = '' or A.FK_INVOICE_ID is null or A.C_DATA_ERROR_GW <>'')) or A.C_STATUS='XUAT_LOI' ";
+                // or null FK_INVOICE_ID or a non-empty C_DATA_ERROR_GW. The OR on C_STATUS is
+                // grouped inside the parentheses, so rows with C_STATUS 'XUAT_LOI' are also
+                // selected, but only when the two exclusions above still hold.
+                strSQL += " And  ((A.C_INVOICE_DATE is not null And A.C_INVOICE_NUMBER > 0 And (A.FK_INVOICE_ID = '' or A.FK_INVOICE_ID is null or A.C_DATA_ERROR_GW <>'')) or A.C_STATUS='XUAT_LOI') ";
                 dtData = Db._querySqlStringDataSet(_objSettings, strSQL);
                 // A null table from Db leaves the empty list created above as the result.
                 if(dtData != null)
@@ -378,21 +390,25 @@ namespace IXVILIA.LIB.Model
             switch (_objSettings._oConnectionType.ConnectionType)
             {
                 case "MySqlServer":
-                    mysql_ihoadonEntities _mysqlSettingEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (mysql_ihoadonEntities _mysqlSettingEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var objInvoiceMySql = _mysqlSettingEntities.mysql_t_ihd_invoice.Where(p => p.C_PROCESS_INVOICE_STATUS =="HD_GOC" && p.C_INVOICE_ID_CRM == invoiceId).FirstOrDefault();
                     if (objInvoiceMySql != null)
                     {
                         _objInvoiceModel = CloneObject._copyPropertiesTo(objInvoiceMySql, _objInvoiceModel);
                         return _objInvoiceModel;
                     }
+                    }
                     break;
                 case "SqlServer":
-                    mssql_ihoadonEntities _sqlSettingEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (mssql_ihoadonEntities _sqlSettingEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var objInvoiceSql = _sqlSettingEntities.mssql_t_ihd_invoice.Where(p => p.C_PROCESS_INVOICE_STATUS == "HD_GOC" && p.C_INVOICE_ID_CRM == invoiceId).FirstOrDefault();
                     if (objInvoiceSql != null)
                     {
                         _objInvoiceModel = CloneObject._copyPropertiesTo(objInvoiceSql, _objInvoiceModel);
                         return _objInvoiceModel;
+                    }
                     }
                     break;
             }
@@ -409,21 +425,25 @@ namespace IXVILIA.LIB.Model
             switch (_objSettings._oConnectionType.ConnectionType)
             {
                 case "MySqlServer":
-                    mysql_ihoadonEntities _mysqlSettingEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (mysql_ihoadonEntities _mysqlSettingEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var objInvoiceMySql = _mysqlSettingEntities.mysql_t_ihd_invoice.Where(p =>p.C_INVOICE_ID_CRM == invoiceId && ( p.C_INVOICE_NUMBER == null || p.C_INVOICE_NUMBER == 0 || ( p.C_INVOICE_NUMBER > 0 && p.C_STATUS =="CHO_KY" ))).FirstOrDefault();
                     if (objInvoiceMySql != null)
                     {
                         _objInvoiceModel = CloneObject._copyPropertiesTo(objInvoiceMySql, _objInvoiceModel);
                         return _objInvoiceModel;
                     }
+                    }
                     break;
                 case "SqlServer":
-                    mssql_ihoadonEntities _sqlSettingEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (mssql_ihoadonEntities _sqlSettingEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var objInvoiceSql = _sqlSettingEntities.mssql_t_ihd_invoice.Where(p => p.C_INVOICE_ID_CRM == invoiceId && (p.C_INVOICE_NUMBER == null || p.C_INVOICE_NUMBER == 0 || (p.C_INVOICE_NUMBER > 0 && p.C_STATUS == "CHO_KY"))).FirstOrDefault();
                     if (objInvoiceSql != null)
                     {
                         _objInvoiceModel = CloneObject._copyPropertiesTo(objInvoiceSql, _objInvoiceModel);
                         return _objInvoiceModel;
+                    }
                     }
                     break;
             }
@@ -441,21 +461,25 @@ namespace IXVILIA.LIB.Model
             switch (_objSettings._oConnectionType.ConnectionType)
             {
                 case "MySqlServer":
-                    mysql_ihoadonEntities _mysqlSettingEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (mysql_ihoadonEntities _mysqlSettingEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var objInvoiceMySql = _mysqlSettingEntities.mysql_t_ihd_invoice.Where(p =>p.C_INVOICE_ID_CRM == invoiceId && ( p.C_INVOICE_NUMBER > 0 && p.C_STATUS != "CHO_KY" )).FirstOrDefault();
                     if (objInvoiceMySql != null)
                     {
                         _objInvoiceModel = CloneObject._copyPropertiesTo(objInvoiceMySql, _objInvoiceModel);
                         return _objInvoiceModel;
                     }
+                    }
                     break;
                 case "SqlServer":
-                    mssql_ihoadonEntities _sqlSettingEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (mssql_ihoadonEntities _sqlSettingEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var objInvoiceSql = _sqlSettingEntities.mssql_t_ihd_invoice.Where(p => p.C_INVOICE_ID_CRM == invoiceId && (p.C_INVOICE_NUMBER > 0 && p.C_STATUS != "CHO_KY")).FirstOrDefault();
                     if (objInvoiceSql != null)
                     {
                         _objInvoiceModel = CloneObject._copyPropertiesTo(objInvoiceSql, _objInvoiceModel);
                         return _objInvoiceModel;
+                    }
                     }
                     break;
             }
