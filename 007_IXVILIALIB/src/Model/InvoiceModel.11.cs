@@ -69,7 +69,7 @@ namespace IXVILIA.LIB.Model
                 case "5": _obj.C_PROCESS_INVOICE_STATUS = "HD_DIEU_CHINH";
                     break;
                 // A deletion also records the converting user as the deleting user.
-                case "7": _obj.C_PROCESS_INVOICE_STATUS = "HD_XOA"; _obj.FK_USER_DELETE = _oUserModel.PK_USER;
+                case "7": _obj.C_PROCESS_INVOICE_STATUS = "HD_XOA"; _obj.FK_USER_DELETE = _oUserModel != null ? _oUserModel.PK_USER : _obj.FK_USER_DELETE;
                     break;
                 case "9": _obj.C_PROCESS_INVOICE_STATUS = "HD_DIEU_CHINH_CK";
                     break;
@@ -104,7 +104,7 @@ namespace IXVILIA.LIB.Model
             _obj.C_CUSTOMER_TYPE = vString._getValueToString(item.invoice.register_type);
             // With sign-after enabled the invoice waits for signing, otherwise it waits for
             // approval.
-            _obj.C_STATUS = _objSettings._oSystemPara.IsSignAfter ? "CHO_KY" : "CHO_DUYET";
+            _obj.C_STATUS = _objSettings != null && _objSettings._oSystemPara != null && _objSettings._oSystemPara.IsSignAfter ? "CHO_KY" : "CHO_DUYET";
             _obj.C_INVOICE_SOURCE = "CRM";
             _obj.C_LOCAL_NOTE = item.invoice.note;
             _obj.C_USER_DEPARTMENT = vString._getValueToString(item.invoice.department_code);
@@ -174,37 +174,38 @@ namespace IXVILIA.LIB.Model
                 // The 5% bucket sums money only over orders whose rate converts to 5; nullable
                 // money values that are null are skipped by Sum, and an empty bucket gives 0. The
                 // 8% and 10% buckets below follow the same steps.
-                decimal? _TOTAL_VAT1 = item.order.Where(p => NumberUtils._attemptConvertInt(p.vat_percentage) == 5).Sum(p => p.money) * IS_CRM_AUTO_VAT_AMOUNT_VAR_5 / IS_CRM_AUTO_VAT_AMOUNT_VAR_100;
+                decimal? _TOTAL_VAT1 = item.order.Where(p => NumberUtils._attemptConvertInt(p.vat_percentage) == 5).Sum(p => InvoiceCrmModel._moneyAfterDiscount(p)) * IS_CRM_AUTO_VAT_AMOUNT_VAR_5 / IS_CRM_AUTO_VAT_AMOUNT_VAR_100;
                 decimal _TOTAL_VAT15 = NumberUtils._attemptConvertDecimal(_TOTAL_VAT1);
                 decimal _TOTAL_VAT25 = NumberUtils._attemptConvertDecimal(ConvertObject._convertDecimalToStringN(_oUnitModel.SpecificCulture, _TOTAL_VAT15, vChargeMoney._lamTronTien));
                 _obj.C_TOTAL_VAT5 = _TOTAL_VAT25;
-                decimal? _TOTAL_VAT05 = item.order.Where(p => NumberUtils._attemptConvertInt(p.vat_percentage) == 8).Sum(p => p.money) * IS_CRM_AUTO_VAT_AMOUNT_VAR_8 / IS_CRM_AUTO_VAT_AMOUNT_VAR_100;
+                decimal? _TOTAL_VAT05 = item.order.Where(p => NumberUtils._attemptConvertInt(p.vat_percentage) == 8).Sum(p => InvoiceCrmModel._moneyAfterDiscount(p)) * IS_CRM_AUTO_VAT_AMOUNT_VAR_8 / IS_CRM_AUTO_VAT_AMOUNT_VAR_100;
                 decimal _TOTAL_VAT05_1 = NumberUtils._attemptConvertDecimal(_TOTAL_VAT05);
                 decimal _TOTAL_VAT05_2 = NumberUtils._attemptConvertDecimal(ConvertObject._convertDecimalToStringN(_oUnitModel.SpecificCulture, _TOTAL_VAT05_1, vChargeMoney._lamTronTien));
                 _obj.C_TOTAL_VAT8 = _TOTAL_VAT05_2;
 
-                decimal? _TOTAL_VAT11 = item.order.Where(p => NumberUtils._attemptConvertInt(p.vat_percentage) == 10).Sum(p => p.money) * IS_CRM_AUTO_VAT_AMOUNT_VAR_10 / IS_CRM_AUTO_VAT_AMOUNT_VAR_100;
+                decimal? _TOTAL_VAT11 = item.order.Where(p => NumberUtils._attemptConvertInt(p.vat_percentage) == 10).Sum(p => InvoiceCrmModel._moneyAfterDiscount(p)) * IS_CRM_AUTO_VAT_AMOUNT_VAR_10 / IS_CRM_AUTO_VAT_AMOUNT_VAR_100;
                 decimal _TOTAL_VAT15_1 = NumberUtils._attemptConvertDecimal(_TOTAL_VAT11);
                 decimal _TOTAL_VAT25_1 = NumberUtils._attemptConvertDecimal(ConvertObject._convertDecimalToStringN(_oUnitModel.SpecificCulture, _TOTAL_VAT15_1, vChargeMoney._lamTronTien));
                 _obj.C_TOTAL_VAT10 = _TOTAL_VAT25_1;
 
-                // Orders whose rate is none of -1, 0, 5 or 10 form one further bucket; if no order
+                // Orders whose rate is none of -1, 0, 5, 8 or 10 form one further bucket; if no order
                 // matches, its amount TOTAL_PAYMENT stays 0.
                 var l_VAT_PER = item.order.Where(p => NumberUtils._attemptConvertInt(p.vat_percentage) != -1
-                        && NumberUtils._attemptConvertInt(p.vat_percentage) != 0 && NumberUtils._attemptConvertInt(p.vat_percentage) != 5 && NumberUtils._attemptConvertInt(p.vat_percentage) != 10 )
+                        && NumberUtils._attemptConvertInt(p.vat_percentage) != 0 && NumberUtils._attemptConvertInt(p.vat_percentage) != 5 && NumberUtils._attemptConvertInt(p.vat_percentage) != 8 && NumberUtils._attemptConvertInt(p.vat_percentage) != 10 )
                     .FirstOrDefault();
                 decimal TOTAL_PAYMENT = 0;
                 if (l_VAT_PER != null)
                 {
                     decimal? TOTAL_VAT1 = item.order.Where(p => NumberUtils._attemptConvertInt(p.vat_percentage) != -1
-                        && NumberUtils._attemptConvertInt(p.vat_percentage) != 0 && NumberUtils._attemptConvertInt(p.vat_percentage) != 5 && NumberUtils._attemptConvertInt(p.vat_percentage) != 10 ).Sum(p => p.money) * NumberUtils._attemptConvertDecimal(l_VAT_PER) / IS_CRM_AUTO_VAT_AMOUNT_VAR_100;
+                        && NumberUtils._attemptConvertInt(p.vat_percentage) != 0 && NumberUtils._attemptConvertInt(p.vat_percentage) != 5 && NumberUtils._attemptConvertInt(p.vat_percentage) != 8 && NumberUtils._attemptConvertInt(p.vat_percentage) != 10 ).Sum(p => InvoiceCrmModel._moneyAfterDiscount(p)) * NumberUtils._attemptConvertDecimal(l_VAT_PER.vat_percentage) / IS_CRM_AUTO_VAT_AMOUNT_VAR_100;
                     decimal TOTAL_VAT = NumberUtils._attemptConvertDecimal(TOTAL_VAT1);
                     TOTAL_PAYMENT = NumberUtils._attemptConvertDecimal(ConvertObject._convertDecimalToStringN(_oUnitModel.SpecificCulture, TOTAL_VAT, vChargeMoney._lamTronTien));
                 }
                 // Payment is the net total plus the 5%, 10% and 8% taxes and the extra bucket,
-                // minus discount and other amounts converted to int. This branch never sets
-                // C_TOTAL_DISCOUNT or C_TOTAL_OTHER, so whatever _obj already held is used; e.g.
+                // minus the lines' discounts and other amounts converted to int. This branch never
+                // sets C_TOTAL_OTHER, so whatever _obj already held is used; e.g.
                 // 1,200,000 + 60,000 with both at 0 gives 1,260,000.
+                _obj.C_TOTAL_DISCOUNT = NumberUtils._attemptConvertDecimal(item.order.Sum(p => p.money - InvoiceCrmModel._moneyAfterDiscount(p)));
                 _obj.C_TOTAL_PAYMENT = _TOTAL1 + _TOTAL_VAT25 + _TOTAL_VAT25_1 + _TOTAL_VAT05_2 + TOTAL_PAYMENT - NumberUtils._attemptConvertInt(_obj.C_TOTAL_DISCOUNT) - NumberUtils._attemptConvertInt(_obj.C_TOTAL_OTHER);
 
             }
@@ -276,7 +277,7 @@ namespace IXVILIA.LIB.Model
                 // For this unit user name the unit price is derived as money divided by quantity,
                 // e.g. 300,000 / 3 = 100,000; all other units take the source price as given.
                 if (_oUnitModel.C_USER_NAME == "0100000001")
-                    _oGoods.C_PRICE = NumberUtils._attemptConvertDecimal(oOrder.money) / NumberUtils._attemptConvertInt(oOrder.amount);
+                    _oGoods.C_PRICE = NumberUtils._attemptConvertDecimal(oOrder.amount) != 0 ? NumberUtils._attemptConvertDecimal(oOrder.money) / NumberUtils._attemptConvertDecimal(oOrder.amount) : oOrder.price;
                 else _oGoods.C_PRICE = oOrder.price;
                 _oGoods.C_MONEY = oOrder.money;
                 // A line with quantity and price both 0 but money present keeps only its amount,
@@ -299,7 +300,7 @@ namespace IXVILIA.LIB.Model
                 // Only 01GTKT invoices carry tax per line. Computed example: money 1,000,000,
                 // discount 100,000 and rate 10 give tax 900,000 * 10 / 100 = 90,000 and payment
                 // 900,000 + 90,000 = 990,000.
-                if (_oFormTypeModel.C_INVOICE_TYPE == "01GTKT")
+                if (_oFormTypeModel != null && _oFormTypeModel.C_INVOICE_TYPE == "01GTKT")
                 {
                     _oGoods.C_VAT = oOrder.vat_percentage;
                     if (NumberUtils._attemptConvertInt(_oGoods.C_VAT) > 0)
