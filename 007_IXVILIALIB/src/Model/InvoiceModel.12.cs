@@ -196,7 +196,7 @@ namespace IXVILIA.LIB.Model
                 // The dated-and-numbered test requires both C_INVOICE_DATE present and
                 // C_INVOICE_NUMBER above zero. FK_INVOICE_ID counts as absent whether it is an
                 // empty string or null. The clause ends with the XUAT_LOI status condition.
-                m_Query += " And  (A.C_INVOICE_DATE is not null And A.C_INVOICE_NUMBER > 0 And (A.FK_INVOICE_ID = '' or A.FK_INVOICE_ID is null)) or A.C_STATUS='XUAT_LOI' ";
+                m_Query += " And  ((A.C_INVOICE_DATE is not null And A.C_INVOICE_NUMBER > 0 And (A.FK_INVOICE_ID = '' or A.FK_INVOICE_ID is null)) or A.C_STATUS='XUAT_LOI') ";
                 _result = Db._execDataTimeSync(_objSettings,m_Query);
                 return _result.Value;
             }
@@ -442,11 +442,11 @@ namespace IXVILIA.LIB.Model
                     if (m_Form != null)
                     {
                         _rrr = m_Form.C_FROM_NUMBER;
-                        _vvv = m_Form.C_TO_NUMBER.Value;
+                        _vvv = m_Form.C_TO_NUMBER ?? 0;
                     }
                     var m_List = (from p in m_Databases.mysql_t_ihd_invoice where p.FK_FORM_RELEASE == obj.FK_FORM_RELEASE select p).ToList();
                     // _kkk becomes the highest number already used by invoices in this release.
-                    if (m_List != null && m_List.Count > 0) _kkk = m_List.Max(x => x.C_INVOICE_NUMBER).Value;
+                    if (m_List != null && m_List.Count > 0) _kkk = m_List.Max(x => x.C_INVOICE_NUMBER) ?? 0;
                     // With no numbered invoice yet, the next number is the range start. Otherwise
                     // it is one past the highest used. Example: range 1..100 with a highest of 57
                     // gives 58, which is accepted.
@@ -464,10 +464,10 @@ namespace IXVILIA.LIB.Model
                     if (m_Form0 != null)
                     {
                         _rrr = m_Form0.C_FROM_NUMBER;
-                        _vvv = m_Form0.C_TO_NUMBER.Value;
+                        _vvv = m_Form0.C_TO_NUMBER ?? 0;
                     }
                     var m_List0 = (from p in m_Databases0.mssql_t_ihd_invoice where p.FK_FORM_RELEASE == obj.FK_FORM_RELEASE select p).ToList();
-                    if (m_List0 != null && m_List0.Count > 0) _kkk = m_List0.Max(x => x.C_INVOICE_NUMBER).Value;
+                    if (m_List0 != null && m_List0.Count > 0) _kkk = m_List0.Max(x => x.C_INVOICE_NUMBER) ?? 0;
                     if (_kkk == 0) {
                         _kkk = _rrr;
                     }
