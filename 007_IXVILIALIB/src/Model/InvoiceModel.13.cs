@@ -155,7 +155,7 @@ namespace IXVILIA.LIB.Model
                         XmlElement invoiceIssuedDate = xmlDoc.CreateElement("invoiceIssuedDate", namespaceUri);
                         invoiceIssuedDate.Prefix = prefix;
                         if (o.C_INVOICE_DATE != null)
-                            invoiceIssuedDate.InnerText = o.C_INVOICE_DATE.Value.ToString("yyyy-MM-ddThh:mm:ss");
+                            invoiceIssuedDate.InnerText = o.C_INVOICE_DATE.Value.ToString("yyyy-MM-ddTHH:mm:ss");
                         if (vString._getValueToString(invoiceIssuedDate.InnerText).Length > 0)
                             parent.InsertAfter(invoiceIssuedDate, invoiceName);
 
@@ -166,7 +166,7 @@ namespace IXVILIA.LIB.Model
                         XmlNode invoiceIssuedDate1 = xmlDoc.SelectSingleNode(xpath_invoiceIssuedDate, ns);
                         XmlElement signedDate = xmlDoc.CreateElement("signedDate", namespaceUri);
                         signedDate.Prefix = prefix;
-                        signedDate.InnerText = signedDateValue.Value.ToString("yyyy-MM-ddThh:mm:ss");
+                        signedDate.InnerText = signedDateValue.Value.ToString("yyyy-MM-ddTHH:mm:ss");
                         if (vString._getValueToString(signedDate.InnerText).Length > 0)
                             parent.InsertAfter(signedDate, invoiceIssuedDate1);
 
@@ -176,7 +176,7 @@ namespace IXVILIA.LIB.Model
                         XmlNode signedDate1 = xmlDoc.SelectSingleNode(xpath_signedDate, ns);
                         XmlElement submittedDate = xmlDoc.CreateElement("submittedDate", namespaceUri);
                         submittedDate.Prefix = prefix;
-                        submittedDate.InnerText = signedDateValue.Value.ToString("yyyy-MM-ddThh:mm:ss");
+                        submittedDate.InnerText = signedDateValue.Value.ToString("yyyy-MM-ddTHH:mm:ss");
                         if (vString._getValueToString(submittedDate.InnerText).Length > 0)
                             parent.InsertAfter(submittedDate, signedDate1);
                     }
@@ -333,7 +333,7 @@ namespace IXVILIA.LIB.Model
                     _oinvoice.id = _objHD.FK_INVOICE_ID;
                 _oinvoice.invoice_form = _oFormTypeModel.C_INVOICE_FORM;
                 if (_objHD.C_INVOICE_DATE != null)
-                    _oinvoice.buy_date = _objHD.C_INVOICE_DATE.Value.ToString("yyyy-MM-dd hh:mm:ss.fff");
+                    _oinvoice.buy_date = _objHD.C_INVOICE_DATE.Value.ToString("yyyy-MM-dd HH:mm:ss.fff");
                 _oinvoice.transfer_status = "";
                 // The invoice number goes through the same _replaceSoHoaDon formatting used for
                 // the invoiceNumber element in the XML.
@@ -344,7 +344,7 @@ namespace IXVILIA.LIB.Model
                 _oinvoice.invoice_name = vString._getValueToString(_oFormTypeModel.InvoiceTypeName);
 
                 if (_objHD.C_INVOICE_DATE != null)
-                    _oinvoice.issued_date = _objHD.C_INVOICE_DATE.Value.ToString("yyyy-MM-dd hh:mm:ss.fff");
+                    _oinvoice.issued_date = _objHD.C_INVOICE_DATE.Value.ToString("yyyy-MM-dd HH:mm:ss.fff");
                 else _oinvoice.issued_date = "";
 
                 _oinvoice.signed_date = "";
@@ -423,9 +423,9 @@ namespace IXVILIA.LIB.Model
                 if (_objHD.C_MONEY_TYPE != "VND")
                 {
                     if (ec.Name == "vi-VN")
-                        _oinvoice.total_amount_with_VAT_frn = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(_objHD.C_TOTAL_FOREIGN_CURRENCY + _objHD.C_TOTAL_VAT), intNumberTienThue).Replace(",", "");
+                        _oinvoice.total_amount_with_VAT_frn = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(_objHD.C_TOTAL_FOREIGN_CURRENCY + (_objHD.C_TOTAL_VAT ?? 0)), intNumberTienThue).Replace(",", "");
                     else
-                        _oinvoice.total_amount_with_VAT_frn = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(_objHD.C_TOTAL_FOREIGN_CURRENCY + _objHD.C_TOTAL_VAT), intNumberTienThue).Replace(",", "");
+                        _oinvoice.total_amount_with_VAT_frn = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(_objHD.C_TOTAL_FOREIGN_CURRENCY + (_objHD.C_TOTAL_VAT ?? 0)), intNumberTienThue).Replace(",", "");
                 }
                 else
                     _oinvoice.total_amount_with_VAT_frn = "0";
