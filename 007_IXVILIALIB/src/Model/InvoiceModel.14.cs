@@ -56,8 +56,8 @@ namespace IXVILIA.LIB.Model {
         // Form "A" invoices get a fixed number form and symbol on the header object. template_code
         // and invoice_series are still read from _oFormTypeModel.
         if (_oFormTypeModel.C_INVOICE_FORM == "A") {
-          _lstHoaDon[0].C_NUMBER_FORM = "01GTKT0/003";
-          _lstHoaDon[0].C_SYMBOL = "AA/17E";
+          _oDataHeader.C_NUMBER_FORM = "01GTKT0/003";
+          _oDataHeader.C_SYMBOL = "AA/17E";
         }
         // A blank type name is filled by matching C_INVOICE_TYPE against the template select-box
         // codes. If nothing matches, it stays "".
@@ -109,7 +109,7 @@ namespace IXVILIA.LIB.Model {
         _objInvoice.contract_date = "";
         _objInvoice.currency_code = vString._getValueToString(_oDataHeader.C_MONEY_TYPE);
         // When IsMoneyCurrency is on, the code sent is always "VND", whatever C_MONEY_TYPE holds.
-        if (_oSettings._oSystemPara.IsMoneyCurrency) _objInvoice.currency_code = "VND";
+        if (_oSettings._oSystemPara != null && _oSettings._oSystemPara.IsMoneyCurrency) _objInvoice.currency_code = "VND";
         _objInvoice.order_code = vString._getValueToString(_oDataHeader.C_ORDER_CODE);
         // A rate whose string form is "0" is sent as "1". Any other rate is rounded to the TY_GIA
         // decimal count.
@@ -173,9 +173,9 @@ namespace IXVILIA.LIB.Model {
         // VAT total, formatted with the VAT decimal count. For VND the literal "0" is sent.
         if (_oDataHeader.C_MONEY_TYPE != "VND") {
           if (culture.Name == "vi-VN")
-            _objInvoice.total_amount_with_VAT_frn = IXVILIA.LIB.Library.ConvertObject._convertDecimalToStringN("", IXVILIA.LIB.Library.NumberUtils._attemptConvertDecimal(_oDataHeader.C_TOTAL_FOREIGN_CURRENCY + _oDataHeader.C_TOTAL_VAT), _iDecimalVat).Replace(",", "");
+            _objInvoice.total_amount_with_VAT_frn = IXVILIA.LIB.Library.ConvertObject._convertDecimalToStringN("", IXVILIA.LIB.Library.NumberUtils._attemptConvertDecimal(_oDataHeader.C_TOTAL_FOREIGN_CURRENCY + (_oDataHeader.C_TOTAL_VAT ?? 0)), _iDecimalVat).Replace(",", "");
           else
-            _objInvoice.total_amount_with_VAT_frn = IXVILIA.LIB.Library.ConvertObject._convertDecimalDisplayInvoice("", IXVILIA.LIB.Library.NumberUtils._attemptConvertDecimal(_oDataHeader.C_TOTAL_FOREIGN_CURRENCY + _oDataHeader.C_TOTAL_VAT), _iDecimalVat).Replace(",", "");
+            _objInvoice.total_amount_with_VAT_frn = IXVILIA.LIB.Library.ConvertObject._convertDecimalDisplayInvoice("", IXVILIA.LIB.Library.NumberUtils._attemptConvertDecimal(_oDataHeader.C_TOTAL_FOREIGN_CURRENCY + (_oDataHeader.C_TOTAL_VAT ?? 0)), _iDecimalVat).Replace(",", "");
         }
         else _objInvoice.total_amount_with_VAT_frn = "0";
         // The amount in words is sent exactly as stored, without passing through
