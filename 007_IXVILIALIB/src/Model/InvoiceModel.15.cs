@@ -155,7 +155,7 @@ namespace IXVILIA.LIB.Model
                 _invoiceName.Prefix = prefix;
                 // The invoice name is taken straight from the form type model, with no fallback to
                 // the invoice.
-                _invoiceName.InnerText = _oFormTypeModel.InvoiceTypeName;
+                _invoiceName.InnerText = _oFormTypeModel != null ? _oFormTypeModel.InvoiceTypeName : null;
                 if (vString._getValueToString(_invoiceName.InnerText).Length > 0) _invData.AppendChild(_invoiceName);
 
                 XmlElement _invoiceIssuedDate = xmldoc.CreateElement("invoiceIssuedDate", ns);
@@ -446,8 +446,9 @@ namespace IXVILIA.LIB.Model
 
                 #region Delivery
                 // The delivery block exists only when the form type's C_INVOICE_TYPE is one of the
-                // two listed codes. The code is read from _oFormTypeModel, not from the invoice.
-                if (_oFormTypeModel.C_INVOICE_TYPE == "03XKNB" || _oFormTypeModel.C_INVOICE_TYPE == "04HGDL")
+                // two listed codes. The code is the invoiceType text chosen above, from
+                // _oFormTypeModel when present, otherwise from the invoice.
+                if (_invoiceType.InnerText == "03XKNB" || _invoiceType.InnerText == "04HGDL")
                 {
                     //NODE Giao hắng
                     XmlElement _delivery = xmldoc.CreateElement("delivery", ns);
@@ -750,13 +751,13 @@ namespace IXVILIA.LIB.Model
 
                         XmlElement _vatTaxableAmount = xmldoc.CreateElement("vatTaxableAmount", ns);
                         _vatTaxableAmount.Prefix = prefix;
-                        // The taxable amount adds up C_PRICE over every line whose C_VAT equals
+                        // The taxable amount adds up C_MONEY over every line whose C_VAT equals
                         // this group's rate, then formats the sum with the price digit count. Two
-                        // lines at rate 10 with prices 100 and 50 give 150.
+                        // lines at rate 10 with amounts 100 and 50 give 150.
                         if (_Culture.Name == "vi-VN")
-                            _vatTaxableAmount.InnerText = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(_lstGoods.Where(p => p.C_VAT == itemSP.C_VAT).Sum(p => p.C_PRICE)), _intPriceDig).Replace(",", "");
+                            _vatTaxableAmount.InnerText = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(_lstGoods.Where(p => p.C_VAT == itemSP.C_VAT).Sum(p => NumberUtils._attemptConvertDecimal(p.C_MONEY))), _intPriceDig).Replace(",", "");
                         else
-                            _vatTaxableAmount.InnerText = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(_lstGoods.Where(p => p.C_VAT == itemSP.C_VAT).Sum(p => p.C_PRICE)), _intPriceDig).Replace(",", "");
+                            _vatTaxableAmount.InnerText = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(_lstGoods.Where(p => p.C_VAT == itemSP.C_VAT).Sum(p => NumberUtils._attemptConvertDecimal(p.C_MONEY))), _intPriceDig).Replace(",", "");
 
                         if (vString._getValueToString(_vatTaxableAmount.InnerText).Length > 0) _invoiceTaxBreakdown.AppendChild(_vatTaxableAmount);
 
