@@ -954,9 +954,9 @@ namespace IXVILIA.LIB.Model
                         // the representative's. This one is formatted with _amountDonGia, the only
                         // place that count is used.
                         if (ss.Name == "vi-VN")
-                            vatTaxableAmountNode.InnerText = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(_l.Where(p => p.C_VAT == itemSP.C_VAT).Sum(p => p.C_PRICE)), _amountDonGia).Replace(",", "");
+                            vatTaxableAmountNode.InnerText = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(_l.Where(p => p.C_VAT == itemSP.C_VAT).Sum(p => p.C_MONEY)), _amountDonGia).Replace(",", "");
                         else
-                            vatTaxableAmountNode.InnerText = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(_l.Where(p => p.C_VAT == itemSP.C_VAT).Sum(p => p.C_PRICE)), _amountDonGia).Replace(",", "");
+                            vatTaxableAmountNode.InnerText = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(_l.Where(p => p.C_VAT == itemSP.C_VAT).Sum(p => p.C_MONEY)), _amountDonGia).Replace(",", "");
 
                         if (vString._getValueToString(vatTaxableAmountNode.InnerText).Length > 0)
                             invoiceTaxBreakdownNode.AppendChild(vatTaxableAmountNode);
