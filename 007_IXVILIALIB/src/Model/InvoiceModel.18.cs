@@ -131,7 +131,7 @@ namespace IXVILIA.LIB.Model
                 // the pattern is not a format specifier, so it is copied literally between the
                 // date and the time.
                 if (_oInvoice.C_INVOICE_DATE.HasValue)
-                    NLap.InnerText = _oInvoice.C_INVOICE_DATE.Value.ToString("yyyy-MM-ddThh:mm:ss");
+                    NLap.InnerText = _oInvoice.C_INVOICE_DATE.Value.ToString("yyyy-MM-ddTHH:mm:ss");
                 if (vString._getValueToString(NLap.InnerText).Length > 0)
                     TTChung.AppendChild(NLap);
 
@@ -244,7 +244,7 @@ namespace IXVILIA.LIB.Model
                     // If the earlier invoice has no date, NLHDCLQuan is left out. Otherwise it
                     // uses the same pattern as NLap.
                     if (_objHDGoc.C_INVOICE_DATE.HasValue)
-                        NLHDCLQuan.InnerText = _objHDGoc.C_INVOICE_DATE.Value.ToString("yyyy-MM-ddThh:mm:ss");
+                        NLHDCLQuan.InnerText = _objHDGoc.C_INVOICE_DATE.Value.ToString("yyyy-MM-ddTHH:mm:ss");
                     if (vString._getValueToString(NLHDCLQuan.InnerText).Length > 0)
                         TTHDLQuan.AppendChild(NLHDCLQuan);
 
