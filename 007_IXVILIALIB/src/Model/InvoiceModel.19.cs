@@ -35,8 +35,8 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
+                        using (mysql_ihoadonEntities _entities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            mysql_ihoadonEntities _entities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
 
                             mysql_t_ihd_invoice _entitiesItem = new mysql_t_ihd_invoice();
                             // For an insert, a new entity is passed through _modelToEntities and
@@ -61,8 +61,8 @@ namespace IXVILIA.LIB.Model
                         }
                         break;
                     case "SqlServer":
+                        using (mssql_ihoadonEntities _entities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            mssql_ihoadonEntities _entities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
 
                             mssql_t_ihd_invoice _entitiesItem = new mssql_t_ihd_invoice();
                             if (!_isUpdate)
@@ -74,6 +74,7 @@ namespace IXVILIA.LIB.Model
                             {
                                 _entitiesItem = _entities.mssql_t_ihd_invoice.Where(p => p.PK_INVOICE == _obj.PK_INVOICE).FirstOrDefault();
                                 if (_entitiesItem != null) _entitiesItem = _modelToEntities(_obj, _entitiesItem);
+                                else return false;
                             }
                             if (_entities.SaveChanges() >= 0) _return = true;
                         }
