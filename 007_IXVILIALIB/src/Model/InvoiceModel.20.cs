@@ -360,7 +360,7 @@ namespace IXVILIA.LIB.Model
                 else sSql += ",C_DELETE_DATE=null";
                 sSql += ",C_PLACES_EXPORT_INV_CODE =  N'" + vString._getValueToStringSpecial(_objSettings, _obj.C_PLACES_EXPORT_INV_CODE) + "'";
                 sSql += ",C_PLACES_EXPORT_INV_NAME =  N'" + vString._getValueToStringSpecial(_objSettings, _obj.C_PLACES_EXPORT_INV_NAME) + "'";
-                sSql += ",C_ADDRESS_EXPORT_INV =  N'" + vString._getValueToStringSpecial(_objSettings, _obj.C_AUTO_VALUE_REVERSE) + "'";
+                sSql += ",C_ADDRESS_EXPORT_INV =  N'" + vString._getValueToStringSpecial(_objSettings, _obj.C_ADDRESS_EXPORT_INV) + "'";
                 sSql += ",C_DOB =  N'" + vString._getValueToStringSpecial(_objSettings, _obj.C_DOB) + "'";
                 sSql += ",C_GIAM_THUE_ND92 =  '" + vString._getValueToStringSpecial(_objSettings, _obj.C_GIAM_THUE_ND92) + "'";
                 sSql += ",C_GIAM_THUE_NQ43 =  '" + vString._getValueToStringSpecial(_objSettings, _obj.C_GIAM_THUE_NQ43) + "'";
