@@ -162,6 +162,7 @@ namespace IXVILIA.LIB.Model
                 else
                 {
                     _vTransaction._executeNonQuery(_sql);
+                    _result = true;
                 }
                 return _result;
             }
