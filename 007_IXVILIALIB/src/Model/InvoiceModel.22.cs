@@ -90,7 +90,7 @@ namespace IXVILIA.LIB.Model
                 else _strQuery += ",null";
                 if (_obj.C_CREATE_DATE != null) _strQuery += ",N'" + ((DateTime)_obj.C_CREATE_DATE).ToString("yyyy-MM-dd HH:mm:ss.fff") + "'";
                 else _strQuery += ",null";
-                _strQuery += "," + _obj.C_INVOICE_NUMBER;
+                _strQuery += "," + (_obj.C_INVOICE_NUMBER != null ? _obj.C_INVOICE_NUMBER.ToString() : "null");
                 _strQuery += ",N'" + vString._getValueToStringSpecial(_objSettings, _obj.C_CERTIFIED_ID) + "'";
                 _strQuery += ",N'" + vString._getValueToStringSpecial(_objSettings, _obj.C_VERIFY_INVOICE_CODE) + "'";
                 _strQuery += ",N'" + vString._getValueToStringSpecial(_objSettings, _obj.C_MONEY_TYPE) + "'";
@@ -324,7 +324,7 @@ namespace IXVILIA.LIB.Model
                     _strQuery += "," + _sValue;
                 }
                 else _strQuery += ",null";
-                if (_obj.C_VAT_TICKET != null) _strQuery += "," + _obj.C_VAT_TICKET;
+                if (_obj.C_VAT_TICKET != null) _strQuery += "," + _obj.C_VAT_TICKET.Value.ToString(CultureInfo.InvariantCulture);
                 else _strQuery += ",null";
                 if (_obj.C_TOTAL_VAT_TICKET != null)
                 {
@@ -413,13 +413,16 @@ namespace IXVILIA.LIB.Model
 
                 _strQuery += ",N'" + vString._getValueToStringSpecial(_objSettings, _obj.C_ORDER_CODE) + "')";
 
+                Exception _exc = null;
                 if (isCommit)
-                    Db._execSqlString(_objSettings, _strQuery);
+                    Db._execSqlString(_objSettings, _strQuery, ref _exc);
 
                 return _strQuery;
             }
             catch
             {
+                if (isCommit)
+                    throw;
                 return "";
             }
         }
