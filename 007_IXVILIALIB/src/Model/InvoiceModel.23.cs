@@ -67,6 +67,7 @@ namespace IXVILIA.LIB.Model
                 var _table_invoice_file = _objSettings._oConnectionType.ConnectionType == "MySqlServer" ? "mysql_t_ihd_invoice_file" : "mssql_t_ihd_invoice_file";
                 var _lstId = _strID.Split(';').ToList();
                 _lstId = _lstId.Where(p => vString._getValueToString(p) != "").ToList();
+                var _lstFileId = new List<string>();
                 foreach (var s in _lstId)
                 {
                     var _id = _escapeSqlValue(_objSettings, s);
@@ -92,8 +93,7 @@ namespace IXVILIA.LIB.Model
                         _sql = "Delete from " + _table_process + " where FK_INVOICE in('" + _id + "')";
                         _vTransaction._executeNonQuery(_sql);
 
-                        _sql = "Delete from " + _table_invoice_file + " where FK_INVOICE in('" + _id + "')";
-                        Db._execDBFileSqlString(_objSettings, _sql);
+                        _lstFileId.Add(_id);
                     }
                     else
                     {
@@ -104,6 +104,8 @@ namespace IXVILIA.LIB.Model
                     }
                 }
                 _vTransaction._commit();
+                foreach (var _fileId in _lstFileId)
+                    Db._execDBFileSqlString(_objSettings, "Delete from " + _table_invoice_file + " where FK_INVOICE in('" + _fileId + "')");
                 _bResult = true;
             }
             catch (Exception _exception)
@@ -411,6 +413,7 @@ namespace IXVILIA.LIB.Model
             }
             catch (Exception _exception)
             {
+                vWaiForm._closeWaiForm();
                 Publib._showError(_exception);
             }
         }
