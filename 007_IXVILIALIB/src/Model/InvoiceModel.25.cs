@@ -363,7 +363,7 @@ namespace IXVILIA.LIB.Model
                 _sqlSelect += " and B.FK_FORM_RELEASE ='" + vString._getValueToString(_pkTbph).Replace("'", "''") + "'";
                 if (_maHangHoa != "" || _lsGoodsModel != null)
                 {
-                    if (_khoanThu == "HOCTHEM")
+                    if (_khoanThu == "HOCTHEM" || _lsGoodsModel == null)
                         _sqlSelect += " and A.C_GOODS_CODE ='" + vString._getValueToString(_maHangHoa).Replace("'", "''") + "'";
                     else
                     {
