@@ -189,6 +189,7 @@ namespace IXVILIA.LIB.Model
                                              || p.C_CONTACT_NAME.ToUpper().Contains(_find.TuKhoa.ToUpper())
                                              select p).FirstOrDefault();
                         if (_mysqlinvoice != null) isSearch = true;
+                        _mysqlihd.Dispose();
 
                         break;
                     case "SqlServer":
@@ -199,6 +200,7 @@ namespace IXVILIA.LIB.Model
                                              || p.C_CONTACT_NAME.ToUpper().Contains(_find.TuKhoa.ToUpper())
                                              select p).FirstOrDefault();
                         if (_mssqlinvoice != null) isSearch = true;
+                        _mssqlihd.Dispose();
                         break;
                 }
                 // From here on TuKhoa is used only inside SQL literals, so it is escaped now,
@@ -311,13 +313,13 @@ namespace IXVILIA.LIB.Model
                 else if (_objSettings._oConnectionType.ConnectionType == "SqlServer")
                 {
                     // SQL Server gets no LIMIT here. Instead the query is wrapped in a derived
-                    // table that numbers rows by creation date, invoice date and delivery date,
-                    // and paging filters on that number. In the QLHD_DBHD menu the whole column
+                    // table that numbers rows in the same order as the final sort, and paging
+                    // filters on that number. In the QLHD_DBHD menu the whole column
                     // list, the join and the filter go inside "SELECT * FROM ( ... ) a".
                     if (_find.MenuCurent == "QLHD_DBHD")
                     {
                         if (_find.PageNumber >= 0)
-                            sql = "SELECT * FROM ( " + sql + ", ROW_NUMBER() OVER \n(ORDER BY A.C_CREATE_DATE DESC,\n A.C_INVOICE_DATE DESC,\n A.C_DELIVERY_DATE ASC) as row \n FROM mssql_t_ihd_invoice A \n";
+                            sql = "SELECT * FROM ( " + sql + ", ROW_NUMBER() OVER \n(ORDER BY (CASE A.C_STATUS WHEN 'GIU_SO' THEN 999999999999 WHEN 'CHO_KY' THEN 999999999998 WHEN 'XUAT_LOI' THEN 999999999997 WHEN 'GHI_TAM' THEN 999999999996 WHEN 'CHO_DUYET' THEN 999999999995 WHEN 'CHO_XUAT' THEN 999999999994 else A.C_INVOICE_NUMBER END) DESC,\n A.C_INVOICE_NUMBER DESC,\n A.C_INVOICE_DATE ASC,\n A.C_CREATE_DATE DESC) as row \n FROM mssql_t_ihd_invoice A \n";
                         else
                             sql = "SELECT * FROM ( " + sql + " FROM mssql_t_ihd_invoice A \n";
                         sql += " INNER  join  mssql_t_ihd_syn_invoice B \n";
@@ -329,7 +331,7 @@ namespace IXVILIA.LIB.Model
                         // itself, and the outer SELECT picks the listed columns from it. Without
                         // paging the row number is omitted.
                         if (_find.PageNumber >= 0)
-                            sql += " FROM ( SELECT *, ROW_NUMBER() OVER \n(ORDER BY A.C_CREATE_DATE DESC,\n A.C_INVOICE_DATE DESC,\n A.C_DELIVERY_DATE ASC) as row \n FROM mssql_t_ihd_invoice A Where \n";
+                            sql += " FROM ( SELECT *, ROW_NUMBER() OVER \n(ORDER BY (CASE A.C_STATUS WHEN 'GIU_SO' THEN 999999999999 WHEN 'CHO_KY' THEN 999999999998 WHEN 'XUAT_LOI' THEN 999999999997 WHEN 'GHI_TAM' THEN 999999999996 WHEN 'CHO_DUYET' THEN 999999999995 WHEN 'CHO_XUAT' THEN 999999999994 else A.C_INVOICE_NUMBER END) DESC,\n A.C_INVOICE_NUMBER DESC,\n A.C_INVOICE_DATE ASC,\n A.C_CREATE_DATE DESC) as row \n FROM mssql_t_ihd_invoice A Where \n";
 
                         else
                             sql += " FROM ( SELECT * FROM mssql_t_ihd_invoice A Where \n";
@@ -443,12 +445,12 @@ namespace IXVILIA.LIB.Model
                     // The operator comes from the fixed set in _sqlCompareOperator and the bound
                     // is a converted decimal. Example: ToanTuSoSanhTuSo ">=" with TuSo "1000" adds
                     // "A.C_TOTAL_PAYMENT >= 1000".
-                    sql += " And A.C_TOTAL_PAYMENT " + _sqlCompareOperator(_find.ToanTuSoSanhTuSo) + " " + NumberUtils._attemptConvertDecimal(_find.TuSo);
+                    sql += " And A.C_TOTAL_PAYMENT " + _sqlCompareOperator(_find.ToanTuSoSanhTuSo) + " " + NumberUtils._attemptConvertDecimal(_find.TuSo).ToString(CultureInfo.InvariantCulture);
                 }
                 //DenSo
                 if (_find.DenSo != null)
                 {
-                    sql += " And A.C_TOTAL_PAYMENT " + _sqlCompareOperator(_find.ToanTuSoSanhDenSo) + " " + NumberUtils._attemptConvertDecimal(_find.DenSo);
+                    sql += " And A.C_TOTAL_PAYMENT " + _sqlCompareOperator(_find.ToanTuSoSanhDenSo) + " " + NumberUtils._attemptConvertDecimal(_find.DenSo).ToString(CultureInfo.InvariantCulture);
                 }
                 // The invoice-number range is inclusive at both ends.
                 if (vString._getValueToString(_find.FromNumberInvoice) != "")
@@ -560,13 +562,14 @@ namespace IXVILIA.LIB.Model
                 // OR clause.
                 if (vString._getValueToString(_find.PkUsername) != "")
                 {
-                    sql = sql + " And A.FK_USER in (" + _find.PkUsername + ")  \n";
+                    sql = sql + " And (A.FK_USER in (" + _find.PkUsername + ")  \n";
                     {
                         if (vString._getValueToString(_find.LoaiTimKiem) != "XuLyHoaDon"
                             && !vString._getValueToString(_find.TrangThai).Contains("CHO_DUYET")
                             && !vString._getValueToString(_find.TrangThai).Contains("GHI_TAM"))
                             sql += " Or A.C_STATUS = 'GIU_SO'  \n";
                     }
+                    sql += ") \n";
                 }
 
                 // Closes both the filter group left open by the date clause and the derived table.
