@@ -240,7 +240,7 @@ namespace IXVILIA.LIB.Model {
                 // When the quoted list contains the character 0, rows whose receive status is null
                 // are also targeted.
                 if (vString._getValueToString(_find.TrangThaiGuiHD).Contains("0"))
-                    sSelect += " And A.C_STATUS_RECEIVE_INV is null or A.C_STATUS_RECEIVE_INV in (" + _find.TrangThaiGuiHD + ")";
+                    sSelect += " And (A.C_STATUS_RECEIVE_INV is null or A.C_STATUS_RECEIVE_INV in (" + _find.TrangThaiGuiHD + "))";
                 else
                     sSelect += " And A.C_STATUS_RECEIVE_INV in (" + _find.TrangThaiGuiHD + ")";
             }
@@ -313,13 +313,14 @@ namespace IXVILIA.LIB.Model {
             }
             else {
                 if (bKeToanVien && vString._getValueToString(_find.PkUsername) != "") {
-                    sSelect += " And A.FK_USER = '" + _escapeSqlValue(_objSettings, _find.PkUsername) + "'";
+                    sSelect += " And (A.FK_USER = '" + _escapeSqlValue(_objSettings, _find.PkUsername) + "'";
                     // Rows with status GIU_SO are added, except in XuLyHoaDon searches or when the
                     // status filter names CHO_DUYET or GHI_TAM.
                     if (_find.LoaiTimKiem != "XuLyHoaDon" 
-                        && _find.TrangThai.Contains("CHO_DUYET") == false 
-                        && _find.TrangThai.Contains("GHI_TAM") == false)
+                        && vString._getValueToString(_find.TrangThai).Contains("CHO_DUYET") == false 
+                        && vString._getValueToString(_find.TrangThai).Contains("GHI_TAM") == false)
                         sSelect += " Or A.C_STATUS = 'GIU_SO'";
+                    sSelect += ")";
                 }
 
             }
