@@ -106,7 +106,8 @@ namespace IXVILIA.LIB.Model
                 // a number. The date bound is compared as a quoted 'yyyy-MM-dd HH:mm:ss.fff'
                 // literal.
                 query += " A.C_INVOICE_NUMBER > 0";
-                query += " And A.C_INVOICE_DATE <= '" + _escapeSqlText(_objSettings, _denngaystr) + "'";
+                if (_denngay != DateTime.MaxValue)
+                    query += " And A.C_INVOICE_DATE <= '" + _denngay.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "'";
 
 
                 query += ")";
