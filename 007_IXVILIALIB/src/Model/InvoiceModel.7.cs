@@ -82,14 +82,14 @@ namespace IXVILIA.LIB.Model
                     case "MySqlServer":
                         {
                             mysql_ihoadonEntities _db = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                            List<mysql_t_ihd_invoice> _lstObjDatabase = _db.mysql_t_ihd_invoice.Where(p => p.C_INVOICE_NUMBER > 0 && (p.C_CONTACT_EMAIL != null || p.C_CONTACT_EMAIL != "") && (p.C_STATUS_RECEIVE_INV == null || p.C_STATUS_RECEIVE_INV == "1") && p.C_INVOICE_DATE != null && p.C_INVOICE_DATE.Value >= date1Month).ToList();
+                            List<mysql_t_ihd_invoice> _lstObjDatabase = _db.mysql_t_ihd_invoice.Where(p => p.C_INVOICE_NUMBER > 0 && (p.C_CONTACT_EMAIL != null && p.C_CONTACT_EMAIL != "") && (p.C_STATUS_RECEIVE_INV == null || p.C_STATUS_RECEIVE_INV == "1") && p.C_INVOICE_DATE != null && p.C_INVOICE_DATE.Value >= date1Month).ToList();
                             _objInfo = ConvertIEnumerate(_lstObjDatabase);
                             break;
                         }
                     case "SqlServer":
                         {
                             mssql_ihoadonEntities _db = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                            List<mssql_t_ihd_invoice> _lstObjDatabase = _db.mssql_t_ihd_invoice.Where(p => p.C_INVOICE_NUMBER > 0 && (p.C_CONTACT_EMAIL != null || p.C_CONTACT_EMAIL != "") && (p.C_STATUS_RECEIVE_INV == null || p.C_STATUS_RECEIVE_INV == "1") && p.C_INVOICE_DATE != null && p.C_INVOICE_DATE.Value >= date1Month).ToList();
+                            List<mssql_t_ihd_invoice> _lstObjDatabase = _db.mssql_t_ihd_invoice.Where(p => p.C_INVOICE_NUMBER > 0 && (p.C_CONTACT_EMAIL != null && p.C_CONTACT_EMAIL != "") && (p.C_STATUS_RECEIVE_INV == null || p.C_STATUS_RECEIVE_INV == "1") && p.C_INVOICE_DATE != null && p.C_INVOICE_DATE.Value >= date1Month).ToList();
                             _objInfo = ConvertIEnumerate(_lstObjDatabase);
                             break;
                         }
@@ -133,6 +133,11 @@ namespace IXVILIA.LIB.Model
                             p.C_INVOICE_TYPE = C_INVOICE_TYPE;
                             p.C_INVOICE_FORM = C_INVOICE_FORM;
                         });
+                        FK_FORM_TYPE = "";
+                        C_NUMBER_FORM = "";
+                        C_SYMBOL = "";
+                        C_INVOICE_TYPE = "";
+                        C_INVOICE_FORM = "";
                     }
                     _objInfo = _objInfo.Where(p=>p.C_INVOICE_FORM == "E" || p.C_INVOICE_FORM == "A").ToList();
                 }
@@ -204,6 +209,11 @@ namespace IXVILIA.LIB.Model
                             p.C_INVOICE_TYPE = C_INVOICE_TYPE;
                             p.C_INVOICE_FORM = C_INVOICE_FORM;
                         });
+                        FK_FORM_TYPE = "";
+                        C_NUMBER_FORM = "";
+                        C_SYMBOL = "";
+                        C_INVOICE_TYPE = "";
+                        C_INVOICE_FORM = "";
                     }
                     _objInfo = _objInfo.Where(p => p.C_INVOICE_FORM == "E" || p.C_INVOICE_FORM == "A").ToList();
                 }
@@ -307,7 +317,7 @@ namespace IXVILIA.LIB.Model
                         }
                     case "SqlServer":
                         {
-                            Str += " FROM ( SELECT *, ROW_NUMBER() OVER (ORDER BY [PK_INVOICE]) as row FROM mssql_t_ihd_invoice ) a Where ";
+                            Str += " FROM ( SELECT *, ROW_NUMBER() OVER (ORDER BY (CASE C_INVOICE_NUMBER WHEN 0 THEN 999999999999 else C_INVOICE_NUMBER END) DESC, C_CREATE_DATE DESC, C_INVOICE_DATE DESC) as row FROM mssql_t_ihd_invoice Where ";
                             break;
                         }
                 }
@@ -344,6 +354,8 @@ namespace IXVILIA.LIB.Model
                     Str += " And FK_USER = '" + _escapeSqlValue(Find.PkUsername, _isMySql) + "'";
 
 
+                if (_objSettings._oConnectionType.ConnectionType == "SqlServer")
+                    Str += ") ) a Where (1 = 1";
                 if (_objSettings._oConnectionType.ConnectionType == "SqlServer" && Find.PageNumber >= 0)
                 {
                     if (Find.PageNumber == 0)
