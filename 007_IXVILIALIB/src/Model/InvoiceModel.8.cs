@@ -171,7 +171,7 @@ namespace IXVILIA.LIB.Model
                     if (frn_mssql != null)
                     {
                         _from = frn_mssql.C_FROM_NUMBER;
-                        _to = (int)frn_mssql.C_TO_NUMBER;
+                        _to = frn_mssql.C_TO_NUMBER ?? 0;
                     }
                     // Only positive, non-null numbers already issued in this release count toward
                     // the maximum.
@@ -189,7 +189,7 @@ namespace IXVILIA.LIB.Model
                     if (frn_msql != null)
                     {
                         _from = frn_msql.C_FROM_NUMBER;
-                        _to = (int)frn_msql.C_TO_NUMBER;
+                        _to = frn_msql.C_TO_NUMBER ?? 0;
                     }
                     List<mssql_t_ihd_invoice> lst_2 = fdh.mssql_t_ihd_invoice.Where(p => p.FK_FORM_RELEASE == FK_FORM_RELEASE && p.C_INVOICE_NUMBER != null && p.C_INVOICE_NUMBER > 0).ToList();
                     if (lst_2 != null && lst_2.Count > 0) _intReturn = (int)lst_2.Max(x => x.C_INVOICE_NUMBER);
@@ -202,13 +202,14 @@ namespace IXVILIA.LIB.Model
             if (_lstProcessSuppress.Count > 0)
             {
                 // Walks the sorted suppressed numbers within the range and moves the candidate up
-                // while it equals the current one, stopping at the first mismatch; with candidate
+                // while it equals the current one, skipping lower ones and stopping at the first
+                // higher one; with candidate
                 // 6 and suppressed 6, 7, 9 the candidate becomes 7, then 8, and 9 stops the walk,
                 // giving 8.
                 foreach (int _number in lstSupperss.Where(p => p >= _from && p <= _to))
                 {
                     if (_intReturn == _number) _intReturn += 1;
-                    else break;
+                    else if (_number > _intReturn) break;
                 }
             }
             // A zero upper bound means no matching form-release row was found or its range ends at
