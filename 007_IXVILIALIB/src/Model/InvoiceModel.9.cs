@@ -34,14 +34,18 @@ namespace IXVILIA.LIB.Model
             switch (_objSettings._oConnectionType.ConnectionType)
             {
                 case "MySqlServer":
-                    var mysqlInvoice = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                    var mysqlLstInvoice = mysqlInvoice.mysql_t_ihd_invoice.Where(p => p.FK_ORIGINAL_INVOICE_ID == invoiceOregionId ).ToList();
-                    lstInvoice = ConvertIEnumerate(mysqlLstInvoice);
+                    using (var mysqlInvoice = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
+                        var mysqlLstInvoice = mysqlInvoice.mysql_t_ihd_invoice.Where(p => p.FK_ORIGINAL_INVOICE_ID == invoiceOregionId ).ToList();
+                        lstInvoice = ConvertIEnumerate(mysqlLstInvoice);
+                    }
                     break;
                 case "SqlServer":
-                    var mssqlInvoice = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                    var mssqlLstInvoice = mssqlInvoice.mssql_t_ihd_invoice.Where(p => p.FK_ORIGINAL_INVOICE_ID == invoiceOregionId).ToList();
-                    lstInvoice = ConvertIEnumerate(mssqlLstInvoice);
+                    using (var mssqlInvoice = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
+                        var mssqlLstInvoice = mssqlInvoice.mssql_t_ihd_invoice.Where(p => p.FK_ORIGINAL_INVOICE_ID == invoiceOregionId).ToList();
+                        lstInvoice = ConvertIEnumerate(mssqlLstInvoice);
+                    }
                     break;
             }
             return lstInvoice;
@@ -222,7 +226,8 @@ namespace IXVILIA.LIB.Model
             {
                
                 case "MySqlServer":
-                    var mysqlInvoice = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (var mysqlInvoice = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var mysqlModel= mysqlInvoice.mysql_t_ihd_invoice.Where(p => p.FK_INVOICE_ID == invoiceId).FirstOrDefault();
                     if(mysqlModel != null)
                     {
@@ -231,14 +236,17 @@ namespace IXVILIA.LIB.Model
                         oModel = CloneObject._copyPropertiesTo(mysqlModel, oModel) as InvoiceModel;
                         return oModel;
                     }
+                    }
                     break;
                 case "SqlServer":
-                    var mssqlInvoice = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (var mssqlInvoice = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var mssqlModel = mssqlInvoice.mssql_t_ihd_invoice.Where(p => p.FK_INVOICE_ID == invoiceId).FirstOrDefault();
                     if (mssqlModel != null)
                     {
                         oModel = CloneObject._copyPropertiesTo(mssqlModel, oModel) as InvoiceModel;
                         return oModel;
+                    }
                     }
                         break;
             }
@@ -492,21 +500,25 @@ namespace IXVILIA.LIB.Model
             {
 
                 case "MySqlServer":
-                    var mysqlInvoice = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (var mysqlInvoice = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var mysqlModel = mysqlInvoice.mysql_t_ihd_invoice.Where(p => p.FK_ORIGINAL_INVOICE_ID == invoiceId).FirstOrDefault();
                     if (mysqlModel != null)
                     {
                         oModel = CloneObject._copyPropertiesTo(mysqlModel, oModel) as InvoiceModel;
                         return oModel;
                     }
+                    }
                     break;
                 case "SqlServer":
-                    var mssqlInvoice = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (var mssqlInvoice = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var mssqlModel = mssqlInvoice.mssql_t_ihd_invoice.Where(p => p.FK_ORIGINAL_INVOICE_ID == invoiceId).FirstOrDefault();
                     if (mssqlModel != null)
                     {
                         oModel = CloneObject._copyPropertiesTo(mssqlModel, oModel) as InvoiceModel;
                         return oModel;
+                    }
                     }
                     break;
             }
@@ -526,21 +538,25 @@ namespace IXVILIA.LIB.Model
             {
 
                 case "MySqlServer":
-                    var mysqlInvoice = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (var mysqlInvoice = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var mysqlModel = mysqlInvoice.mysql_t_ihd_invoice.Where(p => p.C_INVOICE_ID_CRM == invoiceId).FirstOrDefault();
                     if (mysqlModel != null)
                     {
                         oModel = CloneObject._copyPropertiesTo(mysqlModel, oModel) as InvoiceModel;
                         return oModel;
                     }
+                    }
                     break;
                 case "SqlServer":
-                    var mssqlInvoice = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (var mssqlInvoice = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var mssqlModel = mssqlInvoice.mssql_t_ihd_invoice.Where(p => p.C_INVOICE_ID_CRM == invoiceId).FirstOrDefault();
                     if (mssqlModel != null)
                     {
                         oModel = CloneObject._copyPropertiesTo(mssqlModel, oModel) as InvoiceModel;
                         return oModel;
+                    }
                     }
                     break;
             }
@@ -559,21 +575,25 @@ namespace IXVILIA.LIB.Model
             {
 
                 case "MySqlServer":
-                    var mysqlInvoice = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (var mysqlInvoice = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var mysqlModel = mysqlInvoice.mysql_t_ihd_invoice.Where(p => p.C_INVOICE_ID_CRM == idCrm && p.FK_FORM_RELEASE == idFormRelease).FirstOrDefault();
                     if (mysqlModel != null)
                     {
                         oModel = CloneObject._copyPropertiesTo(mysqlModel, oModel) as InvoiceModel;
                         return oModel;
                     }
+                    }
                     break;
                 case "SqlServer":
-                    var mssqlInvoice = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                    using (var mssqlInvoice = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
                     var mssqlModel = mssqlInvoice.mssql_t_ihd_invoice.Where(p => p.C_INVOICE_ID_CRM == idCrm && p.FK_FORM_RELEASE == idFormRelease).FirstOrDefault();
                     if (mssqlModel != null)
                     {
                         oModel = CloneObject._copyPropertiesTo(mssqlModel, oModel) as InvoiceModel;
                         return oModel;
+                    }
                     }
                     break;
             }
