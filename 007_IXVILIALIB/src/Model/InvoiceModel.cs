@@ -18,7 +18,6 @@ namespace IXVILIA.LIB.Model
 {
     public partial class InvoiceModel : mysql_t_ihd_invoice, ICloneable
     {
-        [StringLength(5)]
         public bool Select { get; set; }
         public int C_ORDER { get; set; }
         public bool IsUpdate { get; set; }
