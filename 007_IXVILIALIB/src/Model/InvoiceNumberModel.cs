@@ -86,16 +86,20 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        var _ctxServer1 = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        // ToList executes the query against the database here, so the conversion
-                        // below works on rows already in memory.
-                        var _dataServer1 = _ctxServer1.mysql_t_ihd_invoice_number.ToList();
-                        _lst = ConvertIEnumerate(_dataServer1);
+                        using (var _ctxServer1 = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            // ToList executes the query against the database here, so the conversion
+                            // below works on rows already in memory.
+                            var _dataServer1 = _ctxServer1.mysql_t_ihd_invoice_number.ToList();
+                            _lst = ConvertIEnumerate(_dataServer1);
+                        }
                         break;
                     case "SqlServer":
-                        var _ctxServer2 = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _dataServer2 = _ctxServer2.mssql_t_ihd_invoice_number.ToList();
-                        _lst = ConvertIEnumerate(_dataServer2);
+                        using (var _ctxServer2 = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _dataServer2 = _ctxServer2.mssql_t_ihd_invoice_number.ToList();
+                            _lst = ConvertIEnumerate(_dataServer2);
+                        }
                         break;
                 }
                 return _lst;
@@ -120,16 +124,20 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        var _ctxServer1 = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        // The Where filter is translated into the SQL query, so only matching rows
-                        // are loaded.
-                        var _dataServer1 = _ctxServer1.mysql_t_ihd_invoice_number.Where(p=>p.FK_FORM_RELEASE == id).ToList();
-                        _lstResult = ConvertIEnumerate(_dataServer1);
+                        using (var _ctxServer1 = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            // The Where filter is translated into the SQL query, so only matching rows
+                            // are loaded.
+                            var _dataServer1 = _ctxServer1.mysql_t_ihd_invoice_number.Where(p=>p.FK_FORM_RELEASE == id).ToList();
+                            _lstResult = ConvertIEnumerate(_dataServer1);
+                        }
                         break;
                     case "SqlServer":
-                        var _ctxServer2 = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _dataServer2 = _ctxServer2.mssql_t_ihd_invoice_number.Where(p => p.FK_FORM_RELEASE == id).ToList();
-                        _lstResult = ConvertIEnumerate(_dataServer2);
+                        using (var _ctxServer2 = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _dataServer2 = _ctxServer2.mssql_t_ihd_invoice_number.Where(p => p.FK_FORM_RELEASE == id).ToList();
+                            _lstResult = ConvertIEnumerate(_dataServer2);
+                        }
                         break;
                 }
                 if (_lstResult != null && _lstResult.Count > 0)
@@ -163,39 +171,43 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        var _ctxServer1 = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        // An unrecognised connection type skips every case and the method returns
-                        // false without touching a database.
-                        var item1 = _ctxServer1.mysql_t_ihd_invoice_number.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
-                        if (item1 != null)
+                        using (var _ctxServer1 = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            // The tracked entity is passed in as the copy target, so changes made
-                            // to it are picked up by SaveChanges below.
-                            item1 = IXVILIA.LIB.Library.CloneObject._copyPropertiesTo<InvoiceNumberModel, Database.MySql.mysql_t_ihd_invoice_number>(_obj, item1);
+                            // An unrecognised connection type skips every case and the method returns
+                            // false without touching a database.
+                            var item1 = _ctxServer1.mysql_t_ihd_invoice_number.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
+                            if (item1 != null)
+                            {
+                                // The tracked entity is passed in as the copy target, so changes made
+                                // to it are picked up by SaveChanges below.
+                                item1 = IXVILIA.LIB.Library.CloneObject._copyPropertiesTo<InvoiceNumberModel, Database.MySql.mysql_t_ihd_invoice_number>(_obj, item1);
+                            }
+                            else
+                            {
+                                item1 = IXVILIA.LIB.Library.CloneObject._copyPropertiesTo<InvoiceNumberModel, Database.MySql.mysql_t_ihd_invoice_number>(_obj, new Database.MySql.mysql_t_ihd_invoice_number());
+                                _ctxServer1.mysql_t_ihd_invoice_number.Add(item1);
+                            }
+                            // SaveChanges returns the number of written entries, which is never
+                            // negative, so the flag is set whenever the save completes without
+                            // throwing, including when nothing changed.
+                            if (_ctxServer1.SaveChanges() >= 0) _flag = true;
                         }
-                        else
-                        {
-                            item1 = IXVILIA.LIB.Library.CloneObject._copyPropertiesTo<InvoiceNumberModel, Database.MySql.mysql_t_ihd_invoice_number>(_obj, new Database.MySql.mysql_t_ihd_invoice_number());
-                            _ctxServer1.mysql_t_ihd_invoice_number.Add(item1);
-                        }
-                        // SaveChanges returns the number of written entries, which is never
-                        // negative, so the flag is set whenever the save completes without
-                        // throwing, including when nothing changed.
-                        if (_ctxServer1.SaveChanges() >= 0) _flag = true;
                         break;
                     case "SqlServer":
-                        var _ctxServer2 = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var item2 = _ctxServer2.mssql_t_ihd_invoice_number.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
-                        if (item2 != null)
+                        using (var _ctxServer2 = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            item2 = IXVILIA.LIB.Library.CloneObject._copyPropertiesTo<InvoiceNumberModel, Database.SqlServer.mssql_t_ihd_invoice_number>(_obj, item2);
+                            var item2 = _ctxServer2.mssql_t_ihd_invoice_number.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
+                            if (item2 != null)
+                            {
+                                item2 = IXVILIA.LIB.Library.CloneObject._copyPropertiesTo<InvoiceNumberModel, Database.SqlServer.mssql_t_ihd_invoice_number>(_obj, item2);
+                            }
+                            else
+                            {
+                                item2 = IXVILIA.LIB.Library.CloneObject._copyPropertiesTo<InvoiceNumberModel, Database.SqlServer.mssql_t_ihd_invoice_number>(_obj, new Database.SqlServer.mssql_t_ihd_invoice_number());
+                                _ctxServer2.mssql_t_ihd_invoice_number.Add(item2);
+                            }
+                            if (_ctxServer2.SaveChanges() >= 0) _flag = true;
                         }
-                        else
-                        {
-                            item2 = IXVILIA.LIB.Library.CloneObject._copyPropertiesTo<InvoiceNumberModel, Database.SqlServer.mssql_t_ihd_invoice_number>(_obj, new Database.SqlServer.mssql_t_ihd_invoice_number());
-                            _ctxServer2.mssql_t_ihd_invoice_number.Add(item2);
-                        }
-                        if (_ctxServer2.SaveChanges() >= 0) _flag = true;
                         break;
                 }
                 return _flag;
@@ -218,17 +230,21 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        var _ctxServer1 = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var item1 = _ctxServer1.mysql_t_ihd_invoice_number.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
-                        if (item1 != null) _ctxServer1.mysql_t_ihd_invoice_number.Remove(item1);
-                        _ctxServer1.SaveChanges();
+                        using (var _ctxServer1 = new Database.MySql.mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var item1 = _ctxServer1.mysql_t_ihd_invoice_number.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
+                            if (item1 != null) _ctxServer1.mysql_t_ihd_invoice_number.Remove(item1);
+                            _ctxServer1.SaveChanges();
+                        }
                         _flag = true;
                         break;
                     case "SqlServer":
-                        var _ctxServer2 = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var item2 = _ctxServer2.mssql_t_ihd_invoice_number.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
-                        if (item2 != null) _ctxServer2.mssql_t_ihd_invoice_number.Remove(item2);
-                        _ctxServer2.SaveChanges();
+                        using (var _ctxServer2 = new Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var item2 = _ctxServer2.mssql_t_ihd_invoice_number.Where(p => p.PK_ID == _obj.PK_ID).FirstOrDefault();
+                            if (item2 != null) _ctxServer2.mssql_t_ihd_invoice_number.Remove(item2);
+                            _ctxServer2.SaveChanges();
+                        }
                         _flag = true;
                         break;
                 }
