@@ -21,6 +21,7 @@ namespace IXVILIA.LIB.Model
         public InvoiceSynModel(mysql_t_ihd_syn_invoice _item)
         {
             PK_SYNCHRONOUS = vString._getValueToString(_item.PK_SYNCHRONOUS);
+            C_MESSAGE = _item.C_MESSAGE;
             FK_ACCOUNT = vString._getValueToString(_item.FK_ACCOUNT);
             FK_INVOICE = vString._getValueToString(_item.FK_INVOICE);
             C_CONTENT_INVOICE = vString._getValueToString(_item.C_CONTENT_INVOICE);
@@ -35,6 +36,7 @@ namespace IXVILIA.LIB.Model
         public InvoiceSynModel(mssql_t_ihd_syn_invoice _item)
         {
             PK_SYNCHRONOUS = vString._getValueToString(_item.PK_SYNCHRONOUS);
+            C_MESSAGE = _item.C_MESSAGE;
             FK_ACCOUNT = vString._getValueToString(_item.FK_ACCOUNT);
             FK_INVOICE = vString._getValueToString(_item.FK_INVOICE);
             C_CONTENT_INVOICE = vString._getValueToString(_item.C_CONTENT_INVOICE);
@@ -161,7 +163,7 @@ namespace IXVILIA.LIB.Model
             List<InvoiceSynModel> _listInvoiceSyn = new List<InvoiceSynModel>();
             if (vString._getValueToString(TrangThai).Length > 0) TrangThai = "'" + vString._getValueToStringSpecial(_objSettings, TrangThai).Replace(";", "','") + "'";
 
-            String sql = "select top "+ _soBanGhi+" A.PK_SYNCHRONOUS \n";
+            String sql = "select " + (_objSettings._oConnectionType.ConnectionType == "SqlServer" ? "top " + _soBanGhi + " " : "") + "A.PK_SYNCHRONOUS \n";
             sql += ",A.FK_INVOICE \n";
             sql += ",A.C_CONTENT_INVOICE \n";
             sql += ",A.C_MESSAGE \n";
@@ -187,6 +189,8 @@ namespace IXVILIA.LIB.Model
             else
                 sql += " and (A.C_DATE_LAST <= NOW() or A.C_DATE_LAST is null) \n";
             sql += " order by C_DATE_LAST \n";
+            if (_objSettings._oConnectionType.ConnectionType != "SqlServer")
+                sql += " limit " + _soBanGhi + " \n";
 
             System.Data.DataTable dt = Db._querySqlStringDataSet(_objSettings, sql);
             if (dt != null)
