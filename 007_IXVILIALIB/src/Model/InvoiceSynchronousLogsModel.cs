@@ -203,14 +203,18 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _entity = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _entities = _entity.mysql_t_ihd_synchronous_invoice_logs.ToList();
-                        _lstReturn = ConvertIEnumerate(_entities);
+                        using (mysql_ihoadonEntities _entity = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _entities = _entity.mysql_t_ihd_synchronous_invoice_logs.ToList();
+                            _lstReturn = ConvertIEnumerate(_entities);
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities _entity1 = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _entities1 = _entity1.mssql_t_ihd_synchronous_invoice_logs.ToList();
-                        _lstReturn = ConvertIEnumerate(_entities1);
+                        using (mssql_ihoadonEntities _entity1 = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _entities1 = _entity1.mssql_t_ihd_synchronous_invoice_logs.ToList();
+                            _lstReturn = ConvertIEnumerate(_entities1);
+                        }
                         break;
                 }
                 return _lstReturn;
@@ -234,21 +238,25 @@ namespace IXVILIA.LIB.Model
             switch (_objSettings._oConnectionType.ConnectionType)
             {
                 case "MySqlServer":
-                    mysql_ihoadonEntities _entity = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                    var _item = _entity.mysql_t_ihd_synchronous_invoice_logs.Where(p => p.PK_SYNCHRONOUS_LOGS == invoiceSyncId).FirstOrDefault();
-                    if (_item != null)
+                    using (mysql_ihoadonEntities _entity = new mysql_ihoadonEntities(_objSettings._oConnectionType))
                     {
-                        _objReturn = CloneObject._copyPropertiesTo(_item, _objReturn);
-                        return _objReturn;
+                        var _item = _entity.mysql_t_ihd_synchronous_invoice_logs.Where(p => p.PK_SYNCHRONOUS_LOGS == invoiceSyncId).FirstOrDefault();
+                        if (_item != null)
+                        {
+                            _objReturn = CloneObject._copyPropertiesTo(_item, _objReturn);
+                            return _objReturn;
+                        }
                     }
                     break;
                 case "SqlServer":
-                    mssql_ihoadonEntities _entity1 = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                    var _item1 = _entity1.mssql_t_ihd_synchronous_invoice_logs.Where(p => p.PK_SYNCHRONOUS_LOGS == invoiceSyncId).FirstOrDefault();
-                    if (_item1 != null)
+                    using (mssql_ihoadonEntities _entity1 = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                     {
-                        _objReturn = CloneObject._copyPropertiesTo(_item1, _objReturn);
-                        return _objReturn;
+                        var _item1 = _entity1.mssql_t_ihd_synchronous_invoice_logs.Where(p => p.PK_SYNCHRONOUS_LOGS == invoiceSyncId).FirstOrDefault();
+                        if (_item1 != null)
+                        {
+                            _objReturn = CloneObject._copyPropertiesTo(_item1, _objReturn);
+                            return _objReturn;
+                        }
                     }
                     break;
             }
@@ -273,14 +281,18 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _entity = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _entities = _entity.mysql_t_ihd_synchronous_invoice_logs.Where(p=> _strSyn.Contains(";" + p.FK_SYNCHRONOUS_INVOICE + ";")).ToList();
-                        _lstReturn = ConvertIEnumerate(_entities);
+                        using (mysql_ihoadonEntities _entity = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _entities = _entity.mysql_t_ihd_synchronous_invoice_logs.Where(p=> _strSyn.Contains(";" + p.FK_SYNCHRONOUS_INVOICE + ";")).ToList();
+                            _lstReturn = ConvertIEnumerate(_entities);
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities _entity1 = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _entities1 = _entity1.mssql_t_ihd_synchronous_invoice_logs.Where(p => _strSyn.Contains(";" + p.FK_SYNCHRONOUS_INVOICE + ";")).ToList();
-                        _lstReturn = ConvertIEnumerate(_entities1);
+                        using (mssql_ihoadonEntities _entity1 = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _entities1 = _entity1.mssql_t_ihd_synchronous_invoice_logs.Where(p => _strSyn.Contains(";" + p.FK_SYNCHRONOUS_INVOICE + ";")).ToList();
+                            _lstReturn = ConvertIEnumerate(_entities1);
+                        }
                         break;
                 }
                 return _lstReturn;
@@ -305,18 +317,22 @@ namespace IXVILIA.LIB.Model
             switch (_objSettings._oConnectionType.ConnectionType)
             {
                 case "MySqlServer":
-                    mysql_ihoadonEntities _entity = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                    var _entities = _entity.mysql_t_ihd_synchronous_invoice_logs.Where(p => p.FK_SYNCHRONOUS_INVOICE == obj.PK_SYNCHRONOUS).ToList();
-                    _lstReturn = ConvertIEnumerate(_entities);
+                    using (mysql_ihoadonEntities _entity = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
+                        var _entities = _entity.mysql_t_ihd_synchronous_invoice_logs.Where(p => p.FK_SYNCHRONOUS_INVOICE == obj.PK_SYNCHRONOUS).ToList();
+                        _lstReturn = ConvertIEnumerate(_entities);
+                    }
                     // The count check keeps Max from running on an empty list, so that case leaves
                     // the result at 0.
                     if (_lstReturn != null) if (_lstReturn.Count() > 0)
                         _returnInt = NumberUtils._attemptConvertInt(_lstReturn.Max(x => x.C_NUMBER));
                     break;
                 case "SqlServer":
-                    mssql_ihoadonEntities _entity1 = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                    var _entities1 = _entity1.mssql_t_ihd_synchronous_invoice_logs.Where(p => p.FK_SYNCHRONOUS_INVOICE == obj.PK_SYNCHRONOUS).ToList();
-                    _lstReturn = ConvertIEnumerate(_entities1);
+                    using (mssql_ihoadonEntities _entity1 = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                    {
+                        var _entities1 = _entity1.mssql_t_ihd_synchronous_invoice_logs.Where(p => p.FK_SYNCHRONOUS_INVOICE == obj.PK_SYNCHRONOUS).ToList();
+                        _lstReturn = ConvertIEnumerate(_entities1);
+                    }
                     if (_lstReturn != null) if (_lstReturn.Count() > 0)
                             _returnInt = NumberUtils._attemptConvertInt(_lstReturn.Max(x => x.C_NUMBER));
                     break;
@@ -407,46 +423,50 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        var _entity = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _objEntity = new mysql_t_ihd_synchronous_invoice_logs();
-                        // An insert copies the model onto a new entity and adds it. An update
-                        // finds the entity the context is tracking by PK_SYNCHRONOUS_LOGS and
-                        // copies onto it, so SaveChanges writes the changed columns; when no row
-                        // matches, nothing is changed.
-                        if (!_isUpdate)
+                        using (var _entity = new mysql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            _objEntity = CloneObject._copyPropertiesTo(_obj, new mysql_t_ihd_synchronous_invoice_logs());
-                            _entity.mysql_t_ihd_synchronous_invoice_logs.Add(_objEntity);
+                            var _objEntity = new mysql_t_ihd_synchronous_invoice_logs();
+                            // An insert copies the model onto a new entity and adds it. An update
+                            // finds the entity the context is tracking by PK_SYNCHRONOUS_LOGS and
+                            // copies onto it, so SaveChanges writes the changed columns; when no row
+                            // matches, nothing is changed.
+                            if (!_isUpdate)
+                            {
+                                _objEntity = CloneObject._copyPropertiesTo(_obj, new mysql_t_ihd_synchronous_invoice_logs());
+                                _entity.mysql_t_ihd_synchronous_invoice_logs.Add(_objEntity);
+                            }
+                            else
+                            {
+                                _objEntity = _entity.mysql_t_ihd_synchronous_invoice_logs.Where(p => p.PK_SYNCHRONOUS_LOGS == _obj.PK_SYNCHRONOUS_LOGS).FirstOrDefault();
+                                if (_objEntity != null)
+                                    _objEntity = CloneObject._copyPropertiesTo(_obj, _objEntity);
+                            }
+                            // SaveChanges returns the number of rows written, so the result is true
+                            // whenever it finishes without an exception, even when an update matched
+                            // no row.
+                            if (_entity.SaveChanges() >= 0)
+                                _return = true;
                         }
-                        else
-                        {
-                            _objEntity = _entity.mysql_t_ihd_synchronous_invoice_logs.Where(p => p.PK_SYNCHRONOUS_LOGS == _obj.PK_SYNCHRONOUS_LOGS).FirstOrDefault();
-                            if (_objEntity != null)
-                                _objEntity = CloneObject._copyPropertiesTo(_obj, _objEntity);
-                        }
-                        // SaveChanges returns the number of rows written, so the result is true
-                        // whenever it finishes without an exception, even when an update matched
-                        // no row.
-                        if (_entity.SaveChanges() >= 0)
-                            _return = true;
                         break;
                     case "SqlServer":
-                        var _entity1 = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        // This branch copies onto a new entity up front; on the update path that
-                        // object is replaced by the tracked one, so only an insert uses it.
-                        var _objEntity1 = CloneObject._copyPropertiesTo(_obj, new mssql_t_ihd_synchronous_invoice_logs());
-                        if (!_isUpdate)
+                        using (var _entity1 = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            _entity1.mssql_t_ihd_synchronous_invoice_logs.Add(_objEntity1);
+                            // This branch copies onto a new entity up front; on the update path that
+                            // object is replaced by the tracked one, so only an insert uses it.
+                            var _objEntity1 = CloneObject._copyPropertiesTo(_obj, new mssql_t_ihd_synchronous_invoice_logs());
+                            if (!_isUpdate)
+                            {
+                                _entity1.mssql_t_ihd_synchronous_invoice_logs.Add(_objEntity1);
+                            }
+                            else
+                            {
+                                _objEntity1 = _entity1.mssql_t_ihd_synchronous_invoice_logs.Where(p => p.PK_SYNCHRONOUS_LOGS == _obj.PK_SYNCHRONOUS_LOGS).FirstOrDefault();
+                                if (_objEntity1 != null)
+                                    _objEntity1 = CloneObject._copyPropertiesTo(_obj, _objEntity1);
+                            }
+                            if (_entity1.SaveChanges() >= 0)
+                                _return = true;
                         }
-                        else
-                        {
-                            _objEntity1 = _entity1.mssql_t_ihd_synchronous_invoice_logs.Where(p => p.PK_SYNCHRONOUS_LOGS == _obj.PK_SYNCHRONOUS_LOGS).FirstOrDefault();
-                            if (_objEntity1 != null)
-                                _objEntity1 = CloneObject._copyPropertiesTo(_obj, _objEntity1);
-                        }
-                        if (_entity1.SaveChanges() >= 0)
-                            _return = true;
                         break;
                 }
                 return _return;
@@ -470,32 +490,36 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        var _entity = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        // Where plus ToList handles zero or several rows with the same key. When
-                        // nothing matches, SaveChanges writes nothing and the method still returns
-                        // true; only an exception stops it from returning.
-                        var _entities = _entity.mysql_t_ihd_synchronous_invoice_logs.Where(p => p.PK_SYNCHRONOUS_LOGS == _obj.PK_SYNCHRONOUS_LOGS).ToList();
-                        if (_entities.Count > 0)
+                        using (var _entity = new mysql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            foreach (var _objEntity in _entities)
+                            // Where plus ToList handles zero or several rows with the same key. When
+                            // nothing matches, SaveChanges writes nothing and the method still returns
+                            // true; only an exception stops it from returning.
+                            var _entities = _entity.mysql_t_ihd_synchronous_invoice_logs.Where(p => p.PK_SYNCHRONOUS_LOGS == _obj.PK_SYNCHRONOUS_LOGS).ToList();
+                            if (_entities.Count > 0)
                             {
-                                _entity.mysql_t_ihd_synchronous_invoice_logs.Remove(_objEntity);
+                                foreach (var _objEntity in _entities)
+                                {
+                                    _entity.mysql_t_ihd_synchronous_invoice_logs.Remove(_objEntity);
+                                }
                             }
+                            _entity.SaveChanges();
                         }
-                        _entity.SaveChanges();
                         _return = true;
                         break;
                     case "SqlServer":
-                        var _entity1 = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _entities1 = _entity1.mssql_t_ihd_synchronous_invoice_logs.Where(p => p.PK_SYNCHRONOUS_LOGS == _obj.PK_SYNCHRONOUS_LOGS).ToList();
-                        if (_entities1.Count > 0)
+                        using (var _entity1 = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            foreach (var _objEntity in _entities1)
+                            var _entities1 = _entity1.mssql_t_ihd_synchronous_invoice_logs.Where(p => p.PK_SYNCHRONOUS_LOGS == _obj.PK_SYNCHRONOUS_LOGS).ToList();
+                            if (_entities1.Count > 0)
                             {
-                                _entity1.mssql_t_ihd_synchronous_invoice_logs.Remove(_objEntity);
+                                foreach (var _objEntity in _entities1)
+                                {
+                                    _entity1.mssql_t_ihd_synchronous_invoice_logs.Remove(_objEntity);
+                                }
                             }
+                            _entity1.SaveChanges();
                         }
-                        _entity1.SaveChanges();
                         _return = true;
                         break;
                 }
