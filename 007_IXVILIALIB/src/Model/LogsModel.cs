@@ -147,16 +147,20 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _objMysql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        // ToList runs the query on the database now, before the entities are
-                        // mapped into models.
-                        var infoMysql = _objMysql.mysql_t_ihd_logs.Where(p => p.C_DATE >= _dteCreateFrom && p.C_DATE <= _dteCreateTo).ToList();
-                        _lstReturn = ConvertIEnumerate(infoMysql);
+                        using (mysql_ihoadonEntities _objMysql = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            // ToList runs the query on the database now, before the entities are
+                            // mapped into models.
+                            var infoMysql = _objMysql.mysql_t_ihd_logs.Where(p => p.C_DATE >= _dteCreateFrom && p.C_DATE <= _dteCreateTo).ToList();
+                            _lstReturn = ConvertIEnumerate(infoMysql);
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities _objSql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var infoSql = _objSql.mssql_t_ihd_logs.Where(p => p.C_DATE >= _dteCreateFrom && p.C_DATE <= _dteCreateTo).ToList();
-                        _lstReturn = ConvertIEnumerate(infoSql);
+                        using (mssql_ihoadonEntities _objSql = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var infoSql = _objSql.mssql_t_ihd_logs.Where(p => p.C_DATE >= _dteCreateFrom && p.C_DATE <= _dteCreateTo).ToList();
+                            _lstReturn = ConvertIEnumerate(infoSql);
+                        }
                         break;
                     default:
                         break;
@@ -183,14 +187,18 @@ namespace IXVILIA.LIB.Model
                 switch (oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _objMysql = new mysql_ihoadonEntities(oConnectionType);
-                        var infoMysql = _objMysql.mysql_t_ihd_logs.Where(p => p.C_SWITCH_STATUS == null || p.C_SWITCH_STATUS == "").ToList();
-                        _lstReturn = ConvertIEnumerate(infoMysql);
+                        using (mysql_ihoadonEntities _objMysql = new mysql_ihoadonEntities(oConnectionType))
+                        {
+                            var infoMysql = _objMysql.mysql_t_ihd_logs.Where(p => p.C_SWITCH_STATUS == null || p.C_SWITCH_STATUS == "").ToList();
+                            _lstReturn = ConvertIEnumerate(infoMysql);
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities _objSql = new mssql_ihoadonEntities(oConnectionType);
-                        var infoSql = _objSql.mssql_t_ihd_logs.Where(p => p.C_SWITCH_STATUS == null || p.C_SWITCH_STATUS == "").ToList();
-                        _lstReturn = ConvertIEnumerate(infoSql);
+                        using (mssql_ihoadonEntities _objSql = new mssql_ihoadonEntities(oConnectionType))
+                        {
+                            var infoSql = _objSql.mssql_t_ihd_logs.Where(p => p.C_SWITCH_STATUS == null || p.C_SWITCH_STATUS == "").ToList();
+                            _lstReturn = ConvertIEnumerate(infoSql);
+                        }
                         break;
                     default:
                         break;
@@ -218,24 +226,28 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _objMysql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        mysql_t_ihd_logs _oMysql = new mysql_t_ihd_logs();
-                        // The entity's values come from the model through
-                        // CloneObject._copyPropertiesTo; only the entity is added to the context,
-                        // not the model itself.
-                        _oMysql = CloneObject._copyPropertiesTo(_obj, new mysql_t_ihd_logs());
-                        _objMysql.mysql_t_ihd_logs.Add(_oMysql);
-                        // SaveChanges returns a count that is never negative, so the result is
-                        // true whenever saving completes without an exception.
-                        if (_objMysql.SaveChanges() >= 0)
-                            _result = true;
+                        using (mysql_ihoadonEntities _objMysql = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            mysql_t_ihd_logs _oMysql = new mysql_t_ihd_logs();
+                            // The entity's values come from the model through
+                            // CloneObject._copyPropertiesTo; only the entity is added to the context,
+                            // not the model itself.
+                            _oMysql = CloneObject._copyPropertiesTo(_obj, new mysql_t_ihd_logs());
+                            _objMysql.mysql_t_ihd_logs.Add(_oMysql);
+                            // SaveChanges returns a count that is never negative, so the result is
+                            // true whenever saving completes without an exception.
+                            if (_objMysql.SaveChanges() >= 0)
+                                _result = true;
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities _objSql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        mssql_t_ihd_logs _oSql = CloneObject._copyPropertiesTo(_obj, new mssql_t_ihd_logs());
-                        _objSql.mssql_t_ihd_logs.Add(_oSql);
-                        if (_objSql.SaveChanges() >= 0)
-                            _result = true;
+                        using (mssql_ihoadonEntities _objSql = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            mssql_t_ihd_logs _oSql = CloneObject._copyPropertiesTo(_obj, new mssql_t_ihd_logs());
+                            _objSql.mssql_t_ihd_logs.Add(_oSql);
+                            if (_objSql.SaveChanges() >= 0)
+                                _result = true;
+                        }
                         break;
                     default:
                         break;
