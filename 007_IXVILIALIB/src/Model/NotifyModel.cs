@@ -221,7 +221,8 @@ namespace IXVILIA.LIB.Model
                     //load thông báo, lưu thông báo mới nhất, lần lượt tăng 1 giây, để lưu max tới phiên bản mới nhất
                     _olist = _olist.OrderByDescending(p => p.C_NOTIFY_DATE).ToList();
                     // Each notice is inserted or overwritten by id. A failure on one is swallowed,
-                    // so the rest are still saved and NOTIFY_LAST still moves forward.
+                    // so the rest are still saved, but NOTIFY_LAST then stays where it was.
+                    bool _isSaveFailed = false;
                     foreach (NotifyModel _oNotifyDownload in _olist)
                     {
                         try
@@ -231,9 +232,11 @@ namespace IXVILIA.LIB.Model
                         }
                         catch
                         {
-
+                            _isSaveFailed = true;
                         }
                     }
+                    if (_isSaveFailed)
+                        return _olist;
                     var _oConfigModel = ConfigModel._loadDataByName(_oSettings, "NOTIFY_LAST").FirstOrDefault();
                     if (_oConfigModel != null)
                     {
