@@ -108,14 +108,18 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        List<mysql_t_process> _lstmysql_t_process = _mysql_ihoadonEntities.mysql_t_process.Where(p => p.FK_INVOICE == invoiceID).OrderByDescending(p => p.C_DATE).ToList();
-                        _List = ConvertIEnumerate(_lstmysql_t_process);
+                        using (mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            List<mysql_t_process> _lstmysql_t_process = _mysql_ihoadonEntities.mysql_t_process.Where(p => p.FK_INVOICE == invoiceID).OrderByDescending(p => p.C_DATE).ToList();
+                            _List = ConvertIEnumerate(_lstmysql_t_process);
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        List<mssql_t_process> _lstmssql_t_process = _mssql_ihoadonEntities.mssql_t_process.Where(p => p.FK_INVOICE == invoiceID).OrderByDescending(p => p.C_DATE).ToList();
-                        _List = ConvertIEnumerate(_lstmssql_t_process);
+                        using (mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            List<mssql_t_process> _lstmssql_t_process = _mssql_ihoadonEntities.mssql_t_process.Where(p => p.FK_INVOICE == invoiceID).OrderByDescending(p => p.C_DATE).ToList();
+                            _List = ConvertIEnumerate(_lstmssql_t_process);
+                        }
                         break;
                 }
                 return _List;
@@ -172,7 +176,8 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
                         mysql_t_process _mysql_t_process = new mysql_t_process();
                         if (!_isEdit)
                         {
@@ -195,11 +200,13 @@ namespace IXVILIA.LIB.Model
                         // matched no row.
                         if (_mysql_ihoadonEntities.SaveChanges() > -1)
                             _IsResult = true;
+                        }
                         break;
 
                     case "SqlServer":
 
-                        mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
                         // In edit mode this new entity is dropped and replaced by the row looked
                         // up below. It is added to the context only in insert mode.
                         mssql_t_process _mssql_t_process = CloneObject._copyPropertiesTo(_obj, new mssql_t_process());
@@ -217,6 +224,7 @@ namespace IXVILIA.LIB.Model
 
                         if (_mssql_ihoadonEntities.SaveChanges() > -1)
                             _IsResult = true;
+                        }
                         break;
                     default:
                         break;
@@ -282,17 +290,21 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        mysql_t_process _mysql_t_process = _mysql_ihoadonEntities.mysql_t_process.Where(p => p.FK_INVOICE == _obj.PK_INVOICE && p.C_DESCRIPTION == _value).FirstOrDefault();
+                        using (mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            mysql_t_process _mysql_t_process = _mysql_ihoadonEntities.mysql_t_process.Where(p => p.FK_INVOICE == _obj.PK_INVOICE && p.C_DESCRIPTION == _value).FirstOrDefault();
 
-                        if (_mysql_t_process != null)
-                            return true;
+                            if (_mysql_t_process != null)
+                                return true;
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        mssql_t_process _mssql_t_process = _mssql_ihoadonEntities.mssql_t_process.Where(p => p.FK_INVOICE == _obj.PK_INVOICE && p.C_DESCRIPTION == _value).FirstOrDefault();
-                        if (_mssql_t_process != null)
-                            return true;
+                        using (mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            mssql_t_process _mssql_t_process = _mssql_ihoadonEntities.mssql_t_process.Where(p => p.FK_INVOICE == _obj.PK_INVOICE && p.C_DESCRIPTION == _value).FirstOrDefault();
+                            if (_mssql_t_process != null)
+                                return true;
+                        }
                         break;
                 }
                 return false;
@@ -315,7 +327,8 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
                         List<mysql_t_process> _List = _mysql_ihoadonEntities.mysql_t_process.Where(p => p.FK_INVOICE == _obj.PK_INVOICE).ToList();
                         if (_List.Count > 0)
                         {
@@ -328,9 +341,11 @@ namespace IXVILIA.LIB.Model
                         // therefore still returns true.
                         _mysql_ihoadonEntities.SaveChanges();
                         _IsResult = true;
+                        }
                         break;
                     case "SqlServer":
-                        mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
                         List<mssql_t_process> _Listssql = _mssql_ihoadonEntities.mssql_t_process.Where(p => p.FK_INVOICE == _obj.PK_INVOICE).ToList();
                         if (_Listssql.Count > 0)
                         {
@@ -341,6 +356,7 @@ namespace IXVILIA.LIB.Model
                         }
                         _mssql_ihoadonEntities.SaveChanges();
                         _IsResult = true;
+                        }
                         break;
                 }
                 // True once either database branch has saved. False only for an unknown connection
