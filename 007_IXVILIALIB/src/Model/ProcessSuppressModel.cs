@@ -103,14 +103,18 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        var _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _mysql_lst = _mysql_ihoadonEntities.mysql_t_process_suppress.OrderByDescending(p => p.C_CREATE_DATE).ToList();
-                        _list = ConvertIEnumerate(_mysql_lst);
+                        using (var _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _mysql_lst = _mysql_ihoadonEntities.mysql_t_process_suppress.OrderByDescending(p => p.C_CREATE_DATE).ToList();
+                            _list = ConvertIEnumerate(_mysql_lst);
+                        }
                         break;
                     case "SqlServer":
-                        var _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _mssql_lst = _mssql_ihoadonEntities.mssql_t_process_suppress.OrderByDescending(p => p.C_CREATE_DATE).ToList();
-                        _list = ConvertIEnumerate(_mssql_lst);
+                        using (var _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _mssql_lst = _mssql_ihoadonEntities.mssql_t_process_suppress.OrderByDescending(p => p.C_CREATE_DATE).ToList();
+                            _list = ConvertIEnumerate(_mssql_lst);
+                        }
                         break;
                 }
                 return _list;
@@ -135,14 +139,18 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        var _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _mysql_lst = _mysql_ihoadonEntities.mysql_t_process_suppress.Where(p => p.C_SWITCH_STATUS == null || p.C_SWITCH_STATUS == "").ToList();
-                        _list = ConvertIEnumerate(_mysql_lst);
+                        using (var _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _mysql_lst = _mysql_ihoadonEntities.mysql_t_process_suppress.Where(p => p.C_SWITCH_STATUS == null || p.C_SWITCH_STATUS == "").ToList();
+                            _list = ConvertIEnumerate(_mysql_lst);
+                        }
                         break;
                     case "SqlServer":
-                        var _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _mssql_lst = _mssql_ihoadonEntities.mssql_t_process_suppress.Where(p => p.C_SWITCH_STATUS == null || p.C_SWITCH_STATUS == "").ToList();
-                        _list = ConvertIEnumerate(_mssql_lst);
+                        using (var _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _mssql_lst = _mssql_ihoadonEntities.mssql_t_process_suppress.Where(p => p.C_SWITCH_STATUS == null || p.C_SWITCH_STATUS == "").ToList();
+                            _list = ConvertIEnumerate(_mssql_lst);
+                        }
                         break;
                 }
                 return _list;
@@ -164,8 +172,8 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
+                        using (var _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            var _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
                             var _mysql_lst = _mysql_ihoadonEntities.mysql_t_process_suppress.Where(p=>p.FK_FORM_RELEASE==ID).OrderByDescending(p => p.C_CREATE_DATE).ToList();
                             _list = ConvertIEnumerate(_mysql_lst);
                             // ToList makes a new list that holds the same model objects, so
@@ -180,8 +188,8 @@ namespace IXVILIA.LIB.Model
                         }
                         break;
                     case "SqlServer":
+                        using (var _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            var _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
                             var _mssql_lst = _mssql_ihoadonEntities.mssql_t_process_suppress.Where(p => p.FK_FORM_RELEASE == ID).OrderByDescending(p => p.C_CREATE_DATE).ToList();
                             _list = ConvertIEnumerate(_mssql_lst);
                             _list.Select(item => item).ToList().ForEach(delegate(ProcessSuppressModel p)
@@ -215,8 +223,8 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
+                        using (var _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            var _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType);
                             var obj = new mysql_t_process_suppress();
                             // On insert, the copy returned by _copyPropertiesTo is the object
                             // added to the context.
@@ -240,8 +248,8 @@ namespace IXVILIA.LIB.Model
                         }
                         break;
                     case "SqlServer":
+                        using (var _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType))
                         {
-                            var _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
                             // The copy is built before the edit check. On the edit path it is
                             // never added to the context, so only the tracked _pPerson is saved.
                             var obj = CloneObject._copyPropertiesTo(_obj, new mssql_t_process_suppress());
