@@ -249,10 +249,10 @@ namespace IXVILIA.LIB.Model
         /// </summary>
         public static UnitModel _layThongTinDonVi(objSettings _objSettings, UnitModel _obj)
         {
-            // A unit created here is already non-null when handed to `_convert`, so no GUID is
-            // generated and PK_UNIT stays at its default.
+            // A unit created here is already non-null when handed to `_convert`, so its GUID key
+            // is generated here.
             if (_obj == null)
-                _obj = new UnitModel();
+                _obj = new UnitModel() { PK_UNIT = Guid.NewGuid().ToString() };
             // The request uses the GET verb with the layThongTinTaiKhoan name and an empty body;
             // the account is determined from the settings passed in.
             string _jsonResult = vAPI._putDataIVAN(_objSettings, _objSettings._oServerConfigVan, "GET", "layThongTinTaiKhoan", "", true);
