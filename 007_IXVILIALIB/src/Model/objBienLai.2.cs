@@ -50,11 +50,11 @@ namespace IXVILIA.LIB.Model
                 {
                     // Invoices whose date or customer type reads as empty through
                     // vString._getValueToString are dropped here, so they never get a class row.
-                    // Grouping is on the raw C_INVOICE_DATE value together with the customer type,
-                    // and each group keeps its first invoice. OrderBy then sorts by date; because
+                    // Grouping is on the day of C_INVOICE_DATE, as given by Convert_DDMMYYY, together
+                    // with the customer type, and each group keeps its first invoice. OrderBy then sorts by date; because
                     // it is stable, representatives with the same date stay in first-appearance
                     // order.
-                    _lstInvBaseDate = _lstInvoice.Where(p => vString._getValueToString(p.C_INVOICE_DATE) != "" && vString._getValueToString(p.C_CUSTOMER_TYPE) != "").GroupBy(x => new  { x.C_INVOICE_DATE, x.C_CUSTOMER_TYPE }).Select(ss => ss.FirstOrDefault()).OrderBy(p => p.C_INVOICE_DATE).ToList();
+                    _lstInvBaseDate = _lstInvoice.Where(p => vString._getValueToString(p.C_INVOICE_DATE) != "" && vString._getValueToString(p.C_CUSTOMER_TYPE) != "").GroupBy(x => new  { NGAY = vDateTime.Convert_DDMMYYY(x.C_INVOICE_DATE.Value), x.C_CUSTOMER_TYPE }).Select(ss => ss.FirstOrDefault()).OrderBy(p => p.C_INVOICE_DATE).ToList();
                                       
                     if (_lstInvBaseDate != null && _lstInvBaseDate.Count > 0)
                     {
@@ -67,9 +67,8 @@ namespace IXVILIA.LIB.Model
                             // Gathers every invoice that shares the representative's day and
                             // customer type, not only the representative itself; days are compared
                             // through Convert_DDMMYYY results rather than raw DateTime values.
-                            // C_INVOICE_DATE.Value is read for every invoice in _lstInvoice, so an
-                            // invoice with a null date throws here and the catch ends the build.
-                            _lstInvDate = _lstInvoice.Where(p => vDateTime.Convert_DDMMYYY(p.C_INVOICE_DATE.Value) == vDateTime.Convert_DDMMYYY(_lstInvBaseDate[i].C_INVOICE_DATE.Value) && vString._getValueToString(p.C_CUSTOMER_TYPE) == vString._getValueToString(_lstInvBaseDate[i].C_CUSTOMER_TYPE)).OrderBy(p => p.C_CUSTOMER_TYPE).ToList();
+                            // Invoices with a null date are skipped here.
+                            _lstInvDate = _lstInvoice.Where(p => p.C_INVOICE_DATE.HasValue && vDateTime.Convert_DDMMYYY(p.C_INVOICE_DATE.Value) == vDateTime.Convert_DDMMYYY(_lstInvBaseDate[i].C_INVOICE_DATE.Value) && vString._getValueToString(p.C_CUSTOMER_TYPE) == vString._getValueToString(_lstInvBaseDate[i].C_CUSTOMER_TYPE)).OrderBy(p => p.C_CUSTOMER_TYPE).ToList();
                             // A heading row opens the first day and every change of day between
                             // neighbouring representatives. Example: representatives dated 01, 01
                             // and 02 get headings before i = 0 and i = 2, but none before i = 1.
@@ -225,7 +224,7 @@ namespace IXVILIA.LIB.Model
                             if (_isTotalDate)
                             {
                                 // Tong ngay
-                                List<InvoiceModel> _lst_total_date = _lstInvoice.Where(p => vDateTime.Convert_DDMMYYY(p.C_INVOICE_DATE.Value) == vDateTime.Convert_DDMMYYY(_lstInvBaseDate[i].C_INVOICE_DATE.Value)).OrderBy(p => p.C_CUSTOMER_TYPE).ToList();
+                                List<InvoiceModel> _lst_total_date = _lstInvoice.Where(p => p.C_INVOICE_DATE.HasValue && vDateTime.Convert_DDMMYYY(p.C_INVOICE_DATE.Value) == vDateTime.Convert_DDMMYYY(_lstInvBaseDate[i].C_INVOICE_DATE.Value)).OrderBy(p => p.C_CUSTOMER_TYPE).ToList();
                                 // Total rows get TenLop and values only; no CtName is set on them.
                                 objBienLai it_total_date = new objBienLai();
                                 it_total_date.TenLop = "Tổng ngày";
@@ -484,7 +483,7 @@ namespace IXVILIA.LIB.Model
             }
             catch (Exception ex)
             {
-                // Any exception, such as one from a null date above, is handed to
+                // Any exception, such as one from a failed detail load, is handed to
                 // Publib._showError and goes no further. The method still returns the rows
                 // appended before the failure, which may lack their totals.
                 Publib._showError(ex);
