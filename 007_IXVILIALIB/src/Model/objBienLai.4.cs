@@ -175,7 +175,7 @@ namespace IXVILIA.LIB.Model
                 // receipts.
                 if (_makhoanthu != "")
                 {
-                    p.SoNop = _lstSp.Where(w => w.C_GOODS_CODE == _makhoanthu && NumberUtils._attemptConvertDecimal(w.C_TOTAL_PAYMENT) > 0).Count();
+                    p.SoNop = _lstSp.Where(w => w.CustomerType == p.MaLop && w.C_GOODS_CODE == _makhoanthu && NumberUtils._attemptConvertDecimal(w.C_TOTAL_PAYMENT) > 0).Count();
                 }
 
                 // The pre-increment numbers the first row 1, the second 2, and so on.
