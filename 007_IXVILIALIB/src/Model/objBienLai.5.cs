@@ -270,7 +270,8 @@ namespace IXVILIA.LIB.Model
                 // TongTien adds each of the twenty columns whose hidden flag is false, converting
                 // each value with _attemptConvertDecimal. The method fills at most three columns,
                 // so the rest add only whatever value and flag the row already has. For example,
-                // with CT4 and a false flag, the total adds columns 4, 5 and 6.
+                // with CT4 and a false flag, the sum adds columns 4, 5 and 6, and since columns 5
+                // and 6 together equal column 4, it is halved at the end to give column 4's amount.
                 if (!p.IsCt1PhieuAn)
                     p.TongTien = p.TongTien + NumberUtils._attemptConvertDecimal(p.CtValue1);
                 if (!p.IsCt2PhieuAn)
@@ -311,6 +312,8 @@ namespace IXVILIA.LIB.Model
                     p.TongTien = p.TongTien + NumberUtils._attemptConvertDecimal(p.CtValue19);
                 if (!p.IsCt20PhieuAn)
                     p.TongTien = p.TongTien + NumberUtils._attemptConvertDecimal(p.CtValue20);
+                // The two split columns repeat the main column, so the sum above counts it twice.
+                p.TongTien = p.TongTien / 2;
             });
             // Returns the sorted, numbered rows; the list's contents are fixed once the pass above
             // has run.
