@@ -148,6 +148,8 @@ namespace IXVILIA.LIB.Model
 
         public static String _sendMail(objSettings _objSettings, InvoiceModel _obj)
         {
+            System.Net.Mail.SmtpClient mailClient = null;
+            System.Net.Mail.MailMessage mail = null;
             try
             {
                 String strEmailSend = vString._getValueToString(_objSettings._oConfigEmail.EmailSend);
@@ -157,7 +159,7 @@ namespace IXVILIA.LIB.Model
                 // The port string goes through `NumberUtils._attemptConvertInt`, the stored
                 // password is decrypted only here, and `Timeout` is in milliseconds, so 100000
                 // allows 100 seconds per send.
-                System.Net.Mail.SmtpClient mailClient =
+                mailClient =
                    new System.Net.Mail.SmtpClient
                    {
                        Port = NumberUtils._attemptConvertInt(_objSettings._oConfigEmail.Port),
@@ -232,6 +234,7 @@ namespace IXVILIA.LIB.Model
                         objCompanyInfo.C_TAX_CODE = vString._getValueToString(data["tax_code"]);
                         objCompanyInfo.C_ADRESS = vString._getValueToString(data["business_address"]);
                         objCompanyInfo.C_PHONE = vString._getValueToString(data["phone"]);
+                        objCompanyInfo.C_MOBILE = vString._getValueToString(data["phone"]);
                         objCompanyInfo.C_EMAIL = vString._getValueToString(data["company_email"]);
                         objCompanyInfo.C_FAX = vString._getValueToString(data["fax"]);
                         objCompanyInfo.C_WEBSITE = vString._getValueToString(data["website"]);
@@ -267,7 +270,7 @@ namespace IXVILIA.LIB.Model
                     System.Net.Mail.MailAddress toAddress = new System.Net.Mail.MailAddress(_obj.C_CONTACT_EMAIL);
                     _objSettings._oConfigEmail.EmailTo = _obj.C_CONTACT_EMAIL;
 
-                    System.Net.Mail.MailMessage mail = new System.Net.Mail.MailMessage(fromAddress, toAddress);
+                    mail = new System.Net.Mail.MailMessage(fromAddress, toAddress);
                     _objSettings._oConfigEmail.Subject = "Thông báo V/v gửi hóa đơn điện tử, số hóa đơn: " + InvoiceModel._replaceSoHoaDon(_obj.C_INVOICE_NUMBER) + " (" + _obj.C_INVOICE_DATE.Value.ToString("dd/MM/yyyy") + ")";
 
                     mail.Subject = "Thông báo V/v gửi hóa đơn điện tử, số hóa đơn: " + InvoiceModel._replaceSoHoaDon(_obj.C_INVOICE_NUMBER) + " (" + _obj.C_INVOICE_DATE.Value.ToString("dd/MM/yyyy") + ")";
@@ -299,6 +302,11 @@ namespace IXVILIA.LIB.Model
                 // Any exception, including a malformed address or an SMTP failure, is returned as
                 // its full text rather than thrown.
                 return ex.ToString();
+            }
+            finally
+            {
+                if (mail != null) mail.Dispose();
+                if (mailClient != null) mailClient.Dispose();
             }
         }
 
