@@ -297,8 +297,8 @@ namespace IXVILIA.LIB.Model
             // Both certificate dates are nullable. A missing date becomes an empty string.
             // Otherwise the date is written with the custom pattern year-month-day, then hour,
             // minute, second and milliseconds.
-            this.cert_valid_from = _UnitModel.C_CERT_VALID_FROM.HasValue ? _UnitModel.C_CERT_VALID_FROM.Value.ToString("yyyy-MM-dd hh:mm:ss.fff") : "";
-            this.cert_valid_to = _UnitModel.C_CERT_VALID_TO.HasValue ? _UnitModel.C_CERT_VALID_TO.Value.ToString("yyyy-MM-dd hh:mm:ss.fff") : "";
+            this.cert_valid_from = _UnitModel.C_CERT_VALID_FROM.HasValue ? _UnitModel.C_CERT_VALID_FROM.Value.ToString("yyyy-MM-dd HH:mm:ss.fff") : "";
+            this.cert_valid_to = _UnitModel.C_CERT_VALID_TO.HasValue ? _UnitModel.C_CERT_VALID_TO.Value.ToString("yyyy-MM-dd HH:mm:ss.fff") : "";
             this.cert_provider = vString._getValueToString(_UnitModel.C_ISSUER_NAME);
             this.cert_content = vString._getValueToString(_UnitModel.C_CERT_CONTENT);
             // These three fields have no UnitModel source, so this constructor always sets them to
