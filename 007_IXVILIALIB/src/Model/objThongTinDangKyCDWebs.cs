@@ -3357,8 +3357,8 @@ namespace IXVILIA.LIB.Model
         /// base64-encodes it, fetches the size limit, posts it with the file number and record
         /// counts, and on acceptance marks the goods found in the file as converted. When the
         /// schema file is missing, nothing is sent and the result is false. An exception at any
-        /// step is caught here and the method returns the result reached so far, which is false
-        /// unless the upload was already accepted.
+        /// step is caught and shown here, and the method returns the result reached so far, which
+        /// is false unless the upload was already accepted.
         /// </summary>
         public static bool _pushDataFromV2ToV3(IXVILIA.LIB.Library.objSettings _objSettings, XmlDocument xmlDoc, string _filePush, int _recordAmount, int _sttFile, string _pathFileXml, int _totalRecordAmount)
         {
@@ -3507,8 +3507,9 @@ namespace IXVILIA.LIB.Model
                 }
             }
 
-            catch
+            catch (System.Exception ex)
             {
+                Publib._showError(ex);
             }
             return _boolResult;
         }
@@ -3516,8 +3517,8 @@ namespace IXVILIA.LIB.Model
         /// <summary>
         /// Creates three vTransaction objects on _objSettings, runs one update against the invoice
         /// number table chosen for the connection type, reads the form type table, commits a fresh
-        /// second transaction and returns. On an exception it rolls back the first two transactions
-        /// and shows the error.
+        /// second transaction and the first, releases the third and returns. On an exception it
+        /// rolls back all three transactions and shows the error.
         /// </summary>
         public static bool _dayDulieu(UnitModel _oUnitLogin, UserModel _oUserLogin, IXVILIA.LIB.Library.objSettings _objSettings, System.Data.SqlClient.SqlTransaction sqlTran, System.Data.SqlClient.SqlCommand sqlCommand, MySql.Data.MySqlClient.MySqlTransaction mySqlTran, MySql.Data.MySqlClient.MySqlCommand mySqlCommand)
         {
@@ -3563,16 +3564,18 @@ namespace IXVILIA.LIB.Model
 
                     break;
                 }
+                _vTransaction1._commit();
+                _vTransaction3._rollBack();
                 return true;
             }
             catch (System.Exception ex)
             {
-                // Both the first and the second transaction are rolled back before the error is
-                // shown.
+                // All three transactions are rolled back before the error is shown.
                 _vTransaction1._rollBack();
                 _vTransaction2._rollBack();
+                _vTransaction3._rollBack();
                 Publib._showError(ex);
-                return true;
+                return false;
             }
 
         }
