@@ -714,11 +714,11 @@ namespace IXVILIA.LIB.Reports
                             if (_invDauKyTmp.Count > 0)
                             {
                                 // The suppression bounds come only from releases whose
-                                // C_SUPPRESS_DATE falls within the period's calendar days. Both
-                                // bounds take Min, so the upper bound is the smallest
-                                // C_SUPPRESS_TO_NUMBER among them.
+                                // C_SUPPRESS_DATE falls within the period's calendar days. The
+                                // lower bound takes Min and the upper bound takes Max, so the
+                                // upper bound is the largest C_SUPPRESS_TO_NUMBER among them.
                                 int _tmpTuSo1 = NumberUtils._attemptConvertInt(_lstTBPHTrongKy.Where(p => p.C_SUPPRESS_DATE != null && p.C_SUPPRESS_DATE.Value >= _dteCreateFrom.Date && p.C_SUPPRESS_DATE.Value <= _dteCreateTo.Date).Min(x => x.C_SUPPRESS_FROM_NUMBER));
-                                int _tmpDenSo1 = NumberUtils._attemptConvertInt(_lstTBPHTrongKy.Where(p => p.C_SUPPRESS_DATE != null && p.C_SUPPRESS_DATE.Value >= _dteCreateFrom.Date && p.C_SUPPRESS_DATE.Value <= _dteCreateTo.Date).Min(x => x.C_SUPPRESS_TO_NUMBER));
+                                int _tmpDenSo1 = NumberUtils._attemptConvertInt(_lstTBPHTrongKy.Where(p => p.C_SUPPRESS_DATE != null && p.C_SUPPRESS_DATE.Value >= _dteCreateFrom.Date && p.C_SUPPRESS_DATE.Value <= _dteCreateTo.Date).Max(x => x.C_SUPPRESS_TO_NUMBER));
                                 _tmpTuSo = NumberUtils._attemptConvertInt(_invDauKyTmp.Min(x => x.C_INVOICE_NUMBER));
                                 _tmpDenSo = NumberUtils._attemptConvertInt(_invDauKyTmp.Max(x => x.C_INVOICE_NUMBER));
                                 // Total count of numbers suppressed in the period across those
@@ -756,7 +756,7 @@ namespace IXVILIA.LIB.Reports
                                 // count toward the used block, and its range is the suppression
                                 // range.
                                 int _tmpTuSo1 = NumberUtils._attemptConvertInt(_lstTBPHTrongKy.Where(p => p.C_SUPPRESS_DATE != null && p.C_SUPPRESS_DATE.Value >= _dteCreateFrom.Date && p.C_SUPPRESS_DATE.Value <= _dteCreateTo.Date).Min(x => x.C_SUPPRESS_FROM_NUMBER));
-                                int _tmpDenSo1 = NumberUtils._attemptConvertInt(_lstTBPHTrongKy.Where(p => p.C_SUPPRESS_DATE != null && p.C_SUPPRESS_DATE.Value >= _dteCreateFrom.Date && p.C_SUPPRESS_DATE.Value <= _dteCreateTo.Date).Min(x => x.C_SUPPRESS_TO_NUMBER));
+                                int _tmpDenSo1 = NumberUtils._attemptConvertInt(_lstTBPHTrongKy.Where(p => p.C_SUPPRESS_DATE != null && p.C_SUPPRESS_DATE.Value >= _dteCreateFrom.Date && p.C_SUPPRESS_DATE.Value <= _dteCreateTo.Date).Max(x => x.C_SUPPRESS_TO_NUMBER));
                                 int _tmpHanhDong = _lstTBPHTrongKy.Where(p => p.C_SUPPRESS_DATE != null && p.C_SUPPRESS_DATE.Value >= _dteCreateFrom.Date && p.C_SUPPRESS_DATE.Value <= _dteCreateTo.Date).Sum(p => NumberUtils._attemptConvertInt(p.C_SUPPRESS_NUMBER));
                                 _itemReturn.TongSoSuDungXoaBoMatHuy_Cong = _tmpHanhDong;
                                 _itemReturn.TongSoSuDungXoaBoMatHuy_TuSo = _tmpTuSo1;
