@@ -18,7 +18,7 @@ namespace IXVILIA.LIB.Library
 
         private static byte[] _getKey(bool useHashing)
         {
-            if (!useHashing) return UTF8Encoding.UTF8.GetBytes(SECURITYKEY);
+            if (!useHashing) return UTF8Encoding.UTF8.GetBytes(SECURITYKEY.Substring(0, 24));
             using (MD5CryptoServiceProvider hashmd5 = new MD5CryptoServiceProvider())
                 return hashmd5.ComputeHash(UTF8Encoding.UTF8.GetBytes(SECURITYKEY));
         }

@@ -30,7 +30,7 @@ namespace IXVILIA.SocketServer.Library
                 hashmd5.Clear();
             }
             else
-                keyArray = UTF8Encoding.UTF8.GetBytes(SECURITYKEY);
+                keyArray = UTF8Encoding.UTF8.GetBytes(SECURITYKEY.Substring(0, 24));
 
             TripleDESCryptoServiceProvider tdes = new TripleDESCryptoServiceProvider();
             tdes.Key = keyArray;
@@ -63,7 +63,7 @@ namespace IXVILIA.SocketServer.Library
                 hashmd5.Clear();
             }
             else
-                keyArray = UTF8Encoding.UTF8.GetBytes(SECURITYKEY);
+                keyArray = UTF8Encoding.UTF8.GetBytes(SECURITYKEY.Substring(0, 24));
 
             TripleDESCryptoServiceProvider tdes = new TripleDESCryptoServiceProvider();
             tdes.Key = keyArray;
