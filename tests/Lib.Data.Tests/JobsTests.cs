@@ -103,7 +103,7 @@ namespace Lib.Data.Tests
         {
             var s = DataTests._settings();
             s._oSystemPara = new objSystemPara { MoneyOfMonth = 100 };
-            string cls = _id().Substring(0, 8);
+            string cls = "L" + _id().Substring(0, 7);
             Assert.True(CustomerModel._update(s, new CustomerModel { C_CODE = cls + "-1", C_NAME = "Nguyễn Văn An", C_GROUP_CODE = cls }));
             var rows = IXVILIA.LIB.Export.objBCChiTietCongNoThuHocPhi._loadData(s, new System.Collections.Generic.List<InvoiceModel>(), cls, new FindInvoice { KyHoaDon = "KY_I" }, "CHUA_THU");
             Assert.Equal(new[] { cls, cls + "-1" }, rows.Take(2).Select(r => r.MaHssv).ToArray());
@@ -117,7 +117,7 @@ namespace Lib.Data.Tests
         {
             var s = DataTests._settings();
             s._oSystemPara = new objSystemPara { MoneyOfMonth = 100 };
-            string cls = _id().Substring(0, 8);
+            string cls = "L" + _id().Substring(0, 7);
             Assert.True(CustomerModel._update(s, new CustomerModel { C_CODE = cls + "-1", C_NAME = "Nguyễn Văn An", C_GROUP_CODE = cls }));
             var invoices = new List<InvoiceModel> { new InvoiceModel { PK_INVOICE = _id(), C_CUSTOMER_CODE = cls + "-1", C_TOTAL_PAYMENT = 100 }, new InvoiceModel { PK_INVOICE = _id(), C_CUSTOMER_CODE = cls + "-1", C_TOTAL_PAYMENT = 150 } };
             var rows = objBCChiTietCongNoThuHocPhi._loadData(s, invoices, cls, new FindInvoice { KyHoaDon = "KY_I" }, "DA_THU");
