@@ -74,7 +74,7 @@ namespace IXVILIA.LIB.Export
             // Culture used only to format amounts inside the notes.
             var _specificCulture = _objSettings._oSystemPara.DecimalSymbolComma ? "en-US" : "vi-VN";
             _lstStudent = CustomerModel._loadData(_objSettings);
-            var _arrLop = _lop.Split(',');
+            var _arrLop = _lop.Split(',').Select(p => p.Trim()).ToArray();
 
             for (int i = 0; i < _arrLop.Length; i++)
             {

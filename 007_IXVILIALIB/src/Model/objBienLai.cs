@@ -571,12 +571,12 @@ namespace IXVILIA.LIB.Model
                 List<CustomerModel> _lstDoan = new List<CustomerModel>();
 
                 #region=====Lấy danh sách học sinh=====
-                // Loads every customer. _lop is a comma-separated list of class codes whose empty
-                // entries are removed, so "1A,,2B," becomes ["1A","2B"]. Entries are not trimmed,
-                // so " 2B" would match no class.
+                // Loads every customer. _lop is a comma-separated list of class codes whose entries
+                // are trimmed and whose empty entries are removed, so "1A,, 2B," becomes
+                // ["1A","2B"].
                 _lstHs = CustomerModel._loadData(_objSettings);
                 string[] _arrLop = _lop.Split(',');
-                _arrLop = _arrLop.Where(p => p != "").ToArray();
+                _arrLop = _arrLop.Select(p => p.Trim()).Where(p => p != "").ToArray();
                 #endregion
 
                 #region Lấy dữ liệu phiếu thu chi tiết
