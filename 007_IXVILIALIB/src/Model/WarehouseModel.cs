@@ -111,16 +111,20 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        var DBMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _lstItem = DBMySql.mysql_t_ihd_warehouse.OrderBy(p => p.C_ORDER).ToList();
-                        // The engine entities are turned into models here so callers never touch
-                        // engine-specific types.
-                        _lstResult = ConvertIEnumerate(_lstItem);
+                        using (var DBMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _lstItem = DBMySql.mysql_t_ihd_warehouse.OrderBy(p => p.C_ORDER).ToList();
+                            // The engine entities are turned into models here so callers never touch
+                            // engine-specific types.
+                            _lstResult = ConvertIEnumerate(_lstItem);
+                        }
                         break;
                     case "SqlServer":
-                        var DBSql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _lstItemSql = DBSql.mssql_t_ihd_warehouse.OrderBy(p => p.C_ORDER).ToList();
-                        _lstResult = ConvertIEnumerate(_lstItemSql);
+                        using (var DBSql = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _lstItemSql = DBSql.mssql_t_ihd_warehouse.OrderBy(p => p.C_ORDER).ToList();
+                            _lstResult = ConvertIEnumerate(_lstItemSql);
+                        }
                         break;
 
                 }
@@ -175,7 +179,8 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        var DBMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (var DBMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
                         var _itemMySql = new mysql_t_ihd_warehouse();
                         // Insert path: a new entity gets all model properties and is added to the
                         // set.
@@ -195,9 +200,11 @@ namespace IXVILIA.LIB.Model
                         // zero, so the result is true whenever saving does not throw, including an
                         // edit whose row was not found.
                         if (DBMySql.SaveChanges() > -1) _bool = true;
+                        }
                         break;
                     case "SqlServer":
-                        var DBSql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
+                        using (var DBSql = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
                         // The entity is built before the branch; the edit path replaces it with
                         // the row loaded by key, so the copy made here is used only for an insert.
                         var _itemSql = CloneObject._copyPropertiesTo<WarehouseModel, mssql_t_ihd_warehouse>(_obj, new mssql_t_ihd_warehouse());
@@ -211,6 +218,7 @@ namespace IXVILIA.LIB.Model
                             if (_itemSql != null) CloneObject._copyPropertiesTo<WarehouseModel, mssql_t_ihd_warehouse>(_obj, _itemSql);
                         }
                         if (DBSql.SaveChanges() > -1) _bool = true;
+                        }
                         break;
                 }
                 return _bool;
@@ -288,14 +296,18 @@ namespace IXVILIA.LIB.Model
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
-                        var DBMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _itemMySql = DBMySql.mysql_t_ihd_warehouse.Where(p => p.PK_WAREHOUSE != _pk && p.C_WAREHOUSE_CODE == _obj.C_WAREHOUSE_CODE).FirstOrDefault();
-                        if (_itemMySql != null) _bool = true;
+                        using (var DBMySql = new mysql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _itemMySql = DBMySql.mysql_t_ihd_warehouse.Where(p => p.PK_WAREHOUSE != _pk && p.C_WAREHOUSE_CODE == _obj.C_WAREHOUSE_CODE).FirstOrDefault();
+                            if (_itemMySql != null) _bool = true;
+                        }
                         break;
                     case "SqlServer":
-                        var DBSql = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        var _itemSql = DBSql.mssql_t_ihd_warehouse.Where(p => p.PK_WAREHOUSE != _pk && p.C_WAREHOUSE_CODE == _obj.C_WAREHOUSE_CODE).FirstOrDefault();
-                        if (_itemSql != null) _bool = true;
+                        using (var DBSql = new mssql_ihoadonEntities(_objSettings._oConnectionType))
+                        {
+                            var _itemSql = DBSql.mssql_t_ihd_warehouse.Where(p => p.PK_WAREHOUSE != _pk && p.C_WAREHOUSE_CODE == _obj.C_WAREHOUSE_CODE).FirstOrDefault();
+                            if (_itemSql != null) _bool = true;
+                        }
                         break;
 
                 }
