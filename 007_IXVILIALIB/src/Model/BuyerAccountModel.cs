@@ -347,7 +347,7 @@ namespace IXVILIA.LIB.Model
                 strQuery += ",N'" + vString._getValueToStringSpecial(_objSettings, _obj.C_MOBILE) + "'";
                 strQuery += ",N'" + vString._getValueToStringSpecial(_objSettings, _obj.C_EMAIL) + "'";
                 // C_ORDER goes in unquoted, as its plain numeric text.
-                strQuery += "," + _obj.C_ORDER + "";
+                strQuery += "," + (_obj.C_ORDER.HasValue ? _obj.C_ORDER.Value.ToString() : "NULL") + "";
 
                 strQuery += ",N'" + vString._getValueToStringSpecial(_objSettings, _obj.C_NOTE) + "'";
                 strQuery += ",N'" + vString._getValueToStringSpecial(_objSettings, _obj.C_STATUS) + "'";
@@ -365,7 +365,8 @@ namespace IXVILIA.LIB.Model
         /// queued row followed by ';' (for example "a;b;c;"), the form _deletes splits. Errors are
         /// not thrown: the exception goes into ex, the wait form is closed and the keys collected
         /// so far are returned. Those keys include the ones from a batch that was being built or
-        /// executed when the failure happened.
+        /// executed when the failure happened. With _isEdit true each row is updated through
+        /// _update instead.
         /// </summary>
         public static string _updates(objSettings _objSettings, List<BuyerAccountModel> _lst, bool _isEdit, ref Exception ex)
         {
@@ -384,6 +385,18 @@ namespace IXVILIA.LIB.Model
                     SplashScreenManager.Default.SetWaitFormCaption("Đang nạp dữ liệu...");
 
                     int _count = 0;
+                    if (_isEdit)
+                    {
+                        foreach (BuyerAccountModel item in _lst)
+                        {
+                            SplashScreenManager.Default.SetWaitFormDescription(string.Format("Số bản ghi: {0}/{1}", _count += 1, _lst.Count));
+                            SplashScreenManager.Default.SendCommand(WaitActiveForm.WaitFormCommand.SetProgressBarPosition, _count);
+                            _update(_objSettings, item, true);
+                            lstPK += item.PK_BUYER + ";";
+                        }
+                        vWaiForm._closeWaiForm();
+                        return lstPK;
+                    }
                     // The table name follows the connection type: any value other than MySqlServer
                     // targets the SQL Server table.
                     string strCommand = "INSERT INTO " + (_objSettings._oConnectionType.ConnectionType == "MySqlServer" ? "mysql_t_ihd_buyer_account" : "mssql_t_ihd_buyer_account") + " (PK_BUYER,FK_ACCOUNT,C_CODE,C_TAX_CODE,C_NAME,C_ADRESS,C_MOBILE,C_EMAIL,C_ORDER,C_NOTE,C_STATUS,C_CUSTOMER_OBJECT,C_FREE_REDUCED) VALUES ";

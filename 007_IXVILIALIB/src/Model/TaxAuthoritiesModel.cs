@@ -319,7 +319,7 @@ namespace IXVILIA.LIB.Model
                     vString._getValueToStringSpecial(_objSettings, _obj.C_CODE) + "',N'" +
                     vString._getValueToStringSpecial(_objSettings, _obj.C_NAME) + "','" +
                     vString._getValueToStringSpecial(_objSettings, _obj.C_MANAGING_CODE) + "'," +
-                    _obj.C_ORDER + ",N'" +
+                    (_obj.C_ORDER.HasValue ? _obj.C_ORDER.Value.ToString() : "NULL") + ",N'" +
                     vString._getValueToStringSpecial(_objSettings, _obj.C_NOTE) + "','" +
                     vString._getValueToStringSpecial(_objSettings, _obj.C_STATUS) + "'" +
                     "),";
@@ -328,7 +328,8 @@ namespace IXVILIA.LIB.Model
             return _result;
         }
         /// <summary>
-        /// Bulk inserts the list with a progress display and returns the keys it processed, joined
+        /// Bulk inserts the list, or updates each row through _update when _isEdit is true, with a
+        /// progress display and returns the keys it processed, joined
         /// with ";", which is the format _deletes accepts. Errors are not thrown. They come back
         /// through ex, so callers must check it. Keys are appended before their batch runs, so
         /// after a failure the returned string also lists the keys of the batch that failed.
@@ -350,6 +351,18 @@ namespace IXVILIA.LIB.Model
                     DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormCaption("Đang nạp dữ liệu...");
 
                     int pos = 0;
+                    if (_isEdit)
+                    {
+                        foreach (var item in _lst)
+                        {
+                            DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormDescription(string.Format("Số bản ghi: {0}/{1}", ++pos, _lst.Count));
+                            DevExpress.XtraSplashScreen.SplashScreenManager.Default.SendCommand(WaitActiveForm.WaitFormCommand.SetProgressBarPosition, pos);
+                            _update(_objSettings, item, true);
+                            _result += item.PK_TAX_AUTHORITIES + ";";
+                        }
+                        vWaiForm._closeWaiForm();
+                        return _result;
+                    }
                     // Any connection type other than "MySqlServer" targets the SQL Server table.
                     // The column order here must match the tuple order built in _queryUpdate.
                     string sql = "INSERT INTO " + ((_objSettings._oConnectionType.ConnectionType == "MySqlServer") ? "mysql_t_ihd_tax_authorities" : "mssql_t_ihd_tax_authorities") + " (PK_TAX_AUTHORITIES,FK_ACCOUNT,C_PROVINCE_CODE,C_CODE,C_NAME,C_MANAGING_CODE,C_ORDER,C_NOTE,C_STATUS) VALUES ";
@@ -649,8 +662,8 @@ namespace IXVILIA.LIB.Model
             }
         }
         /// <summary>
-        /// Renumbers the rows that sit at or after obj's current position so that they follow
-        /// _order. For example, with obj at 3, _order 3 and other rows at 3, 4 and 6, those rows
+        /// Renumbers the other rows from the lower of obj's current position and _order onward so
+        /// that they run in sequence around _order. For example, with obj at 3, _order 3 and other rows at 3, 4 and 6, those rows
         /// become 4, 5 and 6. A _order of 0 changes nothing. Only the other rows are saved here, so
         /// obj's new C_ORDER is set in memory and must be saved by the caller, for example through
         /// _update.
@@ -667,16 +680,17 @@ namespace IXVILIA.LIB.Model
                         // The filter reads obj.C_ORDER before it is overwritten below, so the rows
                         // selected are those from obj's old position, or _order when that is lower, onward, and obj itself is
                         // excluded.
-                        List<mysql_t_ihd_tax_authorities> mysql_lst = mysql_Db.mysql_t_ihd_tax_authorities.Where(p => p.C_ORDER >= (_order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER) && p.PK_TAX_AUTHORITIES != obj.PK_TAX_AUTHORITIES).OrderBy(p => p.C_ORDER).ToList();
+                        int? mysql_start = _order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER;
+                        List<mysql_t_ihd_tax_authorities> mysql_lst = mysql_Db.mysql_t_ihd_tax_authorities.Where(p => p.C_ORDER >= mysql_start && p.PK_TAX_AUTHORITIES != obj.PK_TAX_AUTHORITIES).OrderBy(p => p.C_ORDER).ToList();
                         if (_order != 0)
                         {
                             obj.C_ORDER = _order;
                             if (mysql_lst != null && mysql_lst.Count > 0)
                             {
-                                int _intOrder = obj.C_ORDER.Value;
-                                // The pre-increment gives the first row _order + 1. The rows are
+                                int _intOrder = mysql_start.Value - 1;
+                                // Numbers run on from the start position and skip _order. The rows are
                                 // tracked entities, so SaveChanges writes the new numbers.
-                                mysql_lst.Select(itemUpdate => itemUpdate).ToList().ForEach(p => p.C_ORDER = ++_intOrder);
+                                mysql_lst.Select(itemUpdate => itemUpdate).ToList().ForEach(p => { if (++_intOrder == _order) ++_intOrder; p.C_ORDER = _intOrder; });
                                 mysql_Db.SaveChanges();
                             }
                         }
@@ -685,15 +699,16 @@ namespace IXVILIA.LIB.Model
                     case "SqlServer":
                         #region SqlServer
                         mssql_ihoadonEntities mssql_Db = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        List<mssql_t_ihd_tax_authorities> mssql_x = mssql_Db.mssql_t_ihd_tax_authorities.Where(p => p.C_ORDER >= (_order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER) && p.PK_TAX_AUTHORITIES != obj.PK_TAX_AUTHORITIES).OrderBy(p => p.C_ORDER).ToList();
+                        int? mssql_start = _order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER;
+                        List<mssql_t_ihd_tax_authorities> mssql_x = mssql_Db.mssql_t_ihd_tax_authorities.Where(p => p.C_ORDER >= mssql_start && p.PK_TAX_AUTHORITIES != obj.PK_TAX_AUTHORITIES).OrderBy(p => p.C_ORDER).ToList();
                         if (_order != 0)
                         {
                             obj.C_ORDER = _order;
                             if(mssql_x != null && mssql_x.Count> 0)
                             {
-                                int _intOrder = obj.C_ORDER.Value;
+                                int _intOrder = mssql_start.Value - 1;
                                 // Same renumbering as the MySQL branch. Keep the two in step.
-                                mssql_x.Select(itemUpdate => itemUpdate).ToList().ForEach(p => p.C_ORDER = ++_intOrder);
+                                mssql_x.Select(itemUpdate => itemUpdate).ToList().ForEach(p => { if (++_intOrder == _order) ++_intOrder; p.C_ORDER = _intOrder; });
                                 mssql_Db.SaveChanges();
                             }
                         }
