@@ -166,8 +166,8 @@ namespace IXVILIA.GETVERSION.Library
             // Every ampersand becomes &#x26;, including those in existing entities, so LoadXml
             // parses bare ampersands, and "&amp;" comes back from the parser as the literal text
             // "&amp;".
-            string espString = spString.Replace("&", "&#x26;");
-            espString = espString.Replace("&#x0;", "");
+            string espString = spString.Replace("&#x0;", "");
+            espString = espString.Replace("&", "&#x26;");
             return espString;
         }
 

@@ -74,8 +74,8 @@ namespace VIEW.INVOICE.TEMPLATE.Library
         }
         public static string _replaceBadChar(String spString)
         {
-            string _strTemp = spString.Replace("&", "&#x26;");
-            _strTemp = _strTemp.Replace("&#x0;", "");
+            string _strTemp = spString.Replace("&#x0;", "");
+            _strTemp = _strTemp.Replace("&", "&#x26;");
             return _strTemp;
         }
         public static string _replaceBadXML(string spString)
@@ -87,7 +87,7 @@ namespace VIEW.INVOICE.TEMPLATE.Library
             _strTemp = _strTemp.Replace("&amp;", "&");
             _strTemp = _strTemp.Replace("&amp;", "&");
             _strTemp = _strTemp.Replace("&#x22;", "\"");
-            _strTemp = _strTemp.Replace("&#x27;", "\"");
+            _strTemp = _strTemp.Replace("&#x27;", "'");
             _strTemp = _strTemp.Replace("&#x2F;", "/");
             _strTemp = _strTemp.Replace("&#x3C;", "<");
             _strTemp = _strTemp.Replace("&#x3E;", ">");

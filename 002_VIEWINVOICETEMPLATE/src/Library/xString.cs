@@ -68,7 +68,6 @@ namespace VIEW.INVOICE.TEMPLATE.Library
             try
             {
                 Dictionary<String, String> enCharSpecial = new Dictionary<String, String>{
-                 { @"\\", @"\\\" },
                  { @"\", @"\\" },
                  { "\n", @"\n" },
                  { "'", @"\'" },

@@ -187,8 +187,8 @@ namespace IXVILIA.UPDATE.Library
         {
 
             // in cac ky tu dac biet
-            string returnValue = spString.Replace("&", "&#x26;");
-            returnValue = returnValue.Replace("&#x0;", "");
+            string returnValue = spString.Replace("&#x0;", "");
+            returnValue = returnValue.Replace("&", "&#x26;");
             return returnValue;
         }
         /// <summary>
@@ -213,7 +213,7 @@ namespace IXVILIA.UPDATE.Library
             returnValue = returnValue.Replace("&#x22;", "\"");
 
             // ky tu '
-            returnValue = returnValue.Replace("&#x27;", "\"");
+            returnValue = returnValue.Replace("&#x27;", "'");
 
             // ky tu /
             returnValue = returnValue.Replace("&#x2F;", "/");

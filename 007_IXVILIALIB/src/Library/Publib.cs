@@ -379,10 +379,10 @@ namespace IXVILIA.LIB.Library
             // step does not escape it again; "A &amp;#x26; B" becomes "A & B" and then "A &#x26;
             // B".
             sOut = spString.Replace("&amp;#x26;", "&");
+            sOut = sOut.Replace("&#x0;", "");
             // Every remaining ampersand, including one that starts another entity, becomes the
             // numeric entity; spString must not be null.
             sOut = sOut.Replace("&", "&#x26;"); //ky tu &
-            sOut = sOut.Replace("&#x0;", "");
             return sOut;
         }
 

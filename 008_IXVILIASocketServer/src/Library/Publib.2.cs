@@ -175,13 +175,13 @@ namespace IXVILIA.SocketServer.Library
             if (!(strError.IndexOf(strErrSQL) < 0))
             {
                 strError = strError.Substring(strError.IndexOf(strErrSQL));
-                strError = strError.Substring(strError.IndexOf(":") + 1, strError.IndexOf(strToken) - strError.IndexOf(":"));
+                strError = strError.IndexOf(strToken) < 0 ? strError.Substring(strError.IndexOf(":") + 1) : strError.Substring(strError.IndexOf(":") + 1, strError.IndexOf(strToken) - strError.IndexOf(":"));
                 MessageBox.Show(strError.Trim(), strCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             else if (!(strError.IndexOf(strErrSys) < 0))
             {
                 strError = strError.Substring(strError.IndexOf(strErrSys));
-                strError = strError.Substring(strError.IndexOf(":") + 1, strError.IndexOf(strToken) - strError.IndexOf(":"));
+                strError = strError.IndexOf(strToken) < 0 ? strError.Substring(strError.IndexOf(":") + 1) : strError.Substring(strError.IndexOf(":") + 1, strError.IndexOf(strToken) - strError.IndexOf(":"));
                 MessageBox.Show(strError.Trim(), strCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             else MessageBox.Show(strMessage, strCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -195,8 +195,8 @@ namespace IXVILIA.SocketServer.Library
         public static string _replaceBadChar(string spString)
         {
             string _strValue = spString.Replace("&amp;#x26;", "&");
-            _strValue = _strValue.Replace("&", "&#x26;");
             _strValue = _strValue.Replace("&#x0;", "");
+            _strValue = _strValue.Replace("&", "&#x26;");
             return _strValue;
         }
 
@@ -211,7 +211,7 @@ namespace IXVILIA.SocketServer.Library
             _strValue = _strValue.Replace("&#x26;", "&");
             _strValue = _strValue.Replace("&amp;", "&");
             _strValue = _strValue.Replace("&#x22;", "\"");
-            _strValue = _strValue.Replace("&#x27;", "\"");
+            _strValue = _strValue.Replace("&#x27;", "'");
             _strValue = _strValue.Replace("&#x2F;", "/");
             _strValue = _strValue.Replace("&#x3C;", "<");
             _strValue = _strValue.Replace("&#x3E;", ">");

@@ -203,8 +203,8 @@ namespace IXVILIA.SocketServer.Library
         public static string _replaceBadChar(String spString)
         {
             String strValue = spString.Replace("&amp;#x26;", "&");
-            strValue = strValue.Replace("&", "&#x26;");
             strValue = strValue.Replace("&#x0;", "");
+            strValue = strValue.Replace("&", "&#x26;");
                         
             return strValue;
         }
@@ -220,7 +220,7 @@ namespace IXVILIA.SocketServer.Library
             strValue = strValue.Replace("&#x26;", "&");
             strValue = strValue.Replace("&amp;", "&");
             strValue = strValue.Replace("&#x22;", "\"");
-            strValue = strValue.Replace("&#x27;", "\"");
+            strValue = strValue.Replace("&#x27;", "'");
             strValue = strValue.Replace("&#x2F;", "/");
             strValue = strValue.Replace("&#x3C;", "<");
             strValue = strValue.Replace("&#x3E;", ">");
@@ -339,7 +339,6 @@ namespace IXVILIA.SocketServer.Library
             try
             {
                 Dictionary<string, string> dicMark = new Dictionary<string, string>{
-                    { "\\\\", "\\\\\\" },
                     { "\\",   "\\\\" },
                     { "\n",    "\\n" },
                     { "'",   "\\'" },
