@@ -104,6 +104,7 @@ namespace Lib.Data.Tests
                 C_INVOICE_NUMBER = 7, C_INVOICE_ISSUED_DATE = DateTime.Today, C_CURRENCY_CODE = "VND", C_TOTAL = 100, C_TOTAL_VAT = 10, C_TOTAL_PAYMENT = 110
             };
             Assert.True(Db._execSqlString(s, InvoiceBuyModel._queryCreateInvoiceBuy(s, buy, false)));
+            Assert.True(Db._execSqlString(s, InvoiceBuyModel._queryCreateInvoiceBuy(s, new InvoiceBuyModel { PK_INVOICE = Guid.NewGuid().ToString(), C_SELLER_LEGAL_NAME = "Chưa có số" }, false)));
             var line = new GoodsRelateInvoiceBuyModel { PK_GOODS_RELATE_INVOICE = Guid.NewGuid().ToString(), FK_INVOICE = id, C_GOODS_NAME = "Hàng", C_NUMBER = 1, C_PRICE = 100, C_VAT = 10, C_TOTAL_PAYMENT = 110 };
             Assert.True(Db._execSqlString(s, GoodsRelateInvoiceBuyModel._queryCreate(s, line, false)));
             var read = InvoiceBuyModel._getInvoiceById(s, id);
@@ -136,12 +137,53 @@ namespace Lib.Data.Tests
             Assert.False(InvoiceModel._deletes(s, issued.PK_INVOICE, ref message));
             Assert.Equal("Hóa đơn đã xuất không thể xóa.", message);
 
-            var syn = new InvoiceSynModel { PK_SYNCHRONOUS = Guid.NewGuid().ToString(), FK_INVOICE = issued.PK_INVOICE, C_STATUS = "CHUA_DONG_BO", C_PROCESS_INVOICE_STATUS = "HD_GOC" };
+            var syn = new InvoiceSynModel { PK_SYNCHRONOUS = Guid.NewGuid().ToString(), FK_INVOICE = issued.PK_INVOICE, C_STATUS = "CHUA_DONG_BO", C_PROCESS_INVOICE_STATUS = "HD_GOC", C_MESSAGE = "HE017" };
             Assert.True(Db._execSqlString(s, InvoiceSynModel._queryCreateSynInvoice(s, syn, false)));
             Assert.Equal("CHUA_DONG_BO", InvoiceSynModel._loadDataById(s, syn.PK_SYNCHRONOUS).C_STATUS);
-            Assert.Single(InvoiceSynModel._loadDataByInvoice(s, issued));
+            // Read back by invoice and saved again, the row keeps its message.
+            Assert.True(InvoiceSynModel._update(s, Assert.Single(InvoiceSynModel._loadDataByInvoice(s, issued)), true));
+            Assert.Equal("HE017", InvoiceSynModel._loadDataById(s, syn.PK_SYNCHRONOUS).C_MESSAGE);
         }
-    
+
+        // An update run in a transaction keeps the export address; a batch delete that meets an issued invoice
+        // rolls back whole, and the draft keeps its file row.
+        [Fact]
+        public void TransactionUpdateAndBatchDelete()
+        {
+            var s = DataTests._settings();
+            string id = Guid.NewGuid().ToString(), message = "";
+            Assert.Equal(new[] { 1 }, _issue(s, id, 1, 5, 1, ref message));
+            var issued = InvoiceModel._loadDataByTBPH(s, id).Single();
+            issued.C_ADDRESS_EXPORT_INV = "Kho Cầu Giấy";
+            var tran = new vTransaction(s);
+            Assert.True(InvoiceModel._updateTransaction(s, tran, issued));
+            Assert.True(InvoiceModel._updateInfoServer(s, tran, issued));
+            tran._commit();
+            Assert.Equal("Kho Cầu Giấy", InvoiceModel._getInvoiceById(s, issued.PK_INVOICE).C_ADDRESS_EXPORT_INV);
+
+            var draft = new InvoiceModel { PK_INVOICE = Guid.NewGuid().ToString(), FK_FORM_RELEASE = id, C_INVOICE_DATE = DateTime.Today, C_STATUS = "GIU_SO" };
+            Assert.True(InvoiceModel._update(s, draft, false));
+            Assert.True(InvoiceFileModel._update(s, new InvoiceFileModel(draft, "pdf"), draft));
+            Assert.False(InvoiceModel._deletes(s, draft.PK_INVOICE + ";" + issued.PK_INVOICE, ref message));
+            Assert.Single(InvoiceFileModel._loadData(s, draft));
+        }
+
+        // The invoice XML: a VAT breakdown's taxable amount adds up the line amounts (2 x 50 and 1 x 30 at 10% give 130).
+        [Fact]
+        public void InvoiceXmlTaxBreakdown()
+        {
+            var s = DataTests._settings();
+            s._oSystemPara = new objSystemPara();
+            var inv = new InvoiceModel { PK_INVOICE = Guid.NewGuid().ToString(), C_INVOICE_DATE = DateTime.Today, C_MONEY_TYPE = "VND", C_TOTAL = 130, C_TOTAL_VAT = 13, C_TOTAL_PAYMENT = 143 };
+            var lines = new List<GoodsRelateInvoiceModel>
+            {
+                new GoodsRelateInvoiceModel { C_GOODS_NAME = "Hàng", C_NUMBER = 2, C_PRICE = 50, C_MONEY = 100, C_VAT = 10, C_TOTAL_PAYMENT = 110 },
+                new GoodsRelateInvoiceModel { C_GOODS_NAME = "Khác", C_NUMBER = 1, C_PRICE = 30, C_MONEY = 30, C_VAT = 10, C_TOTAL_PAYMENT = 33 }
+            };
+            var xml = InvoiceModel._createInvoiceXml(s, new List<InvoiceModel> { inv }, null, lines, new UnitModel { C_TAX_CODE = "0101234567" }, new FormTypeModel { C_INVOICE_TYPE = "01GTKT" });
+            Assert.Equal("130", xml.GetElementsByTagName("inv:vatTaxableAmount")[0].InnerText);
+        }
+
         // An invoice from the CRM/web JSON: header, buyer and a line whose VAT and payment are worked out here.
         [Fact]
         public void InvoiceFromJson()
@@ -158,6 +200,22 @@ namespace Lib.Data.Tests
             Assert.Equal(("crm-1", "HD_GOC", "CRM", "CHO_DUYET"), (inv.C_INVOICE_ID_CRM, inv.C_PROCESS_INVOICE_STATUS, inv.C_INVOICE_SOURCE, inv.C_STATUS));
             var line = inv._lstSanPham.Single();
             Assert.Equal(("Hàng", 10m, 110m), (line.C_GOODS_NAME, line.C_TOTAL_VAT.Value, line.C_TOTAL_PAYMENT.Value));
+        }
+
+        // Header totals worked out here: an 8% line and a 7% line (the bucket of other rates) each add their tax once.
+        [Fact]
+        public void InvoiceFromJsonTaxTotals()
+        {
+            var s = DataTests._settings();
+            s._oSystemPara = new objSystemPara();
+            var item = Newtonsoft.Json.JsonConvert.DeserializeObject<InvoiceCrmModel.item>(@"{
+                ""invoice"": { ""id"": ""crm-2"", ""adjustment_type"": ""1"", ""currency_code"": ""VND"" },
+                ""customer"": { ""unit_name"": ""Công ty A"" },
+                ""order"": [ { ""order"": ""1"", ""money"": 100, ""vat_percentage"": 8 }, { ""order"": ""2"", ""money"": 100, ""vat_percentage"": 7 } ] }");
+            var goc = new InvoiceModel();
+            var inv = InvoiceModel._getInvoiceByJson(new InvoiceModel(), s, new FormReleaseModel(), new FormTypeModel { C_INVOICE_TYPE = "01GTKT" }, item, ref goc,
+                new UnitModel { C_TAX_CODE = "0101234567" }, new UserModel { PK_USER = _admin }, DateTime.Today);
+            Assert.Equal((8m, 215m), (inv.C_TOTAL_VAT8.Value, inv.C_TOTAL_PAYMENT.Value));
         }
     }
 }

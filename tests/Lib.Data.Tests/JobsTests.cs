@@ -149,5 +149,31 @@ namespace Lib.Data.Tests
             Assert.Equal(new[] { "1", "2" }, rows.Skip(1).Select(r => r.STT).ToArray());
             Assert.Equal(220m, rows[0].TongTien);
         }
+
+        // Collection log (objBienLai._bcNhatKyThu): a class's receipts of one day at different hours make one class row; an undated receipt is left out.
+        [Fact]
+        public void CollectionLogOneRowPerClassAndDay()
+        {
+            var s = DataTests._settings();
+            string cls = _id();
+            var invoices = new List<InvoiceModel> { new InvoiceModel { PK_INVOICE = _id(), C_CUSTOMER_TYPE = cls, C_INVOICE_DATE = DateTime.Today.AddHours(8) }, new InvoiceModel { PK_INVOICE = _id(), C_CUSTOMER_TYPE = cls, C_INVOICE_DATE = DateTime.Today.AddHours(14) }, new InvoiceModel { PK_INVOICE = _id(), C_CUSTOMER_TYPE = cls } };
+            foreach (var inv in invoices)
+                Assert.True(GoodsRelateInvoiceModel._update(s, new GoodsRelateInvoiceModel { PK_GOODS_RELATE_INVOICE = _id(), FK_INVOICE = inv.PK_INVOICE, C_GOODS_CODE = "CT3", C_GOODS_NAME = "Học phí", C_TOTAL_PAYMENT = 100 }, false));
+            List<objBienLai> rows = null;
+            Assert.Empty(Lib.Tests.Dialogs._shown(() => rows = objBienLai._bcNhatKyThu(s, invoices, "", new List<GoodsModel>())));
+            Assert.Equal((2m, 200m), rows.Where(r => r.TenLop == cls).Select(r => (r.SoNop.Value, r.CtValue3.Value)).Single());
+        }
+
+        // Fee summaries per class: a class counts only its own lines of the paid item (_bcTongHopCacLoaiTien), and a fee code's row totals its amount once (_bcTongHopCacLoaiTien1).
+        [Fact]
+        public void FeeSummaryByClass()
+        {
+            var s = DataTests._settings();
+            var invoices = new List<InvoiceModel> { new InvoiceModel { PK_INVOICE = _id(), C_CUSTOMER_TYPE = _id(), C_PAY_TYPE = "CK", C_INVOICE_NUMBER = 1 }, new InvoiceModel { PK_INVOICE = _id(), C_CUSTOMER_TYPE = _id(), C_PAY_TYPE = "CK", C_INVOICE_NUMBER = 2 } };
+            foreach (var inv in invoices)
+                Assert.True(GoodsRelateInvoiceModel._update(s, new GoodsRelateInvoiceModel { PK_GOODS_RELATE_INVOICE = _id(), FK_INVOICE = inv.PK_INVOICE, C_GOODS_CODE = "CT3", C_GOODS_NAME = "Học phí", C_PRICE = 100, C_TOTAL_PAYMENT = 100 }, false));
+            Assert.Equal(new decimal?[] { 1, 1 }, objBienLai._bcTongHopCacLoaiTien(s, invoices, "CK_CT3").Select(r => r.SoNop).ToArray());
+            Assert.Equal(new decimal?[] { 100, 100 }, objBienLai._bcTongHopCacLoaiTien1(s, invoices, "CT3").Select(r => r.TongTien).ToArray());
+        }
     }
 }

@@ -43,6 +43,17 @@ namespace Lib.Data.Tests
                 new ProcessSuppressModel { PK_SUPPRESS = id, FK_FORM_RELEASE = id, C_TYPE = "HUY_THEO_SO", C_SUPPRESS_NUMBER = "1;2", C_CREATE_DATE = DateTime.Now }, false))));
         }
 
+        // Numbers 1 and 3 of a release 1..5 cancelled, 2 issued: the next number is 4, past the cancelled 3.
+        [Fact]
+        public void NextNumberSkipsCancelledAboveLowerOne()
+        {
+            var s = DataTests._settings();
+            string id = Guid.NewGuid().ToString(), message = "";
+            Assert.Equal(new[] { 2 }, InvoiceTests._issue(s, id, 1, 5, 1, ref message, () => Assert.True(ProcessSuppressModel._update(s,
+                new ProcessSuppressModel { PK_SUPPRESS = id, FK_FORM_RELEASE = id, C_TYPE = "HUY_THEO_SO", C_SUPPRESS_NUMBER = "1;3", C_CREATE_DATE = DateTime.Now }, false))));
+            Assert.Equal(4, InvoiceModel._getInvoiceNumber(s, new InvoiceModel { FK_FORM_RELEASE = id }, ref message));
+        }
+
         // The per-form number table on MySQL: a release 5..6 hands out 5 and 6, then none; the reply is saved on the row.
         [Fact]
         public void NumberTablePerForm()

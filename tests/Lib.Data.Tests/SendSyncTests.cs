@@ -62,6 +62,7 @@ namespace Lib.Data.Tests
                 Assert.Empty(Lib.Tests.Dialogs._shown(() => sent = _createData(s, inv, type, ref err, ref ok, ref data)));
                 Assert.True(sent, err.code + " " + err.message);
                 Assert.Equal("0000001", (string)InvoiceApi.Server.Invoices[ok.data.invoice.id]["invoice"]["invoice_number"]);
+                Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd") + " 00:00:00.000", (string)InvoiceApi.Server.Invoices[ok.data.invoice.id]["invoice"]["issued_date"]);
                 Assert.Equal(ok.data.invoice.id, InvoiceModel._getInvoiceById(s, inv.PK_INVOICE).FK_INVOICE_ID);
 
                 Assert.False(InvoiceModel._sendInvoice(s, type, data, _maLoi(), ref err, ref ok, null, new InvoiceModel { PK_INVOICE = Guid.NewGuid().ToString() }));

@@ -124,6 +124,7 @@ namespace Lib.Tests
         public void SecurityRoundTrips()
         {
             Assert.Equal("mật khẩu", Security._decrypt(Security._encrypt("mật khẩu", true), true));
+            Assert.Equal("mật khẩu", Security._decrypt(Security._encrypt("mật khẩu", false), false));
             Assert.Equal("thông báo & nội dung", Security._decodeBase64Zlib(Security._zipBase64Encode("thông báo & nội dung")));
             Assert.Equal("user:pass", Security._base64Decode(Security._base64Encode("user:pass")));
         }
