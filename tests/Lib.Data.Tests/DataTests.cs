@@ -1,4 +1,4 @@
-// Tests of the 007 data layer against the local MariaDB (schema 007_IXVILIALIB/Database/ixvilia.sql):
+// Tests of the 007 data layer against the local MariaDB (schema IXVILIA.LIB/Database/ixvilia.sql):
 // one per job group, through the models' own public calls, and the rules they rest on.
 using System;
 using System.Linq;

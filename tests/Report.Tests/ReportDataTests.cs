@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Report.Tests
 {
-    /// <summary>The report jobs that read the form release from the local MariaDB (schema 007_IXVILIALIB/Database/ixvilia.sql).</summary>
+    /// <summary>The report jobs that read the form release from the local MariaDB (schema IXVILIA.LIB/Database/ixvilia.sql).</summary>
     public class ReportDataTests
     {
         static objSettings _settings()
