@@ -1,6 +1,0 @@
-namespace IXVILIA.LIB.Library
-{
-    public partial class vAPI
-    {
-    }
-}
