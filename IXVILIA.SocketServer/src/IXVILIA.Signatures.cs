@@ -38,7 +38,7 @@ namespace IXVILIA.SocketServer
         objConfig _oConfig = new objConfig();
         objSettings _oSettings = new objSettings();
         DateTime _dteGetLastVersion = DateTime.MinValue;
-        // phiên và đường dẫn của kết nối đang xử lý (MainForm.cs, MainForm.2.cs)
+        // phiên và đường dẫn của kết nối đang xử lý (MainForm.cs, MainForm.Commands.cs)
         string _IdSessionCurrent = "";
         string _curentPath = "/";
         Dictionary<string, bool> _cacheChungThuPhanCung = new Dictionary<string, bool>();
@@ -378,7 +378,7 @@ namespace IXVILIA.SocketServer
             socket.Send(_sJson);
         }
         /// <summary>
-        /// chuẩn hóa chuỗi (MainForm.2.cs)
+        /// chuẩn hóa chuỗi (MainForm.Commands.cs)
         /// </summary>
         static string _getValueToString(object input)
         {
