@@ -53,7 +53,7 @@ namespace VIEW.INVOICE.TEMPLATE
             string _result = "";
             DateTime d123 = DateTime.Now;
 
-            bool valid123 = true;
+            bool isValidInput = true;
             template_in model_export = new template_in();
             data model123 = new data();
             try
@@ -65,13 +65,13 @@ namespace VIEW.INVOICE.TEMPLATE
                 }
                 catch (Exception ex2)
                 {
-                    valid123 = false;
+                    isValidInput = false;
                     _result = JsonConvert.SerializeObject(new { status = "error", message = "Dữ liệu đầu vào không hợp lệ\r\n" + ex2.ToString() });
                 }
-                if (valid123)
+                if (isValidInput)
                 {
-                    string msg123 = "";
-                    if (msg123 == "")
+                    string errorMessage = "";
+                    if (errorMessage == "")
                     {
                         //template mẫu hóa đơn
                         var document = new EvoPdf.Document();
@@ -151,10 +151,10 @@ namespace VIEW.INVOICE.TEMPLATE
                                         dic_script_raw.Add("ThangHD", _date_invoice.ToString("MM"));
                                         dic_script_raw.Add("NamHD", _date_invoice.ToString("yyyy"));
                                     }
-                                    var dateSigned123 = vDateTime._convertToDataTime(_item_raw.license.license_sign_date);
-                                    if (dateSigned123 != DateTime.MinValue)
+                                    var dateSigned = vDateTime._convertToDataTime(_item_raw.license.license_sign_date);
+                                    if (dateSigned != DateTime.MinValue)
                                     {
-                                        dic_script_raw.Add("seler-sign-date", dateSigned123.ToString(_date_sign_time));
+                                        dic_script_raw.Add("seler-sign-date", dateSigned.ToString(_date_sign_time));
                                     }
                                     else
                                     {
@@ -348,9 +348,9 @@ namespace VIEW.INVOICE.TEMPLATE
                                 dic_script_raw.Add("value-f0f2a367-8ca8-006a-eb0c-cf3261f00a1c", _item_raw.license.note_on_license);
 
                                 dic_script_raw.Add("value-dien-thoai-nnt", _item_raw.customer.tel);
-                                string _tmp123 = xString.replaceChar(_item_raw.license.compulsory_insurance_payment);
-                                if (_tmp123 == "") _tmp123 = _item_raw.license.mandatory_insurance_amount;
-                                dic_script_raw.Add("value-tien-dong-bao-hiem-nnt", _tmp123);
+                                string insurancePayment = xString.replaceChar(_item_raw.license.compulsory_insurance_payment);
+                                if (insurancePayment == "") insurancePayment = _item_raw.license.mandatory_insurance_amount;
+                                dic_script_raw.Add("value-tien-dong-bao-hiem-nnt", insurancePayment);
 
                                 if (xString.replaceChar(_item_raw.license.license_detail)!="")
                                 {
@@ -384,9 +384,9 @@ namespace VIEW.INVOICE.TEMPLATE
                                 }
 
                                 if (xString.replaceChar(_item_raw.license.qr_code) != "") {
-                                    string base630 = _base64QrCode(xString.replaceChar(_item_raw.license.qr_code));
+                                    string qrCodeBase64 = _base64QrCode(xString.replaceChar(_item_raw.license.qr_code));
                                     _support_script = _support_script + "if(document.getElementsByClassName('qrcode')[0])\n";
-                                    _support_script = _support_script + "document.getElementsByClassName('qrcode')[0].style.backgroundImage = \"url('data:image/png;base64," + base630 + "')\";\n";
+                                    _support_script = _support_script + "document.getElementsByClassName('qrcode')[0].style.backgroundImage = \"url('data:image/png;base64," + qrCodeBase64 + "')\";\n";
                                 }
 
 
@@ -478,9 +478,9 @@ namespace VIEW.INVOICE.TEMPLATE
                                 {
                                     if (vPublib.isStartHtml)
                                     {
-                                        string path_123 = vPublib.PathFileTempt + "\\" + _session + ".html";
-                                        System.IO.File.WriteAllText(path_123, _template_complete);
-                                        System.Diagnostics.Process.Start(path_123);
+                                        string pathHtml = vPublib.PathFileTempt + "\\" + _session + ".html";
+                                        System.IO.File.WriteAllText(pathHtml, _template_complete);
+                                        System.Diagnostics.Process.Start(pathHtml);
                                     }
                                 }
                                 catch (Exception) { }
@@ -508,9 +508,9 @@ namespace VIEW.INVOICE.TEMPLATE
                                         {
                                             if (vPublib.isStartHtml)
                                             {
-                                                string path_123 = vPublib.PathFileTempt + "\\" + _session + ".pdf";
-                                                IXVILIA.LIB.Library.Files._exportFile(path_123, _file_base64);
-                                                System.Diagnostics.Process.Start(path_123);
+                                                string pathPdf = vPublib.PathFileTempt + "\\" + _session + ".pdf";
+                                                IXVILIA.LIB.Library.Files._exportFile(pathPdf, _file_base64);
+                                                System.Diagnostics.Process.Start(pathPdf);
                                             }
                                         }
                                         catch
@@ -566,7 +566,7 @@ namespace VIEW.INVOICE.TEMPLATE
                         }
                         else
                         {
-                            _result = JsonConvert.SerializeObject(new { status = "error", message = msg123 });
+                            _result = JsonConvert.SerializeObject(new { status = "error", message = errorMessage });
                         }
                         #endregion
 
