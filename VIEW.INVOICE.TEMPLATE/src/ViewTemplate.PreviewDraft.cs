@@ -36,20 +36,20 @@ namespace VIEW.INVOICE.TEMPLATE
             imageXoaBo = null;
             imageBiDieuChinh = null;
             imageBiThayThe = null;
-            DateTime _t = DateTime.Now;
+            DateTime dtStart = DateTime.Now;
             InvoiceCrmModel objHoaDon = new InvoiceCrmModel();
             template_in model = new template_in();
             data model2 = new data();
             // The folder is named by day, and the file name below adds the session value, a time
             // to the second and a unique suffix, so two calls with the same session in the same
             // second do not share one path.
-            string pathSaveLogInput = vPublib.PathRoot + @"DataFiles\Tempt\efyvn_previewInvoiceDraft\" + _t.ToString("dd-MM-yyyy");
+            string pathSaveLogInput = vPublib.PathRoot + @"DataFiles\Tempt\efyvn_previewInvoiceDraft\" + dtStart.ToString("dd-MM-yyyy");
             if (!System.IO.Directory.Exists(pathSaveLogInput))
             {
                 System.IO.Directory.CreateDirectory(pathSaveLogInput);
             }
             string pathSaveLogAcceptInvoice = "";
-            pathSaveLogAcceptInvoice = pathSaveLogInput + "\\" + _session + "_" + _t.ToString("ddMMyyyy HHmmss") + "_" + Guid.NewGuid().ToString("N") + "_input";
+            pathSaveLogAcceptInvoice = pathSaveLogInput + "\\" + _session + "_" + dtStart.ToString("ddMMyyyy HHmmss") + "_" + Guid.NewGuid().ToString("N") + "_input";
 
             bool isInLogFolder = false;
             try
@@ -234,7 +234,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                             // _oInvoice is passed in and reassigned on each pass,
                                             // and objInvoice is filled through ref. Both use the
                                             // newest template row.
-                                            _oInvoice = InvoiceModel._getInvoiceByJson(_oInvoice, oSettings, null, _lstFormTypeData[0], _item, ref objInvoice, _unit, null, _t);
+                                            _oInvoice = InvoiceModel._getInvoiceByJson(_oInvoice, oSettings, null, _lstFormTypeData[0], _item, ref objInvoice, _unit, null, dtStart);
                                             if (_oInvoice != null && _oInvoice._lstSanPham != null && _oInvoice._lstSanPham.Count > 0)
                                             {
                                                 foreach (GoodsRelateInvoiceModel item in _oInvoice._lstSanPham)
