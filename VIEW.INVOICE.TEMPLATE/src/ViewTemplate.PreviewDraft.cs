@@ -283,15 +283,13 @@ namespace VIEW.INVOICE.TEMPLATE
                                 }
                             }
 
-                            string mess1 = "";
-
                             // The preview travels in message, and template is always an empty
                             // string.
                             arrayJson = JsonConvert.SerializeObject(new
                             {
                                 status = "success",
                                 message = pdf64,
-                                template = mess1
+                                template = ""
                             });
                         }
                         else
