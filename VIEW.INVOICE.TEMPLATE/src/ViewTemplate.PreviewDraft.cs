@@ -39,7 +39,6 @@ namespace VIEW.INVOICE.TEMPLATE
             DateTime dtStart = DateTime.Now;
             InvoiceCrmModel objHoaDon = new InvoiceCrmModel();
             template_in model = new template_in();
-            data model2 = new data();
             // The folder is named by day, and the file name below adds the session value, a time
             // to the second and a unique suffix, so two calls with the same session in the same
             // second do not share one path.

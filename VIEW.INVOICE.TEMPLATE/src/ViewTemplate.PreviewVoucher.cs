@@ -51,11 +51,9 @@ namespace VIEW.INVOICE.TEMPLATE
             float _refXheader = 25, _refWidth = 775;
 
             string _result = "";
-            DateTime d123 = DateTime.Now;
 
             bool isValidInput = true;
             template_in model_export = new template_in();
-            data model123 = new data();
             try
             {
                 try

@@ -28,7 +28,6 @@ namespace VIEW.INVOICE.TEMPLATE
             bool blFlag = true;
 
             template_in _reqArgs = new template_in();
-            data _reqData = new data();
             string _pathRoot = vPublib.PathRoot + "DataFiles\\Tempt\\efyvn_previewInvoice\\" + dtStart.ToString("dd-MM-yyyy");
             if (!Directory.Exists(_pathRoot)) { Directory.CreateDirectory(_pathRoot); }
 
@@ -245,7 +244,6 @@ namespace VIEW.INVOICE.TEMPLATE
             bool blFlag = true;
 
             template_in _reqArgs = new template_in();
-            data _reqData = new data();
             string _pathRoot = vPublib.PathRoot + "DataFiles\\Tempt\\efyvn_viewInvoiceParallel\\" + dtStart.ToString("dd-MM-yyyy");
             if (!Directory.Exists(_pathRoot)) { Directory.CreateDirectory(_pathRoot); }
 
@@ -399,7 +397,6 @@ namespace VIEW.INVOICE.TEMPLATE
             bool blFlag = true;
 
             template_in _reqArgs = new template_in();
-            data _reqData = new data();
 
             try
             {
@@ -479,7 +476,6 @@ namespace VIEW.INVOICE.TEMPLATE
             bool blFlag = true;
 
             template_in _reqArgs = new template_in();
-            data _reqData = new data();
             string _pathRoot = vPublib.PathRoot + "DataFiles\\Tempt\\efyvn_editTemplateInvoice\\" + dtStart.ToString("dd-MM-yyyy");
             if (!Directory.Exists(_pathRoot)) { Directory.CreateDirectory(_pathRoot); }
 
