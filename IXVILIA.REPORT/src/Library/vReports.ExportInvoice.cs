@@ -183,9 +183,9 @@ namespace IXVILIA.REPORT.Library
                                                         _invoiceOrther = _objInvoice;
                                                         _objInvoice.C_DELETE_DATE = DateTime.Now;
                                                         _objInvoice.NgayHuy_Display = _objInvoice.C_DELETE_DATE.Value.ToString("dd/MM/yyyy");
-                                                        string kytrorpt = LIB.Library.vString._getValueToString(_objUnit.C_REPORT_PERIOD).ToLower();
+                                                        string reportPeriod = LIB.Library.vString._getValueToString(_objUnit.C_REPORT_PERIOD).ToLower();
 
-                                                        switch (kytrorpt)
+                                                        switch (reportPeriod)
                                                         {
                                                             case "quy":
                                                                 {

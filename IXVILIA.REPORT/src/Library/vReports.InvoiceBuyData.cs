@@ -33,10 +33,10 @@ namespace IXVILIA.REPORT.Library
         {
             string url = "";
             // Form code "01" is the fallback when the invoice has no template code.
-            string ccc = "01";
+            string formCode = "01";
             if (vString._getValueToString(_oInvoiceModel.C_TEMPLATE_CODE) != "")
-                ccc = vString._getValueToString(_oInvoiceModel.C_TEMPLATE_CODE).Substring(0, 2);
-            switch (ccc)
+                formCode = vString._getValueToString(_oInvoiceModel.C_TEMPLATE_CODE).Substring(0, 2);
+            switch (formCode)
             {
                 case "01":
                     url = Publib.PathDataFilesTemptView + "01GTKT0.repx";

@@ -99,11 +99,11 @@ namespace IXVILIA.REPORT.Library
                 // DecimalSymbolComma true picks en-US and false picks vi-VN; when there are no
                 // settings or no system parameters, en-US is kept.
                 string _culture = "en-US";
-                int _muyetlephan = 0;
+                int _AfterDecimalNumber = 0;
                 if (_oSettings != null && _oSettings._oSystemPara != null)
                 {
                     _culture = _oSettings._oSystemPara.DecimalSymbolComma ? "en-US" : "vi-VN";
-                    _muyetlephan = _oSettings._oSystemPara.AfterDecimalNumber;
+                    _AfterDecimalNumber = _oSettings._oSystemPara.AfterDecimalNumber;
                 }
 
                 // Each _formatTypeMoney call returns an integer precision for one kind of field,
