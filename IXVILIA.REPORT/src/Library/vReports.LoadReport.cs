@@ -449,10 +449,10 @@ namespace IXVILIA.REPORT.Library
                 // default foreground colour.
                 for (int i = 1; i < _lstLien.Count; i++)
                 {
-                    XtraReport xtraReport2 = new XtraReport();
+                    XtraReport copyReport = new XtraReport();
                     if (vString._getValueToString(_path) != "")
                     {
-                        xtraReport2.LoadLayout(_path);
+                        copyReport.LoadLayout(_path);
                     }
                     else
                     {
@@ -461,7 +461,7 @@ namespace IXVILIA.REPORT.Library
                             // The layout is read again from the stream kept from the first load.
                             // With no form type, the copy has an empty layout.
                             xtraReportLayoutStream.Position = 0;
-                            xtraReport2.LoadLayout(xtraReportLayoutStream);
+                            copyReport.LoadLayout(xtraReportLayoutStream);
                         }
                     }
 
@@ -471,32 +471,32 @@ namespace IXVILIA.REPORT.Library
                             // A stored colour that converts to 0 falls back to the fixed colour
                             // 24,23,22. When a file path is used, only the second copy is forced
                             // to that fallback.
-                            xtraReport2.ForeColor = NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_2) != 0 ? System.Drawing.Color.FromArgb(NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_2)) : System.Drawing.Color.FromArgb(24, 23, 22);
+                            copyReport.ForeColor = NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_2) != 0 ? System.Drawing.Color.FromArgb(NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_2)) : System.Drawing.Color.FromArgb(24, 23, 22);
                             if (vString._getValueToString(_path) != "")
                             {
-                                xtraReport2.ForeColor = System.Drawing.Color.FromArgb(24, 23, 22);
+                                copyReport.ForeColor = System.Drawing.Color.FromArgb(24, 23, 22);
                             }
                             break;
                         case 2:
-                            xtraReport2.ForeColor = NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_3) != 0 ? System.Drawing.Color.FromArgb(NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_3)) : System.Drawing.Color.FromArgb(24, 23, 22);
+                            copyReport.ForeColor = NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_3) != 0 ? System.Drawing.Color.FromArgb(NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_3)) : System.Drawing.Color.FromArgb(24, 23, 22);
                             break;
                         case 3:
-                            xtraReport2.ForeColor = NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_4) != 0 ? System.Drawing.Color.FromArgb(NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_4)) : System.Drawing.Color.FromArgb(24, 23, 22);
+                            copyReport.ForeColor = NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_4) != 0 ? System.Drawing.Color.FromArgb(NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_4)) : System.Drawing.Color.FromArgb(24, 23, 22);
                             break;
                         case 4:
-                            xtraReport2.ForeColor = NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_5) != 0 ? System.Drawing.Color.FromArgb(NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_5)) : System.Drawing.Color.FromArgb(24, 23, 22);
+                            copyReport.ForeColor = NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_5) != 0 ? System.Drawing.Color.FromArgb(NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_5)) : System.Drawing.Color.FromArgb(24, 23, 22);
                             break;
                         case 5:
-                            xtraReport2.ForeColor = NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_6) != 0 ? System.Drawing.Color.FromArgb(NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_6)) : System.Drawing.Color.FromArgb(24, 23, 22);
+                            copyReport.ForeColor = NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_6) != 0 ? System.Drawing.Color.FromArgb(NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_6)) : System.Drawing.Color.FromArgb(24, 23, 22);
                             break;
                         case 6:
-                            xtraReport2.ForeColor = NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_7) != 0 ? System.Drawing.Color.FromArgb(NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_7)) : System.Drawing.Color.FromArgb(24, 23, 22);
+                            copyReport.ForeColor = NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_7) != 0 ? System.Drawing.Color.FromArgb(NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_7)) : System.Drawing.Color.FromArgb(24, 23, 22);
                             break;
                         case 7:
-                            xtraReport2.ForeColor = NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_8) != 0 ? System.Drawing.Color.FromArgb(NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_8)) : System.Drawing.Color.FromArgb(24, 23, 22);
+                            copyReport.ForeColor = NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_8) != 0 ? System.Drawing.Color.FromArgb(NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_8)) : System.Drawing.Color.FromArgb(24, 23, 22);
                             break;
                         case 8:
-                            xtraReport2.ForeColor = NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_9) != 0 ? System.Drawing.Color.FromArgb(NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_9)) : System.Drawing.Color.FromArgb(24, 23, 22);
+                            copyReport.ForeColor = NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_9) != 0 ? System.Drawing.Color.FromArgb(NumberUtils._attemptConvertInt(_oFormTypeModel.C_COLOR_PAGE_9)) : System.Drawing.Color.FromArgb(24, 23, 22);
                             break;
                     }
 
@@ -507,20 +507,20 @@ namespace IXVILIA.REPORT.Library
                     //Bản sao
                     if (_oInvoiceModel.C_INVOICE_FORM == "T" && _oInvoiceModel.C_NUMBER_PRINT >= 1)
                     {
-                        xtraReport2.DataSource = CreateData(_oSettings, _oUnitModel, oUnitRelateModel, _oUserModel, _oInvoiceModel, _lstSanPham, _lstLien[i].TEN_LIEN, "BẢN SAO", "", ref oHoadon, _oFormTypeModel, _isPrinterConvert, ref _jsonDataInvoice, ref bPrinterRelease);
+                        copyReport.DataSource = CreateData(_oSettings, _oUnitModel, oUnitRelateModel, _oUserModel, _oInvoiceModel, _lstSanPham, _lstLien[i].TEN_LIEN, "BẢN SAO", "", ref oHoadon, _oFormTypeModel, _isPrinterConvert, ref _jsonDataInvoice, ref bPrinterRelease);
                     }
                     else
                     {
-                        xtraReport2.DataSource = CreateData(_oSettings, _oUnitModel, oUnitRelateModel, _oUserModel, _oInvoiceModel, _lstSanPham, _lstLien[i].TEN_LIEN, "", "", ref oHoadon, _oFormTypeModel, _isPrinterConvert, ref _jsonDataInvoice, ref bPrinterRelease);
+                        copyReport.DataSource = CreateData(_oSettings, _oUnitModel, oUnitRelateModel, _oUserModel, _oInvoiceModel, _lstSanPham, _lstLien[i].TEN_LIEN, "", "", ref oHoadon, _oFormTypeModel, _isPrinterConvert, ref _jsonDataInvoice, ref bPrinterRelease);
                     }
 
-                    xtraReport2.PrintingSystem.ExecCommand(PrintingSystemCommand.RemovePageMargins);
+                    copyReport.PrintingSystem.ExecCommand(PrintingSystemCommand.RemovePageMargins);
 
-                    XRBarCode HDCode2 = (XRBarCode)xtraReport2.FindControl("xrBarCode", true);
+                    XRBarCode HDCode2 = (XRBarCode)copyReport.FindControl("xrBarCode", true);
                     if (HDCode2 != null) HDCode2.Text = vString._getValueToString(oHoadon.QRCode);
                     if (bPrinterRelease)
                     {
-                        var allLabelControls = xtraReport2.AllControls<XRLabel>();
+                        var allLabelControls = copyReport.AllControls<XRLabel>();
 
                         List<XRLabel> lstAllLabelControls = allLabelControls.Cast<XRLabel>().ToList();
 
@@ -533,13 +533,13 @@ namespace IXVILIA.REPORT.Library
 
                     // The copy is rendered on its own so its pages exist before they are appended.
                     // The copy object is also kept in the caller's list.
-                    xtraReport2.CreateDocument();
+                    copyReport.CreateDocument();
                   
-                    _lstXtraReport.Add(xtraReport2);
+                    _lstXtraReport.Add(copyReport);
 
                     // Appending pages merges all copies into one printable document. Continuous
                     // numbering makes page numbers run across copies instead of restarting.
-                    oXtraReport.Pages.AddRange(xtraReport2.Pages);
+                    oXtraReport.Pages.AddRange(copyReport.Pages);
                     oXtraReport.PrintingSystem.ContinuousPageNumbering = true;
 
                 }
