@@ -696,18 +696,16 @@ namespace IXVILIA.REPORT.Library
                                                                                             {
                                                                                                 _strIdTraLoiBTH = "ERROR-SYS";
                                                                                                 string _kq = "error";
-                                                                                                string _kq1 = _strIdTraLoiBTH;
                                                                                                 string _kqerr = _outPutError == null ? "" : _outPutError.message;
-                                                                                                _return = Newtonsoft.Json.JsonConvert.SerializeObject(new { status = _kq, code = _kq1, message = _kqerr });
+                                                                                                _return = Newtonsoft.Json.JsonConvert.SerializeObject(new { status = _kq, code = _strIdTraLoiBTH, message = _kqerr });
                                                                                                 break;
                                                                                             }
                                                                                             else
                                                                                             {
                                                                                                 _strIdTraLoiBTH = "ERROR-SYS";
                                                                                                 string _kq = "error";
-                                                                                                string _kq1 = _strIdTraLoiBTH;
                                                                                                 string _kqerr = _outPutError == null ? "" : _outPutError.message;
-                                                                                                _json_ketqua = Newtonsoft.Json.JsonConvert.SerializeObject(new { status = _kq, code = _kq1, message = _kqerr });
+                                                                                                _json_ketqua = Newtonsoft.Json.JsonConvert.SerializeObject(new { status = _kq, code = _strIdTraLoiBTH, message = _kqerr });
                                                                                                 _IsError = true;
                                                                                             }
                                                                                         }
@@ -828,8 +826,7 @@ namespace IXVILIA.REPORT.Library
                 }
                 catch (Exception ex)
                 {
-                    string strerrr = ex.ToString();
-                    _return = Newtonsoft.Json.JsonConvert.SerializeObject(new { status = "error", message = strerrr });
+                    _return = Newtonsoft.Json.JsonConvert.SerializeObject(new { status = "error", message = ex.ToString() });
                 }
             }
             catch (Exception ex)
