@@ -45,8 +45,8 @@ namespace IXVILIA.REPORT.Library
                 // The invoice date falls back to the current time from settings. This date then
                 // drives the temp folder, the file name, the signing request and the local
                 // signature time.
-                if (((mysql_t_ihd_invoice)_obj).C_INVOICE_DATE != null)
-                    d_fromdate = Convert.ToDateTime(((mysql_t_ihd_invoice)_obj).C_INVOICE_DATE);
+                if (_obj.C_INVOICE_DATE != null)
+                    d_fromdate = Convert.ToDateTime(_obj.C_INVOICE_DATE);
                 else
                     d_fromdate = vDateTime._getDateTime(_objSettings, false);
 
@@ -73,7 +73,7 @@ namespace IXVILIA.REPORT.Library
                     }
 
                     //Kiểm tra tràn trang
-                    if (reportLoad != null && reportLoad.Pages.Count > 1 && !NumberUtils._attemptConvertBool(((mysql_t_ihd_form_type)_oFormTypeModel).C_IS_MULTI_PAGES))
+                    if (reportLoad != null && reportLoad.Pages.Count > 1 && !NumberUtils._attemptConvertBool(_oFormTypeModel.C_IS_MULTI_PAGES))
                     {
                         _messageLoi = "Hóa đơn bị tràn trang!\r\n" +
                             "Vui lòng kiểm tra lại";
@@ -87,7 +87,7 @@ namespace IXVILIA.REPORT.Library
                         // The name follows the pattern folder\hoadon_<number>_<ddMMyyyy
                         // HHmmss>.pdf. The timestamp keeps repeated renders of the same invoice
                         // number apart.
-                        FilePathSigner = pathFolderTempt + "\\hoadon_" + ((mysql_t_ihd_invoice)_obj).C_INVOICE_NUMBER.ToString() + "_" + d_fromdate.ToString("ddMMyyyy HHmmss") + ".pdf";
+                        FilePathSigner = pathFolderTempt + "\\hoadon_" + _obj.C_INVOICE_NUMBER.ToString() + "_" + d_fromdate.ToString("ddMMyyyy HHmmss") + ".pdf";
                     }
                     catch { }
 
@@ -119,8 +119,8 @@ namespace IXVILIA.REPORT.Library
                         is_sign_hsm = _objSettings._oSystemPara.IsHSM,
                         slot_id = vString._getValueToString(_objSettings._oSystemPara._objHsmUtimaco.SlotIdHSM),
                         pass = vString._getValueToString(_objSettings._oSystemPara._objHsmUtimaco.PassHSM),
-                        mst = vString._getValueToString(((mysql_t_ihd_unit)_oUnitLogin).C_TAX_CODE),
-                        sign_location = vString._getValueToString(((mysql_t_ihd_form_type)_oFormTypeModel).C_SIGN_POSITION)
+                        mst = vString._getValueToString(_oUnitLogin.C_TAX_CODE),
+                        sign_location = vString._getValueToString(_oFormTypeModel.C_SIGN_POSITION)
                     };
 
                     var json = JsonConvert.SerializeObject(data);
