@@ -223,17 +223,17 @@ namespace VIEW.INVOICE.TEMPLATE
                                 dic_script_raw.Add("value-quoc-tich-nnt", _item_raw.license.nationality);
                                 //value-cu-tru-nnt, value-khong-cu-tru-nnt
                                 {
-                                    string _value1 = "", _value2 = "";
+                                    string _residentChecked = "", _nonResidentChecked = "";
                                     if (NumberUtils._attemptConvertBool(_item_raw.license.resident_individual))
-                                        _value1 = "true";
-                                    else _value2 = "true";
+                                        _residentChecked = "true";
+                                    else _nonResidentChecked = "true";
 
                                     _support_script = _support_script + @"
                                             if(document.getElementsByClassName('value-cu-tru-nnt')[0])
-                                                document.getElementsByClassName('value-cu-tru-nnt')[0].checked = '" + _value1 + @"';
+                                                document.getElementsByClassName('value-cu-tru-nnt')[0].checked = '" + _residentChecked + @"';
 
                                             if(document.getElementsByClassName('value-khong-cu-tru-nnt')[0])
-                                                document.getElementsByClassName('value-khong-cu-tru-nnt')[0].checked = '" + _value2 + @"';
+                                                document.getElementsByClassName('value-khong-cu-tru-nnt')[0].checked = '" + _nonResidentChecked + @"';
                                             ";
                                 }
                                 dic_script_raw.Add("value-dia-chi-nnt", vString._getValueToString(_item_raw.customer.address) != "" ? _item_raw.customer.address : _item_raw.customer.tel);
