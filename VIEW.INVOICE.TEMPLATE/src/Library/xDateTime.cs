@@ -24,18 +24,18 @@ namespace VIEW.INVOICE.TEMPLATE.Library
                     String s = ((String)value);
                     if (formatDate == null)
                     {
-                        if (DateTime.TryParse(value.ToString(), out DateTime day_1))
+                        if (DateTime.TryParse(value.ToString(), out DateTime parsedDate))
                         {
-                            return day_1.ToString(format);
+                            return parsedDate.ToString(format);
                         }
                     }
                     else
                     {
                         if (!string.IsNullOrEmpty(formatDate))
                         {
-                            if (DateTime.TryParseExact(s, formatDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date_2))
+                            if (DateTime.TryParseExact(s, formatDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime parsedDate))
                             {
-                                return date_2.ToString(format);
+                                return parsedDate.ToString(format);
                             }
                         }
                     }
