@@ -105,7 +105,7 @@ namespace Report.Tests
         [Fact]
         public void Vat_multipage_layout_prints_long_goods_names_whole_in_its_pdf()
         {
-            // The two names, and one that wraps whichever font stands for Times New Roman.
+            // Two goods names, and one that wraps whichever font stands for Times New Roman.
             string[] names = { "Keo dán ống Tiền Phong", "Bảng từ trắng 1,2x2,4m", "Bảng từ trắng 1,2x2,4m khung nhôm, có chân di động" };
             List<GoodsRelateInvoiceModel> goods = names.Select((n, i) => new GoodsRelateInvoiceModel { C_STT = i + 1, C_GOODS_NAME = n, C_NUMBER = 1, C_PRICE = 5000, C_MONEY = 5000 }).ToList();
             string path = Path.Combine(Path.GetTempPath(), "report-tests-gtkt011.pdf");
