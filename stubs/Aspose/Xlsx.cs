@@ -93,9 +93,9 @@ namespace Aspose.Cells
         {
             XmlElement next = parent.ChildNodes.OfType<XmlElement>().Where(e => e.LocalName == name).FirstOrDefault(e => posOf(e) >= pos);
             if (next != null && posOf(next) == pos) return next;
-            XmlElement e2 = x.CreateElement(name, S);
-            init(e2);
-            return (XmlElement)(next == null ? parent.AppendChild(e2) : parent.InsertBefore(e2, next));
+            XmlElement added = x.CreateElement(name, S);
+            init(added);
+            return (XmlElement)(next == null ? parent.AppendChild(added) : parent.InsertBefore(added, next));
         }
 
         internal static void Write(Package pkg, Workbook wb)
