@@ -106,10 +106,10 @@ namespace DevExpress.XtraEditors.Repository
             if (_lst == null) return "";
             foreach (object o in _lst)
             {
-                var _v = o.GetType().GetProperty(ValueMember ?? "");
-                var _d = o.GetType().GetProperty(DisplayMember ?? "");
-                if (_v != null && Equals(Convert.ToString(_v.GetValue(o, null)), Convert.ToString(keyValue)))
-                    return _d == null ? "" : Convert.ToString(_d.GetValue(o, null));
+                var valueProperty = o.GetType().GetProperty(ValueMember ?? "");
+                var displayProperty = o.GetType().GetProperty(DisplayMember ?? "");
+                if (valueProperty != null && Equals(Convert.ToString(valueProperty.GetValue(o, null)), Convert.ToString(keyValue)))
+                    return displayProperty == null ? "" : Convert.ToString(displayProperty.GetValue(o, null));
             }
             return "";
         }
