@@ -145,16 +145,16 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public object GetRowCellValue(int rowHandle, string fieldName)
         {
-            object _o = _row(rowHandle);
-            var _p = _o == null ? null : _o.GetType().GetProperty(fieldName);
-            return _p == null ? null : _p.GetValue(_o, null);
+            object row = _row(rowHandle);
+            var property = row == null ? null : row.GetType().GetProperty(fieldName);
+            return property == null ? null : property.GetValue(row, null);
         }
 
         public void SetRowCellValue(int rowHandle, string fieldName, object value)
         {
-            object _o = _row(rowHandle);
-            var _p = _o == null ? null : _o.GetType().GetProperty(fieldName);
-            if (_p != null && _p.CanWrite) _p.SetValue(_o, value, null);
+            object row = _row(rowHandle);
+            var property = row == null ? null : row.GetType().GetProperty(fieldName);
+            if (property != null && property.CanWrite) property.SetValue(row, value, null);
         }
     }
 }
