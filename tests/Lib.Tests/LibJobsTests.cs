@@ -21,13 +21,13 @@ namespace Lib.Tests
         [Fact]
         public void ExcelExport()
         {
-            string tem = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LibTestData", "BaoCao.xlsx"), f = Path.Combine(_tempDir(), "out.xlsx");
+            string template = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LibTestData", "BaoCao.xlsx"), f = Path.Combine(_tempDir(), "out.xlsx");
             var rows = new List<objBaoCaoChiTiet>
             {
                 new objBaoCaoChiTiet { STT = "1", SoHoaDon = "0000001", TenKhachHang = "Công ty A", TongTien = 1500000 },
                 new objBaoCaoChiTiet { STT = "2", SoHoaDon = "0000002", TenKhachHang = "Công ty B", TongTien = 20000 },
             };
-            vExcell._exportDataToFileExcell(null, tem, rows, f, false, "STT");
+            vExcell._exportDataToFileExcell(null, template, rows, f, false, "STT");
             Assert.Equal("C5", vExcell._getColumnNameByText(f, 0, "Công ty B"));
             Assert.Equal("D4", vExcell._getColumnNameByText(f, 0, "1500000"));
             Assert.Equal(4, vExcell._getIndexRowByText(f, 0, "0000002"));
