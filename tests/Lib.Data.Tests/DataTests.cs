@@ -106,13 +106,13 @@ namespace Lib.Data.Tests
         public void TaxAuthoritiesImportEditMoveDown()
         {
             var s = _settings();
-            int b = new Random().Next(1, 100000000) * 10;
-            var items = Enumerable.Range(1, 5).Select(i => new TaxAuthoritiesModel { PK_TAX_AUTHORITIES = _id(), C_CODE = "T" + i, C_NAME = "Chi cục " + i, C_ORDER = b + i }).ToList();
+            int orderBase = new Random().Next(1, 100000000) * 10;
+            var items = Enumerable.Range(1, 5).Select(i => new TaxAuthoritiesModel { PK_TAX_AUTHORITIES = _id(), C_CODE = "T" + i, C_NAME = "Chi cục " + i, C_ORDER = orderBase + i }).ToList();
             Exception ex = null;
             string keys = TaxAuthoritiesModel._updates(s, items.Concat(new[] { new TaxAuthoritiesModel { PK_TAX_AUTHORITIES = _id(), C_CODE = "T0" } }).ToList(), false, ref ex);
             items[0].C_NAME = "Chi cục mới";
             TaxAuthoritiesModel._updates(s, items.Take(1).ToList(), true, ref ex);
-            TaxAuthoritiesModel._orderData(s, items[1], b + 4);
+            TaxAuthoritiesModel._orderData(s, items[1], orderBase + 4);
             Assert.True(TaxAuthoritiesModel._update(s, items[1], true));
             var mine = TaxAuthoritiesModel._loadData(s).Where(p => items.Any(i => i.PK_TAX_AUTHORITIES == p.PK_TAX_AUTHORITIES)).OrderBy(p => p.C_ORDER).ToList();
             Assert.Equal(new[] { "T1", "T3", "T4", "T2", "T5" }, mine.Select(p => p.C_CODE));
