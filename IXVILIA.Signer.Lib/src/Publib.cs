@@ -28,7 +28,7 @@ namespace IXVILIA.Signer.Lib
         {
             get
             {
-                return System.Windows.Forms.Application.StartupPath.ToString();
+                return System.Windows.Forms.Application.StartupPath;
             }
         }
 
@@ -561,7 +561,7 @@ namespace IXVILIA.Signer.Lib
 
                 switch (response.Status)
                 {
-                    case (int)OcspRespStatus.Successful:
+                    case OcspRespStatus.Successful:
                         BasicOcspResp or = (BasicOcspResp)response.GetResponseObject();
                         if (or.Responses.Length == 1)
                         {
