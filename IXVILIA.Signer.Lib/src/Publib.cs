@@ -541,9 +541,7 @@ namespace IXVILIA.Signer.Lib
                     return 9; // (9, 'Error during communication (http) is OCSP server.');
                 }
 
-                int codeResult = _processOcspResponse(bcSubCert, bcRequestObj, binaryResp);
-
-                return codeResult;
+                return _processOcspResponse(bcSubCert, bcRequestObj, binaryResp);
             }
             catch (Exception ex)
             {
@@ -880,8 +878,7 @@ namespace IXVILIA.Signer.Lib
                 DerOctetString testDoctet = new DerOctetString(new DerOctetString(new byte[] { 1, 3, 6, 1, 5, 5, 7, 48, 1, 1 }));
                 values.Add(OcspObjectIdentifiers.PkixOcsp, new Org.BouncyCastle.Asn1.X509.X509Extension(false, testDoctet));
                 ocspRequestGenerator.SetRequestExtensions(new X509Extensions(Oids, values));
-                OcspReq ocspReq = ocspRequestGenerator.Generate();
-                return ocspReq;
+                return ocspRequestGenerator.Generate();
             }
             catch
             {
