@@ -662,7 +662,7 @@ namespace IXVILIA.Signer.Lib
         {
             try
             {
-                var ourCertificateId = new CertificateID("1.3.14.3.2.26", SubCert, UserCert.SerialNumber);
+                var ourCertificateId = new CertificateID(CertificateID.HashSha1, SubCert, UserCert.SerialNumber);
                 if (!ourCertificateId.SerialNumber.Equals(certificateId.SerialNumber))
                 {
                     return 5;
@@ -780,7 +780,7 @@ namespace IXVILIA.Signer.Lib
             List<string> CrlUrls = new List<string>();
 
             var ce = cert_crl.Extensions.Cast<System.Security.Cryptography.X509Certificates.X509Extension>()
-            .FirstOrDefault(e => e.Oid.Value == "2.5.29.31");
+            .FirstOrDefault(e => e.Oid.Value == CrlDistributionPointsOid);
 
             if (ce == null || ce.RawData == null || ce.RawData.Length < 11)
             {
@@ -868,7 +868,7 @@ namespace IXVILIA.Signer.Lib
         {
             try
             {
-                CertificateID id = new CertificateID("1.3.14.3.2.26", issuerCert, serialNumber);
+                CertificateID id = new CertificateID(CertificateID.HashSha1, issuerCert, serialNumber);
                 OcspReqGenerator ocspRequestGenerator = new OcspReqGenerator();
                 ocspRequestGenerator.AddRequest(id);
                 Org.BouncyCastle.Math.BigInteger nonce = Org.BouncyCastle.Math.BigInteger.ValueOf(default(DateTime).Ticks);

@@ -448,7 +448,7 @@ namespace wSigner.Library
         {
             try
             {
-                CertificateID _id = new CertificateID("1.3.14.3.2.26", SubCert, UserCert.SerialNumber);
+                CertificateID _id = new CertificateID(CertificateID.HashSha1, SubCert, UserCert.SerialNumber);
                 if (!_id.SerialNumber.Equals(certificateId.SerialNumber))
                     return 5;
                 if (!Org.BouncyCastle.Utilities.Arrays.AreEqual(_id.GetIssuerNameHash(), certificateId.GetIssuerNameHash()))
