@@ -517,13 +517,13 @@ namespace IXVILIA.Signer.Lib
                 Org.BouncyCastle.X509.X509Certificate bcSubCert = Parser.ReadCertificate(SubCer.RawData);
                 Org.BouncyCastle.X509.X509Certificate bcRequestObj = Parser.ReadCertificate(UserCer.RawData);
 
-                List<String> al = _getAuthorityInformationAccessOcspUrl(bcRequestObj);
-                if (al == null || al.Count == 0)
+                List<String> ocspUrls = _getAuthorityInformationAccessOcspUrl(bcRequestObj);
+                if (ocspUrls == null || ocspUrls.Count == 0)
                 {
                     return 8; // (8, 'Certificate does not indicate the location (OCSP url)');
                 }
 
-                String ocspUrl = al[0];
+                String ocspUrl = ocspUrls[0];
                 if (ocspUrl.Length == 0)
                 {
                     return 8; // (8, 'Certificate does not indicate the location (OCSP url)');
@@ -875,8 +875,8 @@ namespace IXVILIA.Signer.Lib
                 var Oids = new List<DerObjectIdentifier>();
                 var values = new Dictionary<DerObjectIdentifier, Org.BouncyCastle.Asn1.X509.X509Extension>();
                 Oids.Add(OcspObjectIdentifiers.PkixOcsp);
-                DerOctetString testDoctet = new DerOctetString(new DerOctetString(new byte[] { 1, 3, 6, 1, 5, 5, 7, 48, 1, 1 }));
-                values.Add(OcspObjectIdentifiers.PkixOcsp, new Org.BouncyCastle.Asn1.X509.X509Extension(false, testDoctet));
+                DerOctetString extValue = new DerOctetString(new DerOctetString(new byte[] { 1, 3, 6, 1, 5, 5, 7, 48, 1, 1 }));
+                values.Add(OcspObjectIdentifiers.PkixOcsp, new Org.BouncyCastle.Asn1.X509.X509Extension(false, extValue));
                 ocspRequestGenerator.SetRequestExtensions(new X509Extensions(Oids, values));
                 return ocspRequestGenerator.Generate();
             }
