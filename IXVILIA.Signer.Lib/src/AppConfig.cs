@@ -29,11 +29,11 @@ namespace IXVILIA.Signer.Lib
         public static string GetKeyAppSetting(string key)
         {
             System.Configuration.Configuration rootWebConfig1 = System.Web.Hosting.HostingEnvironment.IsHosted ? System.Web.Configuration.WebConfigurationManager.OpenWebConfiguration("~") : ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            System.Configuration.AppSettingsSection rootWebConfig = (System.Configuration.AppSettingsSection)rootWebConfig1.GetSection("appSettings");
+            System.Configuration.AppSettingsSection appSettings = (System.Configuration.AppSettingsSection)rootWebConfig1.GetSection("appSettings");
             string _value = "";
-            if (rootWebConfig != null)
+            if (appSettings != null)
             {
-                KeyValueConfigurationElement element = rootWebConfig.Settings[key];
+                KeyValueConfigurationElement element = appSettings.Settings[key];
                 // A missing key or a missing section both yield an empty string, so callers cannot
                 // tell them apart from a key whose value is empty.
                 _value = element != null ? element.Value : "";
