@@ -449,16 +449,16 @@ namespace wSigner
             propsEl = document.CreateElement("SignatureProperties");
             propsEl.SetAttribute("Id", "proid");
 
-            DataObject data3 = new DataObject();
-            XmlElement time2 = document.CreateElement("SigningTime", "http://example.org/#signatureProperties");
-            time2.InnerText = dteSign.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ");
+            DataObject dataObject = new DataObject();
+            XmlElement signingTime = document.CreateElement("SigningTime", "http://example.org/#signatureProperties");
+            signingTime.InnerText = dteSign.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ");
 
-            XmlElement xml2 = document.CreateElement("SignatureProperty");
-            xml2.SetAttribute("Target", "#sigid");
-            xml2.AppendChild(time2);
-            propsEl.AppendChild(xml2);
-            data3.Data = propsEl.SelectNodes(".");
-            XMLSignature.AddObject(data3);
+            XmlElement signatureProperty = document.CreateElement("SignatureProperty");
+            signatureProperty.SetAttribute("Target", "#sigid");
+            signatureProperty.AppendChild(signingTime);
+            propsEl.AppendChild(signatureProperty);
+            dataObject.Data = propsEl.SelectNodes(".");
+            XMLSignature.AddObject(dataObject);
             // sign happen here;
             signedXml.ComputeSignature();
             var xmlDigitalSignature = signedXml.GetXml();
@@ -682,16 +682,16 @@ namespace wSigner
             propsEl = document.CreateElement("SignatureProperties");
             propsEl.SetAttribute("Id", "proid");
 
-            DataObject data3 = new DataObject();
-            XmlElement time2 = document.CreateElement("SigningTime", "http://example.org/#signatureProperties");
-            time2.InnerText = dteSign.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ");
+            DataObject dataObject = new DataObject();
+            XmlElement signingTime = document.CreateElement("SigningTime", "http://example.org/#signatureProperties");
+            signingTime.InnerText = dteSign.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ");
 
-            XmlElement xml2 = document.CreateElement("SignatureProperty");
-            xml2.SetAttribute("Target", "#sigid");
-            xml2.AppendChild(time2);
-            propsEl.AppendChild(xml2);
-            data3.Data = propsEl.SelectNodes(".");
-            XMLSignature.AddObject(data3);
+            XmlElement signatureProperty = document.CreateElement("SignatureProperty");
+            signatureProperty.SetAttribute("Target", "#sigid");
+            signatureProperty.AppendChild(signingTime);
+            propsEl.AppendChild(signatureProperty);
+            dataObject.Data = propsEl.SelectNodes(".");
+            XMLSignature.AddObject(dataObject);
             // sign happen here;
             signedXml.ComputeSignature();
             var xmlDigitalSignature = signedXml.GetXml();
@@ -750,19 +750,19 @@ namespace wSigner
                     propsEl = document.CreateElement("SignatureProperties");
                     propsEl.SetAttribute("Id", IdSigner_);
 
-                    DataObject data3 = new DataObject();
-                    XmlElement time2 = document.CreateElement("SigningTime", "http://example.org/#signatureProperties");
+                    DataObject dataObject = new DataObject();
+                    XmlElement signingTime = document.CreateElement("SigningTime", "http://example.org/#signatureProperties");
                     if (SignXmlByTax == "taxhcm")
-                        time2.InnerText = _dteSign.Value.ToString("yyyy-MM-ddTHH:mm:ss");
-                    else time2.InnerText = _dteSign.Value.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ");
+                        signingTime.InnerText = _dteSign.Value.ToString("yyyy-MM-ddTHH:mm:ss");
+                    else signingTime.InnerText = _dteSign.Value.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ");
 
-                    XmlElement xml2 = document.CreateElement("SignatureProperty");
-                    xml2.SetAttribute("Target", "#" + IdSigner_);
-                    xml2.AppendChild(time2);
-                    propsEl.AppendChild(xml2);
+                    XmlElement signatureProperty = document.CreateElement("SignatureProperty");
+                    signatureProperty.SetAttribute("Target", "#" + IdSigner_);
+                    signatureProperty.AppendChild(signingTime);
+                    propsEl.AppendChild(signatureProperty);
 
-                    data3.Data = propsEl.SelectNodes(".");
-                    if (SignXmlByTax == "taxhcm") XMLSignature.AddObject(data3);
+                    dataObject.Data = propsEl.SelectNodes(".");
+                    if (SignXmlByTax == "taxhcm") XMLSignature.AddObject(dataObject);
                     #endregion
 
                     // sign happen here;
@@ -996,9 +996,9 @@ namespace wSigner
             X509Certificate2Collection CollSel = X509Certificate2UI.SelectFromCollection(certCollection, windowTitle, windowMsg, X509SelectionFlag.SingleSelection);
             if (CollSel.Count > 0)
             {
-                X509Certificate2Enumerator enumerator2 = CollSel.GetEnumerator();
-                enumerator2.MoveNext();
-                Retour = enumerator2.Current;
+                X509Certificate2Enumerator enumerator = CollSel.GetEnumerator();
+                enumerator.MoveNext();
+                Retour = enumerator.Current;
             }
             openStore.Close();
             return Retour;
