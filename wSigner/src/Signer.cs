@@ -439,7 +439,7 @@ namespace wSigner
             // Create a new KeyInfo object.
             KeyInfo keyInfo = new KeyInfo();
             keyInfo.AddClause(new RSAKeyValue(key));
-            KeyInfoX509Data x509Data = new KeyInfoX509Data((X509Certificate)cert);
+            KeyInfoX509Data x509Data = new KeyInfoX509Data(cert);
             x509Data.AddSubjectName(cert.Subject);
             keyInfo.AddClause(x509Data);
 
@@ -672,7 +672,7 @@ namespace wSigner
             // Create a new KeyInfo object.
             KeyInfo keyInfo = new KeyInfo();
             keyInfo.AddClause(new RSAKeyValue(key));
-            KeyInfoX509Data x509Data = new KeyInfoX509Data((X509Certificate)cert);
+            KeyInfoX509Data x509Data = new KeyInfoX509Data(cert);
             x509Data.AddSubjectName(cert.Subject);
             keyInfo.AddClause(x509Data);
 
@@ -739,7 +739,7 @@ namespace wSigner
 
                     // Create a new KeyInfo object.
                     KeyInfo keyInfo = new KeyInfo();
-                    KeyInfoX509Data x509Data = new KeyInfoX509Data((X509Certificate)cert);
+                    KeyInfoX509Data x509Data = new KeyInfoX509Data(cert);
                     // Add it to the KeyInfo object.
                     keyInfo.AddClause(x509Data);
 

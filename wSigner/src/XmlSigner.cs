@@ -350,7 +350,7 @@ namespace wSigner
                     {
                         Asn1TaggedObject taggedObject = (Asn1TaggedObject)oids[1];
                         GeneralName hh = GeneralName.GetInstance(taggedObject);
-                        retVal.Add(((DerIA5String)DerIA5String.GetInstance(hh.Name)).GetString());
+                        retVal.Add(DerIA5String.GetInstance(hh.Name).GetString());
                     }
                 }
             }

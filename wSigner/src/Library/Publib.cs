@@ -302,7 +302,7 @@ namespace wSigner.Library
                 HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
                 httpWebRequest.Method = @"POST";
                 httpWebRequest.ContentType = contentType;
-                httpWebRequest.ContentLength = (long)data.Length;
+                httpWebRequest.ContentLength = data.Length;
                 httpWebRequest.Accept = accept;
 
                 Stream requestStream = httpWebRequest.GetRequestStream();
