@@ -31,8 +31,8 @@ namespace wSigner
                 byte[] signature = _signHash(rsa, hash);
                 Console.WriteLine("byte signature:::" + Convert.ToBase64String(signature));
                 XmlNode nodeParent = doc.SelectSingleNode(XmlSignature.SingleNodeTagPhieuGNHS);
-                XmlDocument f5 = XmlSignature.Instance.JoinSignatureXML(doc, XmlSignature.Instance.DigestValue, signature, certificate, nodeParent);
-                f5.Save(output);
+                XmlDocument signedDoc = XmlSignature.Instance.JoinSignatureXML(doc, XmlSignature.Instance.DigestValue, signature, certificate, nodeParent);
+                signedDoc.Save(output);
             }
         }
 
@@ -51,8 +51,8 @@ namespace wSigner
                 byte[] signature = _signHash(rsa, hash);
                 Console.WriteLine("byte signature:::" + Convert.ToBase64String(signature));
                 XmlNode nodeParent = doc.SelectSingleNode(XmlSignature.SingleNodeTagPhieuGNHS);
-                XmlDocument f5 = XmlSignature.Instance.JoinSignatureXML(doc, XmlSignature.Instance.DigestValue, signature, certificate, nodeParent);
-                f5.Save(output);
+                XmlDocument signedDoc = XmlSignature.Instance.JoinSignatureXML(doc, XmlSignature.Instance.DigestValue, signature, certificate, nodeParent);
+                signedDoc.Save(output);
             }
         }
 
@@ -71,8 +71,8 @@ namespace wSigner
                 byte[] signature = _signHash(rsa, hash);
                 Console.WriteLine("byte signature:::" + Convert.ToBase64String(signature));
                 XmlNode nodeParent = doc.SelectSingleNode(XmlSignature.SingleNodeTagPhieuGNHS);
-                XmlDocument f5 = XmlSignature.Instance.JoinSignatureXML(doc, XmlSignature.Instance.DigestValue, signature, certificate, nodeParent);
-                f5.Save(output);
+                XmlDocument signedDoc = XmlSignature.Instance.JoinSignatureXML(doc, XmlSignature.Instance.DigestValue, signature, certificate, nodeParent);
+                signedDoc.Save(output);
             }
         }
 
@@ -91,8 +91,8 @@ namespace wSigner
                 byte[] signature = _signHash(rsa, hash);
                 Console.WriteLine("byte signature:::" + Convert.ToBase64String(signature));
                 XmlNode nodeParent = doc.SelectSingleNode(SingleNodeTag);
-                XmlDocument f5 = XmlSignature.Instance.JoinSignatureXML(doc, XmlSignature.Instance.DigestValue, signature, certificate, nodeParent);
-                f5.Save(output);
+                XmlDocument signedDoc = XmlSignature.Instance.JoinSignatureXML(doc, XmlSignature.Instance.DigestValue, signature, certificate, nodeParent);
+                signedDoc.Save(output);
             }
         }
 
@@ -150,7 +150,7 @@ namespace wSigner
             {
                 for (int k = _certlist.Count - 1; k >= 0; k--)
                 {
-                    objCerticificate iTS = new objCerticificate();
+                    objCerticificate certInfo = new objCerticificate();
                     X509CertificateParser myCertParser = new X509CertificateParser();
                     System.Security.Cryptography.X509Certificates.X509Certificate2 dcert2 =
                         new System.Security.Cryptography.X509Certificates.X509Certificate2(Convert.FromBase64String(
@@ -165,7 +165,7 @@ namespace wSigner
                         List<string> _crl = wSigner.Library.Publib._getCrlDistributionPoints(dcert2);
                         foreach (string strCrl in _crl)
                         {
-                            if (iTS.certStatusCRL == "REVOKED") break;
+                            if (certInfo.certStatusCRL == "REVOKED") break;
                             try
                             {
                                 byte[] crlBytes = new WebClient().DownloadData(strCrl);
@@ -174,15 +174,15 @@ namespace wSigner
                                 X509Crl myCRL = myCRLParser.ReadCrl(crlBytes);
                                 myCRL.Verify(_getCrlIssuerKey(dcert2, _objCert));
                                 if (myCRL.IsRevoked(_objCert))
-                                    iTS.certStatusCRL = "REVOKED";
-                                else iTS.certStatusCRL = "GOOD";
+                                    certInfo.certStatusCRL = "REVOKED";
+                                else certInfo.certStatusCRL = "GOOD";
                             }
                             catch
                             {
-                                iTS.certStatusCRL = "UNKNOW";
+                                certInfo.certStatusCRL = "UNKNOW";
                             }
                         }
-                        if (iTS.certStatusCRL == null)
+                        if (certInfo.certStatusCRL == null)
                         {
                             try
                             {
@@ -209,8 +209,8 @@ namespace wSigner
                                     X509Crl myCRL = myCRLParser.ReadCrl(crlBytes);
                                     myCRL.Verify(_getCrlIssuerKey(dcert2, _objCert));
                                     if (myCRL.IsRevoked(_objCert))
-                                        iTS.certStatusCRL = "REVOKED";
-                                    else iTS.certStatusCRL = "GOOD";
+                                        certInfo.certStatusCRL = "REVOKED";
+                                    else certInfo.certStatusCRL = "GOOD";
                                 }
                             }
                             catch { }
@@ -218,25 +218,25 @@ namespace wSigner
                         }
 
                     }
-                    else iTS.certStatusCRL = "GOOD";
-                    iTS.serialNumber = dcert2.SerialNumber;
-                    iTS.subjectDN = dcert2.Subject;
-                    iTS.issuer = dcert2.Issuer;
-                    iTS.expriteDate = dcert2.NotAfter.ToString("yyyy-MM-dd HH:mm:ss.fff");
-                    iTS.effectDate = dcert2.NotBefore.ToString("yyyy-MM-dd HH:mm:ss.fff");
-                    iTS.signatureStatus = CheckIntegrity(Doc, Key, dcert2, k);
-                    if (!iTS.signatureStatus)
-                        iTS.signatureStatus = CheckIntegrity(Doc2, Key, dcert2, k);
+                    else certInfo.certStatusCRL = "GOOD";
+                    certInfo.serialNumber = dcert2.SerialNumber;
+                    certInfo.subjectDN = dcert2.Subject;
+                    certInfo.issuer = dcert2.Issuer;
+                    certInfo.expriteDate = dcert2.NotAfter.ToString("yyyy-MM-dd HH:mm:ss.fff");
+                    certInfo.effectDate = dcert2.NotBefore.ToString("yyyy-MM-dd HH:mm:ss.fff");
+                    certInfo.signatureStatus = CheckIntegrity(Doc, Key, dcert2, k);
+                    if (!certInfo.signatureStatus)
+                        certInfo.signatureStatus = CheckIntegrity(Doc2, Key, dcert2, k);
                     switch (checkStatus)
                     {
                         case 0:
                             {
-                                iTS.certStatus = "GOOD";
+                                certInfo.certStatus = "GOOD";
                                 break;
                             }
                         case 1:
                             {
-                                iTS.certStatus = "REVOKED";
+                                certInfo.certStatus = "REVOKED";
                                 break;
                             }
                         case 2:
@@ -244,11 +244,11 @@ namespace wSigner
                         case 8:
                         case 4: case 5: case 6: case 7: case 9:
                             {
-                                iTS.certStatus = "UNKNOW";
+                                certInfo.certStatus = "UNKNOW";
                                 break;
                             }
                     }
-                    _x509.Add(iTS);
+                    _x509.Add(certInfo);
                 }
 
             }
@@ -349,8 +349,8 @@ namespace wSigner
                     if (oid.Id.Equals("1.3.6.1.5.5.7.48.2"))
                     {
                         Asn1TaggedObject taggedObject = (Asn1TaggedObject)oids[1];
-                        GeneralName hh = GeneralName.GetInstance(taggedObject);
-                        retVal.Add(DerIA5String.GetInstance(hh.Name).GetString());
+                        GeneralName generalName = GeneralName.GetInstance(taggedObject);
+                        retVal.Add(DerIA5String.GetInstance(generalName.Name).GetString());
                     }
                 }
             }
