@@ -21,7 +21,6 @@ namespace wSigner
 
             TElX509Certificate certD = new TElX509Certificate();
             certD.FromX509Certificate2(certOrigin, true);
-            Boolean result = false;
             TElOfficeDocument doc = null;
             try
             {
@@ -89,9 +88,8 @@ namespace wSigner
 
                 doc.Flush();
                 doc.Close();
-                result = true;
 
-                return result;
+                return true;
             }
             catch (Exception ex)
             {

@@ -387,7 +387,6 @@ namespace wSigner
         public static bool CheckIntegrity(XmlDocument Doc, System.Security.Cryptography.RSA Key,
             X509Certificate2 dcert2, int index)
         {
-            Boolean signature = false;
             {
                 if (Doc == null) throw new System.ArgumentException("Doc");
                 if (Key == null) throw new System.ArgumentException("Key");
@@ -401,8 +400,7 @@ namespace wSigner
 
                 XmlNode currentNode = nodeList[index];
                 eSignedXml.LoadXml((XmlElement)currentNode);
-                signature = eSignedXml.CheckSignature(dcert2, true);
-                return signature;
+                return eSignedXml.CheckSignature(dcert2, true);
             }
         }
     }

@@ -26,9 +26,7 @@ namespace wSigner.BCT
                     // ComputeHash - returns byte array
                     byte[] bytes = sha256Hash.ComputeHash(Encoding.UTF8.GetBytes(rawResult));
 
-                    string hashValue = Extenstions.byteArraToHexString(bytes);
-
-                    return hashValue;
+                    return Extenstions.byteArraToHexString(bytes);
                 }
             }
             catch
@@ -51,9 +49,7 @@ namespace wSigner.BCT
 
                 byte[] hashMessage = hmacsha256.ComputeHash(messageBytes);
 
-                string resultHashMessage = Extenstions.byteArraToHexString(hashMessage);
-
-                return resultHashMessage;
+                return Extenstions.byteArraToHexString(hashMessage);
             }
             catch
             {

@@ -147,8 +147,7 @@ namespace wSigner.Library
                     return 9;
                 }
                 // Parse response
-                int res_ = _processOcspResponse(_subCer, _userCer, ocspResponse);
-                return res_;
+                return _processOcspResponse(_subCer, _userCer, ocspResponse);
             }
             catch (Exception ex)
             {
