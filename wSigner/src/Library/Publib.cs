@@ -93,24 +93,24 @@ namespace wSigner.Library
 
         public static string _getIssuerName(X509Certificate2 cert)
         {
-            string following = "";
-            string CNNAME = cert.Issuer.Trim();
+            string issuerName = "";
+            string issuer = cert.Issuer.Trim();
 
             //CN=VNPT-CA
-            string[] OrgName = System.Text.RegularExpressions.Regex.Split(CNNAME, ",");
-            if (OrgName.Length > 0)
+            string[] issuerParts = System.Text.RegularExpressions.Regex.Split(issuer, ",");
+            if (issuerParts.Length > 0)
             {
-                for (int i = 0; i < OrgName.Length; i++)
+                for (int i = 0; i < issuerParts.Length; i++)
                 {
-                    if (OrgName[i].Contains("CN="))
+                    if (issuerParts[i].Contains("CN="))
                     {
-                        following = OrgName[i].Replace("CN=", "").Trim();
+                        issuerName = issuerParts[i].Replace("CN=", "").Trim();
                         break;
                     }
                 }
 
             }
-            return following;
+            return issuerName;
         }
 
         public static int _query(X509Certificate2 SubCer, X509Certificate2 UserCer)
