@@ -81,22 +81,22 @@ namespace wSigner.BCT
 
                 // The hub credentials come from a Base64 string that is decoded as UTF-8 and
                 // expected in user:password form.
-                string caCertPolicy = Extenstions.Base64Decode(IXVILIA.LIB.Library.vString._getValueToString("<BASE64_CREDENTIALS>"));
+                string credentials = Extenstions.Base64Decode(IXVILIA.LIB.Library.vString._getValueToString("<BASE64_CREDENTIALS>"));
 
                 // These defaults stay in use unless the decoded text splits into exactly two
                 // parts.
                 string uName = "tsa_user";
                 string pass = "<TSA_PASSWORD>";
 
-                List<string> creAr = caCertPolicy.Split(':').ToList();
+                List<string> credentialParts = credentials.Split(':').ToList();
 
                 // The text is split on every colon. So user:pw gives user and pw, but a password
                 // that itself contains a colon gives three or more parts and leaves the defaults
                 // in place.
-                if (creAr.Count == 2)
+                if (credentialParts.Count == 2)
                 {
-                    uName = creAr[0];
-                    pass = creAr[1];
+                    uName = credentialParts[0];
+                    pass = credentialParts[1];
                 }
 
                 oSetting._oServerConfig = new IXVILIA.LIB.Library.objServerConfig()
