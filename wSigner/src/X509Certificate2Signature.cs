@@ -24,9 +24,9 @@ namespace wSigner
             RSACryptoServiceProvider rsa = certificate.PrivateKey as RSACryptoServiceProvider;
             if (rsa == null) throw new CryptographicException(
                 "Private key không phải CAPI. Chỉ hỗ trợ USB token.");
-            var signMethod = rsa.SignData(message, hashAlgorithm);
+            var signature = rsa.SignData(message, hashAlgorithm);
             PerfLog.Add("ky_token", sw.ElapsedMilliseconds, "thuat toan bam " + hashAlgorithm);
-            return signMethod;
+            return signature;
         }
         public virtual string GetHashAlgorithm()
         {
