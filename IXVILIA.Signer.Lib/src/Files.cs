@@ -212,7 +212,7 @@ namespace IXVILIA.Signer.Lib
             string fonts = Environment.GetFolderPath(Environment.SpecialFolder.Fonts);
             // IDENTITY_H with embedding turned on lets a name with any Unicode characters render,
             // and carries the font inside the output PDF.
-            var bf2 = BaseFont.CreateFont(fonts + "\\times.ttf", BaseFont.IDENTITY_H, true);
+            var baseFont = BaseFont.CreateFont(fonts + "\\times.ttf", BaseFont.IDENTITY_H, true);
             // The output file is created or overwritten with FileShare.None while the input is
             // still open, so input and output must be different paths.
             using (Stream inputPdfStream = new FileStream(input,
@@ -229,7 +229,7 @@ namespace IXVILIA.Signer.Lib
                 // stamper is closed after the page loop.
                 var stamper = new PdfStamper(reader, outputPdfStream);
 
-                var image2 = iTextSharp.text.Image.GetInstance(inputImageStream);
+                var signImage = iTextSharp.text.Image.GetInstance(inputImageStream);
 
                 //place the watermark in every page
 
@@ -244,8 +244,8 @@ namespace IXVILIA.Signer.Lib
                     pdfContentByte.BeginText();
 
                     var text = signname;
-                    pdfContentByte.SetFontAndSize(bf2, 6);
-                    var textWidth = bf2.GetWidthPoint(text, 6);
+                    pdfContentByte.SetFontAndSize(baseFont, 6);
+                    var textWidth = baseFont.GetWidthPoint(text, 6);
 
                     // GetRight(textWidth) is the page's right edge minus the text width, so the
                     // name starts textWidth + 18 points from the right, 5 points above the bottom;
@@ -258,14 +258,14 @@ namespace IXVILIA.Signer.Lib
                     // The picture's lower-left corner sits textWidth + 50 points from the right
                     // edge and 2 points up, which is x = 485 in the same example; the picture
                     // keeps its native size, so one wider than 32 points runs into the name.
-                    image2.SetAbsolutePosition(
+                    signImage.SetAbsolutePosition(
                         reader.GetPageSize(i).Width - textWidth - 50,
                             2);
-                    image2.Alignment = iTextSharp.text.Image.ALIGN_RIGHT;
+                    signImage.Alignment = iTextSharp.text.Image.ALIGN_RIGHT;
 
                     // The same Image instance is reused on every page, and only its position is
                     // set again each time.
-                    pdfContentByte.AddImage(image2);
+                    pdfContentByte.AddImage(signImage);
                     
                 }
 
@@ -279,7 +279,7 @@ namespace IXVILIA.Signer.Lib
             // Uses the same font lookup and file handling as the footer method; only the picture
             // size and the vertical placement differ.
             String fonts = Environment.GetFolderPath(Environment.SpecialFolder.Fonts);
-            var bf2 = BaseFont.CreateFont(fonts + "\\times.ttf", BaseFont.IDENTITY_H, true);
+            var baseFont = BaseFont.CreateFont(fonts + "\\times.ttf", BaseFont.IDENTITY_H, true);
             using (Stream inputPdfStream = new FileStream(input,
                 FileMode.Open, FileAccess.Read, FileShare.Read))
             using (Stream inputImageStream = new FileStream(image,
@@ -289,11 +289,11 @@ namespace IXVILIA.Signer.Lib
             {
                 var reader = new iTextSharp.text.pdf.PdfReader(inputPdfStream);
                 var stamper = new PdfStamper(reader, outputPdfStream);
-                var image2 = iTextSharp.text.Image.GetInstance(inputImageStream);
+                var signImage = iTextSharp.text.Image.GetInstance(inputImageStream);
                 // The picture is forced to 40 by 40 points whatever its original shape, so its
                 // aspect ratio can change.
-                image2.ScaleAbsoluteWidth(40);
-                image2.ScaleAbsoluteHeight(40);
+                signImage.ScaleAbsoluteWidth(40);
+                signImage.ScaleAbsoluteHeight(40);
                 //place the watermark in every page
                 for (int i = 1; i < reader.NumberOfPages + 1; i++)
                 {
@@ -302,8 +302,8 @@ namespace IXVILIA.Signer.Lib
 
                     pdfContentByte.BeginText();
                     var text = signname;
-                    pdfContentByte.SetFontAndSize(bf2, 6);
-                    var textWidth = bf2.GetWidthPoint(text, 6);
+                    pdfContentByte.SetFontAndSize(baseFont, 6);
+                    var textWidth = baseFont.GetWidthPoint(text, 6);
 
                     // The name starts textWidth + 10 points from the right edge, 50 points below
                     // the top; on an 842-point tall page its baseline is at y = 792.
@@ -318,12 +318,12 @@ namespace IXVILIA.Signer.Lib
                     // The picture's left edge is textWidth + 50 points from the right, so with its
                     // 40-point width its right edge lands at width - textWidth - 10, exactly where
                     // the name starts, and both share the line at height - 50.
-                    image2.SetAbsolutePosition(
+                    signImage.SetAbsolutePosition(
                         reader.GetPageSize(i).Width - textWidth - 50,
                             reader.GetPageSize(i).Height - 40 - 10);
-                    image2.Alignment = iTextSharp.text.Image.ALIGN_RIGHT;
+                    signImage.Alignment = iTextSharp.text.Image.ALIGN_RIGHT;
 
-                    pdfContentByte.AddImage(image2);
+                    pdfContentByte.AddImage(signImage);
                 }
                 stamper.Close();
             }
