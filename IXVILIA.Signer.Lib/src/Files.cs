@@ -127,8 +127,7 @@ namespace IXVILIA.Signer.Lib
             Aspose.Words.Document doc = new Aspose.Words.Document(input);
             // The whole picture file is read into one byte array, which is then inserted into two
             // headers.
-            string imgFile = image;
-            var sourceStream = new FileStream(imgFile, FileMode.Open, FileAccess.Read);
+            var sourceStream = new FileStream(image, FileMode.Open, FileAccess.Read);
             Byte[] data = new Byte[sourceStream.Length];
             long numBytesToRead = sourceStream.Read(data, 0, (int)sourceStream.Length);
             sourceStream.Dispose();
@@ -175,8 +174,7 @@ namespace IXVILIA.Signer.Lib
             //Create the Workbook object
             Aspose.Cells.Workbook workbook = new Aspose.Cells.Workbook(input);
             //Open the image file into the stream
-            string imgFile = image;
-            var sourceStream = new FileStream(imgFile, FileMode.Open, FileAccess.Read);
+            var sourceStream = new FileStream(image, FileMode.Open, FileAccess.Read);
             //Read the image data into the data array
             Byte[] data = new Byte[sourceStream.Length];
             long numBytesToRead = sourceStream.Read(data, 0, (int)sourceStream.Length);

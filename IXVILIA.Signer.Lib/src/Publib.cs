@@ -242,8 +242,6 @@ namespace IXVILIA.Signer.Lib
 
             System.Drawing.Bitmap bitmap = null;
             Barcode barcode = new Barcode();
-            int _width = iWidth;
-            int _height = iHeight;
 
             barcode.Alignment = AlignmentPositions.CENTER;
             BarcodeLib.TYPE iType = BarcodeLib.TYPE.UNSPECIFIED;
@@ -369,7 +367,7 @@ namespace IXVILIA.Signer.Lib
                         break;
                 }
 
-                tempImage = barcode.Encode(iType, sBarcode, System.Drawing.Color.Black, System.Drawing.Color.White, _width, _height);
+                tempImage = barcode.Encode(iType, sBarcode, System.Drawing.Color.Black, System.Drawing.Color.White, iWidth, iHeight);
                 bitmap = (System.Drawing.Bitmap)tempImage;
             }
 
