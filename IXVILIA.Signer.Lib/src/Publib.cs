@@ -485,16 +485,16 @@ namespace IXVILIA.Signer.Lib
         public static string _getIssuerName(X509Certificate2 cert)
         {
             string Issuer = "";
-            string CertIsser = cert.Issuer.Trim();
+            string certIssuer = cert.Issuer.Trim();
 
-            string[] tmpaVal = Regex.Split(CertIsser, ",");
-            if (tmpaVal.Length > 0)
+            string[] issuerParts = Regex.Split(certIssuer, ",");
+            if (issuerParts.Length > 0)
             {
-                for (int i = 0; i < tmpaVal.Length; i++)
+                for (int i = 0; i < issuerParts.Length; i++)
                 {
-                    if (tmpaVal[i].Contains("CN="))
+                    if (issuerParts[i].Contains("CN="))
                     {
-                        Issuer = tmpaVal[i].Replace("CN=", "").Trim();
+                        Issuer = issuerParts[i].Replace("CN=", "").Trim();
                         break;
                     }
                 }
@@ -799,26 +799,26 @@ namespace IXVILIA.Signer.Lib
             if (stringVal.Contains(".vn") && stringVal.Contains(".crl"))
             {
                 int length = stringVal.IndexOf(".crl") + 4;
-                char[] rasult = new char[length - offset];
-                stringVal.CopyTo(offset, rasult, 0, (length - offset));
-                string kq = new string(rasult);
-                CrlUrls.Add(kq);
+                char[] urlChars = new char[length - offset];
+                stringVal.CopyTo(offset, urlChars, 0, (length - offset));
+                string crlUrl = new string(urlChars);
+                CrlUrls.Add(crlUrl);
             }
             else if(stringVal.Contains(".vn"))
             {
                 int length = stringVal.IndexOf(".vn") + 3;
-                char[] rasult = new char[length - offset];
-                stringVal.CopyTo(offset, rasult, 0, (length - offset));
-                string kq = new string(rasult);
-                CrlUrls.Add(kq);
+                char[] urlChars = new char[length - offset];
+                stringVal.CopyTo(offset, urlChars, 0, (length - offset));
+                string crlUrl = new string(urlChars);
+                CrlUrls.Add(crlUrl);
             }
             else if (stringVal.Contains(".crl"))
             {
                 int length = stringVal.IndexOf(".crl") + 4;
-                char[] rasult = new char[length - offset];
-                stringVal.CopyTo(offset, rasult, 0, (length - offset));
-                string kq = new string(rasult);
-                CrlUrls.Add(kq);
+                char[] urlChars = new char[length - offset];
+                stringVal.CopyTo(offset, urlChars, 0, (length - offset));
+                string crlUrl = new string(urlChars);
+                CrlUrls.Add(crlUrl);
             }
             return CrlUrls;
         }
