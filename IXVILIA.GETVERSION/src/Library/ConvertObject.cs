@@ -1,4 +1,4 @@
-// Copy of IXVILIA.UPDATE.Library.ConvertObject (004), used by NumberUtils.
+// Copy of IXVILIA.UPDATE.Library.ConvertObject, used by NumberUtils.
 using System;
 
 namespace IXVILIA.GETVERSION.Library

@@ -1,4 +1,4 @@
-// Copy of IXVILIA.UPDATE.Library.NumberUtils (004), used by Xml._createListObject.
+// Copy of IXVILIA.UPDATE.Library.NumberUtils, used by Xml._createListObject.
 namespace IXVILIA.GETVERSION.Library
 {
     public static class NumberUtils

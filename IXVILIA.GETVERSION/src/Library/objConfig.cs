@@ -1,4 +1,4 @@
-// Copy of IXVILIA.SocketServer.Library.objConfig (008): one item of Config\config.xml, read by Xml._xmlReadConfig.
+// Copy of IXVILIA.SocketServer.Library.objConfig: one item of Config\config.xml, read by Xml._xmlReadConfig.
 namespace IXVILIA.GETVERSION.Library
 {
     /// <summary>

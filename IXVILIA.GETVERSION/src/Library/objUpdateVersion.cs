@@ -1,4 +1,4 @@
-// Copy of IXVILIA.UPDATE.Library.objUpdateVersion (004): the version log item, for Program.Main.
+// Copy of IXVILIA.UPDATE.Library.objUpdateVersion: the version log item, for Program.Main.
 namespace IXVILIA.GETVERSION.Library
 {
     public class objUpdateVersion
