@@ -1,6 +1,6 @@
 /*
- * 008's own copy of ConvertObject (the fullest copy is 004's IXVILIA.UPDATE.Library.ConvertObject),
- * with the members 008 calls: the number parsing NumberUtils uses and _convertVersionToInt, which
+ * This program's own copy of ConvertObject (the fullest copy is IXVILIA.UPDATE.Library.ConvertObject),
+ * with the members it calls: the number parsing NumberUtils uses and _convertVersionToInt, which
  * _checkVersion uses to compare the running version with the server's.
  */
 using System;
