@@ -1,5 +1,5 @@
 /*
- * _signFile for the invoice round trip of MainForm.cs (missing from the first commit): it picks the
+ * _signFile for the invoice round trip of MainForm.cs: it picks the
  * certificate from the store by the serial numbers the invoicing API lists, checks it against the
  * sign date and, when the objFile asks, its OCSP status, signs the XML with wSigner.Signer.SingServer
  * and hands back the signed XML or the error text.

@@ -1,5 +1,5 @@
 /*
- * SupportForm (missing from the first commit): the dialog _setupBrowser opens when it cannot set a
+ * SupportForm: the dialog _setupBrowser opens when it cannot set a
  * browser up by itself. It shows the manual steps for the browsers named in its mode
  * ("Chrome-CocCoc-Firefox", "Chrome", "FireFox", "CocCoc" ...), as the comments in _setupBrowser give them.
  */

@@ -1,4 +1,4 @@
-// IXVILIA.WebSocket: the program's own WebSocket server, missing from the first commit. A small
+// IXVILIA.WebSocket: the program's own WebSocket server. A small
 // RFC 6455 server on TcpListener with the members MainForm uses (Mono's HttpListener has no
 // WebSocket support). Each connection runs on its own background thread, so the callbacks run off
 // the UI thread; that thread and the accept thread keep the server alive as long as the process.
