@@ -23,7 +23,7 @@ namespace IXVILIA.GETVERSION.Library
         /// </summary>
         public static string PathRootApplication
         {
-            get { return Application.StartupPath.ToString(); }
+            get { return Application.StartupPath; }
 
 
         }
@@ -263,7 +263,7 @@ namespace IXVILIA.GETVERSION.Library
                 if (input == null)
                     return "";
                 else
-                    return (input.ToString());
+                    return input;
             }
             catch
             {
