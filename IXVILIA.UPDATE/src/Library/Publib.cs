@@ -21,7 +21,7 @@ namespace IXVILIA.UPDATE.Library
         {
             get
             {
-                return Application.StartupPath.ToString();
+                return Application.StartupPath;
             }
         }
         /// <summary>
@@ -74,7 +74,7 @@ namespace IXVILIA.UPDATE.Library
         /// <returns></returns>
         public static string _getPathRootApplication()
         {
-            return Application.StartupPath.ToString();
+            return Application.StartupPath;
         }
 
         /// <summary>

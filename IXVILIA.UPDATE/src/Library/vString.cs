@@ -65,7 +65,7 @@ namespace IXVILIA.UPDATE.Library
                 }
                 else
                 {
-                    return input.ToString();
+                    return input;
                 }
             }
             catch
