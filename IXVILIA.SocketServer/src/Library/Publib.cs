@@ -19,7 +19,7 @@ namespace IXVILIA.SocketServer.Library
         /// </summary>
         public static string PathRootApplication
         {
-            get { return Application.StartupPath.ToString(); }
+            get { return Application.StartupPath; }
         }
         /// <summary>
         /// Đường dẫn file exe của socketserver
@@ -350,7 +350,7 @@ namespace IXVILIA.SocketServer.Library
 
                 foreach (KeyValuePair<string, string> _item in dicMark)
                 {
-                    lstrValue = lstrValue.Replace(_item.Key.ToString(), _item.Value);
+                    lstrValue = lstrValue.Replace(_item.Key, _item.Value);
                 }
             }
             catch { }
