@@ -23,7 +23,7 @@ namespace IXVILIA.SocketServer.Library
         /// <returns></returns>
         public object Clone()
         {
-            return (objPhienBan)this.MemberwiseClone();
+            return this.MemberwiseClone();
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace IXVILIA.SocketServer.Library
                 if (File.Exists(Publib.PathFileAdmin + "Proxy.xml"))
                 {
                     _oXml.Load(Publib.PathFileAdmin + "Proxy.xml");
-                    List<objProxyClient> _olst = (List<objProxyClient>)Xml._createListObject<objProxyClient>(_oXml.InnerXml, new objProxyClient(), Xml._pathRootXml);
+                    List<objProxyClient> _olst = Xml._createListObject<objProxyClient>(_oXml.InnerXml, new objProxyClient(), Xml._pathRootXml);
                     if (_olst != null && _olst.Count > 0) _objProxyClient = _olst[0];
                 }
 

@@ -29,7 +29,7 @@ namespace IXVILIA.SocketServer.Library
         /// <returns></returns>
         public object Clone()
         {
-            return (objServerConfig)this.MemberwiseClone();
+            return this.MemberwiseClone();
         }
 
         /// <summary>

@@ -22,7 +22,7 @@ namespace IXVILIA.SocketServer.Library
         /// <returns></returns>
         public object Clone()
         {
-            return (objSettings)this.MemberwiseClone();
+            return this.MemberwiseClone();
         }
         #endregion
     }

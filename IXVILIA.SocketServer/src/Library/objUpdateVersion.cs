@@ -38,7 +38,7 @@ namespace IXVILIA.SocketServer.Library
         /// <returns></returns>
         public object Clone()
         {
-            return (objUpdateVersion)this.MemberwiseClone();
+            return this.MemberwiseClone();
         }
 
         /// <summary>
