@@ -133,8 +133,7 @@ namespace IXVILIA.SocketServer.Library
         {
 
             var _byInput = System.Text.Encoding.UTF8.GetBytes(str);
-            var _strInput = System.Convert.ToBase64String(_byInput);
-            return _strInput;
+            return System.Convert.ToBase64String(_byInput);
         }
         /// <summary>
         /// Hàm decode base64
@@ -145,8 +144,7 @@ namespace IXVILIA.SocketServer.Library
         {
 
             var _byInput = System.Convert.FromBase64String(str);
-            var _strInput = System.Text.Encoding.ASCII.GetString(_byInput);
-            return _strInput;
+            return System.Text.Encoding.ASCII.GetString(_byInput);
         }
         /// <summary>
         /// Hàm decode base64
@@ -157,8 +155,7 @@ namespace IXVILIA.SocketServer.Library
         {
 
             var _byInput = System.Convert.FromBase64String(str);
-            var _strInput = System.Text.Encoding.UTF8.GetString(_byInput);
-            return _strInput;
+            return System.Text.Encoding.UTF8.GetString(_byInput);
         }
     }
 }
