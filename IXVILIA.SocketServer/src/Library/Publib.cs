@@ -244,21 +244,21 @@ namespace IXVILIA.SocketServer.Library
                 switch (typeInfo)
                 {
                     case "MST":
-                        string[] _str = Regex.Split(_strSubject, "MST:");
-                        if (_str == null || _str.Length == 1) _str = Regex.Split(_strSubject, "MNS:");
-                        if (_str == null || _str.Length == 1) _str = Regex.Split(_strSubject, "CMT:");
-                        if (_str == null || _str.Length == 1) _str = Regex.Split(_strSubject, "CMND:");
-                        if (_str == null || _str.Length == 1) _str = Regex.Split(_strSubject, "SQĐ:");
-                        if (_str == null || _str.Length == 1) _str = Regex.Split(_strSubject, "QĐ:");
-                        if (_str == null || _str.Length == 1) _str = Regex.Split(_strSubject, "MDV:");
-                        if (_str == null || _str.Length == 1) _str = Regex.Split(_strSubject, "CCCD:");
-                        if (_str == null || _str.Length == 1) _str = Regex.Split(_strSubject, "HC:");
-                        if (_str == null || _str.Length == 1) _str = Regex.Split(_strSubject, "CC:");
-                        if (_str == null || _str.Length == 1) _str = Regex.Split(_strSubject, "BHXH:");
-                        if (_str != null && _str.Length > 1)
+                        string[] _arrMST = Regex.Split(_strSubject, "MST:");
+                        if (_arrMST == null || _arrMST.Length == 1) _arrMST = Regex.Split(_strSubject, "MNS:");
+                        if (_arrMST == null || _arrMST.Length == 1) _arrMST = Regex.Split(_strSubject, "CMT:");
+                        if (_arrMST == null || _arrMST.Length == 1) _arrMST = Regex.Split(_strSubject, "CMND:");
+                        if (_arrMST == null || _arrMST.Length == 1) _arrMST = Regex.Split(_strSubject, "SQĐ:");
+                        if (_arrMST == null || _arrMST.Length == 1) _arrMST = Regex.Split(_strSubject, "QĐ:");
+                        if (_arrMST == null || _arrMST.Length == 1) _arrMST = Regex.Split(_strSubject, "MDV:");
+                        if (_arrMST == null || _arrMST.Length == 1) _arrMST = Regex.Split(_strSubject, "CCCD:");
+                        if (_arrMST == null || _arrMST.Length == 1) _arrMST = Regex.Split(_strSubject, "HC:");
+                        if (_arrMST == null || _arrMST.Length == 1) _arrMST = Regex.Split(_strSubject, "CC:");
+                        if (_arrMST == null || _arrMST.Length == 1) _arrMST = Regex.Split(_strSubject, "BHXH:");
+                        if (_arrMST != null && _arrMST.Length > 1)
                         {
-                            string _strPhone = _str[1].Trim();
-                            string[] _strTemp = Regex.Split(_strPhone, " ");
+                            string _strNumber = _arrMST[1].Trim();
+                            string[] _strTemp = Regex.Split(_strNumber, " ");
                             if (_strTemp != null && _strTemp.Length > 0)
                             {
                                 _value = _strTemp[0].Trim();
@@ -274,16 +274,16 @@ namespace IXVILIA.SocketServer.Library
                         break;
 
                     case "CMND":
-                        string[] __str = Regex.Split(_strSubject, "CMND:");
-                        if (__str == null || __str.Length == 1) __str = Regex.Split(_strSubject, "CCCD:");
-                        if (__str == null || __str.Length == 1) __str = Regex.Split(_strSubject, "HC:");
-                        if (__str == null || __str.Length == 1) __str = Regex.Split(_strSubject, "CC:");
-                        if (__str == null || __str.Length == 1) __str = Regex.Split(_strSubject, "BHXH:");
+                        string[] _arrCMND = Regex.Split(_strSubject, "CMND:");
+                        if (_arrCMND == null || _arrCMND.Length == 1) _arrCMND = Regex.Split(_strSubject, "CCCD:");
+                        if (_arrCMND == null || _arrCMND.Length == 1) _arrCMND = Regex.Split(_strSubject, "HC:");
+                        if (_arrCMND == null || _arrCMND.Length == 1) _arrCMND = Regex.Split(_strSubject, "CC:");
+                        if (_arrCMND == null || _arrCMND.Length == 1) _arrCMND = Regex.Split(_strSubject, "BHXH:");
 
-                        if (__str != null && __str.Length > 1)
+                        if (_arrCMND != null && _arrCMND.Length > 1)
                         {
-                            string _strPhone = __str[1].Trim();
-                            string[] _strTemp = Regex.Split(_strPhone, " ");
+                            string _strNumber = _arrCMND[1].Trim();
+                            string[] _strTemp = Regex.Split(_strNumber, " ");
                             if (_strTemp != null && _strTemp.Length > 0)
                             {
                                 _value = _strTemp[0].Trim();
