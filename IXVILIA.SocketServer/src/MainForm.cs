@@ -40,7 +40,7 @@ namespace IXVILIA.SocketServer
                 // Blank input never reaches the API and gets the error reply in the else branch.
                 if (vString._getValueToString(result) != "")
                 {
-                    objSettings _o = new objSettings()
+                    objSettings _oInvoiceSettings = new objSettings()
                     {
                         _oServerConfig = new objServerConfig()
                         {
@@ -52,7 +52,7 @@ namespace IXVILIA.SocketServer
 
                     // First API call: issue mode calls the create endpoint and cancel mode calls
                     // the get-XML endpoint, passing the raw request through as the body.
-                    var _body = vAPI._putDataConfig(_o, "POST", (_is_sendInvoiceFromTool ? "efyvn_createInvoiceFromTool": "efyvn_getXmlFromTool"), result);
+                    var _body = vAPI._putDataConfig(_oInvoiceSettings, "POST", (_is_sendInvoiceFromTool ? "efyvn_createInvoiceFromTool": "efyvn_getXmlFromTool"), result);
                     dynamic _jBody = JsonConvert.DeserializeObject(_body);
 
                     // Accepts XML found either at data.xml_string or at data.invoice.xml_string,
@@ -135,9 +135,9 @@ namespace IXVILIA.SocketServer
                                 };
                                 _postData = JsonConvert.SerializeObject(new { data = _setData });
                             }
-                            // Reuses _o, so the post goes to the same server with the same
+                            // Reuses _oInvoiceSettings, so the post goes to the same server with the same
                             // credentials. Its response replaces _body.
-                            _body = vAPI._putDataConfig(_o, "POST", (_is_sendInvoiceFromTool ? "efyvn_exportInvoiceFromTool": "efyvn_cancelInvoiceFromTool"), _postData);
+                            _body = vAPI._putDataConfig(_oInvoiceSettings, "POST", (_is_sendInvoiceFromTool ? "efyvn_exportInvoiceFromTool": "efyvn_cancelInvoiceFromTool"), _postData);
                         }
                         else
                         {
