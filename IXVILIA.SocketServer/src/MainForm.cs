@@ -25,7 +25,7 @@ namespace IXVILIA.SocketServer
     public partial class MainForm : MetroForm
     {
         
-        private void _sendInvoice(IWebSocketConnection socket, string result, string UserName, string Pass, string _SvcName)
+        private void _sendInvoice(IWebSocketConnection socket, string request, string UserName, string Pass, string _SvcName)
         {
             // Filled by _signFile through ref. It decides whether the signed XML is posted back
             // and whether the final reply goes out as-is or as an error.
@@ -38,7 +38,7 @@ namespace IXVILIA.SocketServer
             try
             {
                 // Blank input never reaches the API and gets the error reply in the else branch.
-                if (vString._getValueToString(result) != "")
+                if (vString._getValueToString(request) != "")
                 {
                     objSettings _oInvoiceSettings = new objSettings()
                     {
@@ -52,7 +52,7 @@ namespace IXVILIA.SocketServer
 
                     // First API call: issue mode calls the create endpoint and cancel mode calls
                     // the get-XML endpoint, passing the raw request through as the body.
-                    var _body = vAPI._putDataConfig(_oInvoiceSettings, "POST", (_is_sendInvoiceFromTool ? "efyvn_createInvoiceFromTool": "efyvn_getXmlFromTool"), result);
+                    var _body = vAPI._putDataConfig(_oInvoiceSettings, "POST", (_is_sendInvoiceFromTool ? "efyvn_createInvoiceFromTool": "efyvn_getXmlFromTool"), request);
                     dynamic _jBody = JsonConvert.DeserializeObject(_body);
 
                     // Accepts XML found either at data.xml_string or at data.invoice.xml_string,
