@@ -313,13 +313,13 @@ namespace IXVILIA.SocketServer
             string _status = "";
             string _mess = "";
 
-            bool _isSer = true;
+            bool _requirePrivateKey = true;
             X509Certificate2 _certClick;
             DateTime dteSign;
             while (true)
             {
-                _isSer = true;
-                _certClick = CertUtil.GetByDialog(StoreName.My, StoreLocation.CurrentUser, false, _isSer);
+                _requirePrivateKey = true;
+                _certClick = CertUtil.GetByDialog(StoreName.My, StoreLocation.CurrentUser, false, _requirePrivateKey);
                 if (_certClick == null)
                 {
                     _sendError(socket, "error", "Chưa chọn chữ ký số!", _SvcName);
