@@ -169,8 +169,8 @@ namespace IXVILIA.SocketServer.Library
                 client.Encoding = Encoding.UTF8;
 
                 //call API
-                string _str = Encoding.UTF8.GetString(client.DownloadData(apiAddress));
-                IXVILIA.SocketServer.API.Output.objGetVersion _oGetVersion = JsonConvert.DeserializeObject<IXVILIA.SocketServer.API.Output.objGetVersion>(_str);
+                string _json = Encoding.UTF8.GetString(client.DownloadData(apiAddress));
+                IXVILIA.SocketServer.API.Output.objGetVersion _oGetVersion = JsonConvert.DeserializeObject<IXVILIA.SocketServer.API.Output.objGetVersion>(_json);
                 if (_oGetVersion != null && _oGetVersion.status == "success" && _oGetVersion.data != null)
                 {
                     result = vString._getValueToString(_oGetVersion.data.time);
