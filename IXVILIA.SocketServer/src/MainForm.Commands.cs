@@ -144,61 +144,61 @@ namespace IXVILIA.SocketServer
                 webBrowser1.DocumentText = _obj.Content;
                 using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Internet Explorer", true))
                 {
-                    using (RegistryKey key2 = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Internet Explorer\PageSetup", true))
+                    using (RegistryKey keyPageSetup = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Internet Explorer\PageSetup", true))
                     {
-                        if (key2 == null)
+                        if (keyPageSetup == null)
                         {
                             //Tạo mới key
-                            RegistryKey key3 = key.CreateSubKey("PageSetup");
-                            key3.SetValue("Print_Background", "yes", RegistryValueKind.String);
-                            key3.SetValue("Shrink_To_Fit", "yes", RegistryValueKind.String);
-                            key3.SetValue("font", "", RegistryValueKind.String);
-                            key3.SetValue("footer", "", RegistryValueKind.String);
-                            key3.SetValue("header", "", RegistryValueKind.String);
-                            key3.SetValue("margin_bottom", "0", RegistryValueKind.String);
-                            key3.SetValue("margin_left", "0", RegistryValueKind.String);
-                            key3.SetValue("margin_right", "0", RegistryValueKind.String);
-                            key3.SetValue("margin_top", "0", RegistryValueKind.String);
+                            RegistryKey keyNewPageSetup = key.CreateSubKey("PageSetup");
+                            keyNewPageSetup.SetValue("Print_Background", "yes", RegistryValueKind.String);
+                            keyNewPageSetup.SetValue("Shrink_To_Fit", "yes", RegistryValueKind.String);
+                            keyNewPageSetup.SetValue("font", "", RegistryValueKind.String);
+                            keyNewPageSetup.SetValue("footer", "", RegistryValueKind.String);
+                            keyNewPageSetup.SetValue("header", "", RegistryValueKind.String);
+                            keyNewPageSetup.SetValue("margin_bottom", "0", RegistryValueKind.String);
+                            keyNewPageSetup.SetValue("margin_left", "0", RegistryValueKind.String);
+                            keyNewPageSetup.SetValue("margin_right", "0", RegistryValueKind.String);
+                            keyNewPageSetup.SetValue("margin_top", "0", RegistryValueKind.String);
                         }
                         else
                         {
-                            string _print_Background = (string)key2.GetValue("Print_Background");
-                            string _shrink_To_Fit = (string)key2.GetValue("Shrink_To_Fit");
-                            string _font = (string)key2.GetValue("font");
-                            string _footer = (string)key2.GetValue("footer");
-                            string _header = (string)key2.GetValue("header");
-                            string _margin_bottom = (string)key2.GetValue("margin_bottom");
-                            string _margin_left = (string)key2.GetValue("margin_left");
-                            string _margin_right = (string)key2.GetValue("margin_right");
-                            string _margin_top = (string)key2.GetValue("margin_top");
+                            string _print_Background = (string)keyPageSetup.GetValue("Print_Background");
+                            string _shrink_To_Fit = (string)keyPageSetup.GetValue("Shrink_To_Fit");
+                            string _font = (string)keyPageSetup.GetValue("font");
+                            string _footer = (string)keyPageSetup.GetValue("footer");
+                            string _header = (string)keyPageSetup.GetValue("header");
+                            string _margin_bottom = (string)keyPageSetup.GetValue("margin_bottom");
+                            string _margin_left = (string)keyPageSetup.GetValue("margin_left");
+                            string _margin_right = (string)keyPageSetup.GetValue("margin_right");
+                            string _margin_top = (string)keyPageSetup.GetValue("margin_top");
 
 
 
                             if (_getValueToString(_print_Background) != "yes")
-                                key2.SetValue("Print_Background", "yes", RegistryValueKind.String);
+                                keyPageSetup.SetValue("Print_Background", "yes", RegistryValueKind.String);
                             if (_getValueToString(_shrink_To_Fit) != "yes")
-                                key2.SetValue("Shrink_To_Fit", "yes", RegistryValueKind.String);
+                                keyPageSetup.SetValue("Shrink_To_Fit", "yes", RegistryValueKind.String);
 
                             if (_font == null || _font != null && _getValueToString(_font) != "")
-                                key2.SetValue("font", "", RegistryValueKind.String);
+                                keyPageSetup.SetValue("font", "", RegistryValueKind.String);
 
                             if (_footer == null || _footer != null && _getValueToString(_footer) != "")
-                                key2.SetValue("footer", "", RegistryValueKind.String);
+                                keyPageSetup.SetValue("footer", "", RegistryValueKind.String);
 
                             if (_header == null || _header != null && _getValueToString(_header) != "")
-                                key2.SetValue("header", "", RegistryValueKind.String);
+                                keyPageSetup.SetValue("header", "", RegistryValueKind.String);
 
                             if (_margin_bottom == null || _margin_bottom != null && _getValueToString(_margin_bottom) != "0")
-                                key2.SetValue("margin_bottom", "0", RegistryValueKind.String);
+                                keyPageSetup.SetValue("margin_bottom", "0", RegistryValueKind.String);
 
                             if (_margin_left == null || _margin_left != null && _getValueToString(_margin_left) != "0")
-                                key2.SetValue("margin_left", "0", RegistryValueKind.String);
+                                keyPageSetup.SetValue("margin_left", "0", RegistryValueKind.String);
 
                             if (_margin_right == null || _margin_right != null && _getValueToString(_margin_right) != "0")
-                                key2.SetValue("margin_right", "0", RegistryValueKind.String);
+                                keyPageSetup.SetValue("margin_right", "0", RegistryValueKind.String);
 
                             if (_margin_top == null || _margin_top != null && _getValueToString(_margin_top) != "0")
-                                key2.SetValue("margin_top", "0", RegistryValueKind.String);
+                                keyPageSetup.SetValue("margin_top", "0", RegistryValueKind.String);
                         }
                     }
                 }
@@ -218,61 +218,61 @@ namespace IXVILIA.SocketServer
             {
                 using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Internet Explorer", true))
                 {
-                    using (RegistryKey key2 = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Internet Explorer\PageSetup", true))
+                    using (RegistryKey keyPageSetup = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Internet Explorer\PageSetup", true))
                     {
-                        if (key2 == null)
+                        if (keyPageSetup == null)
                         {
                             //Tạo mới key
-                            RegistryKey key3 = key.CreateSubKey("PageSetup");
-                            key3.SetValue("Print_Background", "yes", RegistryValueKind.String);
-                            key3.SetValue("Shrink_To_Fit", "yes", RegistryValueKind.String);
-                            key3.SetValue("font", "", RegistryValueKind.String);
-                            key3.SetValue("footer", "", RegistryValueKind.String);
-                            key3.SetValue("header", "", RegistryValueKind.String);
-                            key3.SetValue("margin_bottom", "0", RegistryValueKind.String);
-                            key3.SetValue("margin_left", "0", RegistryValueKind.String);
-                            key3.SetValue("margin_right", "0", RegistryValueKind.String);
-                            key3.SetValue("margin_top", "0", RegistryValueKind.String);
+                            RegistryKey keyNewPageSetup = key.CreateSubKey("PageSetup");
+                            keyNewPageSetup.SetValue("Print_Background", "yes", RegistryValueKind.String);
+                            keyNewPageSetup.SetValue("Shrink_To_Fit", "yes", RegistryValueKind.String);
+                            keyNewPageSetup.SetValue("font", "", RegistryValueKind.String);
+                            keyNewPageSetup.SetValue("footer", "", RegistryValueKind.String);
+                            keyNewPageSetup.SetValue("header", "", RegistryValueKind.String);
+                            keyNewPageSetup.SetValue("margin_bottom", "0", RegistryValueKind.String);
+                            keyNewPageSetup.SetValue("margin_left", "0", RegistryValueKind.String);
+                            keyNewPageSetup.SetValue("margin_right", "0", RegistryValueKind.String);
+                            keyNewPageSetup.SetValue("margin_top", "0", RegistryValueKind.String);
                         }
                         else
                         {
-                            string _print_Background = (string)key2.GetValue("Print_Background");
-                            string _shrink_To_Fit = (string)key2.GetValue("Shrink_To_Fit");
-                            string _font = (string)key2.GetValue("font");
-                            string _footer = (string)key2.GetValue("footer");
-                            string _header = (string)key2.GetValue("header");
-                            string _margin_bottom = (string)key2.GetValue("margin_bottom");
-                            string _margin_left = (string)key2.GetValue("margin_left");
-                            string _margin_right = (string)key2.GetValue("margin_right");
-                            string _margin_top = (string)key2.GetValue("margin_top");
+                            string _print_Background = (string)keyPageSetup.GetValue("Print_Background");
+                            string _shrink_To_Fit = (string)keyPageSetup.GetValue("Shrink_To_Fit");
+                            string _font = (string)keyPageSetup.GetValue("font");
+                            string _footer = (string)keyPageSetup.GetValue("footer");
+                            string _header = (string)keyPageSetup.GetValue("header");
+                            string _margin_bottom = (string)keyPageSetup.GetValue("margin_bottom");
+                            string _margin_left = (string)keyPageSetup.GetValue("margin_left");
+                            string _margin_right = (string)keyPageSetup.GetValue("margin_right");
+                            string _margin_top = (string)keyPageSetup.GetValue("margin_top");
 
 
 
                             if (_getValueToString(_print_Background) != "yes")
-                                key2.SetValue("Print_Background", "yes", RegistryValueKind.String);
+                                keyPageSetup.SetValue("Print_Background", "yes", RegistryValueKind.String);
                             if (_getValueToString(_shrink_To_Fit) != "yes")
-                                key2.SetValue("Shrink_To_Fit", "yes", RegistryValueKind.String);
+                                keyPageSetup.SetValue("Shrink_To_Fit", "yes", RegistryValueKind.String);
 
                             if (_font == null || _font != null && _getValueToString(_font) != "")
-                                key2.SetValue("font", "", RegistryValueKind.String);
+                                keyPageSetup.SetValue("font", "", RegistryValueKind.String);
 
                             if (_footer == null || _footer != null && _getValueToString(_footer) != "")
-                                key2.SetValue("footer", "", RegistryValueKind.String);
+                                keyPageSetup.SetValue("footer", "", RegistryValueKind.String);
 
                             if (_header == null || _header != null && _getValueToString(_header) != "")
-                                key2.SetValue("header", "", RegistryValueKind.String);
+                                keyPageSetup.SetValue("header", "", RegistryValueKind.String);
 
                             if (_margin_bottom == null || _margin_bottom != null && _getValueToString(_margin_bottom) != "0")
-                                key2.SetValue("margin_bottom", "0", RegistryValueKind.String);
+                                keyPageSetup.SetValue("margin_bottom", "0", RegistryValueKind.String);
 
                             if (_margin_left == null || _margin_left != null && _getValueToString(_margin_left) != "0")
-                                key2.SetValue("margin_left", "0", RegistryValueKind.String);
+                                keyPageSetup.SetValue("margin_left", "0", RegistryValueKind.String);
 
                             if (_margin_right == null || _margin_right != null && _getValueToString(_margin_right) != "0")
-                                key2.SetValue("margin_right", "0", RegistryValueKind.String);
+                                keyPageSetup.SetValue("margin_right", "0", RegistryValueKind.String);
 
                             if (_margin_top == null || _margin_top != null && _getValueToString(_margin_top) != "0")
-                                key2.SetValue("margin_top", "0", RegistryValueKind.String);
+                                keyPageSetup.SetValue("margin_top", "0", RegistryValueKind.String);
                         }
                     }
                 }
