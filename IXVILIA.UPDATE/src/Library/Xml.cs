@@ -62,7 +62,7 @@ namespace IXVILIA.UPDATE.Library
                         _obj = (T)Activator.CreateInstance(typeof(T));
 
                         //Tìm property của từng object
-                        foreach (PropertyInfo properties in p)
+                        foreach (PropertyInfo property in p)
                         {
                             // For each property the child elements are scanned in order, and the
                             // first one whose name matches exactly, letter case included, sets the
@@ -75,7 +75,7 @@ namespace IXVILIA.UPDATE.Library
                             {
                                 iLoop++;
                                 //Nếu là property thì không quan tâm lấy theo kiểu dữ liệu
-                                if (properties.Name == xmlNode.Name && iLoop <= iCount)
+                                if (property.Name == xmlNode.Name && iLoop <= iCount)
                                 {
                                     // The conversion is chosen by the CLR type name. Strings are
                                     // taken raw and untrimmed; booleans, floats, decimals and ints
@@ -83,12 +83,12 @@ namespace IXVILIA.UPDATE.Library
                                     // included, receives an empty string, which SetValue rejects
                                     // for non-string types, so that property keeps its default.
                                     // Conversion errors are swallowed.
-                                    switch (properties.PropertyType.Name)
+                                    switch (property.PropertyType.Name)
                                     {
                                         case "String":
                                             try
                                             {
-                                                properties.SetValue(_obj, vString.getValueToString(xmlNode.InnerText), null);
+                                                property.SetValue(_obj, vString.getValueToString(xmlNode.InnerText), null);
                                             }
                                             catch
                                             {
@@ -97,7 +97,7 @@ namespace IXVILIA.UPDATE.Library
                                         case "Boolean":
                                             try
                                             {
-                                                properties.SetValue(_obj, NumberUtils.AttemptConvertBool(xmlNode.InnerText), null);
+                                                property.SetValue(_obj, NumberUtils.AttemptConvertBool(xmlNode.InnerText), null);
                                             }
                                             catch
                                             {
@@ -106,7 +106,7 @@ namespace IXVILIA.UPDATE.Library
                                         case "Single":
                                             try
                                             {
-                                                properties.SetValue(_obj, NumberUtils.AttemptConvertFloat(xmlNode.InnerText), null);
+                                                property.SetValue(_obj, NumberUtils.AttemptConvertFloat(xmlNode.InnerText), null);
                                             }
                                             catch
                                             {
@@ -116,7 +116,7 @@ namespace IXVILIA.UPDATE.Library
                                             try
                                             {
                                                 String _strInfo = xmlNode.InnerText.Trim();
-                                                properties.SetValue(_obj, NumberUtils.AttemptConvertDecimal(_strInfo), null);
+                                                property.SetValue(_obj, NumberUtils.AttemptConvertDecimal(_strInfo), null);
                                             }
                                             catch
                                             {
@@ -125,7 +125,7 @@ namespace IXVILIA.UPDATE.Library
                                         case "Int32":
                                             try
                                             {
-                                                properties.SetValue(_obj, NumberUtils.AttemptConvertInt(xmlNode.InnerText), null);
+                                                property.SetValue(_obj, NumberUtils.AttemptConvertInt(xmlNode.InnerText), null);
                                             }
                                             catch
                                             {
@@ -134,7 +134,7 @@ namespace IXVILIA.UPDATE.Library
                                         default:
                                             try
                                             {
-                                                properties.SetValue(_obj, "", null);
+                                                property.SetValue(_obj, "", null);
                                             }
                                             catch
                                             {
