@@ -41,7 +41,7 @@ namespace IXVILIA.SocketServer.Library
             catch { }
             #endregion
 
-            string fileText = "";
+            string apiResponse = "";
 
             string apiAddress = "";
             string apiAuth = "";
@@ -120,21 +120,21 @@ namespace IXVILIA.SocketServer.Library
 
                 if (sMethod == "GET")
                     //call API
-                    fileText = Encoding.UTF8.GetString(client.DownloadData(apiAddress + "?" + sData));
+                    apiResponse = Encoding.UTF8.GetString(client.DownloadData(apiAddress + "?" + sData));
                 else
                 {
                     //call API
-                    fileText = client.UploadString(apiAddress, sMethod, sData);
+                    apiResponse = client.UploadString(apiAddress, sMethod, sData);
                 }
                 try
                 {
                     //ghi log trả dữ liệu lên websocket ra file để chẩn đoán
-                    File.WriteAllText(_pathFileLog + "\\" + _strDate + "_output.json", fileText);
+                    File.WriteAllText(_pathFileLog + "\\" + _strDate + "_output.json", apiResponse);
                 }
                 catch { }
             }
 
-            return fileText;
+            return apiResponse;
         }
 
         /// <summary>
