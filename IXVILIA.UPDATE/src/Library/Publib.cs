@@ -108,26 +108,26 @@ namespace IXVILIA.UPDATE.Library
         /// <param name="strCaption">Nội dung của caption</param>
         public static void _ShowError(String strMessage, String strCaption)
         {
-            string exstart = "(System.Data.SqlClient.SqlException:";
-            string exstart2 = "(System.Exception:";
+            string exstartSql = "(System.Data.SqlClient.SqlException:";
+            string exstartSystem = "(System.Exception:";
             string exend = "\r\n";
             String strMessageDisplay = strMessage.Trim();
             // A message that carries the "(System.Data.SqlClient.SqlException:" or
             // "(System.Exception:" marker shows only the text from the marker's colon to the next
             // line break, so "Save failed (System.Exception: Disk full\r\n at ..." displays "Disk
             // full". Any other message is shown as it is.
-            if (strMessageDisplay.IndexOf(exstart) >= 0)
+            if (strMessageDisplay.IndexOf(exstartSql) >= 0)
             {
-                strMessageDisplay = strMessageDisplay.Substring(strMessageDisplay.IndexOf(exstart));
+                strMessageDisplay = strMessageDisplay.Substring(strMessageDisplay.IndexOf(exstartSql));
                 // After the cut, the first colon is the marker's own. The length runs from just
                 // past that colon through the \r of "\r\n", which Trim then removes; a message
                 // with no line break after the marker shows the rest of the text.
                 strMessageDisplay = strMessageDisplay.IndexOf(exend) < 0 ? strMessageDisplay.Substring(strMessageDisplay.IndexOf(":") + 1) : strMessageDisplay.Substring(strMessageDisplay.IndexOf(":") + 1, (strMessageDisplay.IndexOf(exend) - strMessageDisplay.IndexOf(":")));
                 MessageBox.Show(strMessageDisplay.Trim(), strCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
-            else if (strMessageDisplay.IndexOf(exstart2) >= 0)
+            else if (strMessageDisplay.IndexOf(exstartSystem) >= 0)
             {
-                strMessageDisplay = strMessageDisplay.Substring(strMessageDisplay.IndexOf(exstart2));
+                strMessageDisplay = strMessageDisplay.Substring(strMessageDisplay.IndexOf(exstartSystem));
                 strMessageDisplay = strMessageDisplay.IndexOf(exend) < 0 ? strMessageDisplay.Substring(strMessageDisplay.IndexOf(":") + 1) : strMessageDisplay.Substring(strMessageDisplay.IndexOf(":") + 1, (strMessageDisplay.IndexOf(exend) - strMessageDisplay.IndexOf(":")));
                 MessageBox.Show(strMessageDisplay.Trim(), strCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
