@@ -125,10 +125,10 @@ namespace IXVILIA.LIB.Model
                 // Hours come from TimeSpan.Hours, which holds only the hour part within a day.
                 TimeSpan time = TimeSpan.FromMilliseconds(NumberUtils._attemptConvertInt(C_TIME_SYNCHRONOUS));
                 string timeDisplay = string.Format("{0:D2}h:{1:D2}m:{2:D2}s:{3:D3}ms",
-                   (int)time.Hours,
-                   (int)time.Minutes,
-                   (int)time.Seconds,
-                   (int)time.Milliseconds);
+                   time.Hours,
+                   time.Minutes,
+                   time.Seconds,
+                   time.Milliseconds);
                 return timeDisplay;
             }
         }
