@@ -697,7 +697,7 @@ namespace IXVILIA.LIB.Model
                         IXVILIA.LIB.Database.MySql.mysql_t_ihd_buyer_account item1 = db1.mysql_t_ihd_buyer_account.OrderByDescending(p => p.C_ORDER).FirstOrDefault();
                         if (item1 != null)
                         {
-                            _intOrder = (int)Library.NumberUtils._attemptConvertInt(item1.C_ORDER) + 1;
+                            _intOrder = Library.NumberUtils._attemptConvertInt(item1.C_ORDER) + 1;
                         }
                         else
                         {
@@ -709,7 +709,7 @@ namespace IXVILIA.LIB.Model
                         IXVILIA.LIB.Database.SqlServer.mssql_t_ihd_buyer_account item2 = db2.mssql_t_ihd_buyer_account.OrderByDescending(p => p.C_ORDER).FirstOrDefault();
                         if (item2 != null)
                         {
-                            _intOrder = (int)Library.NumberUtils._attemptConvertInt(item2.C_ORDER) + 1;
+                            _intOrder = Library.NumberUtils._attemptConvertInt(item2.C_ORDER) + 1;
                         }
                         else
                         {
