@@ -1122,8 +1122,8 @@ namespace IXVILIA.LIB.Model
         }
         public static XmlDocument _createInvoiceXml(objSettings _objSettings, List<InvoiceBuyModel> _lst, List<GoodsRelateInvoiceBuyModel> _lstSanpham)
         {
-            String tkythai = "inv";
-            String dulieuthai = "http://laphoadon.gdt.gov.vn/2014/09/invoicexml/v1";
+            String prefix = "inv";
+            String xmlns = "http://laphoadon.gdt.gov.vn/2014/09/invoicexml/v1";
             String kyso = "http://www.w3.org/2000/09/xmldsig#";
             Thread.CurrentThread.CurrentCulture.ClearCachedData();
             CultureInfo format = Thread.CurrentThread.CurrentCulture;
@@ -1138,168 +1138,168 @@ namespace IXVILIA.LIB.Model
             XmlDocument doc = new XmlDocument();
             XmlNode docNode = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
             doc.AppendChild(docNode);
-            XmlElement transaction = doc.CreateElement("transaction", dulieuthai);
-            transaction.Prefix = tkythai;
+            XmlElement transaction = doc.CreateElement("transaction", xmlns);
+            transaction.Prefix = prefix;
             transaction.SetAttribute("xmlns:ds", kyso);
-            transaction.SetAttribute("xmlns:inv", dulieuthai);
+            transaction.SetAttribute("xmlns:inv", xmlns);
             doc.AppendChild(transaction);
-            XmlElement resend = doc.CreateElement("resend", dulieuthai);
-            resend.Prefix = tkythai;
+            XmlElement resend = doc.CreateElement("resend", xmlns);
+            resend.Prefix = prefix;
             resend.InnerText = "0";
             transaction.AppendChild(resend);
-            XmlElement invoices = doc.CreateElement("invoices", dulieuthai);
-            invoices.Prefix = tkythai;
+            XmlElement invoices = doc.CreateElement("invoices", xmlns);
+            invoices.Prefix = prefix;
             transaction.AppendChild(invoices);
             foreach (InvoiceBuyModel _item in _lst)
             {
-                XmlElement invoice = doc.CreateElement("invoice", dulieuthai);
-                invoice.Prefix = tkythai;
+                XmlElement invoice = doc.CreateElement("invoice", xmlns);
+                invoice.Prefix = prefix;
                 invoice.SetAttribute("xmlns:ds", kyso);
-                invoice.SetAttribute("xmlns:inv", dulieuthai);
+                invoice.SetAttribute("xmlns:inv", xmlns);
                 invoices.AppendChild(invoice);
-                XmlElement invoicedata = doc.CreateElement("invoiceData", dulieuthai);
-                invoicedata.Prefix = tkythai;
+                XmlElement invoicedata = doc.CreateElement("invoiceData", xmlns);
+                invoicedata.Prefix = prefix;
                 invoicedata.SetAttribute("id", "data");
                 invoice.AppendChild(invoicedata);
-                XmlElement invoicetype = doc.CreateElement("invoiceType", dulieuthai);
-                invoicetype.Prefix = tkythai;
+                XmlElement invoicetype = doc.CreateElement("invoiceType", xmlns);
+                invoicetype.Prefix = prefix;
                 invoicetype.InnerText = vString._getValueToString(_item.C_INVOICE_TYPE);
                 if (vString._getValueToString(invoicetype.InnerText).Length > 0) invoicedata.AppendChild(invoicetype);
-                XmlElement templatecode = doc.CreateElement("templateCode", dulieuthai);
-                templatecode.Prefix = tkythai;
+                XmlElement templatecode = doc.CreateElement("templateCode", xmlns);
+                templatecode.Prefix = prefix;
                 templatecode.InnerText = vString._getValueToString(_item.C_TEMPLATE_CODE);
                 if (vString._getValueToString(templatecode.InnerText).Length > 0) invoicedata.AppendChild(templatecode);
-                XmlElement invoiceseries = doc.CreateElement("invoiceSeries", dulieuthai);
-                invoiceseries.Prefix = tkythai;
+                XmlElement invoiceseries = doc.CreateElement("invoiceSeries", xmlns);
+                invoiceseries.Prefix = prefix;
                 invoiceseries.InnerText = vString._getValueToString(_item.C_INVOICE_SERIES);
                 if (vString._getValueToString(invoiceseries.InnerText).Length > 0) invoicedata.AppendChild(invoiceseries);
-                XmlElement invoiceno = doc.CreateElement("invoiceNumber", dulieuthai);
-                invoiceno.Prefix = tkythai;
+                XmlElement invoiceno = doc.CreateElement("invoiceNumber", xmlns);
+                invoiceno.Prefix = prefix;
                 invoiceno.InnerText = _replaceSoHoaDon(NumberUtils._attemptConvertInt(_item.C_INVOICE_NUMBER));
                 if (vString._getValueToString(invoiceno.InnerText).Length > 0) invoicedata.AppendChild(invoiceno);
-                XmlElement invoicename = doc.CreateElement("invoiceName", dulieuthai);
-                invoicename.Prefix = tkythai;
+                XmlElement invoicename = doc.CreateElement("invoiceName", xmlns);
+                invoicename.Prefix = prefix;
                 invoicename.InnerText = vString._getValueToString(_item.C_INVOICE_NAME);
                 if (vString._getValueToString(invoicename.InnerText).Length > 0) invoicedata.AppendChild(invoicename);
-                XmlElement invoicedate = doc.CreateElement("invoiceIssuedDate", dulieuthai);
-                invoicedate.Prefix = tkythai;
+                XmlElement invoicedate = doc.CreateElement("invoiceIssuedDate", xmlns);
+                invoicedate.Prefix = prefix;
                 if (_item.C_INVOICE_ISSUED_DATE != null) invoicedate.InnerText = _item.C_INVOICE_ISSUED_DATE.Value.ToString("yyyy-MM-ddTHH:mm:ss");
                 if (vString._getValueToString(invoicedate.InnerText).Length > 0) invoicedata.AppendChild(invoicedate);
-                XmlElement signeddate = doc.CreateElement("signedDate", dulieuthai);
-                signeddate.Prefix = tkythai;
+                XmlElement signeddate = doc.CreateElement("signedDate", xmlns);
+                signeddate.Prefix = prefix;
                 if (_item.C_SIGNED_DATE != null) signeddate.InnerText = _item.C_SIGNED_DATE.Value.ToString("yyyy-MM-ddTHH:mm:ss");
                 if (vString._getValueToString(signeddate.InnerText).Length > 0) invoicedata.AppendChild(signeddate);
-                XmlElement submitteddate = doc.CreateElement("submittedDate", dulieuthai);
-                submitteddate.Prefix = tkythai;
+                XmlElement submitteddate = doc.CreateElement("submittedDate", xmlns);
+                submitteddate.Prefix = prefix;
                 if (_item.C_SUBMITTED_DATE != null) submitteddate.InnerText = _item.C_SUBMITTED_DATE.Value.ToString("yyyy-MM-ddTHH:mm:ss");
                 if (vString._getValueToString(submitteddate.InnerText).Length > 0) invoicedata.AppendChild(submitteddate);
-                XmlElement currencycode = doc.CreateElement("currencyCode", dulieuthai);
-                currencycode.Prefix = tkythai;
+                XmlElement currencycode = doc.CreateElement("currencyCode", xmlns);
+                currencycode.Prefix = prefix;
                 currencycode.InnerText = _item.C_CURRENCY_CODE;
                 if (vString._getValueToString(currencycode.InnerText).Length > 0) invoicedata.AppendChild(currencycode);
-                XmlElement exchanges = doc.CreateElement("exchangeRate", dulieuthai);
-                exchanges.Prefix = tkythai;
+                XmlElement exchanges = doc.CreateElement("exchangeRate", xmlns);
+                exchanges.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     exchanges.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_EXCHANG_RATE), tyle).Replace(",", "");
                 else
                     exchanges.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(_item.C_EXCHANG_RATE), tyle).Replace(",", "");
                 if (vString._getValueToString(exchanges.InnerText).Length > 0) invoicedata.AppendChild(exchanges);
-                XmlElement invoicenote = doc.CreateElement("invoiceNote", dulieuthai);
-                invoicenote.Prefix = tkythai;
+                XmlElement invoicenote = doc.CreateElement("invoiceNote", xmlns);
+                invoicenote.Prefix = prefix;
                 invoicenote.InnerText = _item.C_NOTES;
                 if (vString._getValueToString(invoicenote.InnerText).Length > 0) invoicedata.AppendChild(invoicenote);
-                XmlElement adjustmenttype = doc.CreateElement("adjustmentType", dulieuthai);
-                adjustmenttype.Prefix = tkythai;
+                XmlElement adjustmenttype = doc.CreateElement("adjustmentType", xmlns);
+                adjustmenttype.Prefix = prefix;
                 adjustmenttype.InnerText = _item.C_ADJUSTMENT_TYPE;
                 if (vString._getValueToString(adjustmenttype.InnerText).Length > 0) invoicedata.AppendChild(adjustmenttype);
-                XmlElement processstatus = doc.CreateElement("processStatus", dulieuthai);
-                processstatus.Prefix = tkythai;
+                XmlElement processstatus = doc.CreateElement("processStatus", xmlns);
+                processstatus.Prefix = prefix;
                 processstatus.InnerText = _item.C_PROCESS_INVOICE_STATUS;
                 if (vString._getValueToString(processstatus.InnerText).Length > 0) invoicedata.AppendChild(processstatus);
-                XmlElement strdecimal = doc.CreateElement("structDecimal", dulieuthai);
-                strdecimal.Prefix = tkythai;
+                XmlElement strdecimal = doc.CreateElement("structDecimal", xmlns);
+                strdecimal.Prefix = prefix;
                 strdecimal.InnerText = _item.C_STRUCTURE_DECIMAL;
                 if (vString._getValueToString(strdecimal.InnerText).Length > 0) invoicedata.AppendChild(strdecimal);
-                XmlElement linkfile = doc.CreateElement("linkFile", dulieuthai);
-                linkfile.Prefix = tkythai;
+                XmlElement linkfile = doc.CreateElement("linkFile", xmlns);
+                linkfile.Prefix = prefix;
                 linkfile.InnerText = _item.C_LINK_FILE;
                 if (vString._getValueToString(linkfile.InnerText).Length > 0) invoicedata.AppendChild(linkfile);
-                XmlElement verifycode = doc.CreateElement("verifyCode", dulieuthai);
-                verifycode.Prefix = tkythai;
+                XmlElement verifycode = doc.CreateElement("verifyCode", xmlns);
+                verifycode.Prefix = prefix;
                 verifycode.InnerText = _item.C_VERIFY_INVOICE_CODE;
                 if (vString._getValueToString(verifycode.InnerText).Length > 0) invoicedata.AppendChild(verifycode);
-                XmlElement certificate = doc.CreateElement("certificate", dulieuthai);
-                certificate.Prefix = tkythai;
+                XmlElement certificate = doc.CreateElement("certificate", xmlns);
+                certificate.Prefix = prefix;
                 certificate.InnerText = _item.C_CERTIFICATE_INFO;
                 if (vString._getValueToString(certificate.InnerText).Length > 0) invoicedata.AppendChild(certificate);
-                XmlElement autovalue = doc.CreateElement("autoValue", dulieuthai);
-                autovalue.Prefix = tkythai;
+                XmlElement autovalue = doc.CreateElement("autoValue", xmlns);
+                autovalue.Prefix = prefix;
                 autovalue.InnerText = _item.C_AUTO_VALUE;
                 if (vString._getValueToString(autovalue.InnerText).Length > 0) invoicedata.AppendChild(autovalue);
-                XmlElement autorevalue = doc.CreateElement("autoValueReverse", dulieuthai);
-                autorevalue.Prefix = tkythai;
+                XmlElement autorevalue = doc.CreateElement("autoValueReverse", xmlns);
+                autorevalue.Prefix = prefix;
                 autorevalue.InnerText = _item.C_AUTO_VALUE_REVERSE;
                 if (vString._getValueToString(autorevalue.InnerText).Length > 0) invoicedata.AppendChild(autorevalue);
-                XmlElement filename = doc.CreateElement("fileName", dulieuthai);
-                filename.Prefix = tkythai;
+                XmlElement filename = doc.CreateElement("fileName", xmlns);
+                filename.Prefix = prefix;
                 filename.InnerText = _item.C_FILE_NAME;
                 if (vString._getValueToString(filename.InnerText).Length > 0) invoicedata.AppendChild(filename);
-                XmlElement fkinvoiceid = doc.CreateElement("fkinvoiceid", dulieuthai);
-                fkinvoiceid.Prefix = tkythai;
+                XmlElement fkinvoiceid = doc.CreateElement("fkinvoiceid", xmlns);
+                fkinvoiceid.Prefix = prefix;
                 fkinvoiceid.InnerText = _item.FK_INVOICE_ID;
                 if (vString._getValueToString(fkinvoiceid.InnerText).Length > 0) invoicedata.AppendChild(fkinvoiceid);
-                XmlElement fkAccount = doc.CreateElement("fkAccount", dulieuthai);
-                fkAccount.Prefix = tkythai;
+                XmlElement fkAccount = doc.CreateElement("fkAccount", xmlns);
+                fkAccount.Prefix = prefix;
                 fkAccount.InnerText = _item.FK_ACCOUNT;
                 if (vString._getValueToString(fkAccount.InnerText).Length > 0) invoicedata.AppendChild(fkAccount);
-                XmlElement fkuser = doc.CreateElement("fkuser", dulieuthai);
-                fkuser.Prefix = tkythai;
+                XmlElement fkuser = doc.CreateElement("fkuser", xmlns);
+                fkuser.Prefix = prefix;
                 fkuser.InnerText = _item.FK_USER;
                 if (vString._getValueToString(fkuser.InnerText).Length > 0) invoicedata.AppendChild(fkuser);
-                XmlElement addinvoiceform = doc.CreateElement("addinvoiceform", dulieuthai);
-                addinvoiceform.Prefix = tkythai;
+                XmlElement addinvoiceform = doc.CreateElement("addinvoiceform", xmlns);
+                addinvoiceform.Prefix = prefix;
                 addinvoiceform.InnerText = _item.C_ADD_INVOICE_FORM;
                 if (vString._getValueToString(addinvoiceform.InnerText).Length > 0) invoicedata.AppendChild(addinvoiceform);
-                XmlElement pknvoice = doc.CreateElement("pkInvoice", dulieuthai);
-                pknvoice.Prefix = tkythai;
+                XmlElement pknvoice = doc.CreateElement("pkInvoice", xmlns);
+                pknvoice.Prefix = prefix;
                 pknvoice.InnerText = _item.PK_INVOICE;
                 if (vString._getValueToString(pknvoice.InnerText).Length > 0) invoicedata.AppendChild(pknvoice);
-                XmlElement sellerlegalname = doc.CreateElement("sellerLegalName", dulieuthai);
-                sellerlegalname.Prefix = tkythai;
+                XmlElement sellerlegalname = doc.CreateElement("sellerLegalName", xmlns);
+                sellerlegalname.Prefix = prefix;
                 sellerlegalname.InnerText = _item.C_SELLER_LEGAL_NAME;
                 if (vString._getValueToString(sellerlegalname.InnerText).Length > 0) invoicedata.AppendChild(sellerlegalname);
-                XmlElement sellertaxcode = doc.CreateElement("sellerTaxCode", dulieuthai);
-                sellertaxcode.Prefix = tkythai;
+                XmlElement sellertaxcode = doc.CreateElement("sellerTaxCode", xmlns);
+                sellertaxcode.Prefix = prefix;
                 sellertaxcode.InnerText = _item.C_SELLER_TAXCODE;
                 if (vString._getValueToString(sellertaxcode.InnerText).Length > 0) invoicedata.AppendChild(sellertaxcode);
-                XmlElement selleraddressline = doc.CreateElement("sellerAddressLine", dulieuthai);
-                selleraddressline.Prefix = tkythai;
+                XmlElement selleraddressline = doc.CreateElement("sellerAddressLine", xmlns);
+                selleraddressline.Prefix = prefix;
                 selleraddressline.InnerText = _item.C_SELLER_ADDRESS_LINE;
                 if (vString._getValueToString(selleraddressline.InnerText).Length > 0) invoicedata.AppendChild(selleraddressline);
-                XmlElement sellerphonenumber = doc.CreateElement("sellerPhoneNumber", dulieuthai);
-                sellerphonenumber.Prefix = tkythai;
+                XmlElement sellerphonenumber = doc.CreateElement("sellerPhoneNumber", xmlns);
+                sellerphonenumber.Prefix = prefix;
                 sellerphonenumber.InnerText = _item.C_SELLER_MOBILE;
                 if (vString._getValueToString(sellerphonenumber.InnerText).Length > 0) invoicedata.AppendChild(sellerphonenumber);
-                XmlElement sellerEmail = doc.CreateElement("sellerEmail", dulieuthai);
-                sellerEmail.Prefix = tkythai;
+                XmlElement sellerEmail = doc.CreateElement("sellerEmail", xmlns);
+                sellerEmail.Prefix = prefix;
                 sellerEmail.InnerText = _item.C_SELLER_EMAIL;
                 if (vString._getValueToString(sellerEmail.InnerText).Length > 0) invoicedata.AppendChild(sellerEmail);
-                XmlElement sellerbankname = doc.CreateElement("sellerBankName", dulieuthai);
-                sellerbankname.Prefix = tkythai;
+                XmlElement sellerbankname = doc.CreateElement("sellerBankName", xmlns);
+                sellerbankname.Prefix = prefix;
                 sellerbankname.InnerText = _item.C_BANK_NAME;
                 if (vString._getValueToString(sellerbankname.InnerText).Length > 0) invoicedata.AppendChild(sellerbankname);
-                XmlElement payments = doc.CreateElement("payments", dulieuthai);
-                payments.Prefix = tkythai;
+                XmlElement payments = doc.CreateElement("payments", xmlns);
+                payments.Prefix = prefix;
                 invoicedata.AppendChild(payments);
-                XmlElement payment = doc.CreateElement("payment", dulieuthai);
-                payment.Prefix = tkythai;
+                XmlElement payment = doc.CreateElement("payment", xmlns);
+                payment.Prefix = prefix;
                 payments.AppendChild(payment);
-                XmlElement paymentmetod = doc.CreateElement("paymentMethodName", dulieuthai);
-                paymentmetod.Prefix = tkythai;
+                XmlElement paymentmetod = doc.CreateElement("paymentMethodName", xmlns);
+                paymentmetod.Prefix = prefix;
                 paymentmetod.InnerText = _item.C_PAYMENT_METHOD_NAME;
                 if (vString._getValueToString(paymentmetod.InnerText).Length > 0) payment.AppendChild(paymentmetod);
-                XmlElement paymentamout = doc.CreateElement("paymentAmount", dulieuthai);
-                paymentamout.Prefix = tkythai;
+                XmlElement paymentamout = doc.CreateElement("paymentAmount", xmlns);
+                paymentamout.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     paymentamout.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_TOTAL_PAYMENT), tongtien).Replace(",", "");
                 else
@@ -1308,8 +1308,8 @@ namespace IXVILIA.LIB.Model
 
 
                 List<GoodsRelateInvoiceBuyModel> lst = _lstSanpham;
-                XmlElement items = doc.CreateElement("items", dulieuthai);
-                items.Prefix = tkythai;
+                XmlElement items = doc.CreateElement("items", xmlns);
+                items.Prefix = prefix;
                 invoicedata.AppendChild(items);
                 int _index = 0;
                 var _productDiscount = lst.Select(p => p).ToList();
@@ -1319,53 +1319,53 @@ namespace IXVILIA.LIB.Model
                             });
                 foreach (GoodsRelateInvoiceBuyModel itemSP in lst)
                 {
-                    XmlElement item = doc.CreateElement("item", dulieuthai);
-                    item.Prefix = tkythai;
+                    XmlElement item = doc.CreateElement("item", xmlns);
+                    item.Prefix = prefix;
                     items.AppendChild(item);
-                    XmlElement linenumber = doc.CreateElement("lineNumber", dulieuthai);
-                    linenumber.Prefix = tkythai;
+                    XmlElement linenumber = doc.CreateElement("lineNumber", xmlns);
+                    linenumber.Prefix = prefix;
                     linenumber.InnerText = itemSP.C_ORDER.ToString();
                     if (vString._getValueToString(linenumber.InnerText).Length > 0) item.AppendChild(linenumber);
-                    XmlElement itemcode = doc.CreateElement("itemCode", dulieuthai);
-                    itemcode.Prefix = tkythai;
+                    XmlElement itemcode = doc.CreateElement("itemCode", xmlns);
+                    itemcode.Prefix = prefix;
                     itemcode.InnerText = itemSP.C_GOODS_CODE;
                     if (vString._getValueToString(itemcode.InnerText).Length > 0) item.AppendChild(itemcode);
-                    XmlElement itemname = doc.CreateElement("itemName", dulieuthai);
-                    itemname.Prefix = tkythai;
+                    XmlElement itemname = doc.CreateElement("itemName", xmlns);
+                    itemname.Prefix = prefix;
                     itemname.InnerText = itemSP.C_GOODS_NAME;
                     if (vString._getValueToString(itemname.InnerText).Length > 0) item.AppendChild(itemname);
 
-                    XmlElement unitcode = doc.CreateElement("unitCode", dulieuthai);
-                    unitcode.Prefix = tkythai;
+                    XmlElement unitcode = doc.CreateElement("unitCode", xmlns);
+                    unitcode.Prefix = prefix;
                     unitcode.InnerText = itemSP.C_CAL_UNIT_CODE;
                     if (vString._getValueToString(unitcode.InnerText).Length > 0) item.AppendChild(unitcode);
-                    XmlElement unitname = doc.CreateElement("unitName", dulieuthai);
-                    unitname.Prefix = tkythai;
+                    XmlElement unitname = doc.CreateElement("unitName", xmlns);
+                    unitname.Prefix = prefix;
                     unitname.InnerText = itemSP.C_CAL_UNIT;
                     if (vString._getValueToString(unitname.InnerText).Length > 0) item.AppendChild(unitname);
-                    XmlElement unitprice = doc.CreateElement("unitPrice", dulieuthai);
-                    unitprice.Prefix = tkythai;
+                    XmlElement unitprice = doc.CreateElement("unitPrice", xmlns);
+                    unitprice.Prefix = prefix;
                     if (format.Name == "vi-VN")
                         unitprice.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(itemSP.C_PRICE), dg).Replace(",", "");
                     else
                         unitprice.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(itemSP.C_PRICE), dg).Replace(",", "");
                     if (vString._getValueToString(unitprice.InnerText).Length > 0) item.AppendChild(unitprice);
-                    XmlElement quantity = doc.CreateElement("quantity", dulieuthai);
-                    quantity.Prefix = tkythai;
+                    XmlElement quantity = doc.CreateElement("quantity", xmlns);
+                    quantity.Prefix = prefix;
                     if (format.Name == "vi-VN")
                         quantity.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(itemSP.C_NUMBER), sl).Replace(",", "");
                     else
                         quantity.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(itemSP.C_NUMBER), sl).Replace(",", "");
                     if (vString._getValueToString(quantity.InnerText).Length > 0) item.AppendChild(quantity);
-                    XmlElement itemtotalamountwithoutvat = doc.CreateElement("itemTotalAmountWithoutVat", dulieuthai);
-                    itemtotalamountwithoutvat.Prefix = tkythai;
+                    XmlElement itemtotalamountwithoutvat = doc.CreateElement("itemTotalAmountWithoutVat", xmlns);
+                    itemtotalamountwithoutvat.Prefix = prefix;
                     if (format.Name == "vi-VN")
                         itemtotalamountwithoutvat.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(itemSP.C_MONEY), tt).Replace(",", "");
                     else
                         itemtotalamountwithoutvat.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(itemSP.C_MONEY), tt).Replace(",", "");
                     if (vString._getValueToString(itemtotalamountwithoutvat.InnerText).Length > 0) item.AppendChild(itemtotalamountwithoutvat);
-                    XmlElement vatpercentage = doc.CreateElement("vatPercentage", dulieuthai);
-                    vatpercentage.Prefix = tkythai;
+                    XmlElement vatpercentage = doc.CreateElement("vatPercentage", xmlns);
+                    vatpercentage.Prefix = prefix;
                     if (itemSP.C_VAT == null) vatpercentage.InnerText = "-1";
                     else
                     {
@@ -1382,19 +1382,19 @@ namespace IXVILIA.LIB.Model
                         }
                     }
                     if (vString._getValueToString(vatpercentage.InnerText).Length > 0) item.AppendChild(vatpercentage);
-                    XmlElement vatamount = doc.CreateElement("vatAmount", dulieuthai);
-                    vatamount.Prefix = tkythai;
+                    XmlElement vatamount = doc.CreateElement("vatAmount", xmlns);
+                    vatamount.Prefix = prefix;
                     if (format.Name == "vi-VN")
                         vatamount.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(itemSP.C_TOTAL_VAT), tvat).Replace(",", "");
                     else
                         vatamount.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(itemSP.C_TOTAL_VAT), tvat).Replace(",", "");
                     if (vString._getValueToString(vatamount.InnerText).Length > 0) item.AppendChild(vatamount);
-                    XmlElement promotion = doc.CreateElement("promotion", dulieuthai);
-                    promotion.Prefix = tkythai;
+                    XmlElement promotion = doc.CreateElement("promotion", xmlns);
+                    promotion.Prefix = prefix;
                     promotion.InnerText = "0";
                     if (vString._getValueToString(promotion.InnerText).Length > 0) item.AppendChild(promotion);
-                    XmlElement adjustmentvatamount = doc.CreateElement("adjustmentVatAmount", dulieuthai);
-                    adjustmentvatamount.Prefix = tkythai;
+                    XmlElement adjustmentvatamount = doc.CreateElement("adjustmentVatAmount", xmlns);
+                    adjustmentvatamount.Prefix = prefix;
                     if (_item.C_PROCESS_INVOICE_STATUS == "HD_DIEU_CHINH")
                     {
                         if (format.Name == "vi-VN")
@@ -1405,41 +1405,41 @@ namespace IXVILIA.LIB.Model
                     else
                         adjustmentvatamount.InnerText = null;
                     if (vString._getValueToString(adjustmentvatamount.InnerText).Length > 0) item.AppendChild(adjustmentvatamount);
-                    XmlElement pono = doc.CreateElement("poNo", dulieuthai);
-                    pono.Prefix = tkythai;
+                    XmlElement pono = doc.CreateElement("poNo", xmlns);
+                    pono.Prefix = prefix;
                     pono.InnerText = itemSP.C_PO_NO;
                     if (vString._getValueToString(pono.InnerText).Length > 0) item.AppendChild(pono);
-                    XmlElement itemno = doc.CreateElement("itemNo", dulieuthai);
-                    itemno.Prefix = tkythai;
+                    XmlElement itemno = doc.CreateElement("itemNo", xmlns);
+                    itemno.Prefix = prefix;
                     itemno.InnerText = itemSP.C_ITEMS_NUMBER;
                     if (vString._getValueToString(itemno.InnerText).Length > 0) item.AppendChild(itemno);
-                    XmlElement totalpayment = doc.CreateElement("totalPayMent", dulieuthai);
-                    totalpayment.Prefix = tkythai;
+                    XmlElement totalpayment = doc.CreateElement("totalPayMent", xmlns);
+                    totalpayment.Prefix = prefix;
                     if (format.Name == "vi-VN")
                         totalpayment.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(itemSP.C_TOTAL_PAYMENT), tongtien).Replace(",", "");
                     else
                         totalpayment.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(itemSP.C_TOTAL_PAYMENT), tongtien).Replace(",", "");
                     if (vString._getValueToString(totalpayment.InnerText).Length > 0) item.AppendChild(totalpayment);
-                    XmlElement groupProductCode = doc.CreateElement("groupProductCode", dulieuthai);
-                    groupProductCode.Prefix = tkythai;
+                    XmlElement groupProductCode = doc.CreateElement("groupProductCode", xmlns);
+                    groupProductCode.Prefix = prefix;
                     groupProductCode.InnerText = itemSP.C_MADE_IN_CODE;
                     if (vString._getValueToString(groupProductCode.InnerText).Length > 0) item.AppendChild(groupProductCode);
-                    XmlElement groupProduct = doc.CreateElement("groupProductName", dulieuthai);
-                    groupProduct.Prefix = tkythai;
+                    XmlElement groupProduct = doc.CreateElement("groupProductName", xmlns);
+                    groupProduct.Prefix = prefix;
                     groupProduct.InnerText = itemSP.C_MADE_IN_NAME;
                     if (vString._getValueToString(groupProduct.InnerText).Length > 0) item.AppendChild(groupProduct);
                 }
-                XmlElement invoicetaxbreakdown = doc.CreateElement("invoiceTaxBreakdowns", dulieuthai);
-                invoicetaxbreakdown.Prefix = tkythai;
+                XmlElement invoicetaxbreakdown = doc.CreateElement("invoiceTaxBreakdowns", xmlns);
+                invoicetaxbreakdown.Prefix = prefix;
                 invoicedata.AppendChild(invoicetaxbreakdown);
                 var lstGroup = lst.GroupBy(p => p.C_VAT).Select(g => g.First()).ToList();
                 foreach (GoodsRelateInvoiceBuyModel itemSP in lstGroup)
                 {
-                    XmlElement invoiceTaxBreakdow = doc.CreateElement("invoiceTaxBreakdown", dulieuthai);
-                    invoiceTaxBreakdow.Prefix = tkythai;
+                    XmlElement invoiceTaxBreakdow = doc.CreateElement("invoiceTaxBreakdown", xmlns);
+                    invoiceTaxBreakdow.Prefix = prefix;
                     invoicetaxbreakdown.AppendChild(invoiceTaxBreakdow);
-                    XmlElement vatpercentage = doc.CreateElement("vatPercentage", dulieuthai);
-                    vatpercentage.Prefix = tkythai;
+                    XmlElement vatpercentage = doc.CreateElement("vatPercentage", xmlns);
+                    vatpercentage.Prefix = prefix;
                     if (itemSP.C_VAT == null) vatpercentage.InnerText = "-1";
                     else
                     {
@@ -1456,55 +1456,55 @@ namespace IXVILIA.LIB.Model
                         }
                     }
                     if (vString._getValueToString(vatpercentage.InnerText).Length > 0) invoiceTaxBreakdow.AppendChild(vatpercentage);
-                    XmlElement vatTaxableAmount = doc.CreateElement("vatTaxableAmount", dulieuthai);
-                    vatTaxableAmount.Prefix = tkythai;
+                    XmlElement vatTaxableAmount = doc.CreateElement("vatTaxableAmount", xmlns);
+                    vatTaxableAmount.Prefix = prefix;
                     if (format.Name == "vi-VN")
                         vatTaxableAmount.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(lst.Where(p => p.C_VAT == itemSP.C_VAT).Sum(p => p.C_MONEY)), dg).Replace(",", "");
                     else
                         vatTaxableAmount.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(lst.Where(p => p.C_VAT == itemSP.C_VAT).Sum(p => p.C_MONEY)), dg).Replace(",", "");
                     if (vString._getValueToString(vatTaxableAmount.InnerText).Length > 0) invoiceTaxBreakdow.AppendChild(vatTaxableAmount);
-                    XmlElement vatTaxAmount = doc.CreateElement("vatTaxAmount", dulieuthai);
-                    vatTaxAmount.Prefix = tkythai;
+                    XmlElement vatTaxAmount = doc.CreateElement("vatTaxAmount", xmlns);
+                    vatTaxAmount.Prefix = prefix;
                     if (format.Name == "vi-VN")
                         vatTaxAmount.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(lst.Where(p => p.C_VAT == itemSP.C_VAT).Sum(p => p.C_TOTAL_VAT)), tvat).Replace(",", "");
                     else
                         vatTaxAmount.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(lst.Where(p => p.C_VAT == itemSP.C_VAT).Sum(p => p.C_TOTAL_VAT)), tvat).Replace(",", "");
                     if (vString._getValueToString(vatTaxAmount.InnerText).Length > 0) invoiceTaxBreakdow.AppendChild(vatTaxAmount);
-                    XmlElement vatExemptionReason = doc.CreateElement("vatExemptionReason", dulieuthai);
-                    vatExemptionReason.Prefix = tkythai;
+                    XmlElement vatExemptionReason = doc.CreateElement("vatExemptionReason", xmlns);
+                    vatExemptionReason.Prefix = prefix;
                     vatExemptionReason.InnerText = null;
                     if (vString._getValueToString(vatExemptionReason.InnerText).Length > 0) invoiceTaxBreakdow.AppendChild(vatExemptionReason);
                 }
-                XmlElement sumTotal = doc.CreateElement("sumOfTotalLineAmountWithoutVAT", dulieuthai);
-                sumTotal.Prefix = tkythai;
+                XmlElement sumTotal = doc.CreateElement("sumOfTotalLineAmountWithoutVAT", xmlns);
+                sumTotal.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     sumTotal.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_TOTAL), tongtien).Replace(",", "");
                 else
                     sumTotal.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(_item.C_TOTAL), tongtien).Replace(",", "");
                 if (vString._getValueToString(sumTotal.InnerText).Length > 0) invoicedata.AppendChild(sumTotal);
-                XmlElement totalwithoutvat = doc.CreateElement("totalAmountWithoutVAT", dulieuthai);
-                totalwithoutvat.Prefix = tkythai;
+                XmlElement totalwithoutvat = doc.CreateElement("totalAmountWithoutVAT", xmlns);
+                totalwithoutvat.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     totalwithoutvat.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_TOTAL), tongtien).Replace(",", "");
                 else
                     totalwithoutvat.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(_item.C_TOTAL), tongtien).Replace(",", "");
                 if (vString._getValueToString(totalwithoutvat.InnerText).Length > 0) invoicedata.AppendChild(totalwithoutvat);
-                XmlElement totalVAT = doc.CreateElement("totalVATAmount", dulieuthai);
-                totalVAT.Prefix = tkythai;
+                XmlElement totalVAT = doc.CreateElement("totalVATAmount", xmlns);
+                totalVAT.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     totalVAT.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_TOTAL_VAT), tvat).Replace(",", "");
                 else
                     totalVAT.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(_item.C_TOTAL_VAT), tvat).Replace(",", "");
                 if (vString._getValueToString(totalVAT.InnerText).Length > 0) invoicedata.AppendChild(totalVAT);
-                XmlElement totalwithVAT = doc.CreateElement("totalAmountWithVAT", dulieuthai);
-                totalwithVAT.Prefix = tkythai;
+                XmlElement totalwithVAT = doc.CreateElement("totalAmountWithVAT", xmlns);
+                totalwithVAT.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     totalwithVAT.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_TOTAL_PAYMENT), tongtien).Replace(",", "");
                 else
                     totalwithVAT.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(_item.C_TOTAL_PAYMENT), tongtien).Replace(",", "");
                 if (vString._getValueToString(totalwithVAT.InnerText).Length > 0) invoicedata.AppendChild(totalwithVAT);
-                XmlElement totalwithVATFrn = doc.CreateElement("totalAmountWithVATFrn", dulieuthai);
-                totalwithVATFrn.Prefix = tkythai;
+                XmlElement totalwithVATFrn = doc.CreateElement("totalAmountWithVATFrn", xmlns);
+                totalwithVATFrn.Prefix = prefix;
                 if (vString._getValueToString(_item.C_CURRENCY_CODE) != "VND")
                 {
                     if (format.Name == "vi-VN")
@@ -1516,89 +1516,89 @@ namespace IXVILIA.LIB.Model
                 }
                 else totalwithVATFrn.InnerText = "0";
                 if (vString._getValueToString(totalwithVATFrn.InnerText).Length > 0) invoicedata.AppendChild(totalwithVATFrn);
-                XmlElement totalInWords = doc.CreateElement("totalAmountWithVATInWords", dulieuthai);
-                totalInWords.Prefix = tkythai;
+                XmlElement totalInWords = doc.CreateElement("totalAmountWithVATInWords", xmlns);
+                totalInWords.Prefix = prefix;
                 totalInWords.InnerText = _item.C_TOTAL_PAYMENT_WORD;
                 if (vString._getValueToString(totalInWords.InnerText).Length > 0) invoicedata.AppendChild(totalInWords);
-                XmlElement discountAmount = doc.CreateElement("discountAmount", dulieuthai);
-                discountAmount.Prefix = tkythai;
+                XmlElement discountAmount = doc.CreateElement("discountAmount", xmlns);
+                discountAmount.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     discountAmount.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_TOTAL_DISCOUNT), ck).Replace(",", "");
                 else
                     discountAmount.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(_item.C_TOTAL_DISCOUNT), ck).Replace(",", "");
                 if (vString._getValueToString(discountAmount.InnerText).Length > 0) invoicedata.AppendChild(discountAmount);
-                XmlElement totalVat5 = doc.CreateElement("totalVat5", dulieuthai);
-                totalVat5.Prefix = tkythai;
+                XmlElement totalVat5 = doc.CreateElement("totalVat5", xmlns);
+                totalVat5.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     totalVat5.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_TOTAL_VAT5), tvat).Replace(",", "");
                 else
                     totalVat5.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(_item.C_TOTAL_VAT5), tvat).Replace(",", "");
                 if (vString._getValueToString(totalVat5.InnerText).Length > 0) invoicedata.AppendChild(totalVat5);
-                XmlElement totalVat10 = doc.CreateElement("totalVat10", dulieuthai);
-                totalVat10.Prefix = tkythai;
+                XmlElement totalVat10 = doc.CreateElement("totalVat10", xmlns);
+                totalVat10.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     totalVat10.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_TOTAL_VAT10), tvat).Replace(",", "");
                 else
                     totalVat10.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(_item.C_TOTAL_VAT10), tvat).Replace(",", "");
                 if (vString._getValueToString(totalVat10.InnerText).Length > 0) invoicedata.AppendChild(totalVat10);
-                XmlElement totalVatOther = doc.CreateElement("totalVatOther", dulieuthai);
-                totalVatOther.Prefix = tkythai;
+                XmlElement totalVatOther = doc.CreateElement("totalVatOther", xmlns);
+                totalVatOther.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     totalVatOther.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_TOTAL_VAT_OTHER), tvat).Replace(",", "");
                 else
                     totalVatOther.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(_item.C_TOTAL_VAT_OTHER), tvat).Replace(",", "");
                 if (vString._getValueToString(totalVatOther.InnerText).Length > 0) invoicedata.AppendChild(totalVatOther);
-                XmlElement totalNumber = doc.CreateElement("totalNumber", dulieuthai);
-                totalNumber.Prefix = tkythai;
+                XmlElement totalNumber = doc.CreateElement("totalNumber", xmlns);
+                totalNumber.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     totalNumber.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_TOTAL_NUMBER), sl).Replace(",", "");
                 else
                     totalNumber.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(_item.C_TOTAL_NUMBER), sl).Replace(",", "");
                 if (vString._getValueToString(totalNumber.InnerText).Length > 0) invoicedata.AppendChild(totalNumber);
-                XmlElement totalwithVat5 = doc.CreateElement("totalwithVat", dulieuthai);
-                totalwithVat5.Prefix = tkythai;
+                XmlElement totalwithVat5 = doc.CreateElement("totalwithVat", xmlns);
+                totalwithVat5.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     totalwithVat5.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_TOTAL_WITH_VAT), tongtien).Replace(",", "");
                 else
                     totalwithVat5.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(_item.C_TOTAL_WITH_VAT), tongtien).Replace(",", "");
                 if (vString._getValueToString(totalwithVat5.InnerText).Length > 0) invoicedata.AppendChild(totalwithVat5);
-                XmlElement totalOther = doc.CreateElement("totalOther", dulieuthai);
-                totalOther.Prefix = tkythai;
+                XmlElement totalOther = doc.CreateElement("totalOther", xmlns);
+                totalOther.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     totalOther.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_TOTAL_OTHER), tongtien).Replace(",", "");
                 else
                     totalOther.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(_item.C_TOTAL_OTHER), tongtien).Replace(",", "");
                 if (vString._getValueToString(totalOther.InnerText).Length > 0) invoicedata.AppendChild(totalOther);
-                XmlElement moneyTicket = doc.CreateElement("moneyTicket", dulieuthai);
-                moneyTicket.Prefix = tkythai;
+                XmlElement moneyTicket = doc.CreateElement("moneyTicket", xmlns);
+                moneyTicket.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     moneyTicket.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_MONEY_TICKET), tt).Replace(",", "");
                 else
                     moneyTicket.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(_item.C_MONEY_TICKET), tt).Replace(",", "");
                 if (vString._getValueToString(moneyTicket.InnerText).Length > 0) invoicedata.AppendChild(moneyTicket);
-                XmlElement moneyTicketReturn = doc.CreateElement("moneyTicketReturn", dulieuthai);
-                moneyTicketReturn.Prefix = tkythai;
+                XmlElement moneyTicketReturn = doc.CreateElement("moneyTicketReturn", xmlns);
+                moneyTicketReturn.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     moneyTicketReturn.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_MONEY_TICKET_RETURN), tt).Replace(",", "");
                 else
                     moneyTicketReturn.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(_item.C_MONEY_TICKET_RETURN), tt).Replace(",", "");
                 if (vString._getValueToString(moneyTicketReturn.InnerText).Length > 0) invoicedata.AppendChild(moneyTicketReturn);
-                XmlElement vatTicket = doc.CreateElement("vatTicket", dulieuthai);
-                vatTicket.Prefix = tkythai;
+                XmlElement vatTicket = doc.CreateElement("vatTicket", xmlns);
+                vatTicket.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     vatTicket.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_VAT_TICKET), vat).Replace(",", "");
                 else
                     vatTicket.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(_item.C_VAT_TICKET), vat).Replace(",", "");
                 if (vString._getValueToString(vatTicket.InnerText).Length > 0) invoicedata.AppendChild(vatTicket);
-                XmlElement totalvatTicket = doc.CreateElement("totalVatTicket", dulieuthai);
-                totalvatTicket.Prefix = tkythai;
+                XmlElement totalvatTicket = doc.CreateElement("totalVatTicket", xmlns);
+                totalvatTicket.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     totalvatTicket.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_TOTAL_VAT_TICKET), tvat).Replace(",", "");
                 else
                     totalvatTicket.InnerText = ConvertObject._convertDecimalDisplayInvoice("", _attemptConvertDecimal(_item.C_TOTAL_VAT_TICKET), tvat).Replace(",", "");
                 if (vString._getValueToString(totalvatTicket.InnerText).Length > 0) invoicedata.AppendChild(totalvatTicket);
-                XmlElement totalTicket = doc.CreateElement("totalTicket", dulieuthai);
-                totalTicket.Prefix = tkythai;
+                XmlElement totalTicket = doc.CreateElement("totalTicket", xmlns);
+                totalTicket.Prefix = prefix;
                 if (format.Name == "vi-VN")
                     totalTicket.InnerText = ConvertObject._convertDecimalToStringN("", _attemptConvertDecimal(_item.C_TOTAL_TICKET), tongtien).Replace(",", "");
                 else
