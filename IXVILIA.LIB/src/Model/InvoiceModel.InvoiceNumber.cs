@@ -167,11 +167,11 @@ namespace IXVILIA.LIB.Model
                 case "MySqlServer":
                     //Xác định số của hóa đơn tiếp theo
                     mysql_ihoadonEntities fdn = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                    mysql_t_ihd_form_release frn_mssql = fdn.mysql_t_ihd_form_release.Where(p => p.PK_FORM_RELEASE == FK_FORM_RELEASE).FirstOrDefault();
-                    if (frn_mssql != null)
+                    mysql_t_ihd_form_release releaseMySql = fdn.mysql_t_ihd_form_release.Where(p => p.PK_FORM_RELEASE == FK_FORM_RELEASE).FirstOrDefault();
+                    if (releaseMySql != null)
                     {
-                        _from = frn_mssql.C_FROM_NUMBER;
-                        _to = frn_mssql.C_TO_NUMBER ?? 0;
+                        _from = releaseMySql.C_FROM_NUMBER;
+                        _to = releaseMySql.C_TO_NUMBER ?? 0;
                     }
                     // Only positive, non-null numbers already issued in this release count toward
                     // the maximum.
@@ -185,11 +185,11 @@ namespace IXVILIA.LIB.Model
                 case "SqlServer":
                     //Xác định số của hóa đơn tiếp theo
                     mssql_ihoadonEntities fdh = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                    mssql_t_ihd_form_release frn_msql = fdh.mssql_t_ihd_form_release.Where(p => p.PK_FORM_RELEASE == FK_FORM_RELEASE).FirstOrDefault();
-                    if (frn_msql != null)
+                    mssql_t_ihd_form_release releaseSql = fdh.mssql_t_ihd_form_release.Where(p => p.PK_FORM_RELEASE == FK_FORM_RELEASE).FirstOrDefault();
+                    if (releaseSql != null)
                     {
-                        _from = frn_msql.C_FROM_NUMBER;
-                        _to = frn_msql.C_TO_NUMBER ?? 0;
+                        _from = releaseSql.C_FROM_NUMBER;
+                        _to = releaseSql.C_TO_NUMBER ?? 0;
                     }
                     List<mssql_t_ihd_invoice> lst_2 = fdh.mssql_t_ihd_invoice.Where(p => p.FK_FORM_RELEASE == FK_FORM_RELEASE && p.C_INVOICE_NUMBER != null && p.C_INVOICE_NUMBER > 0).ToList();
                     if (lst_2 != null && lst_2.Count > 0) _intReturn = (int)lst_2.Max(x => x.C_INVOICE_NUMBER);
