@@ -716,7 +716,7 @@ namespace IXVILIA.LIB.Model
                 });
                 // One item element per goods line, in list order. The item element itself is
                 // always appended, while its children follow the non-empty rule.
-                foreach (GoodsRelateInvoiceModel item1 in _l)
+                foreach (GoodsRelateInvoiceModel goodsLine in _l)
                 {
                     XmlElement itemNode = xmlDoc.CreateElement("item", xmlns);
                     itemNode.Prefix = prefix;
@@ -727,7 +727,7 @@ namespace IXVILIA.LIB.Model
 
                     // A line without a C_ORDER value converts to an empty string and so gets no
                     // lineNumber element; a 0 set under IsEstate is written as 0.
-                    lineNumberNode.InnerText = item1.C_ORDER.ToString();
+                    lineNumberNode.InnerText = goodsLine.C_ORDER.ToString();
 
                     if (vString._getValueToString(lineNumberNode.InnerText).Length > 0)
                         itemNode.AppendChild(lineNumberNode);
@@ -736,7 +736,7 @@ namespace IXVILIA.LIB.Model
                     itemCodeNode.Prefix = prefix;
 
                     // Code and name come straight from the goods line.
-                    itemCodeNode.InnerText = item1.C_GOODS_CODE;
+                    itemCodeNode.InnerText = goodsLine.C_GOODS_CODE;
 
                     if (vString._getValueToString(itemCodeNode.InnerText).Length > 0)
                         itemNode.AppendChild(itemCodeNode);
@@ -744,7 +744,7 @@ namespace IXVILIA.LIB.Model
                     XmlElement itemNameNode = xmlDoc.CreateElement("itemName", xmlns);
                     itemNameNode.Prefix = prefix;
 
-                    itemNameNode.InnerText = item1.C_GOODS_NAME;
+                    itemNameNode.InnerText = goodsLine.C_GOODS_NAME;
 
                     if (vString._getValueToString(itemNameNode.InnerText).Length > 0)
                         itemNode.AppendChild(itemNameNode);
@@ -754,7 +754,7 @@ namespace IXVILIA.LIB.Model
 
                     // unitCode and unitName come from two separate fields, so either can be
                     // present alone.
-                    unitCodeNode.InnerText = item1.C_CAL_UNIT_CODE;
+                    unitCodeNode.InnerText = goodsLine.C_CAL_UNIT_CODE;
 
                     if (vString._getValueToString(unitCodeNode.InnerText).Length > 0)
                         itemNode.AppendChild(unitCodeNode);
@@ -762,7 +762,7 @@ namespace IXVILIA.LIB.Model
                     XmlElement unitNameNode = xmlDoc.CreateElement("unitName", xmlns);
                     unitNameNode.Prefix = prefix;
 
-                    unitNameNode.InnerText = item1.C_CAL_UNIT;
+                    unitNameNode.InnerText = goodsLine.C_CAL_UNIT;
 
                     if (vString._getValueToString(unitNameNode.InnerText).Length > 0)
                         itemNode.AppendChild(unitNameNode);
@@ -777,9 +777,9 @@ namespace IXVILIA.LIB.Model
                     // passed without vString conversion, instead of using _amountDonGia from the
                     // first invoice.
                     if (ss.Name == "vi-VN")
-                        unitPriceNode.InnerText = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(item1.C_PRICE), Publib._formatTypeMoney(item.C_STRUCTURE_DECIMAL, "DON_GIA", _objSettings, item.C_MONEY_TYPE)).Replace(",", "");
+                        unitPriceNode.InnerText = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(goodsLine.C_PRICE), Publib._formatTypeMoney(item.C_STRUCTURE_DECIMAL, "DON_GIA", _objSettings, item.C_MONEY_TYPE)).Replace(",", "");
                     else
-                        unitPriceNode.InnerText = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(item1.C_PRICE), Publib._formatTypeMoney(item.C_STRUCTURE_DECIMAL, "DON_GIA", _objSettings, item.C_MONEY_TYPE)).Replace(",", "");
+                        unitPriceNode.InnerText = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(goodsLine.C_PRICE), Publib._formatTypeMoney(item.C_STRUCTURE_DECIMAL, "DON_GIA", _objSettings, item.C_MONEY_TYPE)).Replace(",", "");
 
                     if (vString._getValueToString(unitPriceNode.InnerText).Length > 0)
                         itemNode.AppendChild(unitPriceNode);
@@ -789,9 +789,9 @@ namespace IXVILIA.LIB.Model
 
                     // The quantity uses _amountSL, the count resolved once from the first invoice.
                     if (ss.Name == "vi-VN")
-                        quantityNode.InnerText = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(item1.C_NUMBER), _amountSL).Replace(",", "");
+                        quantityNode.InnerText = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(goodsLine.C_NUMBER), _amountSL).Replace(",", "");
                     else
-                        quantityNode.InnerText = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(item1.C_NUMBER), _amountSL).Replace(",", "");
+                        quantityNode.InnerText = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(goodsLine.C_NUMBER), _amountSL).Replace(",", "");
 
                     if (vString._getValueToString(quantityNode.InnerText).Length > 0)
                         itemNode.AppendChild(quantityNode);
@@ -802,9 +802,9 @@ namespace IXVILIA.LIB.Model
                     // itemTotalAmountWithoutVat is the line's stored C_MONEY; it is not recomputed
                     // from price and quantity here.
                     if (ss.Name == "vi-VN")
-                        itemTotalAmountWithoutVatNode.InnerText = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(item1.C_MONEY), _amountThanhTien).Replace(",", "");
+                        itemTotalAmountWithoutVatNode.InnerText = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(goodsLine.C_MONEY), _amountThanhTien).Replace(",", "");
                     else
-                        itemTotalAmountWithoutVatNode.InnerText = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(item1.C_MONEY), _amountThanhTien).Replace(",", "");
+                        itemTotalAmountWithoutVatNode.InnerText = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(goodsLine.C_MONEY), _amountThanhTien).Replace(",", "");
 
                     if (vString._getValueToString(itemTotalAmountWithoutVatNode.InnerText).Length > 0)
                         itemNode.AppendChild(itemTotalAmountWithoutVatNode);
@@ -817,22 +817,22 @@ namespace IXVILIA.LIB.Model
                     // anything else goes through NumberUtils._attemptConvertInt and is written as
                     // a plain integer. The tax breakdown repeats this three-way rule for each
                     // rate.
-                    if (item1.C_VAT == null)
+                    if (goodsLine.C_VAT == null)
                     {
                         vatPercentageNode.InnerText = "-1";
                     }
                     else
                     {
-                        if (Publib._IsDecimal(item1.C_VAT))
+                        if (Publib._IsDecimal(goodsLine.C_VAT))
                         {
                             if (ss.Name == "vi-VN")
-                                vatPercentageNode.InnerText = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(item1.C_VAT), _amountVat).Replace(",", "");
+                                vatPercentageNode.InnerText = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(goodsLine.C_VAT), _amountVat).Replace(",", "");
                             else
-                                vatPercentageNode.InnerText = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(item1.C_VAT), _amountVat).Replace(",", "");
+                                vatPercentageNode.InnerText = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(goodsLine.C_VAT), _amountVat).Replace(",", "");
                         }
                         else
                         {
-                            vatPercentageNode.InnerText = NumberUtils._attemptConvertInt(item1.C_VAT).ToString();
+                            vatPercentageNode.InnerText = NumberUtils._attemptConvertInt(goodsLine.C_VAT).ToString();
                         }
                     }
 
@@ -845,9 +845,9 @@ namespace IXVILIA.LIB.Model
                     // vatAmount is the line's stored C_TOTAL_VAT with the TIEN_THUE decimal count,
                     // the same count used for the invoice's totalVATAmount.
                     if (ss.Name == "vi-VN")
-                        vatAmountNode.InnerText = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(item1.C_TOTAL_VAT), _amountTienThue).Replace(",", "");
+                        vatAmountNode.InnerText = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(goodsLine.C_TOTAL_VAT), _amountTienThue).Replace(",", "");
                     else
-                        vatAmountNode.InnerText = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(item1.C_TOTAL_VAT), _amountTienThue).Replace(",", "");
+                        vatAmountNode.InnerText = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(goodsLine.C_TOTAL_VAT), _amountTienThue).Replace(",", "");
 
                     if (vString._getValueToString(vatAmountNode.InnerText).Length > 0)
                         itemNode.AppendChild(vatAmountNode);
@@ -872,9 +872,9 @@ namespace IXVILIA.LIB.Model
                     if (item.C_PROCESS_INVOICE_STATUS == "HD_DIEU_CHINH")
                     {
                         if (ss.Name == "vi-VN")
-                            adjustmentVatAmountNode.InnerText = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(item1.C_TOTAL_VAT), _amountTienThue).Replace(",", "");
+                            adjustmentVatAmountNode.InnerText = ConvertObject._convertDecimalToStringN("", NumberUtils._attemptConvertDecimal(goodsLine.C_TOTAL_VAT), _amountTienThue).Replace(",", "");
                         else
-                            adjustmentVatAmountNode.InnerText = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(item1.C_TOTAL_VAT), _amountTienThue).Replace(",", "");
+                            adjustmentVatAmountNode.InnerText = ConvertObject._convertDecimalDisplayInvoice("", NumberUtils._attemptConvertDecimal(goodsLine.C_TOTAL_VAT), _amountTienThue).Replace(",", "");
                     }
                     else adjustmentVatAmountNode.InnerText = null;
 
