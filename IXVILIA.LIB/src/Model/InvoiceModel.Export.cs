@@ -451,8 +451,8 @@ namespace IXVILIA.LIB.Model
                 {
                     item_code = order.C_GOODS_CODE,
                     item_name = order.C_GOODS_NAME,
-                    amount = (order.C_NUMBER == null ? (decimal?)null : order.C_NUMBER),
-                    price = (order.C_PRICE == null ? (decimal?)null : order.C_PRICE),
+                    amount = order.C_NUMBER,
+                    price = order.C_PRICE,
                     unit_name = order.C_CAL_UNIT,
                     vat_percentage = NumberUtils._attemptConvertInt(order.C_VAT),
                     money = order.C_TOTAL_PAYMENT,
