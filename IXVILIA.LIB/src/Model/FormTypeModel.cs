@@ -148,9 +148,8 @@ namespace IXVILIA.LIB.Model
             this.C_INVOICE_FORM = vString._getValueToString(_item.C_INVOICE_FORM);
             this.C_SYMBOL = vString._getValueToString(_item.C_SYMBOL);
             this.C_TYPE_FORM = vString._getValueToString(_item.C_TYPE_FORM);
-            // A null page number stays null; any other value is cast to int? before it is stored,
-            // so 2 becomes (int?)2.
-            this.C_PAGE_NUMBER = _item.C_PAGE_NUMBER != null ? (int?)_item.C_PAGE_NUMBER : null;
+            // The page number is copied as it is, so a null page number stays null.
+            this.C_PAGE_NUMBER = _item.C_PAGE_NUMBER;
             this.C_PAGE_1 = vString._getValueToString(_item.C_PAGE_1);
             this.C_PAGE_2 = vString._getValueToString(_item.C_PAGE_2);
             this.C_PAGE_3 = vString._getValueToString(_item.C_PAGE_3);
