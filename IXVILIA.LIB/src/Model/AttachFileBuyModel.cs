@@ -587,8 +587,7 @@ namespace IXVILIA.LIB.Model
 
         public static string _getPathAttachFile(UnitModel _oUnitLogin, FormTypeModel _oFormTypeModel, InvoiceBuyModel _obj)
         {
-            string _path = _oUnitLogin.C_USER_NAME + "\\" + _oFormTypeModel.C_NUMBER_FORM.Replace("/", ".") + "_" + _oFormTypeModel.C_SYMBOL.Replace("/", ".") + "_" + _obj.PK_INVOICE + "\\";
-            return _path;
+            return _oUnitLogin.C_USER_NAME + "\\" + _oFormTypeModel.C_NUMBER_FORM.Replace("/", ".") + "_" + _oFormTypeModel.C_SYMBOL.Replace("/", ".") + "_" + _obj.PK_INVOICE + "\\";
         }
 
         public static bool _getFileAttachFromVan(objSettings _objSettings, InvoiceBuyModel _objInvoice, UnitModel _oUnitModel)

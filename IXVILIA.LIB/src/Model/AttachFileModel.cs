@@ -735,8 +735,7 @@ namespace IXVILIA.LIB.Model
         /// </summary>
         public static string _getPathAttachFile(UnitModel _oUnitLogin, FormTypeModel _oFormTypeModel, InvoiceModel _obj)
         {
-            string NamePathInvoice = _oUnitLogin.C_USER_NAME + "\\" + _oFormTypeModel.C_NUMBER_FORM.Replace("/", ".") + "_" + _oFormTypeModel.C_SYMBOL.Replace("/", ".") + "_" + _obj.PK_INVOICE + "\\";
-            return NamePathInvoice;
+            return _oUnitLogin.C_USER_NAME + "\\" + _oFormTypeModel.C_NUMBER_FORM.Replace("/", ".") + "_" + _oFormTypeModel.C_SYMBOL.Replace("/", ".") + "_" + _obj.PK_INVOICE + "\\";
         }
         #endregion
     }
