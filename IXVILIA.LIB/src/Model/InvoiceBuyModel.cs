@@ -36,8 +36,7 @@ namespace IXVILIA.LIB.Model
             {
                 if (C_INVOICE_NUMBER != null && NumberUtils._attemptConvertInt(C_INVOICE_NUMBER) > 0)
                 {
-                    string SoHD = _replaceSoHoaDon(Convert.ToDecimal(C_INVOICE_NUMBER));
-                    return SoHD;
+                    return _replaceSoHoaDon(Convert.ToDecimal(C_INVOICE_NUMBER));
                 }
                 else return "";
             }

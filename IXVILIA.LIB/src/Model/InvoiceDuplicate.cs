@@ -38,8 +38,7 @@ namespace IXVILIA.LIB.Model
             {
                 if (NumberUtils._attemptConvertInt(C_INVOICE_NUMBER) > 0)
                 {
-                    string _number = FormReleaseModel._formatNumberInvoice(Convert.ToString(C_INVOICE_NUMBER));
-                    return _number;
+                    return FormReleaseModel._formatNumberInvoice(Convert.ToString(C_INVOICE_NUMBER));
                 }
                 else return "";
             }

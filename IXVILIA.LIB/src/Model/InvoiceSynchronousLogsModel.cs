@@ -38,8 +38,7 @@ namespace IXVILIA.LIB.Model
             {
                 if (C_CREATE_DATE != null)
                 {
-                    string _strDisplay = Convert.ToDateTime(C_CREATE_DATE).ToString("dd/MM/yyyy HH:mm:ss");
-                    return _strDisplay;
+                    return Convert.ToDateTime(C_CREATE_DATE).ToString("dd/MM/yyyy HH:mm:ss");
                 }
                 else return "";
             }
@@ -55,8 +54,7 @@ namespace IXVILIA.LIB.Model
             {
                 if (C_TIME_SYNCHRONOUS != null)
                 {
-                    string _strDisplay = "Thời gian: " + NumberUtils._attemptConvertInt(C_TIME_SYNCHRONOUS) + "s";
-                    return _strDisplay;
+                    return "Thời gian: " + NumberUtils._attemptConvertInt(C_TIME_SYNCHRONOUS) + "s";
                 }
                 else return "Thời gian: 0s";
             }
