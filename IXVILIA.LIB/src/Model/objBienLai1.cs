@@ -281,8 +281,7 @@ namespace IXVILIA.LIB.Model
         {
             if (_lstSp != null && _lstSp.Count > 0)
             {
-                var item = _lstSp.Where(p => p.FK_INVOICE == _obj.PK_INVOICE && p.C_GOODS_CODE == _code).FirstOrDefault();
-                return item;
+                return _lstSp.Where(p => p.FK_INVOICE == _obj.PK_INVOICE && p.C_GOODS_CODE == _code).FirstOrDefault();
             }
             else return null;
         }
