@@ -381,8 +381,7 @@ namespace IXVILIA.LIB.Model
                 // password P give server=S;Initial Catalog=D;Persist Security Info=True;User
                 // ID=U;Password=P;. The values are placed in the text as they are, without
                 // quoting.
-                string strReturn_ = "server=" +vString._getValueToString(this.ServernameDB) + ";" + "Initial Catalog=" + vString._getValueToString(this.NameDB) + ";" + "Persist Security Info=True;" + "User ID=" + vString._getValueToString(this.UsernameDB) + ";" + "Password=" + vString._getValueToString(this.PasswordDB) + ";";
-                return strReturn_;
+                return "server=" +vString._getValueToString(this.ServernameDB) + ";" + "Initial Catalog=" + vString._getValueToString(this.NameDB) + ";" + "Persist Security Info=True;" + "User ID=" + vString._getValueToString(this.UsernameDB) + ";" + "Password=" + vString._getValueToString(this.PasswordDB) + ";";
             }
         }
         /// <summary>
