@@ -333,8 +333,7 @@ namespace IXVILIA.LIB.Model
                 // number; form number; symbol; and a trailing semicolon. Both invoice numbers pass
                 // through _replaceSoHoaDon. The decimals are written with default, current-culture
                 // string conversion.
-                string _QRCode = vString._getValueToString(_oUnitModel.C_TAX_CODE) + ";" + vString._getValueToString(_objHD.C_TAX_CODE) + ";" + (_iTongTienTT + _iTongThuePhat) + ";" + _iTongThuePhat + ";" + (_objHD.C_INVOICE_DATE.HasValue ? _objHD.C_INVOICE_DATE.Value.ToString("yyyyMMdd") : "") + ";" + ";" + (vString._getValueToString(_objHDGoc.PK_INVOICE) != "" ? (_objHDGoc.C_INVOICE_NUMBER.HasValue ? _replaceSoHoaDon(NumberUtils._attemptConvertInt(_objHDGoc.C_INVOICE_NUMBER)) : "") : "") + ";" + (_objHD.C_INVOICE_NUMBER.HasValue ? _replaceSoHoaDon(NumberUtils._attemptConvertInt(_objHD.C_INVOICE_NUMBER)) : "") + ";" + vString._getValueToString(_objHD.C_NUMBER_FORM) + ";" + vString._getValueToString(_objHD.C_SYMBOL) + ";";
-                return _QRCode;
+                return vString._getValueToString(_oUnitModel.C_TAX_CODE) + ";" + vString._getValueToString(_objHD.C_TAX_CODE) + ";" + (_iTongTienTT + _iTongThuePhat) + ";" + _iTongThuePhat + ";" + (_objHD.C_INVOICE_DATE.HasValue ? _objHD.C_INVOICE_DATE.Value.ToString("yyyyMMdd") : "") + ";" + ";" + (vString._getValueToString(_objHDGoc.PK_INVOICE) != "" ? (_objHDGoc.C_INVOICE_NUMBER.HasValue ? _replaceSoHoaDon(NumberUtils._attemptConvertInt(_objHDGoc.C_INVOICE_NUMBER)) : "") : "") + ";" + (_objHD.C_INVOICE_NUMBER.HasValue ? _replaceSoHoaDon(NumberUtils._attemptConvertInt(_objHD.C_INVOICE_NUMBER)) : "") + ";" + vString._getValueToString(_objHD.C_NUMBER_FORM) + ";" + vString._getValueToString(_objHD.C_SYMBOL) + ";";
             }
             catch
             {
