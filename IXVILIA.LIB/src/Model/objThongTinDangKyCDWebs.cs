@@ -1992,16 +1992,16 @@ namespace IXVILIA.LIB.Model
                 decimal _totalDiscountMoney = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == -1 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
                 decimal _totalDiscountMoneyVat0 = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == 0 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
 
-                decimal _totalDiscountMoneyVat5 = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == 5 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
-                decimal _totalDiscountMoneyVat10 = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == 10 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
+                decimal _totalDiscountMoneyVat5 = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == MyConstant._vat5 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
+                decimal _totalDiscountMoneyVat10 = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == MyConstant._vat10 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
 
                 // The sums of non-discount lines per group are the starting goods totals; the
                 // _thanhtien* names are used as they stand.
                 decimal _thanhtientrongbang = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == -1 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
                 decimal _thanhtienvat0trongbang = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == 0 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
 
-                decimal _thanhtienvat5trongztruong = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == 5 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
-                decimal _thanhtienvat10trongztruong = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == 10 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
+                decimal _thanhtienvat5trongztruong = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == MyConstant._vat5 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
+                decimal _thanhtienvat10trongztruong = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == MyConstant._vat10 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
 
                 // Discount lines in a group are subtracted from that group's goods total. Example
                 // with _thanhtienformat 2 in the 10% group: goods lines of 100.004 and 200.006
@@ -2018,8 +2018,8 @@ namespace IXVILIA.LIB.Model
                 // stored value is taken as is.
                 if (item.C_TOTAL_VAT5 == null)
                 {
-                    _tienthuevat5 = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == 5 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
-                    decimal _tienthue5trongtruong = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == 5 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
+                    _tienthuevat5 = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == MyConstant._vat5 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
+                    decimal _tienthue5trongtruong = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == MyConstant._vat5 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
                     _tienthuevat5 = _tienthuevat5 - _tienthue5trongtruong;
                 }
                 else
@@ -2029,8 +2029,8 @@ namespace IXVILIA.LIB.Model
                 // C_TOTAL_VAT10.
                 if (item.C_TOTAL_VAT10 == null)
                 {
-                    _tienthuevat10 = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == 10 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
-                    decimal _tienthue10trongtruong = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == 10 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
+                    _tienthuevat10 = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == MyConstant._vat10 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
+                    decimal _tienthue10trongtruong = NumberUtils._attemptConvertDecimal(_listGoodsRelateInvoiceModel.Where(p => p.C_VAT == MyConstant._vat10 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
                     _tienthuevat10 = _tienthuevat10 - _tienthue10trongtruong;
                 }
                 else
