@@ -424,10 +424,10 @@ namespace IXVILIA.LIB.Model
         public static bool _checkInvoiceNumber(objSettings _objSettings, InvoiceModel obj)
         {
             bool _result= true;
-            int _kkk = 0;
+            int _nextNumber = 0;
 
-            int _rrr = 0;
-            int _vvv = 0;
+            int _fromNumber = 0;
+            int _toNumber = 0;
             // An empty or null FK_FORM_RELEASE is replaced by a new Guid that no release key
             // matches. The range then stays at 0..0, and the check below returns false.
             string FK_FORM_RELEASE = vString._getValueToString(obj.FK_FORM_RELEASE).Length > 0 ? vString._getValueToString(obj.FK_FORM_RELEASE) : System.Guid.NewGuid().ToString();
@@ -436,26 +436,26 @@ namespace IXVILIA.LIB.Model
                 case "MySqlServer":
                     mysql_ihoadonEntities m_Databases = new mysql_ihoadonEntities(_objSettings._oConnectionType);
 
-                    // _rrr and _vvv hold the release's first and last allowed numbers; they stay 0
+                    // _fromNumber and _toNumber hold the release's first and last allowed numbers; they stay 0
                     // when no release row is found.
                     var m_Form = (from p in m_Databases.mysql_t_ihd_form_release where p.PK_FORM_RELEASE == FK_FORM_RELEASE select p).FirstOrDefault();
                     if (m_Form != null)
                     {
-                        _rrr = m_Form.C_FROM_NUMBER;
-                        _vvv = m_Form.C_TO_NUMBER ?? 0;
+                        _fromNumber = m_Form.C_FROM_NUMBER;
+                        _toNumber = m_Form.C_TO_NUMBER ?? 0;
                     }
                     var m_List = (from p in m_Databases.mysql_t_ihd_invoice where p.FK_FORM_RELEASE == obj.FK_FORM_RELEASE select p).ToList();
-                    // _kkk becomes the highest number already used by invoices in this release.
-                    if (m_List != null && m_List.Count > 0) _kkk = m_List.Max(x => x.C_INVOICE_NUMBER) ?? 0;
+                    // _nextNumber becomes the highest number already used by invoices in this release.
+                    if (m_List != null && m_List.Count > 0) _nextNumber = m_List.Max(x => x.C_INVOICE_NUMBER) ?? 0;
                     // With no numbered invoice yet, the next number is the range start. Otherwise
                     // it is one past the highest used. Example: range 1..100 with a highest of 57
                     // gives 58, which is accepted.
-                    if (_kkk == 0) {
-                        _kkk = _rrr;
+                    if (_nextNumber == 0) {
+                        _nextNumber = _fromNumber;
                     }
                     else
                     {
-                        _kkk = _kkk + 1;
+                        _nextNumber = _nextNumber + 1;
                     }
                     break;
                 case "SqlServer":
@@ -463,27 +463,27 @@ namespace IXVILIA.LIB.Model
                     var m_Form0 = (from p in m_Databases0.mssql_t_ihd_form_release where p.PK_FORM_RELEASE == FK_FORM_RELEASE select p).FirstOrDefault();
                     if (m_Form0 != null)
                     {
-                        _rrr = m_Form0.C_FROM_NUMBER;
-                        _vvv = m_Form0.C_TO_NUMBER ?? 0;
+                        _fromNumber = m_Form0.C_FROM_NUMBER;
+                        _toNumber = m_Form0.C_TO_NUMBER ?? 0;
                     }
                     var m_List0 = (from p in m_Databases0.mssql_t_ihd_invoice where p.FK_FORM_RELEASE == obj.FK_FORM_RELEASE select p).ToList();
-                    if (m_List0 != null && m_List0.Count > 0) _kkk = m_List0.Max(x => x.C_INVOICE_NUMBER) ?? 0;
-                    if (_kkk == 0) {
-                        _kkk = _rrr;
+                    if (m_List0 != null && m_List0.Count > 0) _nextNumber = m_List0.Max(x => x.C_INVOICE_NUMBER) ?? 0;
+                    if (_nextNumber == 0) {
+                        _nextNumber = _fromNumber;
                     }
                     else
                     {
-                        _kkk = _kkk + 1;
+                        _nextNumber = _nextNumber + 1;
                     }
                     break;
             }
             // A range end of 0 means no usable release, so the result is false. Otherwise the next
             // number must fall within bounds. Example: range 1..100 with a highest used of 100
             // gives 101, which is rejected.
-            if (_vvv == 0) {
+            if (_toNumber == 0) {
                 _result = false;
             }
-            else if (_kkk < _rrr || _kkk > _vvv) {
+            else if (_nextNumber < _fromNumber || _nextNumber > _toNumber) {
                 _result = false;
             }
             return _result;
