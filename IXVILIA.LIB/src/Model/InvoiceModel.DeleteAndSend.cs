@@ -216,7 +216,7 @@ namespace IXVILIA.LIB.Model
 
                 _sql = "";
                 _sql = "select FK_INVOICE_ID from " + _table_invoice + " where PK_INVOICE='" + _escapeSqlValue(_oSettings, vString._getValueToString(_obj.PK_INVOICE)) + "'";
-                var _Islad = vString._getValueToString(_vTransaction._executeScalar(_sql));
+                var _fkInvoiceId = vString._getValueToString(_vTransaction._executeScalar(_sql));
 
                 _sql = "select C_DATA_ERROR_GW from " + _table_invoice + " where PK_INVOICE='" + _escapeSqlValue(_oSettings, vString._getValueToString(_obj.PK_INVOICE)) + "'";
                 var _dataErrorGW = vString._getValueToString(_vTransaction._executeScalar(_sql));
@@ -224,7 +224,7 @@ namespace IXVILIA.LIB.Model
                 // Submission happens only when the invoice has no gateway id yet, when a stored
                 // gateway error payload exists, or when adjustment_type is "7". Otherwise nothing
                 // is sent and false is returned.
-                if (_Islad == "" || _dataErrorGW != "" || _obj.adjustment_type == "7")
+                if (_fkInvoiceId == "" || _dataErrorGW != "" || _obj.adjustment_type == "7")
                 {
                     // With no form type the nhanHoaDon endpoint is used, and form "A" goes to
                     // nhanHoaDonXacThuc.
