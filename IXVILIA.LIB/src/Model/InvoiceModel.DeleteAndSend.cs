@@ -32,11 +32,9 @@ namespace IXVILIA.LIB.Model
         {
             try
             {
-                bool _sussec = false;
                 string _sql = "update " + _table;
                 _sql += " set C_SWITCH_STATUS =''";
-                _sussec = Db._execSqlString(_objSettings, _sql);
-                return _sussec;
+                return Db._execSqlString(_objSettings, _sql);
             }
             catch (Exception exception)
             {
