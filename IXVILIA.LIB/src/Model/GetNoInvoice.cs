@@ -30,14 +30,14 @@ namespace IXVILIA.LIB.Model
         {
             try
             {
-                int Temptext = 0;
+                int _no = 0;
                 FormTypeModel _oFormTypeModel = FormTypeModel._loadDataByTPPH(_objSettings, _oFormReleaseModel);
                 if (_oFormTypeModel != null)
                 {
                     string TableName = _getTableNo(_objSettings, _oFormTypeModel);
                     string s = "select max(C_NO) from " + TableName;
-                    Temptext = LIB.Library.Db._execDataTimeSync(_objSettings, s);
-                    if (Temptext == 0)
+                    _no = LIB.Library.Db._execDataTimeSync(_objSettings, s);
+                    if (_no == 0)
                     {
                         s = "create table " + TableName;
                         s += " (PK_NO  varchar (36) NOT NULL primary key,";
@@ -67,9 +67,9 @@ namespace IXVILIA.LIB.Model
                         string s_index = "CREATE INDEX index_no ON " + TableName + " (C_NO)";
                         LIB.Library.Db._execSqlString(_objSettings, s_index);
                     }
-                    if (Temptext < _oFormReleaseModel.C_TO_NUMBER)
+                    if (_no < _oFormReleaseModel.C_TO_NUMBER)
                     {
-                        if (Temptext == 0 || Temptext + 1 >= _oFormReleaseModel.C_FROM_NUMBER)
+                        if (_no == 0 || _no + 1 >= _oFormReleaseModel.C_FROM_NUMBER)
                         {
                             s = "insert into " + TableName;
                             s += " (PK_NO,FK_INVOICE,C_DATA_IN,C_DATA_OUT,C_CREATE_DATE) values ('";
@@ -84,8 +84,8 @@ namespace IXVILIA.LIB.Model
                             if (LIB.Library.Db._execSqlString(_objSettings, s))
                             {
                                 s = "select C_NO from " + TableName + " where FK_INVOICE ='" + _sqlText(_objSettings, _oGetNoInvoice.FK_INVOICE) + "'";
-                                Temptext = LIB.Library.Db._execDataTimeSync(_objSettings, s);
-                                return Temptext;
+                                _no = LIB.Library.Db._execDataTimeSync(_objSettings, s);
+                                return _no;
                             }
                         }
                         else
@@ -116,7 +116,7 @@ namespace IXVILIA.LIB.Model
         {
             try
             {
-                int Temptext = 0;
+                int _no = 0;
                 string TableName = "";
                 if (_objSettings._oConnectionType.ConnectionType == "SqlServer")
                 {
@@ -146,7 +146,7 @@ namespace IXVILIA.LIB.Model
 
                             s = "select C_NO from " + TableName + " where PK_NO ='" + _sqlText(_objSettings, _oFormReleaseModel.PK_FORM_RELEASE) + "'";
                             sqlCommand.CommandText = s;
-                            Temptext = LIB.Library.NumberUtils._attemptConvertInt(sqlCommand.ExecuteScalar());
+                            _no = LIB.Library.NumberUtils._attemptConvertInt(sqlCommand.ExecuteScalar());
                         }
                         else
                         {
@@ -155,12 +155,12 @@ namespace IXVILIA.LIB.Model
 
                             s = "select C_NO from " + TableName + " where PK_NO ='" + _sqlText(_objSettings, _oFormReleaseModel.PK_FORM_RELEASE) + "'";
                             mySqlCommand.CommandText = s;
-                            Temptext = LIB.Library.NumberUtils._attemptConvertInt(mySqlCommand.ExecuteScalar());
+                            _no = LIB.Library.NumberUtils._attemptConvertInt(mySqlCommand.ExecuteScalar());
                         }
 
-                        if (Temptext <= _oFormReleaseModel.C_TO_NUMBER)
+                        if (_no <= _oFormReleaseModel.C_TO_NUMBER)
                         {
-                            if (Temptext >= _oFormReleaseModel.C_FROM_NUMBER)
+                            if (_no >= _oFormReleaseModel.C_FROM_NUMBER)
                             {
                                 if (_isCommit)
                                 {
@@ -169,7 +169,7 @@ namespace IXVILIA.LIB.Model
                                     else
                                         mySqlTran.Commit();
                                 }
-                                return Temptext;
+                                return _no;
                             }
                             else
                             {
@@ -568,7 +568,7 @@ namespace IXVILIA.LIB.Model
             if (_objSettings._oConnectionType.ConnectionType == "SqlServer")
             {
                 s = "select max(C_INVOICE_NUMBER) from mssql_t_ihd_invoice where FK_FORM_RELEASE='" + _sqlText(_objSettings, _oFormReleaseModel.PK_FORM_RELEASE) + "'";
-                int temTxt = LIB.Library.Db._execDataTimeSync(_objSettings, s);
+                int _maxNumber = LIB.Library.Db._execDataTimeSync(_objSettings, s);
 
                 if (!IsUpdate)
                 {
@@ -576,8 +576,8 @@ namespace IXVILIA.LIB.Model
                     s += " (PK_NO,C_NO,C_CREATE_DATE,C_DATE_UPDATE) values ('";
                     s += _sqlText(_objSettings, _oFormReleaseModel.PK_FORM_RELEASE) + "',";
 
-                    if (temTxt > 0)
-                        s += temTxt + ",";
+                    if (_maxNumber > 0)
+                        s += _maxNumber + ",";
                     else
                         s += (_oFormReleaseModel.C_FROM_NUMBER - 1) + ",";
 
@@ -587,7 +587,7 @@ namespace IXVILIA.LIB.Model
                 else
                 {
                     s = "update mssql_t_ihd_get_no_invoice set ";
-                    s += "C_NO = " + (temTxt == 0 ? _oFormReleaseModel.C_FROM_NUMBER - 1 : temTxt) + ",";
+                    s += "C_NO = " + (_maxNumber == 0 ? _oFormReleaseModel.C_FROM_NUMBER - 1 : _maxNumber) + ",";
                     s += " C_DATE_UPDATE = GETDATE() ";
                     s += " where PK_NO = '" + _sqlText(_objSettings, _oFormReleaseModel.PK_FORM_RELEASE) + "' ";
                 }
@@ -595,7 +595,7 @@ namespace IXVILIA.LIB.Model
             else if (_objSettings._oConnectionType.ConnectionType == "MySqlServer")
             {
                 s = "select max(C_INVOICE_NUMBER) from mysql_t_ihd_invoice where FK_FORM_RELEASE='" + _sqlText(_objSettings, _oFormReleaseModel.PK_FORM_RELEASE) + "'";
-                int temTxt = LIB.Library.Db._execDataTimeSync(_objSettings, s);
+                int _maxNumber = LIB.Library.Db._execDataTimeSync(_objSettings, s);
 
                 if (!IsUpdate)
                 {
@@ -603,8 +603,8 @@ namespace IXVILIA.LIB.Model
                     s += " (PK_NO,C_NO,C_CREATE_DATE,C_DATE_UPDATE) values ('";
                     s += _sqlText(_objSettings, _oFormReleaseModel.PK_FORM_RELEASE) + "',";
 
-                    if (temTxt > 0)
-                        s += temTxt + ",";
+                    if (_maxNumber > 0)
+                        s += _maxNumber + ",";
                     else
                         s += (_oFormReleaseModel.C_FROM_NUMBER - 1) + ",";
 
@@ -614,7 +614,7 @@ namespace IXVILIA.LIB.Model
                 else
                 {
                     s = "update mysql_t_ihd_get_no_invoice set ";
-                    s += "C_NO = " + (temTxt == 0 ? _oFormReleaseModel.C_FROM_NUMBER - 1 : temTxt) + ",";
+                    s += "C_NO = " + (_maxNumber == 0 ? _oFormReleaseModel.C_FROM_NUMBER - 1 : _maxNumber) + ",";
                     s += " C_DATE_UPDATE = NOW() ";
                     s += " where PK_NO = '" + _sqlText(_objSettings, _oFormReleaseModel.PK_FORM_RELEASE) + "' ";
                 }
