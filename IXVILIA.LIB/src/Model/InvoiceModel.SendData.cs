@@ -181,10 +181,10 @@ namespace IXVILIA.LIB.Model
                             parent.InsertAfter(submittedDate, signedDate1);
                     }
                 }
-                // By default data1 is the Base64 of the unsigned XML. It stays that way when
+                // By default xmlData is the Base64 of the unsigned XML. It stays that way when
                 // signing is deferred, either by the system parameter or by the _isSignAfter
                 // argument.
-                string data1 = Security._base64Encode(xmlDoc.InnerXml);
+                string xmlData = Security._base64Encode(xmlDoc.InnerXml);
                 if (!_oSettings._oSystemPara.IsSignAfter && !_isSignAfter)
                 {
                     // Signing is chosen in this order: a supplied certificate, then remote
@@ -194,25 +194,25 @@ namespace IXVILIA.LIB.Model
                     if (cert != null)
                     {
                         XmlDocument signedXml = Xml.Sign_Enveloped_HD(_oSettings._oConnectionType, C_INVOICE_DATE, xmlDoc, cert, "//inv:transaction/inv:invoices/inv:invoice");
-                        data1 = signedXml.InnerXml;
-                        data1 = Security._base64Encode(signedXml.InnerXml);
+                        xmlData = signedXml.InnerXml;
+                        xmlData = Security._base64Encode(signedXml.InnerXml);
                     }
                     else
                     {
                         try
                         {
                             // The remote signer receives the unsigned XML as Base64 and returns a
-                            // signed document. That document is Base64-encoded again for data1.
+                            // signed document. That document is Base64-encoded again for xmlData.
                             if (_oSettings._oSystemPara.IsRemoteSigning)
                             {
                                 XmlDocument signedXml = vRemoteSigning._signXml(_oSettings, Security._base64Encode(xmlDoc.InnerXml));
-                                data1 = Security._base64Encode(signedXml.InnerXml);
+                                xmlData = Security._base64Encode(signedXml.InnerXml);
                             }
                             else if (_oSettings._oSystemPara.IsHSM && _oSettings._oSystemPara.HsmType == "HSMMini")
                             {
-                                // The mini HSM signer returns the content for data1 directly and
+                                // The mini HSM signer returns the content for xmlData directly and
                                 // may report its own errors through _dataOutError.
-                                data1 = Xml.Sign_By_HsmMini(_oSettings, xmlDoc, _oFormTypeModel, _objHD, ref _dataOutError);
+                                xmlData = Xml.Sign_By_HsmMini(_oSettings, xmlDoc, _oFormTypeModel, _objHD, ref _dataOutError);
                             }
                             else
                             {
@@ -226,7 +226,7 @@ namespace IXVILIA.LIB.Model
                                 // code.
                                 string data_partial = Newtonsoft.Json.JsonConvert.SerializeObject(new
                                 {
-                                    content_file = data1,
+                                    content_file = xmlData,
                                     extension_file = "xml",
                                     single_node_tag = "//inv:transaction/inv:invoices/inv:invoice",
                                     name_space = _namespace,
@@ -252,7 +252,7 @@ namespace IXVILIA.LIB.Model
                                 // and the service's message.
                                 if (_oOutSign.status == "success")
                                 {
-                                    data1 = _oOutSign.message;
+                                    xmlData = _oOutSign.message;
                                 }
                                 else
                                 {
@@ -281,9 +281,9 @@ namespace IXVILIA.LIB.Model
                     path_xsd_valid = vString._getValueToString(_oSettings.PathFileXml) == "" ? Publib.PathXMLDataList + "hoadon.xsd" : vString._getValueToString(_oSettings.PathFileXml) + "hoadon.xsd";
                     if (File.Exists(path_xsd_valid))
                     {
-                        // data1 is passed to the validator exactly as the signing step produced
+                        // xmlData is passed to the validator exactly as the signing step produced
                         // it. A failure returns PM_VALID_XML with the validator's message.
-                        if (!xml_valid.IsValidXml(data1, path_xsd_valid, _namespace))
+                        if (!xml_valid.IsValidXml(xmlData, path_xsd_valid, _namespace))
                         {
                             _dataOutError.code = "PM_VALID_XML";
                             _dataOutError.message = xml_valid._messageValidXml;
@@ -454,7 +454,7 @@ namespace IXVILIA.LIB.Model
                 _oinvoice.json_data = _getJsonData(_objHD, _lstSanPham);
                 // The first invoice keeps the final signed or encoded XML text, which is the same
                 // text sent as the HD01 file.
-                _objHD.C_XML_DATA = data1;
+                _objHD.C_XML_DATA = xmlData;
                 // The XML is always sent as file HD01. The PDF (HD02) and attachments (HD03) are
                 // added only for form "E" with non-empty PDF content. Without a PDF, attachments
                 // are not sent even when present.
@@ -463,7 +463,7 @@ namespace IXVILIA.LIB.Model
                 _file.name = "hoadon.xml";
                 _file.extension = "xml";
                 _file.code = "HD01";
-                _file.base64_content = data1;
+                _file.base64_content = xmlData;
                 files.Add(_file);
                 if (_oFormTypeModel.C_INVOICE_FORM == "E" && vString._getValueToString(_noiDungFile) != "")
                 {
