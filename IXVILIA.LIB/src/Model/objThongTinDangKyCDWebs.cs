@@ -3527,24 +3527,24 @@ namespace IXVILIA.LIB.Model
             vTransaction _vTransaction3 = new vTransaction(_objSettings);
 
 
-            string _tablete = "";
+            string _tableName = "";
 
             // Only the value "SqlServer" selects the mssql table; any other connection type uses
             // the mysql one.
             if (_objSettings._oConnectionType.ConnectionType == "SqlServer")
             {
-                _tablete = "mssql_t_ihd_get_no_invoice";
+                _tableName = "mssql_t_ihd_get_no_invoice";
 
             }
             else
             {
-                _tablete = "mysql_t_ihd_get_no_invoice";
+                _tableName = "mysql_t_ihd_get_no_invoice";
             }
             try
             {
                 // The update sets PK_NO to itself for one fixed key, so it changes no column
                 // value.
-                string strSql = "update " + _tablete ?? "";
+                string strSql = "update " + _tableName ?? "";
                 strSql += " set PK_NO= PK_NO";
                 strSql += " where PK_NO= '0090f42d-0a04-4448-b977-dc7cb3a38314'";
                 _vTransaction1._executeNonQuery(strSql);
