@@ -327,7 +327,7 @@ namespace IXVILIA.LIB.Model
         {
             try
             {
-                var _int = 0;
+                var _order = 0;
                 switch (_objSettings._oConnectionType.ConnectionType)
                 {
                     case "MySqlServer":
@@ -337,11 +337,11 @@ namespace IXVILIA.LIB.Model
                         var _itemMySql = DBMySql.mysql_t_ihd_warehouse.OrderByDescending(p => p.C_ORDER).FirstOrDefault();
                         if (_itemMySql != null)
                         {
-                            _int = _itemMySql.C_ORDER.ToString() != null ? _itemMySql.C_ORDER + 1 : 1;
+                            _order = _itemMySql.C_ORDER.ToString() != null ? _itemMySql.C_ORDER + 1 : 1;
                         }
                         else
                         {
-                            _int = 1;
+                            _order = 1;
                         }
                         break;
                     case "SqlServer":
@@ -349,16 +349,16 @@ namespace IXVILIA.LIB.Model
                         var _itemSql = DBSql.mssql_t_ihd_warehouse.OrderByDescending(p => p.C_ORDER).FirstOrDefault();
                         if (_itemSql != null)
                         {
-                            _int = _itemSql.C_ORDER.ToString() != null ? _itemSql.C_ORDER + 1 : 1;
+                            _order = _itemSql.C_ORDER.ToString() != null ? _itemSql.C_ORDER + 1 : 1;
                         }
                         else
                         {
-                            _int = 1;
+                            _order = 1;
                         }
                         break;
 
                 }
-                return _int;
+                return _order;
             }
             catch (Exception)
             {
