@@ -338,7 +338,7 @@ namespace IXVILIA.LIB.Model
                 {
                     case "MySqlServer":
                         var entity = new mysql_ihoadonEntities(_objSettings._oConnectionType);
-                        mysql_t_ihd_goods_relate_invoice _oSqlServer = new mysql_t_ihd_goods_relate_invoice();
+                        mysql_t_ihd_goods_relate_invoice _oMySql = new mysql_t_ihd_goods_relate_invoice();
                         if (_isUpdate)
                         {
                             var obj = entity.mysql_t_ihd_goods_relate_invoice.Where(p => p.PK_GOODS_RELATE_INVOICE == _obj.PK_GOODS_RELATE_INVOICE).FirstOrDefault();
@@ -347,16 +347,16 @@ namespace IXVILIA.LIB.Model
                         }
                         else
                         {
-                            _oSqlServer = CloneObject._copyPropertiesTo<GoodsRelateInvoiceModel, mysql_t_ihd_goods_relate_invoice>(_obj, new mysql_t_ihd_goods_relate_invoice());
-                            entity.mysql_t_ihd_goods_relate_invoice.Add(_oSqlServer);
+                            _oMySql = CloneObject._copyPropertiesTo<GoodsRelateInvoiceModel, mysql_t_ihd_goods_relate_invoice>(_obj, new mysql_t_ihd_goods_relate_invoice());
+                            entity.mysql_t_ihd_goods_relate_invoice.Add(_oMySql);
                         }
                         if (entity.SaveChanges() >= 0)
                             result = true;
                         break;
                     case "SqlServer":
                         var entity1 = new mssql_ihoadonEntities(_objSettings._oConnectionType);
-                        mssql_t_ihd_goods_relate_invoice _oMySqlServer = new mssql_t_ihd_goods_relate_invoice();
-                        _oMySqlServer = CloneObject._copyPropertiesTo<GoodsRelateInvoiceModel, mssql_t_ihd_goods_relate_invoice>(_obj, new mssql_t_ihd_goods_relate_invoice());
+                        mssql_t_ihd_goods_relate_invoice _oSql = new mssql_t_ihd_goods_relate_invoice();
+                        _oSql = CloneObject._copyPropertiesTo<GoodsRelateInvoiceModel, mssql_t_ihd_goods_relate_invoice>(_obj, new mssql_t_ihd_goods_relate_invoice());
                         if (_isUpdate)
                         {
                             var obj = entity1.mssql_t_ihd_goods_relate_invoice.Where(p => p.PK_GOODS_RELATE_INVOICE == _obj.PK_GOODS_RELATE_INVOICE).FirstOrDefault();
@@ -364,7 +364,7 @@ namespace IXVILIA.LIB.Model
                                 CloneObject._copyPropertiesTo<GoodsRelateInvoiceModel, mssql_t_ihd_goods_relate_invoice>(_obj, obj);
                         }
                         else
-                            entity1.mssql_t_ihd_goods_relate_invoice.Add(_oMySqlServer);
+                            entity1.mssql_t_ihd_goods_relate_invoice.Add(_oSql);
                         if (entity1.SaveChanges() >= 0)
                             result = true;
                         break;
