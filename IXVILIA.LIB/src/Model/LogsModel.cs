@@ -285,18 +285,18 @@ namespace IXVILIA.LIB.Model
             return _result;
         }
         /// <summary>
-        /// Compares the public writable properties of _obj1 with the same-named properties of
-        /// _obj2, using their runtime types, so the two objects can have different types. Property
+        /// Compares the public writable properties of _objOld with the same-named properties of
+        /// _objNew, using their runtime types, so the two objects can have different types. Property
         /// names are not written out. If Name changes from "A" to "B" and Order from 1 to 2, the
         /// result is "A=&gt;B;1=&gt;2;".
         /// </summary>
-        public static string _getContentChange<T>(T _obj1, T _obj2)
+        public static string _getContentChange<T>(T _objOld, T _objNew)
         {
             try
             {
                 string _result = "";
-                var objProperties = _obj1.GetType().GetProperties();
-                var objPropertiesNew = _obj2.GetType().GetProperties();
+                var objProperties = _objOld.GetType().GetProperties();
+                var objPropertiesNew = _objNew.GetType().GetProperties();
                 foreach (var item in objProperties)
                 {
                     // Read-only properties such as DateDisplay are skipped, so values derived from
@@ -304,12 +304,12 @@ namespace IXVILIA.LIB.Model
                     if (item.CanWrite)
                     {
                         PropertyInfo _property = objPropertiesNew.Where(p => p.Name == item.Name).FirstOrDefault();
-                        // A property that exists only on _obj1 is ignored, and so is any property
-                        // that exists only on _obj2.
+                        // A property that exists only on _objOld is ignored, and so is any property
+                        // that exists only on _objNew.
                         if (_property != null)
                         {
-                            string _strOld = vString._getValueToString(item.GetValue(_obj1, null));
-                            string _strNew = vString._getValueToString(_property.GetValue(_obj2, null));
+                            string _strOld = vString._getValueToString(item.GetValue(_objOld, null));
+                            string _strNew = vString._getValueToString(_property.GetValue(_objNew, null));
                             if (_strOld != _strNew)
                                 _result += _strOld + "=>" + _strNew + ";";
                         }
@@ -319,7 +319,7 @@ namespace IXVILIA.LIB.Model
             }
             catch
             {
-                // Any reflection error, such as a null _obj1 or _obj2, gives an empty string,
+                // Any reflection error, such as a null _objOld or _objNew, gives an empty string,
                 // which looks the same as "no changes".
                 return "";
             }
