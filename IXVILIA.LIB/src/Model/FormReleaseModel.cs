@@ -398,10 +398,9 @@ namespace IXVILIA.LIB.Model
 						var objMysql = _mysql_ihoadonEntities.mysql_t_ihd_form_release.Where(p => p.PK_FORM_RELEASE.ToLower() == pkid.ToLower()).FirstOrDefault();
 						if (objMysql != null)
 						{
-							// The object returned by _copyPropertiesTo is cast back to
-							// FormReleaseModel and returned at once, which skips the final return
-							// null.
-							_obj = (FormReleaseModel)CloneObject._copyPropertiesTo(objMysql, _obj);
+							// The object returned by _copyPropertiesTo is returned at once, which
+							// skips the final return null.
+							_obj = CloneObject._copyPropertiesTo(objMysql, _obj);
 							return _obj;
 						}
 						break;
@@ -410,7 +409,7 @@ namespace IXVILIA.LIB.Model
 						var objMssql = _mssql_ihoadonEntities.mssql_t_ihd_form_release.Where(p => p.PK_FORM_RELEASE.ToLower() == pkid.ToLower()).FirstOrDefault();
 						if (objMssql != null)
 						{
-							_obj = (FormReleaseModel)CloneObject._copyPropertiesTo(objMssql, _obj);
+							_obj = CloneObject._copyPropertiesTo(objMssql, _obj);
 							return _obj;
 						}
 						break;
