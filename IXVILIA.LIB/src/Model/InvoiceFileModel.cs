@@ -116,14 +116,14 @@ namespace IXVILIA.LIB.Model
                     case "MySqlServer":
                         using (mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType, "FILE"))
                         {
-                        List<mysql_t_ihd_invoice_file> _mysql_t_ihd_invoice_file = (List<mysql_t_ihd_invoice_file>)_mysql_ihoadonEntities.mysql_t_ihd_invoice_file.Where(p => p.FK_INVOICE == obj.PK_INVOICE).ToList();
+                        List<mysql_t_ihd_invoice_file> _mysql_t_ihd_invoice_file = _mysql_ihoadonEntities.mysql_t_ihd_invoice_file.Where(p => p.FK_INVOICE == obj.PK_INVOICE).ToList();
                         _lst = ConvertIEnumerate(_mysql_t_ihd_invoice_file);
                         }
                         break;
                     case "SqlServer":
                         using (mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType, "FILE"))
                         {
-                        List<mssql_t_ihd_invoice_file> _mssql_t_ihd_invoice_file = (List<mssql_t_ihd_invoice_file>)_mssql_ihoadonEntities.mssql_t_ihd_invoice_file.Where(p => p.FK_INVOICE == obj.PK_INVOICE).ToList();
+                        List<mssql_t_ihd_invoice_file> _mssql_t_ihd_invoice_file = _mssql_ihoadonEntities.mssql_t_ihd_invoice_file.Where(p => p.FK_INVOICE == obj.PK_INVOICE).ToList();
                         _lst = ConvertIEnumerate(_mssql_t_ihd_invoice_file);
                         }
                         break;
@@ -219,7 +219,7 @@ namespace IXVILIA.LIB.Model
                     case "MySqlServer":
                         using (mysql_ihoadonEntities _mysql_ihoadonEntities = new mysql_ihoadonEntities(_objSettings._oConnectionType, ""))
                         {
-                        List<mysql_t_ihd_invoice_file> _mysql_t_ihd_invoice_file = (List<mysql_t_ihd_invoice_file>)_mysql_ihoadonEntities.mysql_t_ihd_invoice_file.Where(p => p.FK_INVOICE ==  _obj.PK_INVOICE).ToList();
+                        List<mysql_t_ihd_invoice_file> _mysql_t_ihd_invoice_file = _mysql_ihoadonEntities.mysql_t_ihd_invoice_file.Where(p => p.FK_INVOICE ==  _obj.PK_INVOICE).ToList();
                         // With no matching rows the loop is skipped, SaveChanges still runs and
                         // writes nothing, and the method returns true.
                         if (_mysql_t_ihd_invoice_file.Count > 0)
@@ -238,7 +238,7 @@ namespace IXVILIA.LIB.Model
 
                         using (mssql_ihoadonEntities _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType, ""))
                         {
-                        List<mssql_t_ihd_invoice_file> _mssql_t_ihd_invoice_file = (List<mssql_t_ihd_invoice_file>)_mssql_ihoadonEntities.mssql_t_ihd_invoice_file.Where(p => p.FK_INVOICE == _obj.PK_INVOICE).ToList();
+                        List<mssql_t_ihd_invoice_file> _mssql_t_ihd_invoice_file = _mssql_ihoadonEntities.mssql_t_ihd_invoice_file.Where(p => p.FK_INVOICE == _obj.PK_INVOICE).ToList();
                         if (_mssql_t_ihd_invoice_file.Count > 0)
                         {
                             foreach (mssql_t_ihd_invoice_file file in _mssql_t_ihd_invoice_file)
