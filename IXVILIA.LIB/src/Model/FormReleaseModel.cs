@@ -520,13 +520,13 @@ namespace IXVILIA.LIB.Model
                         var objMySql = new mysql_t_ihd_form_release();
                         if (_isUpdate == false)
                         {
-                            objMySql = (mysql_t_ihd_form_release)CloneObject._copyPropertiesTo(_obj, new mysql_t_ihd_form_release());
+                            objMySql = CloneObject._copyPropertiesTo(_obj, new mysql_t_ihd_form_release());
                             _mysql_ihoadonEntities.mysql_t_ihd_form_release.Add(objMySql);
                         }
                         else
                         {
                             objMySql = _mysql_ihoadonEntities.mysql_t_ihd_form_release.Where(p => p.PK_FORM_RELEASE == _obj.PK_FORM_RELEASE).FirstOrDefault();
-                            if (objMySql != null) objMySql = (mysql_t_ihd_form_release)CloneObject._copyPropertiesTo(_obj, objMySql);
+                            if (objMySql != null) objMySql = CloneObject._copyPropertiesTo(_obj, objMySql);
                         }
                         // SaveChanges returns the number of rows written, so this check passes on
                         // every call that does not throw. Database errors surface as exceptions,
@@ -537,7 +537,7 @@ namespace IXVILIA.LIB.Model
                         var _mssql_ihoadonEntities = new mssql_ihoadonEntities(_objSettings._oConnectionType);
                         // The copy is made before the branch, but only the insert path adds it to
                         // the context; the update path copies onto the tracked row instead.
-                        var objMsSql = (mssql_t_ihd_form_release)CloneObject._copyPropertiesTo(_obj, new mssql_t_ihd_form_release());
+                        var objMsSql = CloneObject._copyPropertiesTo(_obj, new mssql_t_ihd_form_release());
                         if (_isUpdate == false)
                         {
                             _mssql_ihoadonEntities.mssql_t_ihd_form_release.Add(objMsSql);
@@ -545,7 +545,7 @@ namespace IXVILIA.LIB.Model
                         else
                         {
                             var objUpdateMssql = _mssql_ihoadonEntities.mssql_t_ihd_form_release.Where(p => p.PK_FORM_RELEASE == _obj.PK_FORM_RELEASE).FirstOrDefault();
-                            if (objUpdateMssql != null) objUpdateMssql = (mssql_t_ihd_form_release)CloneObject._copyPropertiesTo(_obj, objUpdateMssql);
+                            if (objUpdateMssql != null) objUpdateMssql = CloneObject._copyPropertiesTo(_obj, objUpdateMssql);
                         }
                         if (_mssql_ihoadonEntities.SaveChanges() >= 0) isSuccess = true;
                         break;
