@@ -231,9 +231,7 @@ namespace IXVILIA.LIB.Model
                     var mysqlModel= mysqlInvoice.mysql_t_ihd_invoice.Where(p => p.FK_INVOICE_ID == invoiceId).FirstOrDefault();
                     if(mysqlModel != null)
                     {
-                        // The result goes through an as cast, so if _copyPropertiesTo returns
-                        // anything other than an InvoiceModel, the method returns null.
-                        oModel = CloneObject._copyPropertiesTo(mysqlModel, oModel) as InvoiceModel;
+                        oModel = CloneObject._copyPropertiesTo(mysqlModel, oModel);
                         return oModel;
                     }
                     }
@@ -244,7 +242,7 @@ namespace IXVILIA.LIB.Model
                     var mssqlModel = mssqlInvoice.mssql_t_ihd_invoice.Where(p => p.FK_INVOICE_ID == invoiceId).FirstOrDefault();
                     if (mssqlModel != null)
                     {
-                        oModel = CloneObject._copyPropertiesTo(mssqlModel, oModel) as InvoiceModel;
+                        oModel = CloneObject._copyPropertiesTo(mssqlModel, oModel);
                         return oModel;
                     }
                     }
@@ -505,7 +503,7 @@ namespace IXVILIA.LIB.Model
                     var mysqlModel = mysqlInvoice.mysql_t_ihd_invoice.Where(p => p.FK_ORIGINAL_INVOICE_ID == invoiceId).FirstOrDefault();
                     if (mysqlModel != null)
                     {
-                        oModel = CloneObject._copyPropertiesTo(mysqlModel, oModel) as InvoiceModel;
+                        oModel = CloneObject._copyPropertiesTo(mysqlModel, oModel);
                         return oModel;
                     }
                     }
@@ -516,7 +514,7 @@ namespace IXVILIA.LIB.Model
                     var mssqlModel = mssqlInvoice.mssql_t_ihd_invoice.Where(p => p.FK_ORIGINAL_INVOICE_ID == invoiceId).FirstOrDefault();
                     if (mssqlModel != null)
                     {
-                        oModel = CloneObject._copyPropertiesTo(mssqlModel, oModel) as InvoiceModel;
+                        oModel = CloneObject._copyPropertiesTo(mssqlModel, oModel);
                         return oModel;
                     }
                     }
@@ -543,7 +541,7 @@ namespace IXVILIA.LIB.Model
                     var mysqlModel = mysqlInvoice.mysql_t_ihd_invoice.Where(p => p.C_INVOICE_ID_CRM == invoiceId).FirstOrDefault();
                     if (mysqlModel != null)
                     {
-                        oModel = CloneObject._copyPropertiesTo(mysqlModel, oModel) as InvoiceModel;
+                        oModel = CloneObject._copyPropertiesTo(mysqlModel, oModel);
                         return oModel;
                     }
                     }
@@ -554,7 +552,7 @@ namespace IXVILIA.LIB.Model
                     var mssqlModel = mssqlInvoice.mssql_t_ihd_invoice.Where(p => p.C_INVOICE_ID_CRM == invoiceId).FirstOrDefault();
                     if (mssqlModel != null)
                     {
-                        oModel = CloneObject._copyPropertiesTo(mssqlModel, oModel) as InvoiceModel;
+                        oModel = CloneObject._copyPropertiesTo(mssqlModel, oModel);
                         return oModel;
                     }
                     }
@@ -580,7 +578,7 @@ namespace IXVILIA.LIB.Model
                     var mysqlModel = mysqlInvoice.mysql_t_ihd_invoice.Where(p => p.C_INVOICE_ID_CRM == idCrm && p.FK_FORM_RELEASE == idFormRelease).FirstOrDefault();
                     if (mysqlModel != null)
                     {
-                        oModel = CloneObject._copyPropertiesTo(mysqlModel, oModel) as InvoiceModel;
+                        oModel = CloneObject._copyPropertiesTo(mysqlModel, oModel);
                         return oModel;
                     }
                     }
@@ -591,7 +589,7 @@ namespace IXVILIA.LIB.Model
                     var mssqlModel = mssqlInvoice.mssql_t_ihd_invoice.Where(p => p.C_INVOICE_ID_CRM == idCrm && p.FK_FORM_RELEASE == idFormRelease).FirstOrDefault();
                     if (mssqlModel != null)
                     {
-                        oModel = CloneObject._copyPropertiesTo(mssqlModel, oModel) as InvoiceModel;
+                        oModel = CloneObject._copyPropertiesTo(mssqlModel, oModel);
                         return oModel;
                     }
                     }
