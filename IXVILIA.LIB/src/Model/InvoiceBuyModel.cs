@@ -612,11 +612,11 @@ namespace IXVILIA.LIB.Model
                     break;
                 ///tuan
                 case "TUAN_NAY":
-                    tungay = _dteCurrent.AddDays(-(int)(_dteCurrent.DayOfWeek == 0 ? 7 : (int)_dteCurrent.DayOfWeek) + 1).ToString("dd/MM/yyyy");
-                    denngay = _dteCurrent.AddDays(-(int)(_dteCurrent.DayOfWeek == 0 ? 7 : (int)_dteCurrent.DayOfWeek) + 1).AddDays(6).AddSeconds(-1).ToString("dd/MM/yyyy");
+                    tungay = _dteCurrent.AddDays(-(_dteCurrent.DayOfWeek == 0 ? 7 : (int)_dteCurrent.DayOfWeek) + 1).ToString("dd/MM/yyyy");
+                    denngay = _dteCurrent.AddDays(-(_dteCurrent.DayOfWeek == 0 ? 7 : (int)_dteCurrent.DayOfWeek) + 1).AddDays(6).AddSeconds(-1).ToString("dd/MM/yyyy");
                     break;
                 case "DAU_TUAN_DEN_HIEN_TAI":
-                    tungay = _dteCurrent.AddDays(-(int)(_dteCurrent.DayOfWeek == 0 ? 7 : (int)_dteCurrent.DayOfWeek) + 1).ToString("dd/MM/yyyy");
+                    tungay = _dteCurrent.AddDays(-(_dteCurrent.DayOfWeek == 0 ? 7 : (int)_dteCurrent.DayOfWeek) + 1).ToString("dd/MM/yyyy");
                     denngay = _dteCurrent.ToString("dd/MM/yyyy");
                     break;
                 //thang
@@ -697,8 +697,8 @@ namespace IXVILIA.LIB.Model
                 #endregion hôm qua
                 #region Tuan truoc
                 case "TUAN_TRUOC":
-                    tungay = _dteCurrent.AddDays(-(int)(_dteCurrent.DayOfWeek == 0 ? 7 : (int)_dteCurrent.DayOfWeek) - 6).ToString("dd/MM/yyyy");
-                    denngay = _dteCurrent.AddDays(-(int)(_dteCurrent.DayOfWeek == 0 ? 7 : (int)_dteCurrent.DayOfWeek)).ToString("dd/MM/yyyy");
+                    tungay = _dteCurrent.AddDays(-(_dteCurrent.DayOfWeek == 0 ? 7 : (int)_dteCurrent.DayOfWeek) - 6).ToString("dd/MM/yyyy");
+                    denngay = _dteCurrent.AddDays(-(_dteCurrent.DayOfWeek == 0 ? 7 : (int)_dteCurrent.DayOfWeek)).ToString("dd/MM/yyyy");
                     break;
                 #endregion Tuan truoc
                 #region Thang truoc
@@ -740,8 +740,8 @@ namespace IXVILIA.LIB.Model
                 #endregion Nam truoc
                 #region Tuan sau
                 case "TUAN_SAU":
-                    tungay = _dteCurrent.AddDays(-(int)(_dteCurrent.DayOfWeek == 0 ? 7 : (int)_dteCurrent.DayOfWeek) + 1).AddDays(7).ToString("dd/MM/yyyy");
-                    denngay = _dteCurrent.AddDays(-(int)(_dteCurrent.DayOfWeek == 0 ? 7 : (int)_dteCurrent.DayOfWeek) + 1).AddDays(6).AddSeconds(-1).AddDays(7).ToString("dd/MM/yyyy");
+                    tungay = _dteCurrent.AddDays(-(_dteCurrent.DayOfWeek == 0 ? 7 : (int)_dteCurrent.DayOfWeek) + 1).AddDays(7).ToString("dd/MM/yyyy");
+                    denngay = _dteCurrent.AddDays(-(_dteCurrent.DayOfWeek == 0 ? 7 : (int)_dteCurrent.DayOfWeek) + 1).AddDays(6).AddSeconds(-1).AddDays(7).ToString("dd/MM/yyyy");
                     break;
                 #endregion Tuan sau
                 #region Thang sau
