@@ -700,15 +700,15 @@ namespace IXVILIA.LIB.Model
                         #region SqlServer
                         mssql_ihoadonEntities mssql_Db = new mssql_ihoadonEntities(_objSettings._oConnectionType);
                         int? mssql_start = _order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER;
-                        List<mssql_t_ihd_tax_authorities> mssql_x = mssql_Db.mssql_t_ihd_tax_authorities.Where(p => p.C_ORDER >= mssql_start && p.PK_TAX_AUTHORITIES != obj.PK_TAX_AUTHORITIES).OrderBy(p => p.C_ORDER).ToList();
+                        List<mssql_t_ihd_tax_authorities> mssql_lst = mssql_Db.mssql_t_ihd_tax_authorities.Where(p => p.C_ORDER >= mssql_start && p.PK_TAX_AUTHORITIES != obj.PK_TAX_AUTHORITIES).OrderBy(p => p.C_ORDER).ToList();
                         if (_order != 0)
                         {
                             obj.C_ORDER = _order;
-                            if(mssql_x != null && mssql_x.Count> 0)
+                            if(mssql_lst != null && mssql_lst.Count> 0)
                             {
                                 int _intOrder = mssql_start.Value - 1;
                                 // Same renumbering as the MySQL branch. Keep the two in step.
-                                mssql_x.Select(itemUpdate => itemUpdate).ToList().ForEach(p => { if (++_intOrder == _order) ++_intOrder; p.C_ORDER = _intOrder; });
+                                mssql_lst.Select(itemUpdate => itemUpdate).ToList().ForEach(p => { if (++_intOrder == _order) ++_intOrder; p.C_ORDER = _intOrder; });
                                 mssql_Db.SaveChanges();
                             }
                         }
