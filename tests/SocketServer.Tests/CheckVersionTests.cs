@@ -31,7 +31,7 @@ namespace SocketServer.Tests
             http.Prefixes.Add(url);
             http.Start();
             string posted = null;
-            using (Program008 p = new Program008(url))
+            using (SignaturesProgram p = new SignaturesProgram(url))
             {
                 if (serverVersion == "same") serverVersion = FileVersionInfo.GetVersionInfo(p.Exe).FileVersion;
                 Task.Run(() =>

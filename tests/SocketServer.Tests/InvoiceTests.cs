@@ -12,25 +12,25 @@ namespace SocketServer.Tests
     public class InvoiceSetup : IDisposable
     {
         public readonly ToolInvoices Api;
-        public readonly Program008 Program;
+        public readonly SignaturesProgram Program;
         readonly HttpListener _listener;
         static readonly object _lock = new object();
 
-        public InvoiceSetup() : this(File.ReadAllText(Path.Combine(Program008.CertDir, "signer.serial")).Trim()) { }
+        public InvoiceSetup() : this(File.ReadAllText(Path.Combine(SignaturesProgram.CertDir, "signer.serial")).Trim()) { }
 
         protected InvoiceSetup(string serials)
         {
             // the OCSP responder the test certificate names (the signing tests may have it up already)
             lock (_lock)
                 try { new TcpClient("127.0.0.1", 18080).Close(); }
-                catch (SocketException) { new PkiServer.Server(Program008.CertDir).Start(18080); }
+                catch (SocketException) { new PkiServer.Server(SignaturesProgram.CertDir).Start(18080); }
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
             Api = new ToolInvoices(Path.Combine(Path.GetTempPath(), "inv" + port), "tool", "secret", serials);
             _listener = Api.Start(port);
-            Program = new Program008("http://127.0.0.1:1/", $"http://127.0.0.1:{port}/");
+            Program = new SignaturesProgram("http://127.0.0.1:1/", $"http://127.0.0.1:{port}/");
         }
 
         public void Dispose()

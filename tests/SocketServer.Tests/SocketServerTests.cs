@@ -7,7 +7,7 @@ using Xunit;
 namespace SocketServer.Tests
 {
     /// <summary>One running program; its version check finds no server.</summary>
-    public class RunningProgram : Program008
+    public class RunningProgram : SignaturesProgram
     {
         public RunningProgram() : base("http://127.0.0.1:1/") { }
     }
@@ -15,7 +15,7 @@ namespace SocketServer.Tests
     /// <summary>The program's start and its socket commands.</summary>
     public class SocketServerTests : IClassFixture<RunningProgram>
     {
-        readonly Program008 _p;
+        readonly SignaturesProgram _p;
         public SocketServerTests(RunningProgram p) { _p = p; }
 
         JObject Ask(string message, string path = "/") => JObject.Parse(_p.Ask(message, path));

@@ -13,7 +13,7 @@ namespace SocketServer.Tests
     /// built files, its own Config\config.xml, HOME there for Mono's registry) and talks to it over
     /// a raw WebSocket on loopback.
     /// </summary>
-    public class Program008 : IDisposable
+    public class SignaturesProgram : IDisposable
     {
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "ixv" + Guid.NewGuid().ToString("N"));
         public readonly int Port = FreePort();
@@ -24,7 +24,7 @@ namespace SocketServer.Tests
         public static readonly string CertDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
             Directory.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testcert")) ? "testcert" : "../testcert"));
 
-        public Program008(string linkApiVersion, string linkApiIhd = "http://127.0.0.1:8091/")
+        public SignaturesProgram(string linkApiVersion, string linkApiIhd = "http://127.0.0.1:8091/")
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
             Directory.CreateDirectory(Path.Combine(Dir, ".mono/registry/CurrentUser/software/microsoft/windows/currentversion/run"));
