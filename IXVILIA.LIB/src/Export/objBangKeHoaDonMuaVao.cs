@@ -188,13 +188,13 @@ namespace IXVILIA.LIB.Export
                     break;
             }
 
-            List<objBangKeHoaDonMuaVao> lstResult1 = new List<objBangKeHoaDonMuaVao>();
+            List<objBangKeHoaDonMuaVao> lstSummedResult = new List<objBangKeHoaDonMuaVao>();
             // `GroupBy` keeps groups in order of first appearance, so this yields one
             // representative row per distinct goods group in the order the joined rows first
             // showed it.
-            List<objBangKeHoaDonMuaVao> lstSpecificResult1 = lstResult.GroupBy(p => p.NhomHHDV).Select(g => g.First()).ToList();
+            List<objBangKeHoaDonMuaVao> lstGroupFirstRows = lstResult.GroupBy(p => p.NhomHHDV).Select(g => g.First()).ToList();
 
-            foreach (var item in lstSpecificResult1)
+            foreach (var item in lstGroupFirstRows)
             {
                 // Numbering restarts at 1 for every goods group.
                 int STT = 0;
@@ -208,27 +208,27 @@ namespace IXVILIA.LIB.Export
                 {
                     // Collects every goods line of this invoice inside the current group, which is
                     // the set to be summed.
-                    var lsttemptemptempteemp = lstTempLoc.Where(p => p.MaSoThue == itemSoHD.MaSoThue && p.SoHoaDon == itemSoHD.SoHoaDon && p.MauSo == itemSoHD.MauSo && p.KyHieu == itemSoHD.KyHieu).ToList();
+                    var lstInvoiceLines = lstTempLoc.Where(p => p.MaSoThue == itemSoHD.MaSoThue && p.SoHoaDon == itemSoHD.SoHoaDon && p.MauSo == itemSoHD.MauSo && p.KyHieu == itemSoHD.KyHieu).ToList();
                     // The representative row was taken from `lstTempLoc`, so this list always
                     // holds at least that row.
-                    if (lsttemptemptempteemp != null && lsttemptemptempteemp.Count() > 0)
+                    if (lstInvoiceLines != null && lstInvoiceLines.Count() > 0)
                     {
                         // The first line row is reused as the output row and changed in place. Its
                         // amounts are overwritten with the group sums; e.g. lines of 100 and 50
                         // give `ThanhTien` = 150. `Sum` over `decimal?` skips nulls and gives 0
                         // when every value is null.
-                        var it = lsttemptemptempteemp.FirstOrDefault();
+                        var it = lstInvoiceLines.FirstOrDefault();
                         it.STT = (++STT).ToString();
-                        it.ThanhTien = lsttemptemptempteemp.Sum(p => p.ThanhTien);
-                        it.TienThue = lsttemptemptempteemp.Sum(p => p.TienThue);
-                        lstResult1.Add(it);
+                        it.ThanhTien = lstInvoiceLines.Sum(p => p.ThanhTien);
+                        it.TienThue = lstInvoiceLines.Sum(p => p.TienThue);
+                        lstSummedResult.Add(it);
                     }
                 }
             }
             // The final sort is again textual on the date string across all groups, and it is
             // stable. Rows with equal dates keep their group order, and the per-group `STT` values
             // can appear interleaved in the result.
-            lstResult = lstResult1.OrderBy(p => p.NgayHoaDon).ToList();
+            lstResult = lstSummedResult.OrderBy(p => p.NgayHoaDon).ToList();
             return lstResult;
         }
 
@@ -305,8 +305,8 @@ namespace IXVILIA.LIB.Export
             // Heading groups sort by the `order` of their first row, then by tax code. For
             // example, if code A appears only in purchases and code B in both lists, B's group
             // (order 0) comes before A's (order 1).
-            List<objBangKeHoaDonMuaVao> lstSpecificResult1 = lstResultExpand.GroupBy(p => p.MaSoThue).Select(g => g.First()).OrderBy(p => p.order).ThenBy(p => p.MaSoThue).ToList();
-            foreach (var item in lstSpecificResult1)
+            List<objBangKeHoaDonMuaVao> lstGroupFirstRows = lstResultExpand.GroupBy(p => p.MaSoThue).Select(g => g.First()).OrderBy(p => p.order).ThenBy(p => p.MaSoThue).ToList();
+            foreach (var item in lstGroupFirstRows)
             {
                 // The heading row is a fresh object with only `SoHoaDon` and `GhiChu` set; its
                 // amounts stay null and it gets no `STT`.
@@ -324,17 +324,17 @@ namespace IXVILIA.LIB.Export
                 // Within a group, sales precede purchases, then rows run from the highest date
                 // string down, then by invoice number string descending; both comparisons are
                 // textual.
-                var lstTemptemTemp = lstResultExpand.Where(p => p.MaSoThue == item.MaSoThue).OrderBy(c => c.order).ThenByDescending(c => c.NgayHoaDon).ThenByDescending(c => c.SoHoaDon).ToList();
+                var lstTaxCodeRows = lstResultExpand.Where(p => p.MaSoThue == item.MaSoThue).OrderBy(c => c.order).ThenByDescending(c => c.NgayHoaDon).ThenByDescending(c => c.SoHoaDon).ToList();
                 lstResult.Add(objBangKeHoaDonMuaVao);
                 // Row numbers restart at 1 after each heading.
                 int STT = 0;
-                foreach (var itemResult in lstTemptemTemp)
+                foreach (var itemResult in lstTaxCodeRows)
                 {
                     // Numbering changes the row objects taken from `lstResultExpand` in place; the
                     // same instances are then appended to the result.
                     itemResult.STT = (++STT).ToString();
                 }
-                lstResult.AddRange(lstTemptemTemp);
+                lstResult.AddRange(lstTaxCodeRows);
             }
             // The result alternates heading row, numbered invoice rows, heading row, and so on, in
             // the group order fixed above.
