@@ -602,7 +602,7 @@ namespace IXVILIA.LIB.Library
             string[] Tien = new string[] { "", "nghìn", "triệu", "tỷ" };
             int lan, i, so;
             string KetQua = " ";
-            bool tam = false;
+            bool isNegative = false;
             Decimal tmp;
             tmp = 0;
             try
@@ -619,7 +619,7 @@ namespace IXVILIA.LIB.Library
             {
                 tmp = -tmp;
                 result = tmp.ToString();
-                tam = true;
+                isNegative = true;
             }
 
             lan = result.Length;      // kiểm tra số lenght
@@ -700,7 +700,7 @@ namespace IXVILIA.LIB.Library
                     KetQua = " " + KetQua;
                 }
             }
-            if (tam == true)
+            if (isNegative == true)
                 KetQua = "Âm " + KetQua;
             // Trim removes the padding spaces built up between groups.
             return KetQua.Trim();
@@ -1538,11 +1538,11 @@ namespace IXVILIA.LIB.Library
                 // 8,469,000,000 bytes gives 8076 MB, about 7.89 GB, shown as 8.
                 ulong dividend = 1048576;
 
-                ComputerInfo ci1 = new ComputerInfo();
-                ulong num1 = ci1.TotalPhysicalMemory;
+                ComputerInfo computerInfo = new ComputerInfo();
+                ulong totalBytes = computerInfo.TotalPhysicalMemory;
 
-                double dbNum1 = System.Convert.ToDouble(num1 / dividend);
-                decimal ramGb = System.Convert.ToInt32(Math.Ceiling(dbNum1 / 1024));
+                double totalMb = System.Convert.ToDouble(totalBytes / dividend);
+                decimal ramGb = System.Convert.ToInt32(Math.Ceiling(totalMb / 1024));
 
                 // Formatted with two decimals by the culture-specific ConvertObject formatter,
                 // commas removed, then "GB" appended; errors show a dialog and return "".
@@ -2775,30 +2775,30 @@ namespace IXVILIA.LIB.Library
             {
                 byte[] rawData = crlDistributionPointsExtension.RawData;
                 string val = System.Text.Encoding.UTF8.GetString(rawData);
-                int dem = val.IndexOf("http");
-                if (dem < 0)
+                int startIndex = val.IndexOf("http");
+                if (startIndex < 0)
                     return lst;
                 if (val.Contains(".vn") && val.Contains(".crl"))
                 {
-                    int dem1 = val.IndexOf(".crl") + 4;
-                    char[] chars = new char[dem1 - dem];
-                    val.CopyTo(dem, chars, 0, dem1 - dem);
+                    int endIndex = val.IndexOf(".crl") + 4;
+                    char[] chars = new char[endIndex - startIndex];
+                    val.CopyTo(startIndex, chars, 0, endIndex - startIndex);
                     string link = new string(chars);
                     lst.Add(link);
                 }
                 else if (val.Contains(".vn"))
                 {
-                    int dem1 = val.IndexOf(".vn") + 3;
-                    char[] chars = new char[dem1 - dem];
-                    val.CopyTo(dem, chars, 0, dem1 - dem);
+                    int endIndex = val.IndexOf(".vn") + 3;
+                    char[] chars = new char[endIndex - startIndex];
+                    val.CopyTo(startIndex, chars, 0, endIndex - startIndex);
                     string link = new string(chars);
                     lst.Add(link);
                 }
                 else if (val.Contains(".crl"))
                 {
-                    int dem1 = val.IndexOf(".crl") + 4;
-                    char[] chars = new char[dem1 - dem];
-                    val.CopyTo(dem, chars, 0, dem1 - dem);
+                    int endIndex = val.IndexOf(".crl") + 4;
+                    char[] chars = new char[endIndex - startIndex];
+                    val.CopyTo(startIndex, chars, 0, endIndex - startIndex);
                     string link = new string(chars);
                     lst.Add(link);
                 }
