@@ -437,7 +437,7 @@ public class vExcell
       string _tinhThanh="";
       string _tenbenmua="";
       string _vanban="";
-      string _tenbenban1="";
+      string _tenchicucthue="";
       string _sohoadon="";
       string _soluong="";
       string _filename="";
@@ -532,9 +532,9 @@ public class vExcell
 
                 _diachithucte =vString._getValueToString(_oUnitModel.C_ADRESS);
 
-                 // With no tax office found, _tenbenban1 stays empty rather than dotted.
+                 // With no tax office found, _tenchicucthue stays empty rather than dotted.
                  if (_chicuc != null)
-                    _tenbenban1 = vString._getValueToString(_chicuc.C_NAME).Trim().Length > 0 ? _chicuc.C_NAME.Trim() : "………………………";
+                    _tenchicucthue = vString._getValueToString(_chicuc.C_NAME).Trim().Length > 0 ? _chicuc.C_NAME.Trim() : "………………………";
                    
                  // The unit name is used twice: upper-cased here for heading fields, and unchanged
                  // as _nguoiSuDung.
@@ -728,7 +728,7 @@ public class vExcell
               // NgayThongBaoPH receives _ngaysudung, NgayThiHanh receives _ngaythongbaophathanh,
               // MaSoThue receives _vanban, TinhThanh receives the province name _tendonvi, and
               // QUANHUYEN receives the place name _tinhThanh.
-              _dtInfo.Rows.Add(new object[] { 1, _tenbenmua, _vanban, _nguoiSuDung, _ngaysudung, _tenmayinhoadondientu, _mahieumayinhoadondientu, _hedieuhanhmayinhoadondientu, _boxulymayinhoadondientu, _bonhoRammayinhoadondientu, _sohieumayin, _donvi, _sohoadondautien, _mausohoadon, _tenbenban1, _chucvu, _chucvuToUpper, _muccich, _ngaythongbaophathanh, _hanthuchien, _diachithucte, _ngay, _thang, _nam, _tinhThanh, _dienthoai, _thanhtienformat, _tongtienformat, _specificCulture, _tendonvi });
+              _dtInfo.Rows.Add(new object[] { 1, _tenbenmua, _vanban, _nguoiSuDung, _ngaysudung, _tenmayinhoadondientu, _mahieumayinhoadondientu, _hedieuhanhmayinhoadondientu, _boxulymayinhoadondientu, _bonhoRammayinhoadondientu, _sohieumayin, _donvi, _sohoadondautien, _mausohoadon, _tenchicucthue, _chucvu, _chucvuToUpper, _muccich, _ngaythongbaophathanh, _hanthuchien, _diachithucte, _ngay, _thang, _nam, _tinhThanh, _dienthoai, _thanhtienformat, _tongtienformat, _specificCulture, _tendonvi });
 
              
             // Parent table for the lst region. Its single row has pId 1, which links it to the
