@@ -57,8 +57,8 @@ namespace IXVILIA.LIB.Library
 
                     // The foreign-currency total is set only if at least one line has C_PRICE_NTE.
                     // The sum then runs over all non-comment lines, discount lines included.
-                    var _ls1 = _data.Where(p => p.C_PRICE_NTE != null).ToList();
-                    if (_ls1 != null && _ls1.Count > 0)
+                    var _lstPriceNte = _data.Where(p => p.C_PRICE_NTE != null).ToList();
+                    if (_lstPriceNte != null && _lstPriceNte.Count > 0)
                         _totalForeiGnCurrency = _data.Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_PRICE_NTE), _dongiaNTformat));
 
                     // Ordinary lines add to the positive totals. Discount lines are gathered
@@ -258,8 +258,8 @@ namespace IXVILIA.LIB.Library
                     var _tongtienformat = Publib._formatTypeMoney(vString._getValueToString(_invoice.C_STRUCTURE_DECIMAL), "TONG_TIEN", _objSettings, _invoice.C_MONEY_TYPE);
                     var _vatformat = Publib._formatTypeMoney(vString._getValueToString(_invoice.C_STRUCTURE_DECIMAL), "VAT", _objSettings, _invoice.C_MONEY_TYPE);
 
-                    var _ls1 = _data.Where(p => p.C_PRICE_NTE != null).ToList();
-                    if (_ls1 != null && _ls1.Count > 0)
+                    var _lstPriceNte = _data.Where(p => p.C_PRICE_NTE != null).ToList();
+                    if (_lstPriceNte != null && _lstPriceNte.Count > 0)
                         _totalForeiGnCurrency = _data.Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_PRICE_NTE), _dongiaNTformat));
 
                     var _ls = _data.Where(p => p.IsDisCount == false).ToList();
