@@ -401,8 +401,7 @@ namespace IXVILIA.LIB.Export {
                     _lstReturn = lstResult.OrderBy(p => Library.NumberUtils._attemptConvertDecimal(p.SoHoaDon)).ToList();
                     break;
             }
-            List<objExportDataDramevia> res = _lstReturn;
-            return res;
+            return _lstReturn;
         }
         /// <summary>
         /// Builds one row per invoice with header fields only and no goods lines. Both branches map

@@ -808,8 +808,7 @@ namespace IXVILIA.LIB.Library
         // The empty check above runs before this filter, so a file with entries but no match for
         // the group returns ";" rather than an empty string.
         _lGennerateSelectBoxTemp = _lGennerateSelectBoxTemp.Where(p => p.C_PARENT_ID == _nhomQuyen).ToList();
-        string _roleIdByGroup = string.Join(";", _lGennerateSelectBoxTemp.Select(p => p.C_CODE.ToString()).ToArray()) + ";";
-        return _roleIdByGroup;
+        return string.Join(";", _lGennerateSelectBoxTemp.Select(p => p.C_CODE.ToString()).ToArray()) + ";";
       }
       else return "";
     }

@@ -401,8 +401,7 @@ namespace IXVILIA.LIB.Library
             // Reads the whole file into memory and returns it as base64; _exportFile and
             // _exportFileInvoice turn such text back into a file.
             byte[] bytes = File.ReadAllBytes(sFile);
-            string fileContent = Convert.ToBase64String(bytes);
-            return fileContent;
+            return Convert.ToBase64String(bytes);
         }
         public static string _exportFile(string FileName, string contentFile)
         {

@@ -29,8 +29,7 @@ namespace IXVILIA.LIB.Library
                 decimal d;
                 if (value != null && decimal.TryParse(value.ToString(), out d))
                 {
-                    int t = Decimal.ToInt32(d);
-                    return t;
+                    return Decimal.ToInt32(d);
                 }
             }
             catch

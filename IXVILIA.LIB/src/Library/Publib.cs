@@ -2481,8 +2481,7 @@ namespace IXVILIA.LIB.Library
                         // Lỗi gửi yêu cầu tới máy chủ OCSP
                         return 9;
                     }
-                    int strResult = _processOcspResponse(bcSubCer, bcUserCert, binaryResp);
-                    return strResult;
+                    return _processOcspResponse(bcSubCer, bcUserCert, binaryResp);
                 }
                 else
                 {

@@ -1001,8 +1001,7 @@ namespace IXVILIA.LIB.Reports
             }
 
             // The year always comes from the start date.
-            string _quiThang = _quyThang + "/" + _dteTuNgay.Year;
-            return _quiThang;
+            return _quyThang + "/" + _dteTuNgay.Year;
         }
 
         /// <summary>
