@@ -85,13 +85,13 @@ namespace IXVILIA.LIB.Library
                                 // In this branch the 5% total is the plain sum of each line's own
                                 // C_TOTAL_VAT; a 5% line whose C_TOTAL_VAT is null adds nothing.
                                 // For example, lines with tax 50 and 25 give 75.
-                                if(p.C_VAT==5 && p.C_TOTAL_VAT!=null)
+                                if(p.C_VAT==MyConstant._vat5 && p.C_TOTAL_VAT!=null)
                                 {
                                     _totalVat5 = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_totalVat5),_tienthueformat) + NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT),_tienthueformat);
                                 }
                                 // Same as the 5% case for 10% lines; a line whose C_VAT is null
                                 // matches neither test.
-                                if (p.C_VAT == 10 && p.C_TOTAL_VAT != null)
+                                if (p.C_VAT == MyConstant._vat10 && p.C_TOTAL_VAT != null)
                                 {
                                     _totalVat10 = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_totalVat10),_tienthueformat) + NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT),_tienthueformat);
                                 }
@@ -170,11 +170,11 @@ namespace IXVILIA.LIB.Library
                                 }
                                 // Discount rows carry their own tax per rate; the 5% and 10% sums
                                 // here are later taken off the ordinary 5% and 10% totals.
-                                if (p.C_VAT == 5 && p.C_TOTAL_VAT != null)
+                                if (p.C_VAT == MyConstant._vat5 && p.C_TOTAL_VAT != null)
                                 {
                                     _totalVat5WithDisCount = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_totalVat5WithDisCount),_tienthueformat) + NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT),_tienthueformat);
                                 }
-                                if (p.C_VAT == 10 && p.C_TOTAL_VAT != null)
+                                if (p.C_VAT == MyConstant._vat10 && p.C_TOTAL_VAT != null)
                                 {
                                     _totalVat10WithDisCount = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_totalVat10WithDisCount),_tienthueformat) + NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT),_tienthueformat);
                                 }
@@ -289,7 +289,7 @@ namespace IXVILIA.LIB.Library
                             {
                                 // Line tax is ignored here; only the line's money less its own
                                 // discount counts toward the 5% base.
-                                if (p.C_VAT == 5)
+                                if (p.C_VAT == MyConstant._vat5)
                                 {
                                     // Runs when either amount is present. The running base is
                                     // rounded with the tax precision, while the line's money and
@@ -300,7 +300,7 @@ namespace IXVILIA.LIB.Library
                                 }
                                 // The 10% base is built the same way as the 5% one, from each
                                 // line's money less its discount.
-                                if (p.C_VAT == 10)
+                                if (p.C_VAT == MyConstant._vat10)
                                 {
                                     if (p.C_MONEY != null || p.C_TOTAL_DISCOUNT != null)
                                         _totalMoneyVat10 = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_totalMoneyVat10), _tienthueformat) + (NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)- NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_DISCOUNT),_tienchietkhauformat));
@@ -385,7 +385,7 @@ namespace IXVILIA.LIB.Library
                                 }
                                 // Discount rows get a net base per rate, built like ordinary
                                 // lines, so their tax is derived the same way.
-                                if (p.C_VAT == 5)
+                                if (p.C_VAT == MyConstant._vat5)
                                 {
                                     // A 5% discount row's money less its own discount is added to
                                     // the base whose tax is removed below.
@@ -394,7 +394,7 @@ namespace IXVILIA.LIB.Library
                                 }
                                 // The 10% discount base gathers discount rows' money less their
                                 // own discounts.
-                                if (p.C_VAT == 10)
+                                if (p.C_VAT == MyConstant._vat10)
                                 {
                                     if (p.C_MONEY != null || p.C_TOTAL_DISCOUNT != null)
                                         _totalMoneyVat10WithDisCount = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_totalMoneyVat10WithDisCount), _tienthueformat) + (NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat) - NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_DISCOUNT),_tienchietkhauformat));

@@ -47,10 +47,10 @@ namespace IXVILIA.LIB.Library
                 decimal _C_MONEY = _lstGoodsInvoice.Where(p => p.IsDisCount == false).Sum(p=>NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat));
 
                 //xử lý tiền thuế 5
-                decimal _C_TOTAL_VAT_FIVE = _lstGoodsInvoice.Where(p => p.C_VAT == 5 && p.IsDisCount == false).Sum(p=> NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT),_tienthueformat));
+                decimal _C_TOTAL_VAT_FIVE = _lstGoodsInvoice.Where(p => p.C_VAT == MyConstant._vat5 && p.IsDisCount == false).Sum(p=> NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT),_tienthueformat));
 
                 //thuế 10
-                decimal _C_TOTAL_VAT_TEN = _lstGoodsInvoice.Where(p => p.C_VAT == 10 && p.IsDisCount == false).Sum(p=>NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT),_tienthueformat));
+                decimal _C_TOTAL_VAT_TEN = _lstGoodsInvoice.Where(p => p.C_VAT == MyConstant._vat10 && p.IsDisCount == false).Sum(p=>NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT),_tienthueformat));
 
                 //xử lý tổng hợp thuế khác 5,10
                 List<GoodsRelateInvoiceModel> _lstGoodsWithoutDis = _lstGoodsInvoice.Where(p => p.C_VAT.HasValue && p.C_VAT != -1 && p.C_VAT != 0 && p.C_VAT != 5 && p.C_VAT != 10 && p.IsDisCount == false).ToList();
@@ -100,10 +100,10 @@ namespace IXVILIA.LIB.Library
                 decimal _C_TOTAL_PAYMENT_DISCOUNT = _lstGoodsInvoice.Where(p => p.IsDisCount == true).Sum(p=>NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_PAYMENT),_tongtienformat));
 
                 //xử lý tiền thue VAT 5 sp hh cks
-                decimal _C_TOTAL_VAT_FIVE_DISCOUNT = _lstGoodsInvoice.Where(p => p.C_VAT == 5 && p.IsDisCount == true).Sum(p=>NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT),_tienthueformat));
+                decimal _C_TOTAL_VAT_FIVE_DISCOUNT = _lstGoodsInvoice.Where(p => p.C_VAT == MyConstant._vat5 && p.IsDisCount == true).Sum(p=>NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT),_tienthueformat));
 
                 //xử lý tiền thue VAT 10 sp hh cks
-                decimal _C_TOTAL_VAT_TEN_DISCOUNT = _lstGoodsInvoice.Where(p => p.C_VAT == 10 && p.IsDisCount == true).Sum(p=> NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT),_tienthueformat));
+                decimal _C_TOTAL_VAT_TEN_DISCOUNT = _lstGoodsInvoice.Where(p => p.C_VAT == MyConstant._vat10 && p.IsDisCount == true).Sum(p=> NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT),_tienthueformat));
 
                 //gán vào trường
                 _C_MONEY = _C_MONEY - _C_MONEY_DISCOUNT;

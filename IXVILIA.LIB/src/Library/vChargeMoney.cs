@@ -65,8 +65,8 @@ namespace IXVILIA.LIB.Library
                     decimal _tong0BeforeRound = lst.Where(p => p.IsDisCount == false).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_ENVIRONMENT_PROTECTION), _phiBVMT));
                     decimal _tong5BeforeRound = lst.Where(p => p.IsDisCount == false).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_PRICE), _dongiaformat));
                     decimal _tong10BeforeRound = lst.Where(p => p.IsDisCount == false).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat));
-                    decimal _vatsBeforeRound = lst.Where(p => p.C_VAT == 5 && p.IsDisCount == false).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat));
-                    decimal _vat10BeforeRound = lst.Where(p => p.C_VAT == 10 && p.IsDisCount == false).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat));
+                    decimal _vatsBeforeRound = lst.Where(p => p.C_VAT == MyConstant._vat5 && p.IsDisCount == false).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat));
+                    decimal _vat10BeforeRound = lst.Where(p => p.C_VAT == MyConstant._vat10 && p.IsDisCount == false).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat));
 
                     decimal _vat7BeforeRound = lst.Where(p => p.C_VAT == 7 && p.IsDisCount == false).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat));
                     decimal _vat8BeforeRound = lst.Where(p => p.C_VAT == 8 && p.IsDisCount == false).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat));
@@ -122,8 +122,8 @@ namespace IXVILIA.LIB.Library
 
                     decimal _tongPayment_InDiscount = lst.Where(p => p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_PAYMENT), _tongtienformat));
                      
-                    decimal _vat5Before_InDiscount = lst.Where(p => p.C_VAT == 5 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat));
-                    decimal _vat10Before_InDiscount = lst.Where(p => p.C_VAT == 10 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat));
+                    decimal _vat5Before_InDiscount = lst.Where(p => p.C_VAT == MyConstant._vat5 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat));
+                    decimal _vat10Before_InDiscount = lst.Where(p => p.C_VAT == MyConstant._vat10 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat));
 
                     decimal _vat7Before_InDiscount = lst.Where(p => p.C_VAT == 7 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat));
                     decimal _vat8Before_InDiscount = lst.Where(p => p.C_VAT == 8 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat));
@@ -224,7 +224,7 @@ namespace IXVILIA.LIB.Library
                     // give 1,250,000 and 62,500 VAT. Lines at 10%, 7%, 8% and 3.5% follow the same
                     // pattern.
                     decimal _tongdiscount_5_befAfterDiscount = lst
-                                   .Where(p => p.C_VAT == 5 && p.IsDisCount == false)
+                                   .Where(p => p.C_VAT == MyConstant._vat5 && p.IsDisCount == false)
                                    .Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat) - NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_DISCOUNT), _tienchietkhauformat));
 
                     decimal _vat5_befAfterDiscount = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_tongdiscount_5_befAfterDiscount) * 5 / 100, _tienthueformat);
@@ -232,7 +232,7 @@ namespace IXVILIA.LIB.Library
 
 
                     decimal _tongdiscount_10_befAfterDiscount = lst
-                                  .Where(p => p.C_VAT == 10 && p.IsDisCount == false)
+                                  .Where(p => p.C_VAT == MyConstant._vat10 && p.IsDisCount == false)
                                   .Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat) - NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_DISCOUNT), _tienchietkhauformat));
 
                     decimal _vat10_befAfterDiscount = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_tongdiscount_10_befAfterDiscount) * 10 / 100, _tienthueformat);
@@ -295,10 +295,10 @@ namespace IXVILIA.LIB.Library
                     decimal _n5_InDiscount = lst.Where(p => p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_PRICE), _dongiaformat));
                     decimal _n10_InDiscount = lst.Where(p => p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat));
 
-                    decimal _tongdiscount_5_InDiscount = lst.Where(p => p.C_VAT == 5 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat) - NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_DISCOUNT), _tienchietkhauformat));
+                    decimal _tongdiscount_5_InDiscount = lst.Where(p => p.C_VAT == MyConstant._vat5 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat) - NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_DISCOUNT), _tienchietkhauformat));
                     decimal _vat5_InDiscount = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_tongdiscount_5_InDiscount) * 5 / 100, _tienthueformat);
 
-                    decimal _tongdiscount_10_InDiscount = lst.Where(p => p.C_VAT == 10 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat) - NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_DISCOUNT), _tienchietkhauformat));
+                    decimal _tongdiscount_10_InDiscount = lst.Where(p => p.C_VAT == MyConstant._vat10 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat) - NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_DISCOUNT), _tienchietkhauformat));
                     decimal _vat10_InDiscount = NumberUtils.Round(NumberUtils._attemptConvertDecimal(_tongdiscount_10_InDiscount) * 10 / 100, _tienthueformat);
 
                     decimal _tongdiscount_7_InDiscount = lst.Where(p => p.C_VAT == 7 && p.IsDisCount == true).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat) - NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_DISCOUNT), _tienchietkhauformat));

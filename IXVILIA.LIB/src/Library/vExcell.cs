@@ -962,21 +962,21 @@ public class vExcell
             // Tax is rounded per line before summing. With 0 decimals, two lines of 10.4 give 10 +
             // 10 = 20, not the 21 a rounded sum of 20.8 would give.
             decimal _0_tongtien = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == 0 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
-            decimal _5_tongtien = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == 5 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
-            decimal _10_tongtien = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == 10 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
+            decimal _5_tongtien = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == MyConstant._vat5 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
+            decimal _10_tongtien = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == MyConstant._vat10 && !p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
 
             // Discount lines are summed the same way, by rate, so they can be subtracted from the
             // regular totals.
             decimal _8_tongtien_giam = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == 8 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
             decimal _0_tongtien_giam = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == 0 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
-            decimal _5_tongtien_giam = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == 5 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
-            decimal _10_tongtien_giam = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == 10 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
+            decimal _5_tongtien_giam = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == MyConstant._vat5 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
+            decimal _10_tongtien_giam = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == MyConstant._vat10 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT), _tienthueformat)));
 
 
             decimal _thanhtien_giam = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == -1 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
             decimal _thanhtien_giam_0 = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == 0 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
-            decimal _thanhtien_giam_5 = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == 5 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
-            decimal _thanhtien_giam_10 = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == 10 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
+            decimal _thanhtien_giam_5 = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == MyConstant._vat5 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
+            decimal _thanhtien_giam_10 = NumberUtils._attemptConvertDecimal(_lst.Where(p => p.C_VAT == MyConstant._vat10 && p.IsDisCount).Sum(p => NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_MONEY), _thanhtienformat)));
 
             // Net tax per rate equals regular tax minus discount tax; 1000 of 5% tax with a 100
             // discount gives 900.
