@@ -611,12 +611,10 @@ public class vExcell
                 _imageHDDC = System.Drawing.Image.FromStream(_ms);
             }
 
-        string _tmp="";
         // When the release date is null, day, month, year and the notice date all stay empty, not
         // dotted.
         if (_oFormReleaseModel.C_RELEASE_DATE != null)
         {
-            _tmp = _oFormReleaseModel.C_RELEASE_DATE.Value.ToString( "ddMMyyyy");
            
             // Day and month are padded to two digits, so day 5 of month 3 gives 05 and 03.
             _ngay=_oFormReleaseModel.C_RELEASE_DATE.Value.Day.ToString("00");
