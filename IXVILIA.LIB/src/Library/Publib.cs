@@ -411,10 +411,10 @@ namespace IXVILIA.LIB.Library
         public static bool _acceptDelete(string sMessage)
         {
             vWaiForm._closeWaiForm();
-            string soff = "Bạn có đồng ý xóa " + sMessage + " không ?";
-            string scap = "Xác nhận lại hành động";
+            string sQuestion = "Bạn có đồng ý xóa " + sMessage + " không ?";
+            string sCaption = "Xác nhận lại hành động";
             // Button2 (No) is the default, so pressing Enter does not confirm a deletion.
-            DialogResult dr = System.Windows.Forms.MessageBox.Show(soff, scap, MessageBoxButtons.YesNo, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button2);
+            DialogResult dr = System.Windows.Forms.MessageBox.Show(sQuestion, sCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button2);
             if (dr == DialogResult.Yes)
                 return true;
             return false;
@@ -426,9 +426,9 @@ namespace IXVILIA.LIB.Library
         public static bool _acceptDelete()
         {
             vWaiForm._closeWaiForm();
-            string soff = "Bạn có đồng ý xóa không ?";
-            string scap = "Xác nhận lại hành động";
-            DialogResult dr = System.Windows.Forms.MessageBox.Show(soff, scap, MessageBoxButtons.YesNo, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button2);
+            string sQuestion = "Bạn có đồng ý xóa không ?";
+            string sCaption = "Xác nhận lại hành động";
+            DialogResult dr = System.Windows.Forms.MessageBox.Show(sQuestion, sCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button2);
             if (dr == DialogResult.Yes)
                 return true;
             return false;
@@ -437,10 +437,9 @@ namespace IXVILIA.LIB.Library
         public static bool _configQuestion(string sQuestion)
         {
             vWaiForm._closeWaiForm();
-            string soff = sQuestion;
-            string scap = "Xác nhận lại hành động";
+            string sCaption = "Xác nhận lại hành động";
             // Unlike the delete prompts, Yes is the default button here, so Enter accepts.
-            DialogResult dr = System.Windows.Forms.MessageBox.Show(soff, scap, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+            DialogResult dr = System.Windows.Forms.MessageBox.Show(sQuestion, sCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
             if (dr == DialogResult.Yes)
                 return true;
             return false;
@@ -726,7 +725,7 @@ namespace IXVILIA.LIB.Library
             string[] Tien = new string[] { "", "thousand", "million", "billion" };
             int lan, i, so;
             string KetQua = " ";
-            bool tam = false;
+            bool isNegative = false;
             Decimal tmp;
             tmp = 0;
             try
@@ -742,7 +741,7 @@ namespace IXVILIA.LIB.Library
             {
                 tmp = -tmp;
                 result = tmp.ToString();
-                tam = true;
+                isNegative = true;
             }
             lan = result.Length;      // kiểm tra số lenght
             if (lan == 0)
@@ -868,7 +867,7 @@ namespace IXVILIA.LIB.Library
                     KetQua = " " + KetQua;
                 }
             }
-            if (tam == true)
+            if (isNegative == true)
                 KetQua = "Âm " + KetQua;
             return KetQua.Trim();
         }
@@ -1439,7 +1438,7 @@ namespace IXVILIA.LIB.Library
             float _sigX2 = 0;
             float _sigY1 = 0;
             float _sigY2 = 0;
-            float pwith = reader.GetPageSize(1).Width;
+            float pageWidth = reader.GetPageSize(1).Width;
             float pHeight = reader.GetPageSize(1).Height;
 
             switch (_signRectange)
@@ -1474,7 +1473,7 @@ namespace IXVILIA.LIB.Library
 
                     // Pages narrower than 595 use the alternate x pair at indices 4 and 5; wider
                     // pages shorter than 595 get the box 20 units higher.
-                    if (pwith < 595)
+                    if (pageWidth < 595)
                     {
                         _sigX1 = NumberUtils._attemptConvertFloat(_arrRectange[4]);
                         _sigX2 = NumberUtils._attemptConvertFloat(_arrRectange[5]);
@@ -1730,7 +1729,7 @@ namespace IXVILIA.LIB.Library
                     // Drops the empty entry produced by the trailing ';'.
                     _arrayTypeMoney = _arrayTypeMoney.Where(p => p != "").ToArray();
 
-                    bool _is = false;
+                    bool _isChanged = false;
                     List<string> arr = new List<string>();
                     foreach (string _str in _arrayTypeMoney)
                     {
@@ -1744,13 +1743,13 @@ namespace IXVILIA.LIB.Library
                             _oArray = _oArray.Where(p => p != "").ToArray();
                             string _strCurrent = _oArray.Where(p => p.Split('-')[0] == _str.Split('-')[0]).FirstOrDefault();
                             if (NumberUtils._attemptConvertInt(_strCurrent.Split('-')[1]) != NumberUtils._attemptConvertInt(_str.Split('-')[1]))
-                                _is = true;
+                                _isChanged = true;
                             _strCurrent = _strCurrent.Replace(_strCurrent.Split('-')[1], NumberUtils._attemptConvertInt(_str.Split('-')[1]).ToString());
                             arr.Add(_strCurrent);
                         }
                         else
                         {
-                            _is = true;
+                            _isChanged = true;
                             arr.Add(_str);
                         }
                     }
@@ -1761,8 +1760,8 @@ namespace IXVILIA.LIB.Library
                     else
                         _objSettings._oSystemPara.StructureDecimalNte = _oConfig.C_VALUE;
                     // A log row recording the full new value is written only after a successful
-                    // save that changed something (_is).
-                    if (ConfigModel._update(_objSettings, _oConfig, _isUpdate) && _is)
+                    // save that changed something (_isChanged).
+                    if (ConfigModel._update(_objSettings, _oConfig, _isUpdate) && _isChanged)
                     {
                         // Action Logs
                         LogsModel _oLogs = new LogsModel()
