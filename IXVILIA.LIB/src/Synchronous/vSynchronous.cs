@@ -1207,10 +1207,10 @@ namespace IXVILIA.LIB.Synchronous
                 // The first two characters of the template code choose the goods group for every
                 // line: "01" gives NHOM1 and anything else, including an empty code, gives NHOM4.
                 // The group name comes from the purchase goods-group list.
-                string jam = "";
+                string templatePrefix = "";
                 if (vString._getValueToString(_objInvoiceBuy.C_TEMPLATE_CODE) != "")
                 {
-                    jam = vString._getValueToString(_objInvoiceBuy.C_TEMPLATE_CODE).Substring(0, 2);
+                    templatePrefix = vString._getValueToString(_objInvoiceBuy.C_TEMPLATE_CODE).Substring(0, 2);
                 }
                 // Each item element becomes one goods line with its own key, linked to the invoice
                 // created above.
@@ -1221,7 +1221,7 @@ namespace IXVILIA.LIB.Synchronous
                     _sp.FK_INVOICE = _objInvoiceBuy.PK_INVOICE;
 
                     //nhóm hàng hóa
-                    if (jam == "01")
+                    if (templatePrefix == "01")
                     {
                         _sp.C_MADE_IN_CODE = "NHOM1";
                     }
