@@ -432,7 +432,7 @@ namespace IXVILIA.LIB.Library
             // Only the file name is lower-cased, so entries in FileInfo must be lower-case to
             // match; ".PNG" would never match "photo.png".
             fileName = fileName.ToLower();
-            bool flg = false;// default is a wrong image
+            bool isImage = false;// default is a wrong image
             for (int i = 0; i < FileInfo.Length; i++)
             {
                 // Empty entries are skipped, because every name ends with an empty string and
@@ -441,7 +441,7 @@ namespace IXVILIA.LIB.Library
                 {
                     if (fileName.EndsWith(FileInfo[i]))
                     {
-                        flg = true;
+                        isImage = true;
                         // The first matching entry wins and its dots are dropped, so ".jpg" sets
                         // sMimeType to "jpg", the bare form _getEncoderInfo compares against codec
                         // extensions. Without a match, sMimeType keeps its incoming value.
@@ -450,7 +450,7 @@ namespace IXVILIA.LIB.Library
                     }
                 }
             }
-            return flg;
+            return isImage;
         }
         #region "COPY FILE" hàm copy file trong lập nhau có check sub folder hay k.
         public static void _resizePdf(string _fullPathFileName)
