@@ -39,16 +39,16 @@ namespace IXVILIA.LIB.ConfigPara
         /// </summary>
         public static List<objConfigBackUp> _cloneList(List<objConfigBackUp> lst)
         {
-            List<objConfigBackUp> okq = new List<objConfigBackUp>();
+            List<objConfigBackUp> lstClone = new List<objConfigBackUp>();
             if (lst != null)
             {
                 foreach (var v in lst)
                 {
-                    okq.Add((objConfigBackUp)v.Clone());
+                    lstClone.Add((objConfigBackUp)v.Clone());
                 }
             }
 
-            return okq;
+            return lstClone;
         }
 
         public static objConfigBackUp _getConfigBackUp(objSettings _objSettings)

@@ -149,14 +149,14 @@ namespace IXVILIA.LIB.Export
         public static List<objBaoCaoTongHop> _cloneList(List<objBaoCaoTongHop> lst)
         {
 
-            List<objBaoCaoTongHop> _li = new List<objBaoCaoTongHop>();
+            List<objBaoCaoTongHop> _lstClone = new List<objBaoCaoTongHop>();
 
             if (lst != null)
                 foreach (var v in lst)
                 {
-                    _li.Add((objBaoCaoTongHop)v.Clone());
+                    _lstClone.Add((objBaoCaoTongHop)v.Clone());
                 }
-            return _li;
+            return _lstClone;
         }
 
         #endregion

@@ -186,16 +186,16 @@ namespace IXVILIA.LIB.API.Output
             {
                 // A null input gives an empty list, not null. Each item is cloned, so editing the
                 // result leaves the source list's items as they were.
-                List<buyeraccount> okq = new List<buyeraccount>();
+                List<buyeraccount> lstClone = new List<buyeraccount>();
                 if (lst != null)
                 {
                     foreach (var v in lst)
                     {
-                        okq.Add((buyeraccount)v.Clone());
+                        lstClone.Add((buyeraccount)v.Clone());
                     }
                 }
 
-                return okq;
+                return lstClone;
             }
         }
 
