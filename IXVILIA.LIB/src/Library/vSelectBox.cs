@@ -1540,20 +1540,20 @@ namespace IXVILIA.LIB.Library
         /// </summary>
         public static List<GoodsModel> _loadHangHoa(objSettings _objSettings, List<GoodsModel> _lst, ref RepositoryItemGridLookUpEdit _repository, bool _isByCode)
         {
-            List<GoodsModel> _lstReult = _lst;
+            List<GoodsModel> _lstResult = _lst;
             // Reloads from GoodsModel._loadData only when no cached list is given.
             if (_lst == null || _lst.Count == 0)
-                _lstReult = GoodsModel._loadData(_objSettings);
+                _lstResult = GoodsModel._loadData(_objSettings);
             // The HOAT_DONG filter also applies to a cached list, so inactive goods never reach
             // the lookup.
-            _lstReult = _lstReult.Where(p => p.C_STATUS == "HOAT_DONG").ToList();
+            _lstResult = _lstResult.Where(p => p.C_STATUS == "HOAT_DONG").ToList();
 
             // As in _loadDanhMuc, a new editor is made only when the caller passes a non-null one.
             if (_repository != null)
             {
                 _repository = new RepositoryItemGridLookUpEdit();
                 _repository.View.OptionsView.ShowAutoFilterRow = true;
-                _repository.DataSource = _lstReult;
+                _repository.DataSource = _lstResult;
                 _repository.DisplayMember = "GOODS_NAME_DISPLAY";
                 // _isByCode decides whether the cell stores the goods code or the goods name. The
                 // display is GOODS_NAME_DISPLAY either way.
@@ -1603,7 +1603,7 @@ namespace IXVILIA.LIB.Library
 
             }
 
-            return _lstReult;
+            return _lstResult;
         }
 
         /// <summary>
