@@ -189,8 +189,7 @@ namespace IXVILIA.LIB.Library
           case "MySqlServer":
             // Lay ket noi
             MySqlConnection session = new MySqlConnection(_objSettings._oConnectionType.ConnectionString);
-            String sql = _sql;
-            MySqlCommand cmd = new MySqlCommand(sql, session);
+            MySqlCommand cmd = new MySqlCommand(_sql, session);
             // Tao doi tuong dataAdapter
             session.Open();
             MySqlDataAdapter adapter = new MySqlDataAdapter(cmd);
@@ -200,8 +199,7 @@ namespace IXVILIA.LIB.Library
             break;
           case "SqlServer":
             SqlConnection session1 = new SqlConnection(_objSettings._oConnectionType.ConnectionString);
-            String sql1 = _sql;
-            SqlCommand cmd1 = new SqlCommand(sql1, session1);
+            SqlCommand cmd1 = new SqlCommand(_sql, session1);
             // Tao doi tuong dataAdapter
             session1.Open();
             SqlDataAdapter adapter1 = new SqlDataAdapter(cmd1);
@@ -240,16 +238,14 @@ namespace IXVILIA.LIB.Library
           case "MySqlServer":
             MySqlConnection session = new MySqlConnection(_objSettings._oConnectionType.ConnectionString);
             // Lay ket noi
-            String sql = _sql;
-            MySqlCommand cmd = new MySqlCommand(sql, session);
+            MySqlCommand cmd = new MySqlCommand(_sql, session);
             session.Open();
             i = NumberUtils._attemptConvertInt(cmd.ExecuteScalar());
             session.Close();
             break;
           case "SqlServer":
             SqlConnection session1 = new SqlConnection(_objSettings._oConnectionType.ConnectionString);
-            String sql1 = _sql;
-            SqlCommand cmd1 = new SqlCommand(sql1, session1);
+            SqlCommand cmd1 = new SqlCommand(_sql, session1);
             session1.Open();
             i = NumberUtils._attemptConvertInt(cmd1.ExecuteScalar());
             session1.Close();
@@ -283,16 +279,14 @@ namespace IXVILIA.LIB.Library
           case "MySqlServer":
             MySqlConnection session = new MySqlConnection(_objSettings._oConnectionType.ConnectionString);
             // Lay ket noi
-            String sql = _sql;
-            MySqlCommand cmd = new MySqlCommand(sql, session);
+            MySqlCommand cmd = new MySqlCommand(_sql, session);
             session.Open();
             _return = vString._getValueToString(cmd.ExecuteScalar());
             session.Close();
             break;
           case "SqlServer":
             SqlConnection session1 = new SqlConnection(_objSettings._oConnectionType.ConnectionString);
-            String sql1 = _sql;
-            SqlCommand cmd1 = new SqlCommand(sql1, session1);
+            SqlCommand cmd1 = new SqlCommand(_sql, session1);
             session1.Open();
             _return = vString._getValueToString(cmd1.ExecuteScalar());
             session1.Close();
@@ -327,8 +321,7 @@ namespace IXVILIA.LIB.Library
             // Open that follows.
             session.Close();
             session.Open();
-            String sql = _sql;
-            MySqlCommand cmd = new MySqlCommand(sql, session);
+            MySqlCommand cmd = new MySqlCommand(_sql, session);
             cmd.ExecuteNonQuery();
             session.Close();
             _return = true;
@@ -337,8 +330,7 @@ namespace IXVILIA.LIB.Library
             SqlConnection session1 = _setConnectionSQL(_objSettings, false);
             session1.Close();
             session1.Open();
-            String sql1 = _sql;
-            SqlCommand cmd1 = new SqlCommand(sql1, session1);
+            SqlCommand cmd1 = new SqlCommand(_sql, session1);
             cmd1.ExecuteNonQuery();
             session1.Close();
             _return = true;
@@ -367,8 +359,7 @@ namespace IXVILIA.LIB.Library
             MySqlConnection session = _setConnectionMySQL(_objSettings, false);
             session.Close();
             session.Open();
-            String sql = _sql;
-            MySqlCommand cmd = new MySqlCommand(sql, session);
+            MySqlCommand cmd = new MySqlCommand(_sql, session);
             cmd.ExecuteNonQuery();
             session.Close();
             _return = true;
@@ -377,8 +368,7 @@ namespace IXVILIA.LIB.Library
             SqlConnection session1 = _setConnectionSQL(_objSettings, false);
             session1.Close();
             session1.Open();
-            String sql1 = _sql;
-            SqlCommand cmd1 = new SqlCommand(sql1, session1);
+            SqlCommand cmd1 = new SqlCommand(_sql, session1);
             cmd1.ExecuteNonQuery();
             session1.Close();
             _return = true;
@@ -408,8 +398,7 @@ namespace IXVILIA.LIB.Library
             MySqlConnection session = _setConnectionMySQL(_objSettings, false);
             session.Close();
             session.Open();
-            String sql = _sql;
-            MySqlCommand cmd = new MySqlCommand(sql, session);
+            MySqlCommand cmd = new MySqlCommand(_sql, session);
             _count = cmd.ExecuteNonQuery();
             session.Close();
             _return = true;
@@ -418,8 +407,7 @@ namespace IXVILIA.LIB.Library
             SqlConnection session1 = _setConnectionSQL(_objSettings, false);
             session1.Close();
             session1.Open();
-            String sql1 = _sql;
-            SqlCommand cmd1 = new SqlCommand(sql1, session1);
+            SqlCommand cmd1 = new SqlCommand(_sql, session1);
             _count = cmd1.ExecuteNonQuery();
             session1.Close();
             _return = true;
@@ -447,8 +435,7 @@ namespace IXVILIA.LIB.Library
         SqlConnection session1 = new SqlConnection(_conn);
         session1.Close();
         session1.Open();
-        String sql1 = _sql;
-        SqlCommand cmd1 = new SqlCommand(sql1, session1);
+        SqlCommand cmd1 = new SqlCommand(_sql, session1);
         cmd1.ExecuteNonQuery();
         session1.Close();
 
@@ -479,8 +466,7 @@ namespace IXVILIA.LIB.Library
             MySqlConnection session = _setConnectionMySQL(_objSettings, false);
             session.Close();
             session.Open();
-            String sql = _sql;
-            MySqlCommand cmd = new MySqlCommand(sql, session);
+            MySqlCommand cmd = new MySqlCommand(_sql, session);
             _count = cmd.ExecuteNonQuery();
             session.Close();
             _return = true;
@@ -489,8 +475,7 @@ namespace IXVILIA.LIB.Library
             SqlConnection session1 = _setConnectionSQL(_objSettings, false);
             session1.Close();
             session1.Open();
-            String sql1 = _sql;
-            SqlCommand cmd1 = new SqlCommand(sql1, session1);
+            SqlCommand cmd1 = new SqlCommand(_sql, session1);
             _count = cmd1.ExecuteNonQuery();
             session1.Close();
             _return = true;
@@ -519,8 +504,7 @@ namespace IXVILIA.LIB.Library
             MySqlConnection session = _setConnectionMySQL(_objSettings, true);
             session.Close();
             session.Open();
-            String sql = _sql;
-            MySqlCommand cmd = new MySqlCommand(sql, session);
+            MySqlCommand cmd = new MySqlCommand(_sql, session);
             cmd.ExecuteNonQuery();
             session.Close();
             _return = true;
@@ -529,8 +513,7 @@ namespace IXVILIA.LIB.Library
             SqlConnection session1 = _setConnectionSQL(_objSettings, true);
             session1.Close();
             session1.Open();
-            String sql1 = _sql;
-            SqlCommand cmd1 = new SqlCommand(sql1, session1);
+            SqlCommand cmd1 = new SqlCommand(_sql, session1);
             cmd1.ExecuteNonQuery();
             session1.Close();
             _return = true;
