@@ -237,13 +237,13 @@ namespace IXVILIA.LIB.Library
         {
             try
             {
-                if (vString._getValueToString(_obj.ConnectionType).ToString() == "MySqlServer")
+                if (vString._getValueToString(_obj.ConnectionType) == "MySqlServer")
                 {
                     MySqlConnection conn = new MySqlConnection(_obj.ConnectionString);
                     conn.Open();
                     conn.Close();
                 }
-                else if (vString._getValueToString(_obj.ConnectionType).ToString() == "SqlServer")
+                else if (vString._getValueToString(_obj.ConnectionType) == "SqlServer")
                 {
                     SqlConnection sqlconn = new SqlConnection(_obj.ConnectionString);
                     sqlconn.Open();

@@ -678,7 +678,7 @@ public class vExcell
             _mahieumayinhoadondientu = _mahieumayinhoadondientu != "" ? _mahieumayinhoadondientu : "……………………………";
           // Win32_OperatingSystem.Name joins the edition name, Windows folder and boot partition
           // with | characters, so the first piece is the edition name.
-          _hedieuhanhmayinhoadondientu = Publib._getInforComputer("Win32_OperatingSystem", "Name").ToString().Split('|')[0].Trim();
+          _hedieuhanhmayinhoadondientu = Publib._getInforComputer("Win32_OperatingSystem", "Name").Split('|')[0].Trim();
             _hedieuhanhmayinhoadondientu = _hedieuhanhmayinhoadondientu != "" ? _hedieuhanhmayinhoadondientu : "……………………………";
           _boxulymayinhoadondientu = Publib._getInforComputer("Win32_Processor", "Name");
             _boxulymayinhoadondientu = _boxulymayinhoadondientu != "" ? _boxulymayinhoadondientu : "……………………………";
