@@ -126,13 +126,12 @@ namespace IXVILIA.LIB.Export
                 // the returned rows. Numbering starts at 1.
                 _lstReturn.Select(item => item).ToList().ForEach(p =>
                 {
-                    int neg = -1;
                     p.STT = (++_index).ToString();
 
                     // A row with a null rate keeps a null ThueSuat label.
                     if (p.Vat != null)
                     {
-                        if (p.Vat == (decimal)neg)
+                        if (p.Vat == -1)
                         {
                             p.ThueSuat = "Không chịu thuế";
                         }

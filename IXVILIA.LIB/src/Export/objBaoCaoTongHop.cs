@@ -532,7 +532,6 @@ namespace IXVILIA.LIB.Export
             try
             {
                 List<CustomerModel> _lstCustomerTemp = new List<CustomerModel>();
-                List<CustomerModel> _lstTempSubpet = new List<CustomerModel>();
                 // Loads the customer list that is left-joined to the invoices by customer code.
                 _lstCustomerTemp = CustomerModel._loadData(_objSettings);
 
