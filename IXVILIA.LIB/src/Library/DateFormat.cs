@@ -34,10 +34,10 @@ namespace IXVILIA.LIB.Library
         /// </summary>
         public static string _convertDateSeparator(string sInput)
         {
-            string tempt = DateSeparator;
-            sInput = sInput.Replace("-", tempt);
-            sInput = sInput.Replace("/", tempt);
-            sInput = sInput.Replace(".", tempt);
+            string separator = DateSeparator;
+            sInput = sInput.Replace("-", separator);
+            sInput = sInput.Replace("/", separator);
+            sInput = sInput.Replace(".", separator);
             sInput = sInput.Replace(" ", "");
 
             return sInput;

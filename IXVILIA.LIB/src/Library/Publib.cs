@@ -2163,8 +2163,8 @@ namespace IXVILIA.LIB.Library
                     _HtmlToImg.LicenseKey = "YOUR_EVOPDF_LICENSE_KEY";
                     // PDF to TIFF; Image.FromStream loads the first frame, so only the first page
                     // becomes the preview.
-                    var tmp = _HtmlToImg.ConvertPdfToTiff(downloadBytes);
-                    var imageStream = new MemoryStream(tmp);
+                    var tiffBytes = _HtmlToImg.ConvertPdfToTiff(downloadBytes);
+                    var imageStream = new MemoryStream(tiffBytes);
                     var imageImg = System.Drawing.Image.FromStream(imageStream);
 
                     imageStream = new MemoryStream();

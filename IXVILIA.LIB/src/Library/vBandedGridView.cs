@@ -1126,10 +1126,10 @@ namespace IXVILIA.LIB.Library
             {
                List<string> lst = vString._getValueToString(_propertiesValue).Split(';').ToList();
                 lst = lst.Where(p => vString._getValueToString(p) != "").ToList();
-                string str = lst.Where(p => p.Contains(_properties)).FirstOrDefault();
-                if (vString._getValueToString(str) != "")
+                string entry = lst.Where(p => p.Contains(_properties)).FirstOrDefault();
+                if (vString._getValueToString(entry) != "")
                 {
-                    lst = str.Split('=').ToList();
+                    lst = entry.Split('=').ToList();
                     if (lst.Count > 1)
                         returnValue = lst[1];
                     else
