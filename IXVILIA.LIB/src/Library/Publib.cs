@@ -1145,12 +1145,12 @@ namespace IXVILIA.LIB.Library
         /// {0} for the brick to fill with its own page number; in a 3-page report page two shows "
         /// trang 2/3".
         /// </summary>
-        public static void _formatPage(DevExpress.XtraReports.UI.XtraReport reportDummy1)
+        public static void _formatPage(DevExpress.XtraReports.UI.XtraReport report)
         {
-            int pgCount = reportDummy1.Pages.Count;
+            int pgCount = report.Pages.Count;
             PageBrickEnumerator enumerator;
 
-            foreach (Page page in reportDummy1.Pages)
+            foreach (Page page in report.Pages)
             {
                 enumerator = page.GetEnumerator();
                 while (enumerator.MoveNext())
@@ -1193,16 +1193,16 @@ namespace IXVILIA.LIB.Library
         }
 
         //dung cho chuyen doi
-        public static void _formatPageConversion(DevExpress.XtraReports.UI.XtraReport reportDummy1)
+        public static void _formatPageConversion(DevExpress.XtraReports.UI.XtraReport report)
         {
             // Numbers page-info bricks in the order found, 1 to N with N the page count; a 2-page
             // report gives " trang 1/2" and " trang 2/2". The counter advances per brick, so a
             // page holding two such bricks would take two numbers.
-            int pgCount = reportDummy1.Pages.Count;
+            int pgCount = report.Pages.Count;
             int pageNumber = 0;
             PageBrickEnumerator enumerator;
 
-            foreach (Page page in reportDummy1.Pages)
+            foreach (Page page in report.Pages)
             {
                 enumerator = page.GetEnumerator();
                 while (enumerator.MoveNext())
@@ -1217,13 +1217,13 @@ namespace IXVILIA.LIB.Library
             }
         }
 
-        public static void _formatPageConversionTempt(DevExpress.XtraReports.UI.XtraReport reportDummy1)
+        public static void _formatPageConversionTempt(DevExpress.XtraReports.UI.XtraReport report)
         {
             // Each number is the page's Index plus one; the second of 3 pages shows " trang 2/3".
-            int pgCount = reportDummy1.Pages.Count;
+            int pgCount = report.Pages.Count;
             PageBrickEnumerator enumerator;
 
-            foreach (Page page in reportDummy1.Pages)
+            foreach (Page page in report.Pages)
             {
                 enumerator = page.GetEnumerator();
                 while (enumerator.MoveNext())
