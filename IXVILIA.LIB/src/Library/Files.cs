@@ -338,13 +338,13 @@ namespace IXVILIA.LIB.Library
         {
             try
             {
-                FileAttributes attributes0 = File.GetAttributes(sPath);
+                FileAttributes attributes = File.GetAttributes(sPath);
                 // Only a set ReadOnly bit is cleared, and every other attribute bit is kept;
                 // errors such as a missing file are swallowed by the outer catch.
-                if ((attributes0 & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+                if ((attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
                 {
-                    attributes0 = _removeAttribute(attributes0, FileAttributes.ReadOnly);
-                    File.SetAttributes(sPath, attributes0);
+                    attributes = _removeAttribute(attributes, FileAttributes.ReadOnly);
+                    File.SetAttributes(sPath, attributes);
                 }
                 else
                 {

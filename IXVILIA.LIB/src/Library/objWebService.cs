@@ -94,9 +94,9 @@ namespace IXVILIA.LIB.Library
             ChannelFactory<WS_SIGNERSoap> factory = new ChannelFactory<WS_SIGNERSoap>(webHttpBinding, endpointAddress);
             // Blank user name and password are set on the ClientCredentials behavior that the
             // channel factory already holds for the endpoint.
-            ClientCredentials credentials2 = factory.Endpoint.Behaviors.Find<ClientCredentials>();
-            credentials2.UserName.UserName = "";
-            credentials2.UserName.Password = "";
+            ClientCredentials credentials = factory.Endpoint.Behaviors.Find<ClientCredentials>();
+            credentials.UserName.UserName = "";
+            credentials.UserName.Password = "";
             factory.Endpoint.Behaviors.Add(new AddUserAgentEndpointBehavior());
             // The channel is created here but not opened; WCF opens it on the first call.
             WS_SIGNERSoap connect = factory.CreateChannel();
