@@ -46,14 +46,14 @@ namespace IXVILIA.LIB.Signer
             PdfReader _reader = new PdfReader(input);
             using (FileStream _out = new FileStream(output, FileMode.Create, FileAccess.Write))
             {
-                int _old = _reader.AcroFields.GetSignatureNames().Count;
-                PdfStamper _stamper = PdfStamper.CreateSignature(_reader, _out, '\0', null, _old > 0);
+                int _oldSigCount = _reader.AcroFields.GetSignatureNames().Count;
+                PdfStamper _stamper = PdfStamper.CreateSignature(_reader, _out, '\0', null, _oldSigCount > 0);
                 PdfSignatureAppearance _sap = _stamper.SignatureAppearance;
                 _sap.SetCrypto(_key, _chain, null, PdfSignatureAppearance.WincerSigned);
                 _sap.SignDate = signDate;
                 _sap.Reason = "Ký số hóa đơn";
                 var _page = _reader.GetPageSize(1);
-                float _y = 45 * (_old / 5);
+                float _y = 45 * (_oldSigCount / 5);
                 _sap.SetVisibleSignature(new iTextSharp.text.Rectangle(_page.GetRight(210), _y, _page.GetRight(210) + 210, _y + 25), 1, null);
                 _stamper.Close();
             }
