@@ -46,24 +46,24 @@ namespace IXVILIA.LIB.Category
         /// <returns></returns>
         public static List<objGennerateSelectBox> _loadNhomHHDVMuaVao()
         {
-            List<objGennerateSelectBox> okq = new List<objGennerateSelectBox>();
+            List<objGennerateSelectBox> lstGroups = new List<objGennerateSelectBox>();
             try
             {
                 // Items are added in order from NHOM1 to NHOM4 with only code and name set, so
                 // C_ORDER stays 0 and Select stays false.
-                okq.Add(new objGennerateSelectBox() { C_CODE = "NHOM1", C_NAME = "HHDV dùng riêng cho SXKD chịu thuế và không kê khai nộp thuế GTGT đủ điều kiện khấu trừ thuế GTGT đầu vào" });
-                okq.Add(new objGennerateSelectBox() { C_CODE = "NHOM2", C_NAME = "HHDV dùng chung cho SXKD chịu thuế và không chịu thuế đủ điều kiện khấu trừ thuế GTGT đầu vào" });
-                okq.Add(new objGennerateSelectBox() { C_CODE = "NHOM3", C_NAME = "HHDV dùng cho dự án đầu tư đủ điều kiện khấu trừ thuế GTGT đầu vào" });
-                okq.Add(new objGennerateSelectBox() { C_CODE = "NHOM4", C_NAME = "HHDV không đủ điều kiện khấu trừ hoặc không phải tổng hợp lên tờ khai 01/GTKT" });
+                lstGroups.Add(new objGennerateSelectBox() { C_CODE = "NHOM1", C_NAME = "HHDV dùng riêng cho SXKD chịu thuế và không kê khai nộp thuế GTGT đủ điều kiện khấu trừ thuế GTGT đầu vào" });
+                lstGroups.Add(new objGennerateSelectBox() { C_CODE = "NHOM2", C_NAME = "HHDV dùng chung cho SXKD chịu thuế và không chịu thuế đủ điều kiện khấu trừ thuế GTGT đầu vào" });
+                lstGroups.Add(new objGennerateSelectBox() { C_CODE = "NHOM3", C_NAME = "HHDV dùng cho dự án đầu tư đủ điều kiện khấu trừ thuế GTGT đầu vào" });
+                lstGroups.Add(new objGennerateSelectBox() { C_CODE = "NHOM4", C_NAME = "HHDV không đủ điều kiện khấu trừ hoặc không phải tổng hợp lên tờ khai 01/GTKT" });
             }
             catch (Exception ex)
             {
                 // On an error the message is shown and the items added so far are returned.
                 IXVILIA.LIB.Library.Publib._showError(ex);
-                return okq;
+                return lstGroups;
             }
 
-            return okq;
+            return lstGroups;
         }
     }
 
