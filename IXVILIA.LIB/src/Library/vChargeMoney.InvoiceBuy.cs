@@ -123,7 +123,7 @@ namespace IXVILIA.LIB.Library
 
                     // Keeps non-discount rows whose rate is set and is none of -1, 0, 5 or 10.
                     // Discount rows are excluded here, so they never reduce _totalVatOther.
-                    var _listOtherVat = _listExceptComment.Where(p => (p.C_VAT != null && p.C_VAT != -1 && p.C_VAT != 5 && p.C_VAT != 10 && p.C_VAT != 0) && p.IsDisCount== false)?.ToList();
+                    var _listOtherVat = _listExceptComment.Where(p => (p.C_VAT != null && p.C_VAT != -1 && p.C_VAT != MyConstant._vat5 && p.C_VAT != MyConstant._vat10 && p.C_VAT != 0) && p.IsDisCount== false)?.ToList();
                     //nhóm thuế khác
                     if (_listOtherVat != null)
                     {
@@ -338,7 +338,7 @@ namespace IXVILIA.LIB.Library
 
                     // Other-rate handling is identical to the other branch: net money per rate
                     // times that rate.
-                    var _listOtherVat = _listExceptComment.Where(p => (p.C_VAT != null && p.C_VAT != -1 && p.C_VAT != 5 && p.C_VAT != 10 && p.C_VAT != 0) && p.IsDisCount == false)?.ToList();
+                    var _listOtherVat = _listExceptComment.Where(p => (p.C_VAT != null && p.C_VAT != -1 && p.C_VAT != MyConstant._vat5 && p.C_VAT != MyConstant._vat10 && p.C_VAT != 0) && p.IsDisCount == false)?.ToList();
                     //nhóm thuế khác
                     if (_listOtherVat != null)
                     {

@@ -53,7 +53,7 @@ namespace IXVILIA.LIB.Library
                 decimal _C_TOTAL_VAT_TEN = _lstGoodsInvoice.Where(p => p.C_VAT == MyConstant._vat10 && p.IsDisCount == false).Sum(p=>NumberUtils.Round(NumberUtils._attemptConvertDecimal(p.C_TOTAL_VAT),_tienthueformat));
 
                 //xử lý tổng hợp thuế khác 5,10
-                List<GoodsRelateInvoiceModel> _lstGoodsWithoutDis = _lstGoodsInvoice.Where(p => p.C_VAT.HasValue && p.C_VAT != -1 && p.C_VAT != 0 && p.C_VAT != 5 && p.C_VAT != 10 && p.IsDisCount == false).ToList();
+                List<GoodsRelateInvoiceModel> _lstGoodsWithoutDis = _lstGoodsInvoice.Where(p => p.C_VAT.HasValue && p.C_VAT != -1 && p.C_VAT != 0 && p.C_VAT != MyConstant._vat5 && p.C_VAT != MyConstant._vat10 && p.IsDisCount == false).ToList();
 
                 //xử lý phần nhiều thuế suất
                 List<GoodsRelateInvoiceModel> _lstDistinctVat = _lstGoodsWithoutDis.GroupBy(p => p.C_VAT).Select(g => g.First()).ToList();

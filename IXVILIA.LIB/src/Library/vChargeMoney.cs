@@ -80,7 +80,7 @@ namespace IXVILIA.LIB.Library
                     // Selects lines at any rate other than the fixed ones and other than null, 0
                     // or -1. Their VAT is not read from the lines but recomputed per rate in the
                     // loop below.
-                    var _listProductGrpByVat = lst.Where(p => p.C_VAT != null && p.C_VAT != -1 && p.C_VAT != 0 && p.C_VAT != 5 && p.C_VAT != 10 && p.C_VAT != 7 && p.C_VAT != 8 && p.C_VAT != 3.5m && p.IsDisCount == false).ToList();
+                    var _listProductGrpByVat = lst.Where(p => p.C_VAT != null && p.C_VAT != -1 && p.C_VAT != 0 && p.C_VAT != MyConstant._vat5 && p.C_VAT != MyConstant._vat10 && p.C_VAT != 7 && p.C_VAT != 8 && p.C_VAT != 3.5m && p.IsDisCount == false).ToList();
                   
                     // Keeps one representative line per distinct rate, used only to drive the
                     // loop. The loop re-filters the full list by that rate, so each rate is
@@ -257,7 +257,7 @@ namespace IXVILIA.LIB.Library
 
                     // Other rates are handled exactly as in the first branch, with one group and
                     // one rounding per distinct rate.
-                    var _listProductGrpByVat = lst.Where(p => p.C_VAT != null && p.C_VAT != -1 && p.C_VAT != 0 && p.C_VAT != 5 && p.C_VAT != 10 && p.C_VAT != 7 && p.C_VAT != 8 && p.C_VAT != 3.5m && p.IsDisCount == false).ToList();
+                    var _listProductGrpByVat = lst.Where(p => p.C_VAT != null && p.C_VAT != -1 && p.C_VAT != 0 && p.C_VAT != MyConstant._vat5 && p.C_VAT != MyConstant._vat10 && p.C_VAT != 7 && p.C_VAT != 8 && p.C_VAT != 3.5m && p.IsDisCount == false).ToList();
 
                     var _listOneItemPerVat = _listProductGrpByVat.GroupBy(p => p.C_VAT).Select(g => g.First()).ToList();
 
