@@ -47,10 +47,10 @@ namespace IXVILIA.LIB.Library
             List<objCopyCell> _list = new List<objCopyCell>();
             objCopyCell obj = new objCopyCell();
 
-            string pahtfile = Publib.PathXMLDataList + "DM_COPY_CELL.xml";
+            string pathFile = Publib.PathXMLDataList + "DM_COPY_CELL.xml";
 
             XmlDocument doc = new XmlDocument();
-            doc.Load(pahtfile);
+            doc.Load(pathFile);
             _list = Xml._createListObject<objCopyCell>(doc.InnerXml, obj, "root/data_list/row");
             return _list;
         }
