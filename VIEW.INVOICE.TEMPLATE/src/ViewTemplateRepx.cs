@@ -1180,12 +1180,12 @@ namespace VIEW.INVOICE.TEMPLATE
         /// <summary>
         /// Cách format lại trường số trang
         /// </summary>
-        /// <param name="reportDummy1"></param>
+        /// <param name="report"></param>
         /// <param name="isNoHead"></param>
-        public static void _formatPage(XtraReport reportDummy1, bool isNoHead)
+        public static void _formatPage(XtraReport report, bool isNoHead)
         {
-            int page = reportDummy1.Pages.Count;
-            foreach (DevExpress.XtraPrinting.Page itemDummy1 in reportDummy1.Pages)
+            int page = report.Pages.Count;
+            foreach (DevExpress.XtraPrinting.Page itemDummy1 in report.Pages)
                 foreach (DevExpress.XtraPrinting.Brick itemDummy2 in itemDummy1)
                     if (itemDummy2.BrickType == "PageInfoText")
                     {
@@ -1196,11 +1196,11 @@ namespace VIEW.INVOICE.TEMPLATE
                     }
         }
 
-        public static void _formatPageConversion(XtraReport reportDummy1, bool isNoHead)
+        public static void _formatPageConversion(XtraReport report, bool isNoHead)
         {
-            int page = reportDummy1.Pages.Count;
+            int page = report.Pages.Count;
             int i = 0;
-            foreach (DevExpress.XtraPrinting.Page itemDummy1 in reportDummy1.Pages)
+            foreach (DevExpress.XtraPrinting.Page itemDummy1 in report.Pages)
                 foreach (DevExpress.XtraPrinting.Brick itemDummy2 in itemDummy1)
                     if (itemDummy2.BrickType == "PageInfoText")
                     {
@@ -1212,11 +1212,11 @@ namespace VIEW.INVOICE.TEMPLATE
                     }
         }
 
-        public static void _formatPageConversionTempt(XtraReport reportDummy1, bool isNoHead)
+        public static void _formatPageConversionTempt(XtraReport report, bool isNoHead)
         {
-            int page = reportDummy1.Pages.Count;
+            int page = report.Pages.Count;
 
-            foreach (DevExpress.XtraPrinting.Page itemDummy1 in reportDummy1.Pages)
+            foreach (DevExpress.XtraPrinting.Page itemDummy1 in report.Pages)
                 foreach (DevExpress.XtraPrinting.Brick itemDummy2 in itemDummy1)
                     if (itemDummy2.BrickType == "PageInfoText")
                     {

@@ -55,18 +55,18 @@ namespace IXVILIA.SocketServer.Library
         /// <returns></returns>
         public static string _convertDateSeparator(string sInput)
         {
-            string tempt = DateSeparator;
+            string separator = DateSeparator;
             if (vString._getValueToString(sInput).Length == 10)
             {
-                sInput = sInput.Replace("-", tempt);
-                sInput = sInput.Replace("/", tempt);
-                sInput = sInput.Replace(".", tempt);
+                sInput = sInput.Replace("-", separator);
+                sInput = sInput.Replace("/", separator);
+                sInput = sInput.Replace(".", separator);
             }
             else
             {
-                sInput = sInput.Replace("-", tempt);
-                sInput = sInput.Replace("/", tempt);
-                sInput = sInput.Replace(".", tempt);
+                sInput = sInput.Replace("-", separator);
+                sInput = sInput.Replace("/", separator);
+                sInput = sInput.Replace(".", separator);
             }
             sInput = sInput.Replace(" ", "");
 
