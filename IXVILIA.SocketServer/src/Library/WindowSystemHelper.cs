@@ -63,7 +63,7 @@ namespace IXVILIA.SocketServer.Library
         {
             FileSystemRights Rights = new FileSystemRights();
             Rights = FileSystemRights.FullControl;
-            SecurityIdentifier sid = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+            SecurityIdentifier sid = WindowsIdentity.GetCurrent().User;
             FileSystemAccessRule fileSystemAccessRule = new FileSystemAccessRule(sid, Rights, InheritanceFlags.None, PropagationFlags.NoPropagateInherit, AccessControlType.Allow);
             DirectoryInfo info = new DirectoryInfo(destinationDirectory);
             DirectorySecurity directorySecurity = info.GetAccessControl(AccessControlSections.Access);
@@ -95,7 +95,7 @@ namespace IXVILIA.SocketServer.Library
             {
                 //设置文件可修改
                 fileSecurity = file.GetAccessControl(AccessControlSections.Access);
-                fileSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, InheritanceFlags.None, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
+                fileSecurity.AddAccessRule(new FileSystemAccessRule(WindowsIdentity.GetCurrent().User, FileSystemRights.FullControl, InheritanceFlags.None, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
                 file.SetAccessControl(fileSecurity);
                 file.Attributes = FileAttributes.Normal;
             }
