@@ -248,6 +248,7 @@ namespace IXVILIA.LIB.Library
                         _oMessage.ShowDialog();
                         if (_oMessage._isOK)
                         {
+                            _oSettings._oServerConfigHoaDon.Pass = vString._getValueToString(_oMessage.txtPass.Text);
                             _jsonOutput = _putDataPrime(_oSettings, sMethod, sNameAPI, sData, false);
                             _oData = JsonConvert.DeserializeObject<OutputData.dataOut>(_jsonOutput);
                             if (_oData != null && _oData.status == "success")
