@@ -116,6 +116,32 @@ namespace Lib.Data.Tests
             Assert.Equal(("0000007", "1 - C23TAA", 110m), (row.SoHoaDon, row.MauSoKyHieu, row.TongTien));
             Assert.Equal("Hàng", objBaoCaoChiTietHoaDonMuaVao._loadData(s, list).First().TenHang);
         }
+
+        // Purchase goods grid footer (vBandedGridViewBuy): two 10% lines of 100 and 200 show 300, tax 30 and payment 330.
+        [Fact]
+        public void PurchaseGoodsGridFooterTotals()
+        {
+            var s = DataTests._settings();
+            s._oSystemPara = new objSystemPara();
+            var view = new DevExpress.XtraGrid.Views.BandedGrid.BandedGridView { DataSource = new List<GoodsRelateInvoiceBuyModel> {
+                new GoodsRelateInvoiceBuyModel { C_GOODS_NAME = "Hàng một", C_NUMBER = 1, C_PRICE = 100, C_MONEY = 100, C_VAT = 10, C_TOTAL_VAT = 10 },
+                new GoodsRelateInvoiceBuyModel { C_GOODS_NAME = "Hàng hai", C_NUMBER = 2, C_PRICE = 100, C_MONEY = 200, C_VAT = 10, C_TOTAL_VAT = 20 } } };
+            var grid = new vBandedGridViewBuy(view, s, "vi-VN", new UnitModel());
+            var totals = new List<object>();
+            using (var bmp = new System.Drawing.Bitmap(100, 20))
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+                Assert.Empty(Lib.Tests.Dialogs._shown(() =>
+                {
+                    foreach (string field in new[] { "C_MONEY", "C_TOTAL_VAT", "C_TOTAL_PAYMENT" })
+                    {
+                        var e = new DevExpress.XtraGrid.Views.Grid.FooterCellCustomDrawEventArgs { Column = new DevExpress.XtraGrid.Columns.GridColumn { FieldName = field },
+                            Cache = new DevExpress.Utils.Drawing.GraphicsCache(g), Bounds = new System.Drawing.Rectangle(0, 0, 100, 20) };
+                        grid.bandedGridView_CustomDrawFooterCell_SP(view, e);
+                        totals.Add(e.Info.Value);
+                    }
+                }));
+            Assert.Equal(new object[] { 300m, 30m, 330m }, totals);
+        }
     
         // Update (entity set) and delete of invoices: an unnumbered draft goes, an issued invoice stays;
         // a sync-queue row of the issued invoice, written and read back.

@@ -272,6 +272,10 @@ namespace IXVILIA.LIB.Library
                             _oGoodsModel = _tempList[0];
                         InvoiceBuyModel _oInvoiceModel = new InvoiceBuyModel();
                         _oInvoiceModel.C_STRUCTURE_DECIMAL = vString._getValueToString(_oGoodsModel.C_MONEY_FORMAT);
+                        // The totals are worked out from the lines, rounding with the first line's
+                        // format and currency.
+                        _oInvoiceModel.C_CURRENCY_CODE = _oGoodsModel.C_MONEY_TYPE;
+                        vChargeMoney._chargeMoneyInvoiceBuy(_tempList, _oInvoiceModel, _objSettings);
                         // The column decides which total is placed in the footer: C_TOTAL_VAT adds
                         // the VAT5, VAT10 and other-rate fields, C_MONEY reads C_TOTAL, and
                         // C_TOTAL_DISCOUNT reads its own field.
