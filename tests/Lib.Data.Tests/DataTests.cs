@@ -63,6 +63,20 @@ namespace Lib.Data.Tests
             Assert.Equal("Mục", CategorysListModel._loadData(s, CategorysTypeModel._loadDataByCode(s, code)).Single().C_NAME);
         }
 
+        // Deleting a category type: its lists and the type row itself go.
+        [Fact]
+        public void CategoryTypeDelete()
+        {
+            var s = _settings();
+            string code = _id().Substring(0, 8);
+            var lt = new CategorysTypeModel { PK_LISTTYPE = _id(), C_CODE = code, C_NAME = "Loại", C_ORDER = 1 };
+            Assert.True(CategorysTypeModel._update(s, lt, false));
+            Assert.True(CategorysListModel._update(s, new CategorysListModel { PK_LISTTYPE = _id(), FK_LISTTYPE = lt.PK_LISTTYPE, C_CODE = "A", C_NAME = "Mục" }, false));
+            Assert.True(CategorysTypeModel._delete(s, lt));
+            Assert.Empty(CategorysListModel._loadData(s, lt));
+            Assert.False(CategorysTypeModel._checkExistCode(s, lt));
+        }
+
         // Config rows and the system parameters kept as XML in the SYSTEM_PARA_NEW row.
         [Fact]
         public void ConfigAndSystemPara()

@@ -239,10 +239,9 @@ namespace IXVILIA.LIB.Model
 
 
         /// <summary>
-        /// Removes every lookup list row whose FK_LISTTYPE equals the type's PK_LISTTYPE. Only
-        /// those list rows are removed here. The result is true for either known provider once the
-        /// query has run, including when no lists were found, and false for an unknown connection
-        /// type.
+        /// Removes every lookup list row whose FK_LISTTYPE equals the type's PK_LISTTYPE, then the
+        /// type row itself. The result is true for either known provider once the query has run,
+        /// including when no lists were found, and false for an unknown connection type.
         /// </summary>
         public static bool _delete(objSettings _objSettings, CategorysTypeModel _obj)
         {
@@ -268,6 +267,9 @@ namespace IXVILIA.LIB.Model
                                 }
                                 _entities.SaveChanges();
                             }
+                            var _data = _entities.mysql_t_efylib_listtype.Where(p => p.PK_LISTTYPE == _obj.PK_LISTTYPE).FirstOrDefault();
+                            if (_data != null) _entities.mysql_t_efylib_listtype.Remove(_data);
+                            _entities.SaveChanges();
                             _is = true;
                         }
                         break;
@@ -286,6 +288,9 @@ namespace IXVILIA.LIB.Model
                                 }
                                 _sqlEntities.SaveChanges();
                             }
+                            var _mssqlData = _sqlEntities.mssql_t_efylib_listtype.Where(p => p.PK_LISTTYPE == _obj.PK_LISTTYPE).FirstOrDefault();
+                            if (_mssqlData != null) _sqlEntities.mssql_t_efylib_listtype.Remove(_mssqlData);
+                            _sqlEntities.SaveChanges();
                             _is = true;
                         }
                         break;
