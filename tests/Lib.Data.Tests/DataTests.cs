@@ -115,6 +115,25 @@ namespace Lib.Data.Tests
             Assert.Equal(5, CategorysListModel._loadData(s, lt).Select(p => p.C_ORDER).Distinct().Count());
         }
 
+        // Moving an entry down, from 2 to 4, both for category types and for the entries of one type: the two below move up.
+        [Fact]
+        public void CategoryMoveDown()
+        {
+            var s = _settings();
+            int orderBase = new Random().Next(1, 100000000) * 10;
+            var types = Enumerable.Range(1, 5).Select(i => new CategorysTypeModel { PK_LISTTYPE = _id(), C_CODE = "L" + i, C_NAME = "Loại " + i, C_ORDER = orderBase + i }).ToList();
+            types.ForEach(p => Assert.True(CategorysTypeModel._update(s, p, false)));
+            CategorysTypeModel._orderData(s, types[1], orderBase + 4);
+            Assert.True(CategorysTypeModel._update(s, types[1], true));
+            Assert.Equal(new[] { "L1", "L3", "L4", "L2", "L5" }, CategorysTypeModel._loadData(s).Where(p => types.Any(i => i.PK_LISTTYPE == p.PK_LISTTYPE)).Select(p => p.C_CODE));
+
+            var items = Enumerable.Range(1, 5).Select(i => new CategorysListModel { PK_LISTTYPE = _id(), FK_LISTTYPE = types[0].PK_LISTTYPE, C_CODE = "M" + i, C_NAME = "Mục " + i, C_ORDER = i }).ToList();
+            items.ForEach(p => Assert.True(CategorysListModel._update(s, p, false)));
+            CategorysListModel._orderData(s, items[1], 4);
+            Assert.True(CategorysListModel._update(s, items[1], true));
+            Assert.Equal(new[] { "M1", "M3", "M4", "M2", "M5" }, CategorysListModel._loadData(s, types[0]).Select(p => p.C_CODE));
+        }
+
         // Tax offices: a bulk import with a row that has no order, a bulk edit, then moving an entry down, from 2 to 4.
         [Fact]
         public void TaxAuthoritiesImportEditMoveDown()

@@ -420,7 +420,7 @@ namespace IXVILIA.LIB.Model
         /// <summary>
         /// Makes room for obj at position _order. It loads the other entries of the same list type
         /// whose C_ORDER is at or above the lower of obj's current order and _order, then renumbers them consecutively
-        /// after _order. A zero _order changes nothing.
+        /// from that lower one, skipping _order. A zero _order changes nothing.
         /// </summary>
         public static void _orderData(objSettings _objSettings, CategorysListModel obj, int _order)
         {
@@ -442,11 +442,11 @@ namespace IXVILIA.LIB.Model
                             obj.C_ORDER = _order;
                             if (lst != null && lst.Count > 0)
                             {
-                                int _intOrder = obj.C_ORDER.Value;
-                                // Pre-increment gives the first shifted entry _order + 1, and each
-                                // following entry the next number, which preserves their relative
-                                // order.
-                                lst.Select(itemUpdate => itemUpdate).ToList().ForEach(p => p.C_ORDER = ++_intOrder);
+                                int _intOrder = _fromOrder.Value - 1;
+                                // Pre-increment gives the first shifted entry the start position,
+                                // and each following entry the next number, skipping _order, which
+                                // preserves their relative order.
+                                lst.Select(itemUpdate => itemUpdate).ToList().ForEach(p => { if (++_intOrder == _order) ++_intOrder; p.C_ORDER = _intOrder; });
                                 _mysql_ihoadonEntities.SaveChanges();
                             }
                         }
@@ -461,8 +461,8 @@ namespace IXVILIA.LIB.Model
                             obj.C_ORDER = _order;
                             if (lst_2 != null && lst_2.Count > 0)
                             {
-                                int _intOrder = obj.C_ORDER.Value;
-                                lst_2.Select(itemUpdate => itemUpdate).ToList().ForEach(p => p.C_ORDER = ++_intOrder);
+                                int _intOrder = _fromOrder_2.Value - 1;
+                                lst_2.Select(itemUpdate => itemUpdate).ToList().ForEach(p => { if (++_intOrder == _order) ++_intOrder; p.C_ORDER = _intOrder; });
                                 _mssql_ihoadonEntities.SaveChanges();
                             }
                         }

@@ -443,12 +443,13 @@ namespace IXVILIA.LIB.Model
         /// <summary>
         /// Shifts the other types to make room for the model at position _order. The query reads
         /// obj.C_ORDER while it still holds the old value, because ToList runs it before the
-        /// assignment below. Every other row at or above that old order is then renumbered
-        /// consecutively from _order + 1, keeping its relative sequence. For example, with an old
-        /// order of 4 and _order 2, other rows ordered 4, 6 and 9 become 3, 4 and 5, while rows
-        /// below 4 keep their values. Only the shifted rows are saved. obj receives its new C_ORDER
-        /// in memory only and has to be persisted by the caller, for example through _update. When
-        /// _order is 0 nothing changes.
+        /// assignment below. Every other row at or above the lower of the old order and _order is
+        /// then renumbered consecutively from that lower one, skipping _order and keeping its
+        /// relative sequence. For example, with an old order of 4 and _order 2, other rows ordered
+        /// 2, 3 and 5 become 3, 4 and 5; with an old order of 2 and _order 4, rows 3, 4 and 5
+        /// become 2, 3 and 5. Rows below the lower one keep their values. Only the shifted rows
+        /// are saved. obj receives its new C_ORDER in memory only and has to be persisted by the
+        /// caller, for example through _update. When _order is 0 nothing changes.
         /// </summary>
         public static void _orderData(objSettings _objSettings, CategorysTypeModel obj, int _order)
         {
@@ -461,7 +462,8 @@ namespace IXVILIA.LIB.Model
                         // The filter must run before obj.C_ORDER is reassigned. Moving the
                         // assignment above this line would select rows by the new position instead
                         // of the old one.
-                        var _data = _entities.mysql_t_efylib_listtype.Where(p => p.C_ORDER >= (_order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER) && p.PK_LISTTYPE != obj.PK_LISTTYPE).OrderBy(p => p.C_ORDER).ToList();
+                        int? _fromOrder = _order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER;
+                        var _data = _entities.mysql_t_efylib_listtype.Where(p => p.C_ORDER >= _fromOrder && p.PK_LISTTYPE != obj.PK_LISTTYPE).OrderBy(p => p.C_ORDER).ToList();
                         if (_order != 0)
                         {
                             obj.C_ORDER = _order;
@@ -469,11 +471,11 @@ namespace IXVILIA.LIB.Model
                             {
                                 if (_data.Count > 0)
                                 {
-                                    var _intOrder = (int)obj.C_ORDER;
+                                    var _intOrder = _fromOrder.Value - 1;
                                     // The rows are tracked entities, so setting C_ORDER on each of
                                     // them is enough for the following SaveChanges to write the
                                     // new positions.
-                                    _data.Select(itemUpdate => itemUpdate).ToList().ForEach(p => { p.C_ORDER = ++_intOrder; });
+                                    _data.Select(itemUpdate => itemUpdate).ToList().ForEach(p => { if (++_intOrder == _order) ++_intOrder; p.C_ORDER = _intOrder; });
                                     _entities.SaveChanges();
                                 }
 
@@ -484,7 +486,8 @@ namespace IXVILIA.LIB.Model
                         var _sqlEntities = new IXVILIA.LIB.Database.SqlServer.mssql_ihoadonEntities(_objSettings._oConnectionType);
                         // Follows the same order of steps as the MySQL branch: the rows are read
                         // with the old obj.C_ORDER before the new position is assigned.
-                        var _mssqlData = _sqlEntities.mssql_t_efylib_listtype.Where(p => p.C_ORDER >= (_order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER) && p.PK_LISTTYPE != obj.PK_LISTTYPE).OrderBy(p => p.C_ORDER).ToList();
+                        int? _mssqlFromOrder = _order != 0 && _order < obj.C_ORDER ? _order : obj.C_ORDER;
+                        var _mssqlData = _sqlEntities.mssql_t_efylib_listtype.Where(p => p.C_ORDER >= _mssqlFromOrder && p.PK_LISTTYPE != obj.PK_LISTTYPE).OrderBy(p => p.C_ORDER).ToList();
                         if (_order != 0)
                         {
                             obj.C_ORDER = _order;
@@ -492,8 +495,8 @@ namespace IXVILIA.LIB.Model
                             {
                                 if (_mssqlData.Count > 0)
                                 {
-                                    var _intOrder = (int)obj.C_ORDER;
-                                    _mssqlData.Select(itemUpdate => itemUpdate).ToList().ForEach(p => { p.C_ORDER = ++_intOrder; });
+                                    var _intOrder = _mssqlFromOrder.Value - 1;
+                                    _mssqlData.Select(itemUpdate => itemUpdate).ToList().ForEach(p => { if (++_intOrder == _order) ++_intOrder; p.C_ORDER = _intOrder; });
                                     _sqlEntities.SaveChanges();
                                 }
 
