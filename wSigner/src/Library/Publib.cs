@@ -372,6 +372,11 @@ namespace wSigner.Library
                         {
                             return _validateResult;
                         }
+                        // Đã quá nextUpdate: phản hồi cũ (phát lại), không cho biết trạng thái hiện tại
+                        if (singleResp.NextUpdate != null && singleResp.NextUpdate.Value < DateTime.UtcNow)
+                        {
+                            return 3;
+                        }
                         Object status = singleResp.GetCertStatus();
                         if (status == (CertificateStatus.Good))
                         {
