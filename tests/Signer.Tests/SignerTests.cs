@@ -167,27 +167,38 @@ namespace Signer.Tests
             Assert.Equal(expected, IXVILIA.Signer.Lib.Publib._query(Pki.Cert("ca"), Pki.Cert(cert)));
         }
 
-        // A "good" answer of the CA kept from earlier, past its nextUpdate, says nothing of the certificate today.
-        [Fact]
-        public void ProcessOcspResponse_PastNextUpdate_IsNotGood()
+        // A "good" answer for the signer, signed by the test CA itself, valid until nextUpdate.
+        static byte[] CaOcspAnswer(DateTime nextUpdate, bool withCerts)
         {
             var parser = new Org.BouncyCastle.X509.X509CertificateParser();
             var ca = parser.ReadCertificate(Pki.Cert("ca").RawData);
-            var signer = parser.ReadCertificate(Pki.Cert("signer").RawData);
             object key;
             using (var r = new StreamReader(Path.Combine(Pki.Dir, "ca.key"))) key = new Org.BouncyCastle.OpenSsl.PemReader(r).ReadObject();
             var caKey = key is Org.BouncyCastle.Crypto.AsymmetricCipherKeyPair pair ? pair.Private : (Org.BouncyCastle.Crypto.AsymmetricKeyParameter)key;
-            Func<DateTime, byte[]> answer = nextUpdate =>
-            {
-                var gen = new Org.BouncyCastle.Ocsp.BasicOcspRespGenerator(ca.GetPublicKey());
-                gen.AddResponse(new Org.BouncyCastle.Ocsp.CertificateID(Org.BouncyCastle.Ocsp.CertificateID.HashSha1, ca, signer.SerialNumber),
-                    Org.BouncyCastle.Ocsp.CertificateStatus.Good, nextUpdate.AddDays(-1), nextUpdate, null);
-                var basic = gen.Generate(new Org.BouncyCastle.Crypto.Operators.Asn1SignatureFactory("SHA256WithRSA", caKey), new[] { ca }, nextUpdate.AddDays(-1));
-                return new Org.BouncyCastle.Ocsp.OCSPRespGenerator().Generate(Org.BouncyCastle.Ocsp.OCSPRespGenerator.Successful, basic).GetEncoded();
-            };
+            var gen = new Org.BouncyCastle.Ocsp.BasicOcspRespGenerator(ca.GetPublicKey());
+            gen.AddResponse(new Org.BouncyCastle.Ocsp.CertificateID(Org.BouncyCastle.Ocsp.CertificateID.HashSha1, ca, parser.ReadCertificate(Pki.Cert("signer").RawData).SerialNumber),
+                Org.BouncyCastle.Ocsp.CertificateStatus.Good, nextUpdate.AddDays(-1), nextUpdate, null);
+            var basic = gen.Generate(new Org.BouncyCastle.Crypto.Operators.Asn1SignatureFactory("SHA256WithRSA", caKey), withCerts ? new[] { ca } : null, nextUpdate.AddDays(-1));
+            return new Org.BouncyCastle.Ocsp.OCSPRespGenerator().Generate(Org.BouncyCastle.Ocsp.OCSPRespGenerator.Successful, basic).GetEncoded();
+        }
 
-            Assert.Equal(0, wSigner.Library.Publib._processOcspResponse(ca, signer, answer(DateTime.UtcNow.AddHours(12))));
-            Assert.NotEqual(0, wSigner.Library.Publib._processOcspResponse(ca, signer, answer(DateTime.UtcNow.AddDays(-3))));
+        static int ProcessOcsp(byte[] answer) => wSigner.Library.Publib._processOcspResponse(
+            new Org.BouncyCastle.X509.X509CertificateParser().ReadCertificate(Pki.Cert("ca").RawData),
+            new Org.BouncyCastle.X509.X509CertificateParser().ReadCertificate(Pki.Cert("signer").RawData), answer);
+
+        // An answer kept from earlier, past its nextUpdate, says nothing of the certificate today.
+        [Fact]
+        public void ProcessOcspResponse_PastNextUpdate_IsNotGood()
+        {
+            Assert.Equal(0, ProcessOcsp(CaOcspAnswer(DateTime.UtcNow.AddHours(12), true)));
+            Assert.NotEqual(0, ProcessOcsp(CaOcspAnswer(DateTime.UtcNow.AddDays(-3), true)));
+        }
+
+        // Signed with the CA's own key, an answer may leave its certificates out.
+        [Fact]
+        public void ProcessOcspResponse_CaSignedWithoutCertificates_IsGood()
+        {
+            Assert.Equal(0, ProcessOcsp(CaOcspAnswer(DateTime.UtcNow.AddHours(12), false)));
         }
 
         [Theory]

@@ -352,7 +352,9 @@ namespace wSigner.Library
                     if (_basicResponse.Responses.Length == 1)
                     {
                         SingleResp singleResp = _basicResponse.Responses[0];
-                        Org.BouncyCastle.X509.X509Certificate responderCert = _basicResponse.GetCerts()[0];
+                        // CA tự ký phản hồi thì có thể không kèm chứng thư: responder là chính CA
+                        Org.BouncyCastle.X509.X509Certificate[] responderCerts = _basicResponse.GetCerts();
+                        Org.BouncyCastle.X509.X509Certificate responderCert = responderCerts.Length > 0 ? responderCerts[0] : SubCer;
                         //validate id
                         int _validateResult = 0;
                         _validateResult = _validateCertificateId(SubCer, UserCer, singleResp.GetCertID());
