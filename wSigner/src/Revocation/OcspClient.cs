@@ -53,6 +53,19 @@ namespace wSigner.Revocation
                 CONNECT_TIMEOUT_MS, READ_TIMEOUT_MS);
             wSigner.Library.PerfLog.Add("goi_ocsp", sw.ElapsedMilliseconds, ocspUrl);
 
+            // Phản hồi phải do CA cấp (hoặc responder CA ủy quyền) ký, đúng chứng thư, chưa quá nextUpdate,
+            // và nonce responder trả về (nếu có) phải đúng nonce đã gửi
+            OcspResp ocspResp = new OcspResp(response);
+            if (ocspResp.Status == OcspRespStatus.Successful)
+            {
+                Asn1OctetString nonce = ((BasicOcspResp)ocspResp.GetResponseObject()).GetExtensionValue(OcspObjectIdentifiers.PkixOcspNonce);
+                if (wSigner.Library.Publib._processOcspResponse(issuer, cert, response) > 2
+                    || (nonce != null && !nonce.Equals(request.GetExtensionValue(OcspObjectIdentifiers.PkixOcspNonce))))
+                {
+                    throw new Exception("Phản hồi OCSP từ " + ocspUrl + " không hợp lệ (sai chữ ký responder, đã cũ hoặc không khớp nonce)");
+                }
+            }
+
             return response;
         }
 
