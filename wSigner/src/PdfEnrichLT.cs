@@ -353,6 +353,14 @@ namespace wSigner
                 return null;
             }
 
+            // CRL phải do CA đã cấp chứng thư ký (chain[1]) ký: không thì trả null để thử chế độ khác
+            if (chain.Count > 1 && !CrlCache.IsCrlSignedBy(CrlCache.Instance.GetCrl(leaf), chain[1]))
+            {
+                reason = "CRL lấy được không do CA đã cấp chứng thư ký";
+                PerfLog.Add("enrich_lt", sw.ElapsedMilliseconds, "CRL: that bai: " + reason);
+                return null;
+            }
+
             List<byte[]> crls = new List<byte[]>();
             crls.Add(primary);
 
@@ -362,7 +370,7 @@ namespace wSigner
                 try
                 {
                     byte[] caCrl = CrlCache.Instance.GetCrlBytes(chain[i]);
-                    if (caCrl != null && !ContainsBytes(crls, caCrl))
+                    if (caCrl != null && (i + 1 == chain.Count || CrlCache.IsCrlSignedBy(CrlCache.Instance.GetCrl(chain[i]), chain[i + 1])) && !ContainsBytes(crls, caCrl))
                     {
                         crls.Add(caCrl);
                     }

@@ -260,6 +260,20 @@ namespace wSigner.Revocation
             return crl.NextUpdate == null || signingTimeUtc <= ToUtc(crl.NextUpdate.Value);
         }
 
+        /// <summary>CRL có đúng do CA cấp (issuer) ký không: kiểm chữ ký CRL bằng khóa công khai của CA.</summary>
+        public static bool IsCrlSignedBy(X509Crl crl, X509Certificate issuer)
+        {
+            try
+            {
+                crl.Verify(issuer.GetPublicKey());
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
         public static string GetCrlUrl(X509Certificate cert)
         {
             try
