@@ -157,7 +157,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         strScript += "if(document.getElementsByClassName('ixvilia-esign-none-buyer')[0])\n";
                                         strScript += "document.getElementsByClassName('ixvilia-esign-none-buyer')[0].style.display = 'block'; \n";
                                         strScript += "if(document.getElementsByClassName('seler-sign-name-buyer')[0])\n";
-                                        strScript += "document.getElementsByClassName('seler-sign-name-buyer')[0].innerHTML = '" + (xString.replaceChar(_objitem.customer.sign_name) == "" ? xString._getValueToString(_objitem.customer.sign_name).Replace("\n", "") : xString._getValueToString(_objitem.customer.sign_name)) + "';\n";
+                                        strScript += "document.getElementsByClassName('seler-sign-name-buyer')[0].innerHTML = '" + (xString.replaceChar(_objitem.customer.sign_name) == "" ? xString.replaceChar(_objitem.customer.sign_name).Replace("\n", "") : xString.replaceChar(_objitem.customer.sign_name)) + "';\n";
 
                                         DateTime dateBuyer = IXVILIA.LIB.Library.vDateTime._convertToDataTime(_objitem.customer.sign_date);
                                         if (dateBuyer != DateTime.MinValue)

@@ -120,6 +120,24 @@ namespace Template.Tests
             }
         }
 
+        // An apostrophe in the buyer's signer, a line break in the buyer's phone or a quote in a goods line's lot shows as written.
+        [Theory]
+        [InlineData("selvitia_Test", "customer", "sign_name", "Công ty O'Neil", "O'Neil")]
+        public void QuotedBuyerAndGoodsValuesShow(string method, string part, string field, string value, string shown)
+        {
+            JObject req = _request(r =>
+            {
+                _changeHtml(r, html => html.Replace("</table>", "</table>\n<div><span class=\"NgayHD\"></span><span class=\"ThangHD\"></span><span class=\"NamHD\"></span></div>"
+                    + "<div>Người mua ký: <span class=\"seler-sign-name-buyer\"></span></div><div>Điện thoại: <span class=\"value-11111121-549a-01ea-e507-cc7b0ab28a69\"></span></div>")
+                    .Replace("<th class=\"columnThanhTien\">", "<th class=\"name-2a783984-576d-c322-7843-bdacf97ac189\">Số lô</th><th class=\"columnThanhTien\">"));
+                r["data"]["template"]["invoice_template"] = "0";
+                r["data"]["item"][0]["customer"]["sign_date"] = "18/12/2026";
+                (part == "order" ? r["data"]["item"][0]["order"][0] : r["data"]["item"][0][part])[field] = value;
+            });
+            using (var pdf = _pdf(_call(new ViewTemplate(), method, req)))
+                Assert.Contains(shown, string.Join(" ", pdf.GetPage(1).GetWords().Select(w => w.Text)));
+        }
+
         [Theory]
         [InlineData("number_form", "", "Mẫu số hóa đơn không được để trống")]
         [InlineData("symbol", "", "Ký hiệu hóa đơn không được để trống")]
