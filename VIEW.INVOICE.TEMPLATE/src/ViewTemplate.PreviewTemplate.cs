@@ -453,29 +453,29 @@ namespace VIEW.INVOICE.TEMPLATE
                                 strScript += "if(document.getElementsByClassName('value-11111125-549a-01ea-e507-cc7b0ab28a69')[0])\n";
                                 strScript += "document.getElementsByClassName('value-11111125-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + xString.replaceChar(_objitem.invoice.shiping_point) + "';\n";
                                 strScript += "if(document.getElementsByClassName('value-11111122-549a-01ea-e507-cc7b0ab28a69')[0])\n";
-                                strScript += "document.getElementsByClassName('value-11111122-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + _objitem.invoice.expire_payment + "';\n";
+                                strScript += "document.getElementsByClassName('value-11111122-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + xString.replaceChar(_objitem.invoice.expire_payment) + "';\n";
                                 strScript += "if(document.getElementsByClassName('value-11111123-549a-01ea-e507-cc7b0ab28a69')[0])\n";
-                                strScript += "document.getElementsByClassName('value-11111123-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + _objitem.invoice.wip_number + "';\n";
+                                strScript += "document.getElementsByClassName('value-11111123-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + xString.replaceChar(_objitem.invoice.wip_number) + "';\n";
                                 strScript += "if(document.getElementsByClassName('value-11111124-549a-01ea-e507-cc7b0ab28a69')[0])\n";
-                                strScript += "document.getElementsByClassName('value-11111124-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + _objitem.invoice.in_out_date + "';\n";
+                                strScript += "document.getElementsByClassName('value-11111124-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + xString.replaceChar(_objitem.invoice.in_out_date) + "';\n";
 
                                 strScript += "if(document.getElementsByClassName('value-11111126-549a-01ea-e507-cc7b0ab28a69')[0])\n";
-                                strScript += "document.getElementsByClassName('value-11111126-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + _objitem.invoice.license_plate + "';\n";
+                                strScript += "document.getElementsByClassName('value-11111126-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + xString.replaceChar(_objitem.invoice.license_plate) + "';\n";
 
                                 strScript += "if(document.getElementsByClassName('value-11111127-549a-01ea-e507-cc7b0ab28a69')[0])\n";
-                                strScript += "document.getElementsByClassName('value-11111127-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + _objitem.invoice.invoice_internal_number + "';\n";
+                                strScript += "document.getElementsByClassName('value-11111127-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + xString.replaceChar(_objitem.invoice.invoice_internal_number) + "';\n";
 
                                 strScript += "if(document.getElementsByClassName('value-11111128-549a-01ea-e507-cc7b0ab28a69')[0])\n";
-                                strScript += "document.getElementsByClassName('value-11111128-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + _objitem.invoice.kilometer_number + "';\n";
+                                strScript += "document.getElementsByClassName('value-11111128-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + xString.replaceChar(_objitem.invoice.kilometer_number) + "';\n";
 
                                 strScript += "if(document.getElementsByClassName('value-11111121-549a-01ea-e507-cc7b0ab28a69')[0])\n";
-                                strScript += "document.getElementsByClassName('value-11111121-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + _objitem.customer.tel + "';\n";
+                                strScript += "document.getElementsByClassName('value-11111121-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + xString.replaceChar(_objitem.customer.tel) + "';\n";
 
                                 strScript += "if(document.getElementsByClassName('value-11111129-549a-01ea-e507-cc7b0ab28a69')[0])\n";
-                                strScript += "document.getElementsByClassName('value-11111129-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + _objitem.invoice.health_insurance_code + "';\n";
+                                strScript += "document.getElementsByClassName('value-11111129-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + xString.replaceChar(_objitem.invoice.health_insurance_code) + "';\n";
 
                                 strScript += "if(document.getElementsByClassName('value-22222221-549a-01ea-e507-cc7b0ab28a69')[0])\n";
-                                strScript += "document.getElementsByClassName('value-22222221-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + _objitem.invoice.the_order + "';\n";
+                                strScript += "document.getElementsByClassName('value-22222221-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + xString.replaceChar(_objitem.invoice.the_order) + "';\n";
 
                                 if (_objitem.order != null && _objitem.order.Count > 0)
                                 {
