@@ -515,13 +515,13 @@ namespace VIEW.INVOICE.TEMPLATE
                                         row += "tr +=\"<td style='white-space: pre-line;' class='dgt'><span class='valueTenHangHoa'>" + xString.replaceChar(dt.item_name) + "</span></td>\"\n";
                                         row += "break;\n";
                                         row += "case \"name-2a783984-576d-c322-7843-bdacf97ac189\":\n";
-                                        row += "tr +=\"<td  class='name-2a783984-576d-c322-7843-bdacf97ac189'><span class='valueSolo'>" + dt.lot + "</span></td>\"\n";
+                                        row += "tr +=\"<td  class='name-2a783984-576d-c322-7843-bdacf97ac189'><span class='valueSolo'>" + xString.replaceChar(dt.lot) + "</span></td>\"\n";
                                         row += "break;\n";
                                         row += "case \"name-3a783984-576d-c322-7843-bdacf97ac189\":\n";
-                                        row += "tr +=\"<td  class='name-3a783984-576d-c322-7843-bdacf97ac189'><span class='valueHanDung'>" + dt.expiration_date + "</span></td>\"\n";
+                                        row += "tr +=\"<td  class='name-3a783984-576d-c322-7843-bdacf97ac189'><span class='valueHanDung'>" + xString.replaceChar(dt.expiration_date) + "</span></td>\"\n";
                                         row += "break;\n";
                                         row += "case \"name-4a783984-576d-c322-7843-bdacf97ac189\":\n";
-                                        row += "tr +=\"<td  class='name-4a783984-576d-c322-7843-bdacf97ac189'><span class='valueNuocSx'>" + dt.country_name + "</span></td>\"\n";
+                                        row += "tr +=\"<td  class='name-4a783984-576d-c322-7843-bdacf97ac189'><span class='valueNuocSx'>" + xString.replaceChar(dt.country_name) + "</span></td>\"\n";
                                         row += "break;\n";
                                         row += "case \"name-5a783984-576d-c322-7843-bdacf97ac189\":\n";
                                         row += "tr +=\"<td  class='name-5a783984-576d-c322-7843-bdacf97ac189'><span class='valueDonHangHopDong'>" + xString.replaceChar(dt.contract_order) + "</span></td>\"\n";
