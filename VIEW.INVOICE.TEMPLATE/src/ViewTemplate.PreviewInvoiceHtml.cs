@@ -187,7 +187,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         if (xString.replaceChar(item.customer.sign_date) != "")
                                         {
                                             dicReplaceClass.Add("ixvilia-esign-none-buyer", "block");
-                                            dicReplace.Add("seler-sign-name-buyer", xString.replaceChar(item.customer.sign_name) == "" ? xString.replaceChar(item.customer.sign_name).Replace("\n", "") : xString.replaceChar(item.customer.sign_name));
+                                            dicReplace.Add("seler-sign-name-buyer", xString.replaceChar(item.customer.sign_name) == "" ? xString._getValueToString(item.customer.sign_name).Replace("\n", "") : xString._getValueToString(item.customer.sign_name));
                                             var signTime = vDateTime._convertToDataTime(item.customer.sign_date);
                                             if (signTime != DateTime.MinValue)
                                             {
