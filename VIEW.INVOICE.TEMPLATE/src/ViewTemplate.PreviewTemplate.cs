@@ -319,7 +319,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                 strScript += "document.getElementsByClassName('value-d0f2a367-8ca8-006a-eb0c-cf3261f00a1c')[0].innerHTML = '" + (_objitem.customer.bank_account != "" ? xString._getValueToString(_objitem.customer.bank_account) + " " : "") + xString._getValueToString(_objitem.customer.bank_name) + "';\n";
 
                                 strScript += "if(document.getElementsByClassName('seler-sign-name')[0])\n";
-                                strScript += "document.getElementsByClassName('seler-sign-name')[0].innerHTML = '" + (xString._getValueToString(_objitem.seler.sign_name) == "" ? xString._getValueToString(_objitem.seler.name).Replace("\n", "") : xString._getValueToString(_objitem.seler.sign_name)) + "';\n";
+                                strScript += "document.getElementsByClassName('seler-sign-name')[0].innerHTML = '" + (xString._getValueToString(_objitem.seler.sign_name) == "" ? xString.replaceChar(xString._getValueToString(_objitem.seler.name).Replace("\n", "")) : xString.replaceChar(_objitem.seler.sign_name)) + "';\n";
                                 if (!IXVILIA.LIB.Library.NumberUtils._attemptConvertBool(_objTemplate.data.template.is_view_template))
                                 {
                                     if (xString._getValueToString(_objitem.invoice.currency_old) != "VND")

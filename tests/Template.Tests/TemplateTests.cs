@@ -120,12 +120,13 @@ namespace Template.Tests
             }
         }
 
-        // An apostrophe in the buyer's signer, a line break in the buyer's phone or a quote in a goods line's lot shows as written.
+        // An apostrophe in the buyer's signer or the seller's name, a line break in the buyer's phone or a quote in a goods line's lot shows as written.
         [Theory]
         [InlineData("selvitia_Test", "customer", "sign_name", "Công ty O'Neil", "O'Neil")]
         [InlineData("selvitia_previewInvoiceHtml", "customer", "sign_name", "Công ty O'Neil", "O'Neil")]
         [InlineData("selvitia_Test", "customer", "tel", "0912345678\n0243456789", "0243456789")]
         [InlineData("selvitia_Test", "order", "lot", "Lô \"A12\"", "\"A12\"")]
+        [InlineData("selvitia_Test", "seler", "name", "Công ty O'Neil", "O'Neil")]
         public void QuotedBuyerAndGoodsValuesShow(string method, string part, string field, string value, string shown)
         {
             JObject req = _request(r =>
