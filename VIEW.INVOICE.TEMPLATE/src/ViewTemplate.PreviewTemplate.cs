@@ -316,7 +316,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                 strScript += "document.getElementsByClassName('value-3a9f145a-549a-01ea-e507-cc7b0ab28a69')[0].innerHTML = '" + xString.replaceChar(_objitem.invoice.payment_option) + "';\n";
                                 _objitem.customer.bank_account = xString.replaceChar(_objitem.customer.bank_account);
                                 strScript += "if(document.getElementsByClassName('value-d0f2a367-8ca8-006a-eb0c-cf3261f00a1c')[0])\n";
-                                strScript += "document.getElementsByClassName('value-d0f2a367-8ca8-006a-eb0c-cf3261f00a1c')[0].innerHTML = '" + (_objitem.customer.bank_account != "" ? xString._getValueToString(_objitem.customer.bank_account) + " " : "") + xString._getValueToString(_objitem.customer.bank_name) + "';\n";
+                                strScript += "document.getElementsByClassName('value-d0f2a367-8ca8-006a-eb0c-cf3261f00a1c')[0].innerHTML = '" + (_objitem.customer.bank_account != "" ? xString._getValueToString(_objitem.customer.bank_account) + " " : "") + xString.replaceChar(_objitem.customer.bank_name) + "';\n";
 
                                 strScript += "if(document.getElementsByClassName('seler-sign-name')[0])\n";
                                 strScript += "document.getElementsByClassName('seler-sign-name')[0].innerHTML = '" + (xString._getValueToString(_objitem.seler.sign_name) == "" ? xString.replaceChar(xString._getValueToString(_objitem.seler.name).Replace("\n", "")) : xString.replaceChar(_objitem.seler.sign_name)) + "';\n";
@@ -566,7 +566,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         row += "tr +=\"<td  class='number columnThanhTienChuaCK'><span class='valueThanhTienChuaCK'>" + dt.amount_without_discount + "</span></td>\"\n";
                                         row += "break;\n";
                                         row += "case \"columnSoMay\":\n";
-                                        row += "tr +=\"<td  class='center columnSoMay'><span class='valueSoMay'>" + dt.engine_number + "</span></td>\"\n";
+                                        row += "tr +=\"<td  class='center columnSoMay'><span class='valueSoMay'>" + xString.replaceChar(dt.engine_number) + "</span></td>\"\n";
                                         row += "break;\n";
                                         row += "case \"columnSoKhung\":\n";
                                         row += "tr +=\"<td  class='center columnSoKhung'><span class='valueSoKhung'>" + xString.replaceChar(dt.chassis_number) + "</span></td>\"\n";
