@@ -159,7 +159,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         if (xString.replaceChar(item.invoice.export_storekeeper_name) != "")
                                         {
                                             dicReplaceClass.Add("ixvilia-esign-none-exporter", "block");
-                                            dicReplace.Add("exporter-sign-name", xString.replaceChar(item.invoice.export_storekeeper_name) == "" ? xString.replaceChar(item.invoice.export_storekeeper_name).Replace("\n", "") : xString.replaceChar(item.invoice.export_storekeeper_name));
+                                            dicReplace.Add("exporter-sign-name", xString.replaceChar(item.invoice.export_storekeeper_name) == "" ? xString._getValueToString(item.invoice.export_storekeeper_name).Replace("\n", "") : xString._getValueToString(item.invoice.export_storekeeper_name));
                                             var signTime = vDateTime._convertToDataTime(item.invoice.invoice_date);
                                             if (signTime != DateTime.MinValue)
                                             {
@@ -173,7 +173,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         if (xString.replaceChar(item.invoice.import_storekeeper_sign_time) != "")
                                         {
                                             dicReplaceClass.Add("ixvilia-esign-none-importer", "block");
-                                            dicReplace.Add("importer-sign-name", xString.replaceChar(item.invoice.import_storekeeper_name) == "" ? xString.replaceChar(item.invoice.import_storekeeper_name).Replace("\n", "") : xString.replaceChar(item.invoice.import_storekeeper_name));
+                                            dicReplace.Add("importer-sign-name", xString.replaceChar(item.invoice.import_storekeeper_name) == "" ? xString._getValueToString(item.invoice.import_storekeeper_name).Replace("\n", "") : xString._getValueToString(item.invoice.import_storekeeper_name));
                                             var signTime = vDateTime._convertToDataTime(item.invoice.import_storekeeper_sign_time);
                                             if (signTime != DateTime.MinValue)
                                             {
@@ -205,7 +205,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         if (xString.replaceChar(item.invoice.tax_authority_date) != "")
                                         {
                                             dicReplaceClass.Add("ixvilia-esign-none-tax", "block");
-                                            dicReplace.Add("seler-sign-name-tax", xString.replaceChar(item.invoice.tax_authority_name) == "" ? xString.replaceChar(item.invoice.tax_authority_name).Replace("\n", "") : xString.replaceChar(item.invoice.tax_authority_name));
+                                            dicReplace.Add("seler-sign-name-tax", xString.replaceChar(item.invoice.tax_authority_name) == "" ? xString._getValueToString(item.invoice.tax_authority_name).Replace("\n", "") : xString._getValueToString(item.invoice.tax_authority_name));
                                             var signTime = vDateTime._convertToDataTime(item.invoice.tax_authority_date);
                                             if (signTime != DateTime.MinValue)
                                             {
@@ -229,7 +229,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         dicReplaceClass.Add("ngaychuyendoi", "block");
                                         dicReplace.Add("ban-sao", "(Hóa đơn chuyển đổi từ hóa đơn điện tử)");
                                         dicReplace.Add("ban-sao-in-duoi", "(E-Invoice convert)");
-                                        dicReplace.Add("nguoi_chuyen_doi", xString.replaceChar(item.invoice.name_print_convert));
+                                        dicReplace.Add("nguoi_chuyen_doi", xString._getValueToString(item.invoice.name_print_convert));
                                         var _printTime = vDateTime._convertToDataTime(item.invoice.date_print_convert);
                                         if (_printTime != DateTime.MinValue)
                                         {
@@ -435,7 +435,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         dicReplace.Add("value-d6eb9f12-448d-8553-7f79-074ff219642e", xDateTime.toStringFormat(item.invoice.delivery_order_date, "dd", null));
                                         dicReplace.Add("value-da880745-3338-f9e9-b439-981f16b676fd", xDateTime.toStringFormat(item.invoice.delivery_order_date, "MM", null));
                                         dicReplace.Add("value-e9ce457b-26c4-015d-31a2-53eb978976b0", xDateTime.toStringFormat(item.invoice.delivery_order_date, "yyyy", null));
-                                        dicReplace.Add("value-6a3c772c-53e0-07b8-420f-a0991cefb527", xString.replaceChar(item.invoice.from_warehouse_name));
+                                        dicReplace.Add("value-6a3c772c-53e0-07b8-420f-a0991cefb527", xString._getValueToString(item.invoice.from_warehouse_name));
                                         dicReplace.Add("value-2c9d3024-3a96-d34e-b7fb-321728259168", xDateTime.toStringFormat(item.invoice.from_warehouse_date, "dd", "dd/MM/yyyy"));
                                         dicReplace.Add("value-561c6b81-51cd-57e7-16ef-6c564f7d7884", xDateTime.toStringFormat(item.invoice.from_warehouse_date, "MM", "dd/MM/yyyy"));
                                         dicReplace.Add("value-e2f37d0a-436c-bb27-ff19-b714783be802", xDateTime.toStringFormat(item.invoice.from_warehouse_date, "yyyy", "dd/MM/yyyy"));
