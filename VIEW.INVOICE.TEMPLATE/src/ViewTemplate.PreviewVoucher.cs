@@ -184,7 +184,7 @@ namespace VIEW.INVOICE.TEMPLATE
 
                                 dic_script_raw.Add("value-8e693984-576d-c322-7843-bdacf97ac189", _item_raw.seler.name);
                                 dic_script_raw.Add("value-ten-to-chuc-tncn", _item_raw.seler.name);
-                                dic_script_raw.Add("seler-sign-name", xString.replaceChar(_item_raw.seler.sign_name) == "" ? xString.replaceChar(_item_raw.seler.name).Replace("\n", "") : xString.replaceChar(_item_raw.seler.sign_name));
+                                dic_script_raw.Add("seler-sign-name", xString.replaceChar(_item_raw.seler.sign_name) == "" ? xString._getValueToString(_item_raw.seler.name).Replace("\n", "") : xString._getValueToString(_item_raw.seler.sign_name));
                                 {
                                     dic_script_raw.Add("value-organization-tax", _item_raw.seler.tax_number);
                                     string value = xString.replaceChar(_item_raw.seler.tax_number).Replace("-", "").Trim();
@@ -400,7 +400,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                 {
                                     _support_script = _support_script + @"
                                                 if(document.getElementsByClassName('" + _jsString(item.Key) + @"')[0])
-                                                    document.getElementsByClassName('" + _jsString(item.Key) + @"')[0].innerHTML = '" + _jsString(xString.replaceChar(item.Value)) + "';";
+                                                    document.getElementsByClassName('" + _jsString(item.Key) + @"')[0].innerHTML = '" + _jsString(xString._getValueToString(item.Value).Replace("<", "&lt;").Replace(">", "&gt;")) + "';";
                                 }
 
                                 string _content_script = _support_script + "</script>\n";

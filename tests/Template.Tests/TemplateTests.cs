@@ -120,7 +120,7 @@ namespace Template.Tests
             }
         }
 
-        // An apostrophe in the buyer's signer, the exporter, the seller's name or the buyer's bank, a line break in the buyer's phone or a quote in a goods line's lot or engine number shows as written.
+        // An apostrophe in the buyer's signer, the exporter, the seller's name or signer (a voucher's too) or the buyer's bank, a line break in the buyer's phone or a quote in a goods line's lot or engine number shows as written.
         [Theory]
         [InlineData("selvitia_Test", "customer", "sign_name", "Công ty O'Neil", "O'Neil")]
         [InlineData("selvitia_previewInvoiceHtml", "customer", "sign_name", "Công ty O'Neil", "O'Neil")]
@@ -130,15 +130,18 @@ namespace Template.Tests
         [InlineData("selvitia_Test", "customer", "bank_name", "Ngân hàng O'Neil", "O'Neil")]
         [InlineData("selvitia_Test", "order", "engine_number", "Máy \"K12\"", "\"K12\"")]
         [InlineData("selvitia_previewInvoiceHtml", "invoice", "export_storekeeper_name", "Ông O'Neil", "O'Neil")]
+        [InlineData("efyvn_previewVoucherHtml", "seler", "name", "Công ty O'Neil", "O'Neil")]
+        [InlineData("efyvn_previewVoucherHtml", "seler", "sign_name", "Bà O'Neil", "O'Neil")]
         public void QuotedBuyerAndGoodsValuesShow(string method, string part, string field, string value, string shown)
         {
             JObject req = _request(r =>
             {
                 _changeHtml(r, html => html.Replace("</table>", "</table>\n<div><span class=\"NgayHD\"></span><span class=\"ThangHD\"></span><span class=\"NamHD\"></span></div>"
                     + "<div>Người mua ký: <span class=\"seler-sign-name-buyer\"></span></div><div>Điện thoại: <span class=\"value-11111121-549a-01ea-e507-cc7b0ab28a69\"></span></div>"
-                    + "<div>Tài khoản: <span class=\"value-d0f2a367-8ca8-006a-eb0c-cf3261f00a1c\"></span></div><div>Người xuất: <span class=\"exporter-sign-name\"></span></div>")
+                    + "<div>Tài khoản: <span class=\"value-d0f2a367-8ca8-006a-eb0c-cf3261f00a1c\"></span></div><div>Người xuất: <span class=\"exporter-sign-name\"></span></div><div>Người bán ký: <span class=\"seler-sign-name\"></span></div>")
                     .Replace("<th class=\"columnThanhTien\">", "<th class=\"name-2a783984-576d-c322-7843-bdacf97ac189\">Số lô</th><th class=\"columnSoMay\">Số máy</th><th class=\"columnThanhTien\">"));
                 r["data"]["template"]["invoice_template"] = "0";
+                r["data"]["template"]["is_view_signature"] = "1";
                 r["data"]["item"][0]["customer"]["sign_date"] = "18/12/2026";
                 (part == "order" ? r["data"]["item"][0]["order"][0] : r["data"]["item"][0][part])[field] = value;
             });
