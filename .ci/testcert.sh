@@ -47,8 +47,17 @@ CNF
 q() { "$@" >/dev/null 2>&1; }
 q openssl req -x509 -newkey rsa:2048 -nodes -keyout ca.key -out ca.pem -days 3650 -subj "/CN=IXVILIA Test CA/O=IXVILIA/C=VN" -config ca.cnf -extensions v3_ca
 openssl x509 -in ca.pem -outform DER -out ca.cer
+# Mono 6.8 attaches no private key to a certificate (store or .pfx) when the key's private exponent or a CRT
+# value is shorter than its full length (leading zero bytes; one key in a few dozen), so such a key is made again.
+rsakey() { # file
+  until openssl rsa -in "$1" -traditional 2>/dev/null | openssl asn1parse 2>/dev/null | awk -F: '/INTEGER/ { l[++i] = length($NF) }
+      END { exit !(l[4] == l[2] && l[5] == l[2] / 2 && l[6] == l[2] / 2 && l[7] == l[2] / 2 && l[8] == l[2] / 2 && l[9] == l[2] / 2) }'; do
+    q openssl genrsa -out "$1" 2048
+  done
+}
 leaf() { # name CN ext [startdate enddate]
-  q openssl req -newkey rsa:2048 -nodes -keyout "$1.key" -out "$1.csr" -subj "/CN=$2/O=IXVILIA/C=VN" -config ca.cnf
+  rsakey "$1.key"
+  q openssl req -new -key "$1.key" -out "$1.csr" -subj "/CN=$2/O=IXVILIA/C=VN" -config ca.cnf
   local dates=(-days 730); [ $# -gt 3 ] && dates=(-startdate "$4" -enddate "$5")
   q openssl ca -batch -config ca.cnf -cert ca.pem -keyfile ca.key -extensions "$3" "${dates[@]}" -in "$1.csr" -out "$1.pem"
   openssl x509 -in "$1.pem" -outform DER -out "$1.cer"
