@@ -329,8 +329,7 @@ namespace IXVILIA.Signer.Lib
 
         #region remove read only file
         /// <summary>
-        /// Clears the read-only flag when it is set; when it is not set, the file is marked hidden
-        /// instead, and all its other attributes are kept.
+        /// Clears the read-only flag when it is set, and keeps all the file's other attributes.
         /// </summary>
         public static void _removeReadonlyFile(string sPath)
         {
@@ -344,10 +343,6 @@ namespace IXVILIA.Signer.Lib
                 {
                     attributes = RemoveAttribute(attributes, FileAttributes.ReadOnly);
                     File.SetAttributes(sPath, attributes);
-                }
-                else
-                {
-                    File.SetAttributes(sPath, File.GetAttributes(sPath) | FileAttributes.Hidden);
                 }
             }
             catch
