@@ -346,10 +346,6 @@ namespace IXVILIA.LIB.Library
                     attributes = _removeAttribute(attributes, FileAttributes.ReadOnly);
                     File.SetAttributes(sPath, attributes);
                 }
-                else
-                {
-                    File.SetAttributes(sPath, File.GetAttributes(sPath) | System.IO.FileAttributes.Hidden);
-                }
             }
             catch
             {
