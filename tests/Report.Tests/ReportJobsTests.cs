@@ -67,6 +67,17 @@ namespace Report.Tests
             Assert.Contains(_texts(report), t => t != null && t.Contains("123"));
         }
 
+        [Fact]
+        public void LoadReport_binds_the_invoice_into_a_layout_file_without_a_form_type()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "report-tests-layout.repx");
+            new GTTT002_MultiPages().SaveLayout(path);
+            List<XtraReport> perCopy = null;
+            string json = "";
+            XtraReport report = vReports._loadReport(_settings(), ref perCopy, null, _unit(), new UserModel(), _invoice(), _goods(), new List<objLien>(), path, false, ref json);
+            Assert.Contains("Bút bi", _texts(report));
+        }
+
         [Theory]
         [InlineData(1)]
         [InlineData(3)]

@@ -56,6 +56,9 @@ namespace IXVILIA.REPORT.Library
             if (vString._getValueToString(_path) != "")
             {
                 oXtraReport.LoadLayout(_path);
+                // A layout file needs no form type; without one, the form settings read below are
+                // all left unset.
+                if (_oFormTypeModel == null) _oFormTypeModel = new FormTypeModel();
             }
             else
             {
