@@ -81,6 +81,22 @@ namespace Lib.Data.Tests
             finally { listener.Stop(); }
         }
 
+        // V2 to V3 invoice file (_createHDONXml): an increase adjustment of goods gives adjustment_form TANG and adjustment_object HH_DV.
+        [Fact]
+        public void InvoiceFileAdjustment()
+        {
+            var s = DataTests._settings();
+            string id = Guid.NewGuid().ToString(), message = "";
+            Assert.Equal(new[] { 1 }, InvoiceTests._issue(s, id, 1, 5, 1, ref message));
+            var inv = InvoiceModel._loadDataByTBPH(s, id).Single();
+            inv.C_PROCESS_INVOICE_STATUS = "HD_DIEU_CHINH";
+            inv.C_ADJUSTED_FORM = "DC_TANG";
+            inv.C_ADJUSTED_TYPE = "HANGHOA_DICHVU";
+            var doc = objThongTinDangKyCDWebs._createHDONXml(new List<InvoiceModel> { inv }, new List<FormReleaseModel> { FormReleaseModel._loadDataById(s, id) },
+                new List<FormTypeModel> { FormTypeModel._loadDataById(s, id) }, s, new UserModel());
+            Assert.Equal(("TANG", "HH_DV"), (doc.GetElementsByTagName("adjustment_form")[0].InnerText, doc.GetElementsByTagName("adjustment_object")[0].InnerText));
+        }
+
         // Revocation record (vPdf.createPdf): the shipped Word template filled for an issued invoice, saved as a PDF that
         // holds the seller, the buyer, the number and the reason, Vietnamese letters included.
         [Fact]

@@ -2717,7 +2717,7 @@ namespace IXVILIA.LIB.Model
 
                     XmlElement ndAdjustmentObject = xmlDoc.CreateElement("adjustment_object", _urn);
                     ndAdjustmentObject.Prefix = _prefix;
-                    switch (vString._getValueToString(item.C_ADJUSTED_FORM))
+                    switch (vString._getValueToString(item.C_ADJUSTED_TYPE))
                     {
                         case "HANGHOA_DICHVU":
                             ndAdjustmentObject.InnerText = "HH_DV";
