@@ -58,6 +58,23 @@ namespace Lib.Data.Tests
             Assert.Equal((3, 5, 3), (row.SoTonCK_TuSo, row.SoTonCK_DenSo, row.SoTonCK_SoLuong));
         }
 
+        // BC26 with a notified release that has no start date: the report can't be built, and the error is shown, not an empty report alone.
+        [Fact]
+        public void Bc26ReportError()
+        {
+            var s = DataTests._settings();
+            string id = Guid.NewGuid().ToString(), message = "";
+            Assert.Equal(new[] { 1 }, InvoiceTests._issue(s, id, 1, 5, 1, ref message));
+            var release = FormReleaseModel._loadDataById(s, id);
+            release.C_TAX_AUTHORITIES_STATUS = "DA_TB_THUE";
+            release.C_START_DATE = null;
+            var find = new FindInvoice { TuNgay = DateTime.Today.ToString("dd/MM/yyyy"), DenNgay = DateTime.Today.ToString("dd/MM/yyyy") };
+            var keep = new List<InvoiceModel>();
+            List<BC26_ACModel> rows = null;
+            Assert.Single(Lib.Tests.Dialogs._shown(() => rows = BC26_ACModel._loadData(s, find, new List<FormReleaseModel> { release }, new List<FormTypeModel> { FormTypeModel._loadDataById(s, id) }, new string[0], ref keep)));
+            Assert.Empty(rows);
+        }
+
         // V2 to V3 push (_pushDataFromV2ToV3) to the stand-in: the goods file passes its schema (HHOA.xsd), is kept, and the goods are marked converted.
         [Fact]
         public void PushGoodsV2ToV3()

@@ -321,7 +321,7 @@ namespace IXVILIA.LIB.Reports
         /// Returns one row per form type that has at least one usable release. _lstInvKeepNumber is
         /// replaced with the loaded invoices whose status is GIU_SO or CHO_KY, but only when some
         /// release survives the filters; otherwise the caller's list is left as it was. Any
-        /// exception stops processing and the rows built so far are returned.
+        /// exception stops processing, is shown, and the rows built so far are returned.
         /// </summary>
         public static List<BC26_ACModel> _loadData(objSettings _objSettings, FindInvoice _find, List<FormReleaseModel> _lstTBPH, List<FormTypeModel> _lstFormType, string[] _arrNhomQuyen, ref List<InvoiceModel> _lstInvKeepNumber)
         {
@@ -957,9 +957,8 @@ namespace IXVILIA.LIB.Reports
             }
             catch (Exception ex)
             {
-                // The exception message is not used further, and the caller gets the rows built
-                // before the failure.
-                string _err = ex.Message;
+                // The error is shown, and the caller gets the rows built before the failure.
+                Publib._showError(ex);
             }
 
             return _lstObjReturn;
@@ -1009,7 +1008,7 @@ namespace IXVILIA.LIB.Reports
         /// and tax status DA_TB_THUE, and a row is emitted only for form types with a release
         /// effective in the period. It does not touch the flag or the kept-number list. Suppression
         /// records are taken regardless of date, and ranges are neither validated nor cleared.
-        /// Exceptions end processing, and the rows built so far are returned.
+        /// Exceptions end processing and are shown, and the rows built so far are returned.
         /// </summary>
         public static List<BC26_ACModel> _loadDataOld(objSettings _objSettings, FindInvoice _find, List<FormReleaseModel> _lstTBPH, List<FormTypeModel> _lstFormType, string[] _arrNhomQuyen)
         {
@@ -1197,7 +1196,7 @@ namespace IXVILIA.LIB.Reports
             }
             catch (Exception ex)
             {
-                string _err = ex.Message;
+                Publib._showError(ex);
             }
 
 
