@@ -98,6 +98,27 @@ namespace Lib.Data.Tests
             finally { listener.Stop(); }
         }
 
+        // Sign-in (vAPI._dangNhapTaiKhoan) with the database connected: the caller's settings get the token and the account is no longer locked.
+        [Fact]
+        public void SignInConnected()
+        {
+            var l = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0); l.Start(); int port = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop();
+            HttpListener listener = InvoiceApi.Server.Start(port);
+            try
+            {
+                var s = DataTests._settings();
+                s._oSystemPara = new objSystemPara();
+                s._oConnectionType.IsConnectionSuccess = true;
+                s._oServerConfigHoaDon.Pass = "pw";
+                s._oServerConfigVan = new objServerConfig { Url = "http://127.0.0.1:" + port + "/van/" };
+                s._khoataikhoan = true;
+                var r = vAPI._dangNhapTaiKhoan(s, false);
+                Assert.Equal("success", r.status);
+                Assert.Equal((r.data.jwt_token, false), (s.jwt_token, s._khoataikhoan));
+            }
+            finally { listener.Stop(); }
+        }
+
         // V2 to V3 invoice file (_createHDONXml): an increase adjustment of goods gives adjustment_form TANG and adjustment_object HH_DV.
         [Fact]
         public void InvoiceFileAdjustment()

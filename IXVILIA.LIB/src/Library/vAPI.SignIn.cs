@@ -116,7 +116,7 @@ namespace IXVILIA.LIB.Library
 
 
                             }
-                            _objSettings = objSettingsVan;
+                            _objSettings.jwt_token = objSettingsVan.jwt_token;
                             ConfigModel._updateByName(objSettingsVan, oConfigModel);
                             ConfigModel oConfigModelAccountInfo = new ConfigModel { C_NAME = "CONFIG_ACCOUNT_INFO", C_VALUE = Security._base64Encode(_objSettings._oServerConfigHoaDon.UserName + ":" + _objSettings._oServerConfigHoaDon.Pass) };
                             ConfigModel._updateByName(objSettingsVan, oConfigModelAccountInfo);
