@@ -1,6 +1,11 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -54,6 +59,27 @@ namespace SocketServer.Tests
                 "\",\"Extension\":\"xml\",\"NodeSign\":\"/HDon/DSCKS/NBan\",\"IdSigner\":\"data\",\"AppCode\":\"IHDTT78\",\"Name\":\"hd.xml\"}}");
             Assert.Equal("success", (string)r["Status"]);
             Assert.Contains("<SignatureValue>", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)r["Data"]["Content"])));
+        }
+
+        [Fact]
+        public void ReceiveAll_ReadsAMessageSentInTwoParts()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            using (TcpClient c = new TcpClient("127.0.0.1", ((IPEndPoint)l.LocalEndpoint).Port))
+            using (Socket s = l.AcceptSocket())
+            {
+                s.ReceiveTimeout = 10000;
+                Task.Run(() =>
+                {
+                    c.Client.Send(Encoding.UTF8.GetBytes("{\"SvcName\":"));
+                    Thread.Sleep(300);
+                    c.Client.Send(Encoding.UTF8.GetBytes("\"ixvilia_Sign\"}"));
+                    c.Client.Shutdown(SocketShutdown.Send);
+                });
+                Assert.Equal("{\"SvcName\":\"ixvilia_Sign\"}", Encoding.UTF8.GetString(IXVILIA.SocketServer.Library.Publib._receiveAll(s)));
+            }
+            l.Stop();
         }
 
         [Theory]

@@ -156,7 +156,7 @@ namespace IXVILIA.SocketServer.Library
         public static byte[] _receiveAll(Socket socket)
         {
             List<byte> data = new List<byte>();
-            while (socket.Available > 0)
+            while (true)
             {
                 byte[] oneByteBuf = new byte[1];
                 int receivedLength = socket.Receive(oneByteBuf, oneByteBuf.Length,
@@ -165,6 +165,7 @@ namespace IXVILIA.SocketServer.Library
                 {
                     data.Add(oneByteBuf[0]);
                 }
+                else break;
             }
 
             return data.ToArray();
