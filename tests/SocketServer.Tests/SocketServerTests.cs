@@ -62,6 +62,13 @@ namespace SocketServer.Tests
         }
 
         [Fact]
+        public void SignFile_OfAnUnsupportedExtension_GetsTheErrorReply()
+        {
+            JObject r = Ask("{\"SvcName\":\"ixvilia_Sign\",\"Data\":{\"Content\":\"aGVsbG8=\",\"Extension\":\"txt\",\"Name\":\"a.txt\"}}");
+            Assert.Equal("error", (string)r["Status"]);
+        }
+
+        [Fact]
         public void ReceiveAll_ReadsAMessageSentInTwoParts()
         {
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
