@@ -72,6 +72,7 @@ namespace VIEW.INVOICE.TEMPLATE
 
                             rawFile rFile = new rawFile();
                             string html = "";
+                            string _html = "";
 
                             //xử lý file phía trên.
 
@@ -1317,7 +1318,7 @@ namespace VIEW.INVOICE.TEMPLATE
 
                                 script += "</script>\n";
 
-                                string _html = html + script + "</html>";
+                                _html = html + script + "</html>";
 
                                 indexPage = 0;
                                 PdfPage page = null;
@@ -1411,7 +1412,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                     }
                                     break;
                                 case "HTML":
-                                    result_file_data = Security._base64Encode(html);
+                                    result_file_data = Security._base64Encode(_html);
                                     break;
                             }
 

@@ -55,6 +55,7 @@ namespace VIEW.INVOICE.TEMPLATE
                             _countInvoices = _modData.data.item.Count;
                             var _rawFile = new rawFile();
                             var html = "";
+                            var contents = "";
                             _rawFile = JsonConvert.DeserializeObject<rawFile>(Security._base64Decode(_modData.data.template.content));
                             html = _rawFile.html + "\n";
                             _footer = _rawFile.footer;
@@ -115,7 +116,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                 imageBiThayThe = null;
                                 imageGhiTam = null;
                                 html = _rawFile.html + "\n";
-                                string contents = "";
+                                contents = "";
                                 int i = 0;
                                 while (true)
                                 {
@@ -919,7 +920,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         }
                                         break;
                                     case "HTML":
-                                        stringBase64 = Security._base64Encode(html);
+                                        stringBase64 = Security._base64Encode(contents);
                                         break;
                                 }
                                 _strResult = JsonConvert.SerializeObject(new { status = "success", message = stringBase64, request_id = _session });

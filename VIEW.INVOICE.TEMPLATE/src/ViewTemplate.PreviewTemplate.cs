@@ -52,6 +52,7 @@ namespace VIEW.INVOICE.TEMPLATE
                             _countInvoices = _objTemplate.data.item.Count;
                             rawFile rawFile = new rawFile();
                             string html = "";
+                            string htmlstr = "";
 
                             rawFile = JsonConvert.DeserializeObject<rawFile>(IXVILIA.LIB.Library.Security._base64Decode(_objTemplate.data.template.content));
                             html = rawFile.html + "\n";
@@ -869,7 +870,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                 while (true)
                                 {
                                     string strScriptNew = strScript + "</script>\n";
-                                    string htmlstr = html + strScriptNew + "</html>";
+                                    htmlstr = html + strScriptNew + "</html>";
                                     indexPage = 0;
                                     AddElementResult addResult = null;
                                     float fremainHeight = 0;
@@ -1098,7 +1099,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                     }
                                     break;
                                 case "HTML":
-                                    dataReturn = IXVILIA.LIB.Library.Security._base64Encode(html);
+                                    dataReturn = IXVILIA.LIB.Library.Security._base64Encode(htmlstr);
                                     break;
                                 case "XML":
                                     break;

@@ -91,6 +91,18 @@ namespace Template.Tests
                 Assert.Contains("GTGT: 200", string.Join(" ", pdf.GetPage(1).GetWords().Select(w => w.Text)));
         }
 
+        // HTML output is the page the PDF is made from: the template with the script that fills in the request's values.
+        [Theory]
+        [InlineData("selvitia_previewInvoiceHtml", "Khách B")]
+        [InlineData("efyvn_previewInvoiceHtmlForSeries", "Khách B")]
+        [InlineData("selvitia_Test", "Khách B")]
+        public void HtmlPreviewCarriesRequestValues(string method, string shown)
+        {
+            JObject reply = _call(new ViewTemplate(), method, _request(r => r["data"]["template"]["extension_file"] = "HTML"));
+            Assert.Equal("success", (string)reply["status"]);
+            Assert.Contains(shown, Encoding.UTF8.GetString(Convert.FromBase64String((string)reply["message"])));
+        }
+
         [Fact]
         public void VoucherPreviewGivesPng()
         {
