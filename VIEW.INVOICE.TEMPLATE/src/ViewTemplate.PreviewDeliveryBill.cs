@@ -117,6 +117,7 @@ namespace VIEW.INVOICE.TEMPLATE
                             // joins it with this text, so one item's data never reaches another
                             // item's HTML.
                             String readText = System.IO.File.ReadAllText(path);
+                            string htmlCode = "";
                             //analysis data
                             foreach (var item in objTemplaceIn.data.item)
                             {
@@ -679,7 +680,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                         // The closing tags go on a copy, so script stays open for
                                         // more rows on the next pass.
                                         string script2 = script + "</script>\n";
-                                        string htmlCode = readText + script2 + "</html>";
+                                        htmlCode = readText + script2 + "</html>";
                                         // Reset at the start of every pass. Only the measuring
                                         // branch sets it to a page count.
                                         indexPage = 0; //khởi tạo lại biến đếm
@@ -933,10 +934,9 @@ namespace VIEW.INVOICE.TEMPLATE
                                     }
                                     break;
                                 case "HTML":
-                                    // HTML output is the template file text as read, base64
-                                    // encoded by Security._base64Encode. No item script is part of
-                                    // it.
-                                    encodedImage = IXVILIA.LIB.Library.Security._base64Encode(readText);
+                                    // HTML output is the last item's final page, the template file
+                                    // text with its script, base64 encoded by Security._base64Encode.
+                                    encodedImage = IXVILIA.LIB.Library.Security._base64Encode(htmlCode);
                                     break;
                                 // An unknown extension still produces a success reply, with an
                                 // empty message.

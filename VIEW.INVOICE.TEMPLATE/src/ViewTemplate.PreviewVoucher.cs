@@ -79,6 +79,7 @@ namespace VIEW.INVOICE.TEMPLATE
                             rawFile model_raw = new rawFile();
                             //Json theo mẫu
                             string _content_raw = "";
+                            string _template_complete = "";
                             model_raw = JsonConvert.DeserializeObject<rawFile>(IXVILIA.LIB.Library.Security._base64Decode(model_export.data.template.content));
                             _content_raw = model_raw.html + "\n";
                             _footer = model_raw.footer;
@@ -404,7 +405,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                 }
 
                                 string _content_script = _support_script + "</script>\n";
-                                string _template_complete = _content_raw + _content_script + "</html>";
+                                _template_complete = _content_raw + _content_script + "</html>";
                                 indexPage = 0;
 
                                 #endregion
@@ -551,7 +552,7 @@ namespace VIEW.INVOICE.TEMPLATE
                                     }
                                     break;
                                 case "HTML":
-                                    _file_base64 = IXVILIA.LIB.Library.Security._base64Encode(_content_raw);
+                                    _file_base64 = IXVILIA.LIB.Library.Security._base64Encode(_template_complete);
                                     break;
                                 default:
                                     break;

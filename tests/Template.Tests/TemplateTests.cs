@@ -96,6 +96,8 @@ namespace Template.Tests
         [InlineData("selvitia_previewInvoiceHtml", "Khách B")]
         [InlineData("efyvn_previewInvoiceHtmlForSeries", "Khách B")]
         [InlineData("selvitia_Test", "Khách B")]
+        [InlineData("efyvn_previewVoucherHtml", "Công ty A")]
+        [InlineData("efyvn_previewDeliveryBillHtml", "Khách B")]
         public void HtmlPreviewCarriesRequestValues(string method, string shown)
         {
             JObject reply = _call(new ViewTemplate(), method, _request(r => r["data"]["template"]["extension_file"] = "HTML"));
