@@ -907,6 +907,17 @@ namespace VIEW.INVOICE.TEMPLATE
                                         byte[] fileTiff = converter.ConvertPdfToTiff(fileDocument);
                                         MemoryStream stream = new MemoryStream(fileTiff);
                                         image = System.Drawing.Image.FromStream(stream);
+                                        // Every page of the TIFF, one below the other, in one image.
+                                        int frameCount = image.GetFrameCount(System.Drawing.Imaging.FrameDimension.Page);
+                                        System.Drawing.Image framesImage = new System.Drawing.Bitmap(image.Width, image.Height * frameCount);
+                                        using (System.Drawing.Graphics framesGraphics = System.Drawing.Graphics.FromImage(framesImage))
+                                            for (int frame = 0; frame < frameCount; frame++)
+                                            {
+                                                image.SelectActiveFrame(System.Drawing.Imaging.FrameDimension.Page, frame);
+                                                framesGraphics.DrawImage(image, 0, image.Height * frame, image.Width, image.Height);
+                                            }
+                                        image.Dispose();
+                                        image = framesImage;
                                         // stream is reassigned to a new, empty stream that
                                         // receives the re-encoded image.
                                         stream = new MemoryStream();

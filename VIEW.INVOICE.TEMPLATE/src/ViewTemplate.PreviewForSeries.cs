@@ -1389,6 +1389,17 @@ namespace VIEW.INVOICE.TEMPLATE
                                         //Convert Tiff To Jpg
                                         MemoryStream jpgStream = new MemoryStream(tiffBytes);
                                         System.Drawing.Image tiffImage = System.Drawing.Image.FromStream(jpgStream);
+                                        // Every page of the TIFF, one below the other, in one image.
+                                        int frameCount = tiffImage.GetFrameCount(FrameDimension.Page);
+                                        Image framesImage = new Bitmap(tiffImage.Width, tiffImage.Height * frameCount);
+                                        using (Graphics framesGraphics = Graphics.FromImage(framesImage))
+                                            for (int frame = 0; frame < frameCount; frame++)
+                                            {
+                                                tiffImage.SelectActiveFrame(FrameDimension.Page, frame);
+                                                framesGraphics.DrawImage(tiffImage, 0, tiffImage.Height * frame, tiffImage.Width, tiffImage.Height);
+                                            }
+                                        tiffImage.Dispose();
+                                        tiffImage = framesImage;
 
                                         jpgStream = new MemoryStream();
 

@@ -899,6 +899,17 @@ namespace VIEW.INVOICE.TEMPLATE
                                             var imageBytes = pdfToImageConverter.ConvertPdfToTiff(byteArray);
                                             MemoryStream TIFFImageStream = new MemoryStream(imageBytes);
                                             Image TIFFImageFile = System.Drawing.Image.FromStream(TIFFImageStream);
+                                            // Every page of the TIFF, one below the other, in one image.
+                                            int frameCount = TIFFImageFile.GetFrameCount(FrameDimension.Page);
+                                            Image framesImage = new Bitmap(TIFFImageFile.Width, TIFFImageFile.Height * frameCount);
+                                            using (Graphics framesGraphics = Graphics.FromImage(framesImage))
+                                                for (int frame = 0; frame < frameCount; frame++)
+                                                {
+                                                    TIFFImageFile.SelectActiveFrame(FrameDimension.Page, frame);
+                                                    framesGraphics.DrawImage(TIFFImageFile, 0, TIFFImageFile.Height * frame, TIFFImageFile.Width, TIFFImageFile.Height);
+                                                }
+                                            TIFFImageFile.Dispose();
+                                            TIFFImageFile = framesImage;
                                             using (MemoryStream stream = new MemoryStream())
                                             {
                                                 if (xString.replaceChar(_modData.data.template.extension_file).ToUpper() == "PNG")

@@ -1078,6 +1078,17 @@ namespace VIEW.INVOICE.TEMPLATE
 
                                         MemoryStream pdfStream = new MemoryStream(tiffData);
                                         Image tiffImage = Image.FromStream(pdfStream);
+                                        // Every page of the TIFF, one below the other, in one image.
+                                        int frameCount = tiffImage.GetFrameCount(System.Drawing.Imaging.FrameDimension.Page);
+                                        Image framesImage = new Bitmap(tiffImage.Width, tiffImage.Height * frameCount);
+                                        using (Graphics framesGraphics = Graphics.FromImage(framesImage))
+                                            for (int frame = 0; frame < frameCount; frame++)
+                                            {
+                                                tiffImage.SelectActiveFrame(System.Drawing.Imaging.FrameDimension.Page, frame);
+                                                framesGraphics.DrawImage(tiffImage, 0, tiffImage.Height * frame, tiffImage.Width, tiffImage.Height);
+                                            }
+                                        tiffImage.Dispose();
+                                        tiffImage = framesImage;
 
                                         MemoryStream memoryStream = new MemoryStream();
 

@@ -537,6 +537,17 @@ namespace VIEW.INVOICE.TEMPLATE
 
                                         System.IO.MemoryStream streamTemp = new MemoryStream(tiffImages);
                                         System.Drawing.Image imageTemp = System.Drawing.Image.FromStream(streamTemp);
+                                        // Every page of the TIFF, one below the other, in one image.
+                                        int frameCount = imageTemp.GetFrameCount(System.Drawing.Imaging.FrameDimension.Page);
+                                        System.Drawing.Image framesImage = new System.Drawing.Bitmap(imageTemp.Width, imageTemp.Height * frameCount);
+                                        using (System.Drawing.Graphics framesGraphics = System.Drawing.Graphics.FromImage(framesImage))
+                                            for (int frame = 0; frame < frameCount; frame++)
+                                            {
+                                                imageTemp.SelectActiveFrame(System.Drawing.Imaging.FrameDimension.Page, frame);
+                                                framesGraphics.DrawImage(imageTemp, 0, imageTemp.Height * frame, imageTemp.Width, imageTemp.Height);
+                                            }
+                                        imageTemp.Dispose();
+                                        imageTemp = framesImage;
                                         streamTemp = new System.IO.MemoryStream();
                                         if (Library.xString.replaceChar(model_export.data.template.extension_file).ToUpper() == "PNG")
                                             imageTemp.Save(streamTemp, System.Drawing.Imaging.ImageFormat.Png);

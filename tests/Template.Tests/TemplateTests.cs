@@ -114,6 +114,25 @@ namespace Template.Tests
                 Assert.Equal(794, img.Width);
         }
 
+        // An image holds every page, one below the other: two invoices give an image two A4 pages high.
+        [Theory]
+        [InlineData("selvitia_previewInvoiceHtml")]
+        [InlineData("efyvn_previewInvoiceHtmlForSeries")]
+        [InlineData("selvitia_Test")]
+        [InlineData("efyvn_previewVoucherHtml")]
+        [InlineData("efyvn_previewDeliveryBillHtml")]
+        public void ImagePreviewHoldsEveryPage(string method)
+        {
+            JObject reply = _call(new ViewTemplate(), method, _request(r =>
+            {
+                r["data"]["template"]["extension_file"] = "PNG";
+                ((JArray)r["data"]["item"]).Add(r["data"]["item"][0].DeepClone());
+            }));
+            Assert.True((string)reply["status"] == "success", (string)reply["message"]);
+            using (var img = Image.FromStream(new MemoryStream(Convert.FromBase64String((string)reply["message"]))))
+                Assert.Equal(2 * 1123, img.Height);
+        }
+
         [Fact]
         public void DeliveryBillPreviewUsesShippedTemplate()
         {
