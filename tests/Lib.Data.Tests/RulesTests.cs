@@ -1,6 +1,7 @@
-// Rules the data jobs rest on: the release's number range, the SQL text built per engine (table names,
+// Rules the data jobs rest on: the release's number range, amounts read from text, the SQL text built per engine (table names,
 // literals), and the escaping of quotes and backslashes in that text.
 using System;
+using IXVILIA.LIB.Library;
 using IXVILIA.LIB.Model;
 using Xunit;
 
@@ -18,6 +19,19 @@ namespace Lib.Data.Tests
             string to = "";
             FormReleaseModel._tinhDenSo(true, count, ref from, ref to);
             Assert.Equal((fromShown, toShown), (from, to));
+        }
+
+        // Amounts read from text (NumberUtils._attemptConvertDecimal): a dot or grouping commas as en-US,
+        // a decimal comma as vi-VN.
+        [Theory]
+        [InlineData("1,234.5", 1234.5)]
+        [InlineData("1,234", 1234)]
+        [InlineData("1.234,5", 1234.5)]
+        [InlineData("1,5", 1.5)]
+        [InlineData("1234,56", 1234.56)]
+        public void AmountFromText(string text, double amount)
+        {
+            Assert.Equal((decimal)amount, NumberUtils._attemptConvertDecimal(text));
         }
 
         // A release 5..6 hands out 5 first (its numbering row starts one below the release start);

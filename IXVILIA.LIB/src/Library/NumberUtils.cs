@@ -6,6 +6,7 @@
  */
 using System;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Threading;
 
@@ -76,10 +77,14 @@ namespace IXVILIA.LIB.Library
                         {
                             // en-US is tried first, and strings it rejects are retried with vi-VN,
                             // where '.' groups digits and ',' marks decimals, so "1.234,5" becomes
-                            // 1234.5. en-US accepts group commas anywhere, so "1,5" is read there
-                            // as 15 and never reaches vi-VN. Numeric inputs are converted
-                            // directly, whatever the culture.
+                            // 1234.5. en-US accepts group commas anywhere, so text with no dot whose
+                            // commas do not group digits in threes, such as "1,5", takes the vi-VN
+                            // value 1.5 rather than 15, while "1,234" stays 1234. Numeric inputs
+                            // are converted directly, whatever the culture.
                             d = Convert.ToDecimal(value, NumberUtils._oCurrentCultureUS);
+                            if (value is string _text && !_text.Contains(".") && !Regex.IsMatch(_text.Trim(), @"^-?\d{1,3}(,\d{3})*$")
+                                && decimal.TryParse(_text, NumberStyles.Number, NumberUtils._oCurrentCultureVN, out decimal _dVN))
+                                d = _dVN;
                         }
                         catch
                         {
