@@ -171,8 +171,8 @@ namespace Lib.Data.Tests
             Assert.Equal("HE017", InvoiceSynModel._loadDataById(s, syn.PK_SYNCHRONOUS).C_MESSAGE);
         }
 
-        // An update run in a transaction keeps the export address; a batch delete that meets an issued invoice
-        // rolls back whole, and the draft keeps its file row.
+        // An update run in a transaction keeps the export address, and one on the ended transaction throws its error;
+        // a batch delete that meets an issued invoice rolls back whole, and the draft keeps its file row.
         [Fact]
         public void TransactionUpdateAndBatchDelete()
         {
@@ -185,6 +185,7 @@ namespace Lib.Data.Tests
             Assert.True(InvoiceModel._updateTransaction(s, tran, issued));
             Assert.True(InvoiceModel._updateInfoServer(s, tran, issued));
             tran._commit();
+            Assert.Throws<InvalidOperationException>(() => InvoiceModel._updateInfoServer(s, tran, issued));
             Assert.Equal("Kho Cầu Giấy", InvoiceModel._getInvoiceById(s, issued.PK_INVOICE).C_ADDRESS_EXPORT_INV);
 
             var draft = new InvoiceModel { PK_INVOICE = Guid.NewGuid().ToString(), FK_FORM_RELEASE = id, C_INVOICE_DATE = DateTime.Today, C_STATUS = "GIU_SO" };

@@ -166,11 +166,9 @@ namespace IXVILIA.LIB.Model
                 }
                 return _result;
             }
-            catch
+            catch (Exception)
             {
-                // Unlike the overload above, any exception is caught here. The failure shows up
-                // only as the returned false.
-                return false;
+                throw;
             }
         }
 
