@@ -69,6 +69,20 @@ namespace Lib.Data.Tests
             Assert.Equal("0101234567~2", Security._base64Decode(ServicePackageModel._loadData(s).Single(p => p.PK_IVAN_SERVICE == id).C_NUMBER_INVOICE_USE));
         }
 
+        // The originals numbered after a given number (keep-number loaders): only those in the listed statuses,
+        // or in any status when the list is empty.
+        [Fact]
+        public void KeepNumberLoaders()
+        {
+            var s = DataTests._settings();
+            string id = Guid.NewGuid().ToString(), message = "";
+            Assert.Equal(new[] { 1, 2 }, _issue(s, id, 1, 5, 2, ref message));
+            Assert.Empty(InvoiceModel._loadDataKeepNumber(s, id, 0, new FindInvoice { TrangThai = "GIU_SO;CHO_KY" }));
+            Assert.Equal(new int?[] { 2 }, InvoiceModel._loadDataKeepNumber(s, id, 1, new FindInvoice()).Select(p => p.C_INVOICE_NUMBER));
+            Assert.Equal(2, InvoiceModel._loadDataKeepNumberPrime(s, id, 0, new FindInvoice { TrangThai = "" }).Count);
+            Assert.Equal(2, InvoiceModel._loadDataKeepNumberOther(s, id, DateTime.Today, new FindInvoice()).Count);
+        }
+
         // Report rows of the sales reports from one issued invoice (seller efyadmin, 100 + 10% VAT).
         [Fact]
         public void SalesReports()

@@ -184,8 +184,9 @@ namespace IXVILIA.LIB.Model
                 if (vString._getValueToString(_fkFormRelease) != "")
                     query += " And FK_FORM_RELEASE = '" + _escapeSqlText(_objSettings, _fkFormRelease) + "'";
                 // Find.TrangThai is inserted exactly as rewritten above, since the quoting has
-                // already been done.
-                query += " And C_STATUS in (" + Find.TrangThai + ")";
+                // already been done; an empty list adds no status condition.
+                if (vString._getValueToString(Find.TrangThai).Length > 0)
+                    query += " And C_STATUS in (" + Find.TrangThai + ")";
                 query += " And C_PROCESS_INVOICE_STATUS = 'HD_GOC' ";
                 query += ")";
 
@@ -250,7 +251,8 @@ namespace IXVILIA.LIB.Model
                 query += " C_INVOICE_NUMBER > " + _sohoadon;
                 if (vString._getValueToString(_fkFormRelease) != "")
                     query += " And FK_FORM_RELEASE = '" + _escapeSqlText(_objSettings, _fkFormRelease) + "'";
-                query += " And C_STATUS in (" + Find.TrangThai + ")";
+                if (vString._getValueToString(Find.TrangThai).Length > 0)
+                    query += " And C_STATUS in (" + Find.TrangThai + ")";
                 query += " And C_PROCESS_INVOICE_STATUS = 'HD_GOC' ";
                 query += ")";
 
@@ -324,7 +326,8 @@ namespace IXVILIA.LIB.Model
                 query += " C_INVOICE_DATE >= '" + _ngayhoadonGoc.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "'";
                 if (vString._getValueToString(_fkFormRelease) != "")
                     query += " And FK_FORM_RELEASE = '" + _escapeSqlText(_objSettings, _fkFormRelease) + "'";
-                query += " And C_STATUS in (" + Find.TrangThai + ")";
+                if (vString._getValueToString(Find.TrangThai).Length > 0)
+                    query += " And C_STATUS in (" + Find.TrangThai + ")";
                 query += " And C_PROCESS_INVOICE_STATUS = 'HD_GOC' ";
                 query += ")";
 
