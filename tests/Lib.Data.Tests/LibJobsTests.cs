@@ -39,6 +39,26 @@ namespace Lib.Data.Tests
             Assert.True(objNotify._getAllNotify(s, user)[0].Status);
         }
 
+        // A row with an empty date fails each load of its user, and each failed load gives its connection back:
+        // after more of them than the pool holds (100), another user's notifications still load.
+        [Fact]
+        public void NotificationsFailedLoadsFreeConnections()
+        {
+            var s = DataTests._settings();
+            string user = Guid.NewGuid().ToString();
+            using (var c = Db._setConnectionMySQL(s, false))
+            {
+                c.Open();
+                var cmd = new MySql.Data.MySqlClient.MySqlCommand("insert into T_NOTIFY values (@id,@user,'Thông báo','','','false')", c);
+                cmd.Parameters.AddWithValue("@id", Guid.NewGuid().ToString());
+                cmd.Parameters.AddWithValue("@user", user);
+                Assert.Equal(1, cmd.ExecuteNonQuery());
+            }
+            for (int i = 0; i < 101; i++)
+                Assert.Throws<FormatException>(() => objNotify._getAllNotify(s, user));
+            Assert.Empty(objNotify._getAllNotify(s, Guid.NewGuid().ToString()));
+        }
+
         // BC26 usage report (BC26_ACModel._loadData): a release 1..5 notified this month, two numbers used: 1-2 used, 3-5 left.
         [Fact]
         public void Bc26Report()

@@ -103,14 +103,14 @@ namespace IXVILIA.LIB.Modules.Notify
                 {
                     case "MySqlServer":
                         {
-                            MySql.Data.MySqlClient.MySqlConnection con = Library.Db._setConnectionMySQL(_objSettings, false);
+                            using MySql.Data.MySqlClient.MySqlConnection con = Library.Db._setConnectionMySQL(_objSettings, false);
                             con.Open();
                             MySql.Data.MySqlClient.MySqlCommand cmd = new MySql.Data.MySqlClient.MySqlCommand(strSql, con);
                             // The user name is bound as a parameter; a null code is sent as an
                             // empty string, so it matches only rows whose user name is empty,
                             // never rows where it is NULL.
                             cmd.Parameters.AddWithValue("@userName", sTransactionCode ?? "");
-                            MySql.Data.MySqlClient.MySqlDataReader dr = cmd.ExecuteReader();
+                            using MySql.Data.MySqlClient.MySqlDataReader dr = cmd.ExecuteReader();
                             while (dr.Read())
                             {
                                 objNotify _objNotify = new objNotify();
